@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// 味方キャラのAI_008
+/// </summary>
+public class GameCharaAIType008 : GameCharaAIBase
+{
+	 /// <summary>
+	 /// Ally AI that makes one or two attacks, weighted by HP and attribute.
+	 /// </summary>
+	 public  GameCharaAIType008 (GameCharaBase charaObj) : base(charaObj)
+    {
+	}
+	
+	// 攻撃開始時の攻撃回数設定処理
+	public override void AttackStart( ref int attackNum  )
+	{
+		// 攻撃回数判定
+		attackNum = 1;
+		// The count starts at 1 and becomes 2 when CheckRandom passes, given 50 as its argument.
+		if ( CheckRandom( 50 ) ) {
+			attackNum = 2;
+		}
+	}
+
+	// 通常攻撃処理
+	public override void AttackAction( ref Game.Utility.AttackId attackId, ref List<Common.GlobalWork.PartyCharaID> targetCharaIdList )
+    {
+		// 攻撃方法
+		attackId = Game.Utility.AttackId.Normal;
+		// 攻撃対象選択初期化処理
+		InitTargetWeight();
+		// 優遇条件をかける
+		MulTargetWeightHpLow ( 1.0f, 0.8f, 0.6f, 0.4f, 0.2f );
+		// Multiplies onto the HP weights already set.
+		MulTargetWeightAttribute ( 1.5f, 1.0f );
+		// 攻撃実行
+		targetCharaIdList = GetAttackTargetCharaId( attackId );
+		// 攻撃情報を登録
+		AddTurnHistory ( attackId );
+	}
+
+	// 攻撃アクション処理(逃走系)
+	public override void AttackActionRunaway( ref Game.Utility.AttackId attackId, ref List<Common.GlobalWork.PartyCharaID> targetCharaIdList )
+    {
+		// The runaway action is the base behaviour.
+		base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+	}
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// 味方キャラのAI_019
+/// </summary>
+public class GameCharaAIType019 : GameCharaAIBase
+{
+	 /// <summary>
+	 /// Ally AI that makes two or three attacks, weighted by HP, attribute and recovery type.
+	 /// </summary>
+	 public  GameCharaAIType019 (GameCharaBase charaObj) : base(charaObj)
+    {
+	}
+	
+	// 攻撃開始時の攻撃回数設定処理
+	public override void AttackStart( ref int attackNum  )
+	{
+		// 攻撃回数判定
+		attackNum = 2;
+		// The count starts at 2 and becomes 3 when CheckRandom passes, given 50 as its argument.
+		if ( CheckRandom( 50 ) ) {
+			attackNum = 3;
+		}
+	}
+
+	// 通常攻撃処理
+	public override void AttackAction( ref Game.Utility.AttackId attackId, ref List<Common.GlobalWork.PartyCharaID> targetCharaIdList )
+    {
+		// 攻撃方法
+		attackId = Game.Utility.AttackId.Normal;
+		// 攻撃対象選択初期化処理
+		InitTargetWeight();
+		// 優遇条件をかける
+		MulTargetWeightHpLow ( 1.0f, 0.8f, 0.6f, 0.4f, 0.2f );
+		// The attribute and recovery factors each multiply the weights, so they stack.
+		MulTargetWeightAttribute ( 1.5f, 1.0f );
+		// With an HP weight of 1.0, a target matching both factors reaches 2.25.
+		MulTargetWeightRecoveryType ( 1.5f );
+		// 攻撃実行
+		targetCharaIdList = GetAttackTargetCharaId( attackId );
+		// 攻撃情報を登録
+		AddTurnHistory ( attackId );
+	}
+
+	// 攻撃アクション処理(逃走系)
+	public override void AttackActionRunaway( ref Game.Utility.AttackId attackId, ref List<Common.GlobalWork.PartyCharaID> targetCharaIdList )
+    {
+		// The runaway action is the base behaviour.
+		base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+	}
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.Attack;
+using Game.AttackData;
+
+
+/// <summary>
+///  キャラAI
+/// </summary>
+public class  GameCharaAIType113 : GameCharaAIBase
+{
+	/// <summary>
+	/// AI for this enemy type. It acts two or three times per turn, with a gated Skill_1 and
+	/// HP-weighted targeting.
+	/// </summary>
+	public GameCharaAIType113( GameCharaBase charaObj ) : base( charaObj ){}
+
+	/// <summary>
+	/// 開始時の攻撃回数
+	/// </summary>
+	public override void AttackStart( ref int attackNum )
+	{
+		attackNum = 2;
+
+		// The cutoff here is 50, inclusive, so at 50 the enemy acts 3 times.
+		if( GetHpRate( ) <= 50 )
+		{
+			attackNum = 3;
+		}
+	}
+
+	/// <summary>
+	/// ターン中の攻撃行動
+	/// </summary>
+	public override void AttackAction( ref Game.Utility.AttackId attackId, ref List<PartyCharaID>	targetCharaIdList )
+	{
+		// Skill_1 needs the 50 roll and a result of 0 from GetAttackNum for Skill_1 with 2.
+		// Otherwise the normal attack is used.
+		if( CheckRandom( 50 ) && GetAttackNum( Game.Utility.AttackId.Skill_1, 2 ) == 0 )
+		{
+			attackId = Game.Utility.AttackId.Skill_1;
+			InitTargetWeight( );
+			// Ascending factors from 0.2 to 1.0, shared by both branches.
+			MulTargetWeightHpLow( 0.2f, 0.4f, 0.6f, 0.8f, 1.0f );
+		}
+		else
+		{
+			attackId = Game.Utility.AttackId.Normal;
+			InitTargetWeight( );
+			MulTargetWeightHpLow( 0.2f, 0.4f, 0.6f, 0.8f, 1.0f );
+		}
+
+		// 攻撃対象キャラIDを選択
+		targetCharaIdList = GetAttackTargetCharaId( attackId );
+
+		// ターン内の行動を保存
+		AddTurnHistory( attackId );
+	}
+
+
+	/// <summary>
+	/// 逃げる時の攻撃行動
+	/// </summary>
+	public override void AttackActionRunaway( ref Game.Utility.AttackId attackId, ref List<PartyCharaID>	targetCharaIdList )
+	{
+		base.AttackActionRunaway( ref attackId, ref targetCharaIdList );
+	}
+}

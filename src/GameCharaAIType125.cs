@@ -1,0 +1,96 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.Attack;
+using Game.AttackData;
+
+
+/// <summary>
+///  キャラAI
+/// </summary>
+public class  GameCharaAIType125 : GameCharaAIBase
+{
+	/// <summary>
+	/// AI for this enemy type. It acts two to four times per turn and draws once into bands for
+	/// Skill_1, Skill_2 or Skill_3.
+	/// </summary>
+	public GameCharaAIType125( GameCharaBase charaObj ) : base( charaObj ){}
+
+	/// <summary>
+	/// 開始時の攻撃回数
+	/// </summary>
+	public override void AttackStart( ref int attackNum )
+	{
+		attackNum = 2;
+
+		if( GetHpRate( ) <= 50 )
+		{
+			attackNum = 3;
+		}
+
+		// Being alone adds one action after the HP check. For example, at 50 HP and alone it acts
+		// 4 times.
+		if( GetMyPartyAliveNum( ) == 1 )
+		{
+			attackNum = attackNum + 1;
+		}
+	}
+
+	/// <summary>
+	/// ターン中の攻撃行動
+	/// </summary>
+	public override void AttackAction( ref Game.Utility.AttackId attackId, ref List<PartyCharaID> targetCharaIdList )
+	{
+		// r is 0–99: 60–99 is 40% for Skill_1, 30–59 is 30% for Skill_2, and 0–29 is 30% for
+		// Skill_3.
+		int	r = Random.Range( 0, 100 );
+
+		if( r >= 60 )
+		{
+			// Skill_1 needs GetAttackNum for Skill_1 with 4 to return 0. Otherwise the normal
+			// attack is used.
+			if( GetAttackNum( Game.Utility.AttackId.Skill_1, 4 ) == 0 )
+			{
+				attackId = Game.Utility.AttackId.Skill_1;
+			}
+			else
+			{
+				attackId = Game.Utility.AttackId.Normal;
+			}
+		}
+		else if( r >= 30 )
+		{
+			attackId = Game.Utility.AttackId.Skill_2;
+		}
+		else if( r >= 0 )
+		{
+			attackId = Game.Utility.AttackId.Skill_3;
+		}
+		else
+		{
+			attackId = Game.Utility.AttackId.Normal;
+		}
+
+		// Reset after selection, with ascending HP factors and the element factor. No
+		// recovery-type factor is applied.
+		InitTargetWeight( );
+		MulTargetWeightHpLow( 0.2f, 0.4f, 0.6f, 0.8f, 1.0f );
+		MulTargetWeightAttribute( 1.5f, 1.0f );
+
+		// 攻撃対象キャラIDを選択
+		targetCharaIdList = GetAttackTargetCharaId( attackId );
+
+		// ターン内の行動を保存
+		AddTurnHistory( attackId );
+	}
+
+
+	/// <summary>
+	/// 逃げる時の攻撃行動
+	/// </summary>
+	public override void AttackActionRunaway( ref Game.Utility.AttackId attackId, ref List<PartyCharaID>	targetCharaIdList )
+	{
+		base.AttackActionRunaway( ref attackId, ref targetCharaIdList );
+	}
+}

@@ -1,0 +1,77 @@
+using UnityEngine;
+
+using System.Collections.Generic;
+
+using Game.Utility;
+using Common.GlobalWork;
+
+/// <summary>
+/// Fixed timetable: Skill_1 on turn 1 and on every tenth turn, Skill_2 on turns 11, 21 …, Normal
+/// otherwise.
+/// </summary>
+public class GameCharaAIType16000 : GameCharaAIBase
+{
+	/// <summary>
+	/// スキル使用ターンの周期
+	/// </summary>
+	private int useSkillTurn = 10;
+
+	public GameCharaAIType16000( GameCharaBase charaObj ) : base(charaObj){}
+
+	/// <summary>
+	/// 使用スキルを決める
+	/// </summary>
+	/// <returns></returns>
+	public override void AttackStart( ref int attackNum )
+	{
+		attackNum		= 1;
+	}
+	public override void AttackAction( ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList )
+	{
+		//ターゲット重みの初期化
+		InitTargetWeight();
+		//HPに応じた重み付け
+		MulTargetWeightHpLow( 1.0f, 0.8f, 0.6f, 0.4f , 0.2f );
+		//属性有利な味方がいれば重み付け
+		MulTargetWeightAttribute( 1.5f, 1.0f );
+		//素早い味方がいれば重み付け
+		MulTargetWeightRecoveryType( 1.5f );
+		// Turn 1 is handled before the modulo checks. Because of this, the "% 10 == 1" branch
+		// first fires on turn 11, not turn 1.
+		if( GetTurnNow() == 1 )
+		{
+			if( GetAttackNum( AttackId.Skill_1, 1 ) == 0 )
+			{
+				attackId = AttackId.Skill_1;	//遠距離攻撃
+			}
+		}
+		else if( GetTurnNow() % useSkillTurn == 0 )
+		{
+			attackId = AttackId.Skill_1;	//遠距離攻撃
+		}
+		else if( GetTurnNow() % useSkillTurn == 1 )
+		{
+			attackId = AttackId.Skill_2;	//遠距離攻撃
+		}
+		else
+		{
+			attackId		= AttackId.Normal;	//通常攻撃
+		}
+		// Targets are picked after the weights above are set, so the weighting applies to every
+		// skill.
+		targetCharaIdList = GetAttackTargetCharaId( attackId );
+
+		AddTurnHistory( attackId );
+
+	}
+
+	/// <summary>
+	/// 選択可能なコマンドが無い時の行動
+	/// </summary>
+	/// <param name="attackId"></param>
+	/// <param name="targetCharaIdList"></param>
+	public override void AttackActionRunaway( ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList )
+	{
+		base.AttackActionRunaway( ref attackId, ref targetCharaIdList );
+	}
+}

@@ -1,0 +1,136 @@
+using Common.GlobalWork;
+using System.Collections.Generic;
+using UnityEngine;
+using Game.Utility;
+
+/// <summary>
+/// Acts once for each living ally, with one skill slot rotating as in slot 0; uses Skill_1 to
+/// Skill_4 by turn, and goes back to 25050 when fewer than two are alive.
+/// </summary>
+public class GameCharaAIType25051 : GameCharaAIBase
+{
+	public enum enSaveSlot
+	{
+		SkillUseTurn
+	}
+
+	private const int BaseAttackNum = 1;
+
+	private int m_nowTurn;
+
+	private int m_attackNum;
+
+	private int m_mySkillTurn;
+
+	public GameCharaAIType25051(GameCharaBase charaObj) : base(charaObj)
+	{
+		this.m_nowTurn = base.GetTurnNow();
+		this.m_attackNum = 1;
+		this.m_mySkillTurn = 1;
+		if (this.m_nowTurn == 1)
+		{
+			int saveCommonIntValue = base.GetSaveCommonIntValue(0);
+			if (saveCommonIntValue <= 0)
+			{
+				base.SetSaveCommonIntValue(0, 1);
+			}
+		}
+	}
+
+	public override void AttackStart(ref int attackNum)
+	{
+		this.m_attackNum = base.GetMyPartyAliveNum();
+		attackNum = this.m_attackNum;
+		// The slot wraps at the alive count, so after a death it may start again at 1 sooner than
+		// expected.
+		int saveCommonIntValue = base.GetSaveCommonIntValue(0);
+		this.m_mySkillTurn = saveCommonIntValue;
+		if (saveCommonIntValue >= this.m_attackNum)
+		{
+			saveCommonIntValue = 1;
+		}
+		else
+		{
+			saveCommonIntValue++;
+		}
+		base.SetSaveCommonIntValue(0, saveCommonIntValue);
+		this.m_nowTurn = base.GetTurnNow();
+		int myPartyAliveNum = base.GetMyPartyAliveNum();
+		// The hand-back happens after this turn's action count is set, so this turn still runs
+		// with this routine's settings.
+		if (myPartyAliveNum < 2)
+		{
+			base.ChangeAiNo(25050);
+		}
+	}
+
+	public override void AttackAction(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+	{
+		base.InitTargetWeight();
+		base.MulTargetWeightHpLow(1f, 1f, 1.4f, 1.5f, 1.5f);
+		attackId = this.setingSkill();
+		if (base.GetAttackNum(AttackId.Skill_1, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_2, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_3, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_4, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_5, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_6, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_7, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		if (base.GetAttackNum(AttackId.Skill_8, 1) > 0)
+		{
+			attackId = AttackId.Normal;
+		}
+		targetCharaIdList = base.GetAttackTargetCharaId(attackId);
+		base.AddTurnHistory(attackId);
+	}
+
+	public override void AttackActionRunaway(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+	{
+		base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+	}
+
+	private AttackId setingSkill()
+	{
+		int num = this.m_nowTurn % 4;
+		int attackNum = base.GetAttackNum(AttackId.Normal, 1);
+		// The skill is allowed only when exactly slot-1 Normal actions have already run this turn.
+		if (attackNum != this.m_mySkillTurn - 1)
+		{
+			return AttackId.Normal;
+		}
+		switch (num)
+		{
+		case 1:
+			return AttackId.Skill_1;
+		case 2:
+			return AttackId.Skill_2;
+		case 3:
+			return AttackId.Skill_3;
+		case 0:
+			return AttackId.Skill_4;
+		default:
+			return AttackId.Normal;
+		}
+	}
+}

@@ -1,0 +1,140 @@
+using UnityEngine;
+using Common.GlobalWork;
+/// <summary>
+/// Data: game_chara_status_ai_data
+/// 大切な方　AIタイプ
+///8（スキル出してから６ターン）
+/// </summary>
+public class GameCharaAIType40009 : GameCharaAIBase {
+	/// <summary>
+	/// Turns that must pass after a step change before the second attack becomes a skill. With 6
+	/// and a restart from 0, the skill comes on turns 6, 12, 18 and so on.
+	/// </summary>
+	private const int CHANEGE_TURN = 6;
+	private enum SkillState{
+		first = 0,
+		second = 1,
+		third = 2,
+		fourth = 3,
+		fifth = 4,
+		sixth = 5,
+		seventh = 6,
+		eighth = 7,
+	}
+	private const int TURN_PAST_INDEX = 1;
+	private const int STEP_INDEX = 0;
+	
+	private Game.Utility.AttackId[] skill_Array;
+	private SkillState SkillStep ;
+	private int attackCount ;
+	private int m_attackNum ;
+	
+	private int turnCnt ;
+	public GameCharaAIType40009 (GameCharaBase charaObj):base(charaObj){
+		// Step and turn count are restored from the saved values, so a resumed battle keeps the
+		// same skill order and countdown.
+		SkillStep = (SkillState)GetSaveCommonIntValue(STEP_INDEX);
+		turnCnt = GetSaveCommonIntValue(TURN_PAST_INDEX);
+		
+		InitSkillArray();
+		attackCount = 0;
+		m_attackNum = 2;
+	}
+	/// <summary>
+	/// 攻撃回数は？
+	/// </summary>
+	public override void AttackStart (ref int attackNum)
+	{
+		attackCount =0;
+		// Counted once per turn, not per attack, and saved at once so the countdown survives a
+		// reload.
+		turnCnt++;
+		attackNum = m_attackNum;
+		SetSaveCommonIntValue(TURN_PAST_INDEX,turnCnt);
+	}
+	/// <summary>
+	/// 何を使うか（Index）
+	/// 1ターンあたりの攻撃回数分呼ばれる
+	/// 対象を選ぶ
+	public override void AttackAction (ref Game.Utility.AttackId attackId, ref System.Collections.Generic.List<PartyCharaID> targetCharaIdList)
+	{
+		attackCount++;
+		InitTargetWeight();
+		//攻撃
+		attackId = Game.Utility.AttackId.Normal;
+		MulTargetWeightHpLow(2,2,1,1,1);
+		//スキル発動する時
+		// ★ screen_battle の完了タイミングを調整してからあるため
+		//0ターンの時はノーマルの後にスキル発動する
+		//1以上の時は１ターン目で発動する？
+
+		if(attackCount >= m_attackNum && turnCnt >= CHANEGE_TURN ){
+				// There is no GetAttackNum check here, so a due turn always ends with the skill at
+				// the current step.
+				attackId = skill_Array[(int)SkillStep];
+
+			// Advancing and saving right after the skill keeps a reload from using the same skill
+			// twice.
+			ChangeStep();
+			SetSaveCommonIntValue(STEP_INDEX, (int)SkillStep);
+			SetSaveCommonIntValue(TURN_PAST_INDEX,turnCnt);
+		}
+		targetCharaIdList = GetAttackTargetCharaId(attackId);
+
+		AddTurnHistory(attackId);	//一応セーブ
+	}
+	
+	public override void AttackActionRunaway (ref Game.Utility.AttackId attackId, ref System.Collections.Generic.List<PartyCharaID> targetCharaIdList)
+	{
+		base.AttackActionRunaway (ref attackId, ref targetCharaIdList);
+	}
+	private void InitSkillArray(){
+	skill_Array = new Game.Utility.AttackId[8];
+	//０はあり得ない
+	skill_Array[0] =Game.Utility.AttackId.Skill_1;
+	skill_Array[1] =Game.Utility.AttackId.Skill_2;
+	skill_Array[2] =Game.Utility.AttackId.Skill_3;
+	skill_Array[3] =Game.Utility.AttackId.Skill_4;
+	skill_Array[4] =Game.Utility.AttackId.Skill_5;
+	skill_Array[5] =Game.Utility.AttackId.Skill_6;
+	skill_Array[6] =Game.Utility.AttackId.Skill_7;
+	skill_Array[7] =Game.Utility.AttackId.Skill_8;
+	}
+	private void ChangeStep(){
+		
+		// Reset before the switch so every branch restarts the countdown.
+		turnCnt = 0;
+		switch (SkillStep) 
+		{
+		case SkillState.first:
+			SkillStep = SkillState.second;
+			break;
+		case SkillState.second:
+			SkillStep = SkillState.third;
+			break;
+		case SkillState.third:
+			SkillStep = SkillState.fourth;
+			break;
+		case SkillState.fourth:
+			SkillStep = SkillState.fifth;
+			break;
+		case SkillState.fifth:
+			SkillStep = SkillState.sixth;
+			break;
+		case SkillState.sixth:
+			SkillStep = SkillState.seventh;
+			break;
+		case SkillState.seventh:
+			SkillStep = SkillState.eighth;
+			break;
+		case SkillState.eighth:
+			// The eighth skill repeats once reached, because index 7 is the last one in the array.
+			SkillStep = SkillState.eighth;
+			break;
+		default:
+			// Any saved value outside first to eighth restarts the order at the first skill.
+			SkillStep = SkillState.first;
+			break;
+		}
+	}
+}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using Common.Struct;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.AiData;
+
+/// <summary>
+/// AIデータ
+/// </summary>
+public class GameCharaAIType10010 : GameCharaAIBase
+{
+    #region Public Variables
+    /// <summary>
+    /// Only AttackStart writes it here, so the chance stays 10 until the next AttackStart.
+    /// </summary>
+    public int SkillProb;
+    #endregion
+
+    #region Private Type
+    #endregion
+
+    #region Private Variables
+    #endregion
+
+    #region Static Public Method
+    #endregion
+
+    #region Public Method
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public GameCharaAIType10010(GameCharaBase charaObj)
+        :base(charaObj)
+    {
+        return;
+    }
+    #endregion
+
+    #region Private Method
+    #endregion
+
+    #region Public Method/Override
+    /// <summary>
+    /// 攻撃開始入力
+    /// </summary>
+    public override void AttackStart(ref int attackNum)
+    {
+        SkillProb = 10;                             // スキル補正値
+        InitAttackHistory(5);                       // 攻撃履歴初期化
+    }
+
+    /// <summary>
+    /// 攻撃方法入力
+    /// </summary>
+    public override void AttackAction(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 技
+        if (CheckSpMax())
+        {
+            // Rolled only on the CheckSpMax path; other turns are always Normal.
+            if (CheckRandom(SkillProb))
+            {
+                attackId = AttackId.Skill_1;
+            }
+            else
+            {
+                attackId = AttackId.Normal;
+            }
+        }
+        else
+        {
+            attackId = AttackId.Normal;
+        }
+        // No multiplier follows the reset, so the reset weights decide the target.
+        InitTargetWeight();                         // ターゲット初期化
+        // Needs attackId, so it comes after the attack choice.
+        targetCharaIdList = GetAttackTargetCharaId(attackId);
+        // Logs every action, Normal included.
+        AddAttackHistory(attackId);                 // 攻撃履歴登録
+    }
+
+    /// <summary>
+    /// 攻撃方法入力Runaway
+    /// </summary>
+    public override void AttackActionRunaway(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 通常攻撃
+        base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+    }
+    #endregion
+
+    #region Virtual Method/Public
+    #endregion
+
+    #region Virtual Method/Private
+    #endregion
+}

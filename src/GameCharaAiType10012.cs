@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using Common.Struct;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.AiData;
+
+/// <summary>
+/// AIデータ
+/// </summary>
+public class GameCharaAIType10012 : GameCharaAIBase
+{
+    #region Public Variables
+    /// <summary>
+    /// The adjusted chance is written back here, so a second action starts from it, not from 45,
+    /// until AttackStart runs.
+    /// </summary>
+    public int SkillProb;
+    #endregion
+
+    #region Private Type
+    #endregion
+
+    #region Private Variables
+    #endregion
+
+    #region Static Public Method
+    #endregion
+
+    #region Public Method
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public GameCharaAIType10012(GameCharaBase charaObj)
+        :base(charaObj)
+    {
+        return;
+    }
+    #endregion
+
+    #region Private Method
+    #endregion
+
+    #region Public Method/Override
+    /// <summary>
+    /// 攻撃開始入力
+    /// </summary>
+    public override void AttackStart(ref int attackNum)
+    {
+        SkillProb = 45;                             // スキル補正値
+        InitAttackHistory(5);                       // 攻撃履歴初期化
+    }
+
+    /// <summary>
+    /// 攻撃方法入力
+    /// </summary>
+    public override void AttackAction(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 技
+        if (CheckSpMax())
+        {
+            // Only runs on the CheckSpMax path, so Normal-only turns leave the chance unchanged.
+            SkillProb = GetSkillProb(SkillProb);
+            if (CheckRandom(SkillProb))
+            {
+                attackId = AttackId.Skill_1;
+            }
+            else
+            {
+                attackId = AttackId.Normal;
+            }
+        }
+        else
+        {
+            attackId = AttackId.Normal;
+        }
+        // No multiplier follows, so the pick uses the reset weights.
+        InitTargetWeight();                         // ターゲット初期化
+        // Needs attackId, so it follows the choice.
+        targetCharaIdList = GetAttackTargetCharaId(attackId);
+        // Logs every action into the history initialised with 5.
+        AddAttackHistory(attackId);                 // 攻撃履歴登録
+    }
+
+    /// <summary>
+    /// 攻撃方法入力Runaway
+    /// </summary>
+    public override void AttackActionRunaway(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 通常攻撃
+        base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+    }
+    #endregion
+
+    #region Virtual Method/Public
+    #endregion
+
+    #region Virtual Method/Private
+    #endregion
+}

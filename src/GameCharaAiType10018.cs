@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using Common.Struct;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.AiData;
+
+/// <summary>
+/// AIデータ
+/// </summary>
+public class GameCharaAIType10018 : GameCharaAIBase
+{
+    #region Public Variables
+    /// <summary>
+    /// Reused across actions with its adjusted value until AttackStart resets it to 45.
+    /// </summary>
+    public int SkillProb;
+    #endregion
+
+    #region Private Type
+    #endregion
+
+    #region Private Variables
+    #endregion
+
+    #region Static Public Method
+    #endregion
+
+    #region Public Method
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public GameCharaAIType10018(GameCharaBase charaObj)
+        :base(charaObj)
+    {
+        return;
+    }
+    #endregion
+
+    #region Private Method
+    #endregion
+
+    #region Public Method/Override
+    /// <summary>
+    /// 攻撃開始入力
+    /// </summary>
+    public override void AttackStart(ref int attackNum)
+    {
+        SkillProb = 45;                             // スキル補正値
+        InitAttackHistory(5);                       // 攻撃履歴初期化
+    }
+
+    /// <summary>
+    /// 攻撃方法入力
+    /// </summary>
+    public override void AttackAction(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 技
+        if (CheckSpMax())
+        {
+            // Adjusts the stored chance, not 45, so repeated skill-ready turns can compound.
+            SkillProb = GetEnemyAliveProb(SkillProb);
+            if (CheckRandom(SkillProb))
+            {
+                attackId = AttackId.Skill_1;
+            }
+            else
+            {
+                attackId = AttackId.Normal;
+            }
+        }
+        else
+        {
+            attackId = AttackId.Normal;
+        }
+        // Reset first; the species and HP factors must both land before the pick.
+        InitTargetWeight();                         // ターゲット初期化
+        SpeciesTargetSet(CheckSpeciesType());
+        // Of the five factors, only 1.0 leaves a weight unchanged.
+        MulTargetWeightHpLow(0.5f, 0.8f, 1.0f, 1.5f, 2.0f); // HP【割合】が少ないキャラの重みづけ
+        // Needs attackId, so it comes after the attack choice.
+        targetCharaIdList = GetAttackTargetCharaId(attackId);
+        // Every action is logged, Normal included.
+        AddAttackHistory(attackId);                 // 攻撃履歴登録
+    }
+
+    /// <summary>
+    /// 攻撃方法入力Runaway
+    /// </summary>
+    public override void AttackActionRunaway(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 通常攻撃
+        base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+    }
+    #endregion
+
+    #region Virtual Method/Public
+    #endregion
+
+    #region Virtual Method/Private
+    #endregion
+}

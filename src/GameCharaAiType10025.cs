@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Common.Struct;
+using Common.GlobalWork;
+using Game.Utility;
+using Game.AiData;
+
+/// <summary>
+/// AIデータ
+/// </summary>
+public class GameCharaAIType10025 : GameCharaAIBase
+{
+    #region Public Variables
+    /// <summary>
+    /// The +15 is kept between actions: 45 becomes 60, then 75, then 90, until AttackStart resets
+    /// it.
+    /// </summary>
+    public int SkillProb;
+    #endregion
+
+    #region Private Type
+    #endregion
+
+    #region Private Variables
+    #endregion
+
+    #region Static Public Method
+    #endregion
+
+    #region Public Method
+    /// <summary>
+    /// コンストラクタ
+    /// </summary>
+    public GameCharaAIType10025(GameCharaBase charaObj)
+        :base(charaObj)
+    {
+        return;
+    }
+    #endregion
+
+    #region Private Method
+    #endregion
+
+    #region Public Method/Override
+    /// <summary>
+    /// 攻撃開始入力
+    /// </summary>
+    public override void AttackStart(ref int attackNum)
+    {
+        SkillProb = 45;                             // スキル補正値
+        InitAttackHistory(5);                       // 攻撃履歴初期化
+    }
+
+    /// <summary>
+    /// 攻撃方法入力
+    /// </summary>
+    public override void AttackAction(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 技
+        if (CheckSpMax())
+        {
+            if (IsSkillUseMember())
+            {
+                // Applies only when CheckSpMax passes and IsSkillUseMember is true.
+                SkillProb = SkillProb + 15;         // 技を使用する仲間がいる場合
+            }
+
+            if (CheckRandom(SkillProb))
+            {
+                attackId = AttackId.Skill_1;
+            }
+            else
+            {
+                attackId = AttackId.Normal;
+            }
+        }
+        else
+        {
+            attackId = AttackId.Normal;
+        }
+        // The reset comes before the species setting and the pick.
+        InitTargetWeight();                         // ターゲット初期化
+        // Fixed 99, so CheckSpeciesType is not consulted.
+        SpeciesTargetSet(99);
+        // Needs attackId, so it follows the choice.
+        targetCharaIdList = GetAttackTargetCharaId(attackId);
+        // Records every action, Normal included.
+        AddAttackHistory(attackId);                 // 攻撃履歴登録
+    }
+
+    /// <summary>
+    /// 攻撃方法入力Runaway
+    /// </summary>
+    public override void AttackActionRunaway(ref AttackId attackId, ref List<PartyCharaID> targetCharaIdList)
+    {
+        // 通常攻撃
+        base.AttackActionRunaway(ref attackId, ref targetCharaIdList);
+    }
+    #endregion
+
+    #region Virtual Method/Public
+    #endregion
+
+    #region Virtual Method/Private
+    #endregion
+}

@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+public class INetReqFriends_sendRequest : INetBase
+{
+	public enum RESULT
+	{
+		OK,
+		NG_FULL
+	}
+
+	public INetReqFriends_sendRequest.SResponce _data;
+
+	private ulong _friendId;
+
+	public INetReqFriends_sendRequest(ulong friendId) : base(RESPONSE_CALLBACK_ID.REQUEST_FRIENDS_SENDREQUEST, "http://production.project.example/Server/v13010/Friends/sendRequest")
+	{
+		this._friendId = friendId;
+	}
+
+	protected override void OnRequest()
+	{
+		LitJson.JsonWriter jsonWriter = NetworkManager.CreateJsonText4SessionID(false);
+
+		jsonWriter.WritePropertyName("friend_id");
+		jsonWriter.Write(this._friendId);
+
+		jsonWriter.WriteObjectEnd();
+		NetworkManager.Instance.reqStartCoroitine(this.m_response_callback_id, this.m_url, jsonWriter.ToString(), true);
+	}
+
+	protected override bool OnResponce(ResponseHeader header, string dataText)
+	{
+		if (dataText == null)
+		{
+			return false;
+		}
+		this._data = LitJson.JsonMapper.ToObject<INetReqFriends_sendRequest.SResponce>(dataText);
+		return true;
+	}
+
+	public class SResponce
+	{
+		public int result;
+
+		public List<INetReqMypages_getAsyncMypageData.CFriend> friendList;
+
+		public List<INetReqMypages_getAsyncMypageData.SWaitFriendApply> friendApplyList;
+
+		public List<INetReqMypages_getAsyncMypageData.SWaitFriendReceive> friendReceiveList;
+
+		public INetReqFriends_sendRequest.RESULT eResult
+		{
+			get
+			{
+				return (INetReqFriends_sendRequest.RESULT)this.result;
+			}
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Sprite class is able to display sliced or tiled sprites.
+/// Slicing: http://en.wikipedia.org/wiki/9-slice_scaling
+/// Tiling: http://en.wikipedia.org/wiki/Tiling_(textile_art)
+/// </summary>
+
+[ExecuteInEditMode]
+public class UIFilledSprite : UISprite
+{
+	/// <summary>
+	/// Always reports Filled, whatever type is set on the base sprite.
+	/// </summary>
+	public override Type type { get { return Type.Filled; } }
+}

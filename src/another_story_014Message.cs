@@ -1,0 +1,102 @@
+using UnityEngine;
+/// <summary>
+/// メッセージスクリプト
+/// </summary>
+static public class another_story_014Message
+{
+	/// <summary>
+	/// Values are implicit and start at 0, so Message01 is 0 and Message83 is 82. Keep the labels
+	/// in numeric order with no gaps, or a label's number no longer matches its value plus one.
+	/// </summary>
+	public enum ELabels
+	{
+		another_story_014_Message01,
+		another_story_014_Message02,
+		another_story_014_Message03,
+		another_story_014_Message04,
+		another_story_014_Message05,
+		another_story_014_Message06,
+		another_story_014_Message07,
+		another_story_014_Message08,
+		another_story_014_Message09,
+		another_story_014_Message10,
+		another_story_014_Message11,
+		another_story_014_Message12,
+		another_story_014_Message13,
+		another_story_014_Message14,
+		another_story_014_Message15,
+		another_story_014_Message16,
+		another_story_014_Message17,
+		another_story_014_Message18,
+		another_story_014_Message19,
+		another_story_014_Message20,
+		another_story_014_Message21,
+		another_story_014_Message22,
+		another_story_014_Message23,
+		another_story_014_Message24,
+		another_story_014_Message25,
+		another_story_014_Message26,
+		another_story_014_Message27,
+		another_story_014_Message28,
+		another_story_014_Message29,
+		another_story_014_Message30,
+		another_story_014_Message31,
+		another_story_014_Message32,
+		another_story_014_Message33,
+		another_story_014_Message34,
+		another_story_014_Message35,
+		another_story_014_Message36,
+		another_story_014_Message37,
+		another_story_014_Message38,
+		another_story_014_Message39,
+		another_story_014_Message40,
+		another_story_014_Message41,
+		another_story_014_Message42,
+		another_story_014_Message43,
+		another_story_014_Message44,
+		another_story_014_Message45,
+		another_story_014_Message46,
+		another_story_014_Message47,
+		another_story_014_Message48,
+		another_story_014_Message49,
+		another_story_014_Message50,
+		another_story_014_Message51,
+		another_story_014_Message52,
+		another_story_014_Message53,
+		another_story_014_Message54,
+		another_story_014_Message55,
+		another_story_014_Message56,
+		another_story_014_Message57,
+		another_story_014_Message58,
+		another_story_014_Message59,
+		another_story_014_Message60,
+		another_story_014_Message61,
+		another_story_014_Message62,
+		another_story_014_Message63,
+		another_story_014_Message64,
+		another_story_014_Message65,
+		another_story_014_Message66,
+		another_story_014_Message67,
+		another_story_014_Message68,
+		another_story_014_Message69,
+		another_story_014_Message70,
+		another_story_014_Message71,
+		another_story_014_Message72,
+		another_story_014_Message73,
+		another_story_014_Message74,
+		another_story_014_Message75,
+		another_story_014_Message76,
+		another_story_014_Message77,
+		another_story_014_Message78,
+		another_story_014_Message79,
+		another_story_014_Message80,
+		another_story_014_Message81,
+		another_story_014_Message82,
+		another_story_014_Message83,
+		/// <summary>
+		/// MAX is not a dialogue line. Its value equals the label count, 83 here, and stays right
+		/// only while it is the last member.
+		/// </summary>
+		MAX
+	};
+}

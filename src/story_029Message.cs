@@ -1,0 +1,91 @@
+/// <summary>
+/// Labels for chapter 29, the last chapter here. Numbering again starts from 0.
+/// </summary>
+public static class story_029Message
+{
+	public enum ELabels
+	{
+		/// <summary>
+		/// Message01 is 0 and Message73 is 72. Append new lines just before MAX so existing values
+		/// stay stable.
+		/// </summary>
+		story_029_Message01,
+		story_029_Message02,
+		story_029_Message03,
+		story_029_Message04,
+		story_029_Message05,
+		story_029_Message06,
+		story_029_Message07,
+		story_029_Message08,
+		story_029_Message09,
+		story_029_Message10,
+		story_029_Message11,
+		story_029_Message12,
+		story_029_Message13,
+		story_029_Message14,
+		story_029_Message15,
+		story_029_Message16,
+		story_029_Message17,
+		story_029_Message18,
+		story_029_Message19,
+		story_029_Message20,
+		story_029_Message21,
+		story_029_Message22,
+		story_029_Message23,
+		story_029_Message24,
+		story_029_Message25,
+		story_029_Message26,
+		story_029_Message27,
+		story_029_Message28,
+		story_029_Message29,
+		story_029_Message30,
+		story_029_Message31,
+		story_029_Message32,
+		story_029_Message33,
+		story_029_Message34,
+		story_029_Message35,
+		story_029_Message36,
+		story_029_Message37,
+		story_029_Message38,
+		story_029_Message39,
+		story_029_Message40,
+		story_029_Message41,
+		story_029_Message42,
+		story_029_Message43,
+		story_029_Message44,
+		story_029_Message45,
+		story_029_Message46,
+		story_029_Message47,
+		story_029_Message48,
+		story_029_Message49,
+		story_029_Message50,
+		story_029_Message51,
+		story_029_Message52,
+		story_029_Message53,
+		story_029_Message54,
+		story_029_Message55,
+		story_029_Message56,
+		story_029_Message57,
+		story_029_Message58,
+		story_029_Message59,
+		story_029_Message60,
+		story_029_Message61,
+		story_029_Message62,
+		story_029_Message63,
+		story_029_Message64,
+		story_029_Message65,
+		story_029_Message66,
+		story_029_Message67,
+		story_029_Message68,
+		story_029_Message69,
+		story_029_Message70,
+		story_029_Message71,
+		story_029_Message72,
+		story_029_Message73,
+		/// <summary>
+		/// MAX is 73, equal to the number of lines. Valid values are 0 to 72, and MAX itself is
+		/// never a line.
+		/// </summary>
+		MAX,
+	};
+}

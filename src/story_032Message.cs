@@ -1,0 +1,83 @@
+/// <summary>
+/// Labels for story_032's dialogue. Member order fixes each label's int value, starting at 0.
+/// </summary>
+public static class story_032Message {
+	/// <summary>
+	/// story_032_Message01 is 0 and story_032_Message68 is 67. An insertion in the middle renumbers
+	/// everything after it.
+	/// </summary>
+	public enum ELabels {
+		story_032_Message01,
+		story_032_Message02,
+		story_032_Message03,
+		story_032_Message04,
+		story_032_Message05,
+		story_032_Message06,
+		story_032_Message07,
+		story_032_Message08,
+		story_032_Message09,
+		story_032_Message10,
+		story_032_Message11,
+		story_032_Message12,
+		story_032_Message13,
+		story_032_Message14,
+		story_032_Message15,
+		story_032_Message16,
+		story_032_Message17,
+		story_032_Message18,
+		story_032_Message19,
+		story_032_Message20,
+		story_032_Message21,
+		story_032_Message22,
+		story_032_Message23,
+		story_032_Message24,
+		story_032_Message25,
+		story_032_Message26,
+		story_032_Message27,
+		story_032_Message28,
+		story_032_Message29,
+		story_032_Message30,
+		story_032_Message31,
+		story_032_Message32,
+		story_032_Message33,
+		story_032_Message34,
+		story_032_Message35,
+		story_032_Message36,
+		story_032_Message37,
+		story_032_Message38,
+		story_032_Message39,
+		story_032_Message40,
+		story_032_Message41,
+		story_032_Message42,
+		story_032_Message43,
+		story_032_Message44,
+		story_032_Message45,
+		story_032_Message46,
+		story_032_Message47,
+		story_032_Message48,
+		story_032_Message49,
+		story_032_Message50,
+		story_032_Message51,
+		story_032_Message52,
+		story_032_Message53,
+		story_032_Message54,
+		story_032_Message55,
+		story_032_Message56,
+		story_032_Message57,
+		story_032_Message58,
+		story_032_Message59,
+		story_032_Message60,
+		story_032_Message61,
+		story_032_Message62,
+		story_032_Message63,
+		story_032_Message64,
+		story_032_Message65,
+		story_032_Message66,
+		story_032_Message67,
+		story_032_Message68,
+		/// <summary>
+		/// MAX equals the label count, 68. Append new labels before it so the count stays correct.
+		/// </summary>
+		MAX
+	};
+}

@@ -1,0 +1,85 @@
+/// <summary>
+/// Labels for story_033's dialogue. Values are implicit, so a label's number is its zero-based
+/// position in this list.
+/// </summary>
+public static class story_033Message {
+	/// <summary>
+	/// story_033_Message01 is 0 and story_033_Message69 is 68. Any insertion or deletion shifts the
+	/// later values.
+	/// </summary>
+	public enum ELabels {
+		story_033_Message01,
+		story_033_Message02,
+		story_033_Message03,
+		story_033_Message04,
+		story_033_Message05,
+		story_033_Message06,
+		story_033_Message07,
+		story_033_Message08,
+		story_033_Message09,
+		story_033_Message10,
+		story_033_Message11,
+		story_033_Message12,
+		story_033_Message13,
+		story_033_Message14,
+		story_033_Message15,
+		story_033_Message16,
+		story_033_Message17,
+		story_033_Message18,
+		story_033_Message19,
+		story_033_Message20,
+		story_033_Message21,
+		story_033_Message22,
+		story_033_Message23,
+		story_033_Message24,
+		story_033_Message25,
+		story_033_Message26,
+		story_033_Message27,
+		story_033_Message28,
+		story_033_Message29,
+		story_033_Message30,
+		story_033_Message31,
+		story_033_Message32,
+		story_033_Message33,
+		story_033_Message34,
+		story_033_Message35,
+		story_033_Message36,
+		story_033_Message37,
+		story_033_Message38,
+		story_033_Message39,
+		story_033_Message40,
+		story_033_Message41,
+		story_033_Message42,
+		story_033_Message43,
+		story_033_Message44,
+		story_033_Message45,
+		story_033_Message46,
+		story_033_Message47,
+		story_033_Message48,
+		story_033_Message49,
+		story_033_Message50,
+		story_033_Message51,
+		story_033_Message52,
+		story_033_Message53,
+		story_033_Message54,
+		story_033_Message55,
+		story_033_Message56,
+		story_033_Message57,
+		story_033_Message58,
+		story_033_Message59,
+		story_033_Message60,
+		story_033_Message61,
+		story_033_Message62,
+		story_033_Message63,
+		story_033_Message64,
+		story_033_Message65,
+		story_033_Message66,
+		story_033_Message67,
+		story_033_Message68,
+		story_033_Message69,
+		/// <summary>
+		/// MAX is 69, the number of labels above it. Keep it last so it still gives the count.
+		/// </summary>
+		MAX
+	};
+}

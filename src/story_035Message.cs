@@ -1,0 +1,88 @@
+/// <summary>
+/// Labels for story_035's dialogue. Each label's int value is its zero-based position in the list.
+/// </summary>
+public static class story_035Message {
+	/// <summary>
+	/// story_035_Message01 is 0 and story_035_Message72 is 71. Changing the order here changes
+	/// which index each name stands for.
+	/// </summary>
+	public enum ELabels {
+		story_035_Message01,
+		story_035_Message02,
+		story_035_Message03,
+		story_035_Message04,
+		story_035_Message05,
+		story_035_Message06,
+		story_035_Message07,
+		story_035_Message08,
+		story_035_Message09,
+		story_035_Message10,
+		story_035_Message11,
+		story_035_Message12,
+		story_035_Message13,
+		story_035_Message14,
+		story_035_Message15,
+		story_035_Message16,
+		story_035_Message17,
+		story_035_Message18,
+		story_035_Message19,
+		story_035_Message20,
+		story_035_Message21,
+		story_035_Message22,
+		story_035_Message23,
+		story_035_Message24,
+		story_035_Message25,
+		story_035_Message26,
+		story_035_Message27,
+		story_035_Message28,
+		story_035_Message29,
+		story_035_Message30,
+		story_035_Message31,
+		story_035_Message32,
+		story_035_Message33,
+		story_035_Message34,
+		story_035_Message35,
+		story_035_Message36,
+		story_035_Message37,
+		story_035_Message38,
+		story_035_Message39,
+		story_035_Message40,
+		story_035_Message41,
+		story_035_Message42,
+		story_035_Message43,
+		story_035_Message44,
+		story_035_Message45,
+		story_035_Message46,
+		story_035_Message47,
+		story_035_Message48,
+		story_035_Message49,
+		story_035_Message50,
+		story_035_Message51,
+		story_035_Message52,
+		story_035_Message53,
+		story_035_Message54,
+		story_035_Message55,
+		story_035_Message56,
+		story_035_Message57,
+		story_035_Message58,
+		story_035_Message59,
+		story_035_Message60,
+		story_035_Message61,
+		story_035_Message62,
+		story_035_Message63,
+		story_035_Message64,
+		story_035_Message65,
+		story_035_Message66,
+		story_035_Message67,
+		story_035_Message68,
+		story_035_Message69,
+		story_035_Message70,
+		story_035_Message71,
+		story_035_Message72,
+		/// <summary>
+		/// MAX is 72, one past the last label's value. Keep it the final member so it still equals
+		/// the count.
+		/// </summary>
+		MAX
+	};
+}

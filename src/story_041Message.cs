@@ -1,0 +1,83 @@
+/// <summary>
+/// Labels for story_041's dialogue. Numbering is implicit and positional, starting at 0.
+/// </summary>
+public static class story_041Message {
+	/// <summary>
+	/// story_041_Message01 is 0 and story_041_Message68 is 67. Inserting a label shifts every later
+	/// value.
+	/// </summary>
+	public enum ELabels {
+		story_041_Message01,
+		story_041_Message02,
+		story_041_Message03,
+		story_041_Message04,
+		story_041_Message05,
+		story_041_Message06,
+		story_041_Message07,
+		story_041_Message08,
+		story_041_Message09,
+		story_041_Message10,
+		story_041_Message11,
+		story_041_Message12,
+		story_041_Message13,
+		story_041_Message14,
+		story_041_Message15,
+		story_041_Message16,
+		story_041_Message17,
+		story_041_Message18,
+		story_041_Message19,
+		story_041_Message20,
+		story_041_Message21,
+		story_041_Message22,
+		story_041_Message23,
+		story_041_Message24,
+		story_041_Message25,
+		story_041_Message26,
+		story_041_Message27,
+		story_041_Message28,
+		story_041_Message29,
+		story_041_Message30,
+		story_041_Message31,
+		story_041_Message32,
+		story_041_Message33,
+		story_041_Message34,
+		story_041_Message35,
+		story_041_Message36,
+		story_041_Message37,
+		story_041_Message38,
+		story_041_Message39,
+		story_041_Message40,
+		story_041_Message41,
+		story_041_Message42,
+		story_041_Message43,
+		story_041_Message44,
+		story_041_Message45,
+		story_041_Message46,
+		story_041_Message47,
+		story_041_Message48,
+		story_041_Message49,
+		story_041_Message50,
+		story_041_Message51,
+		story_041_Message52,
+		story_041_Message53,
+		story_041_Message54,
+		story_041_Message55,
+		story_041_Message56,
+		story_041_Message57,
+		story_041_Message58,
+		story_041_Message59,
+		story_041_Message60,
+		story_041_Message61,
+		story_041_Message62,
+		story_041_Message63,
+		story_041_Message64,
+		story_041_Message65,
+		story_041_Message66,
+		story_041_Message67,
+		story_041_Message68,
+		/// <summary>
+		/// MAX equals the label count, 68. Keep new labels above it.
+		/// </summary>
+		MAX
+	};
+}

@@ -1,0 +1,133 @@
+/// <summary>
+/// Label identifiers for the story 047 dialogue lines. Values are implicit zero-based positions, so
+/// the list order defines each line's number.
+/// </summary>
+public static class story_047Message
+{
+    /// <summary>
+    /// The suffix moves from two digits to three at Message100. The suffix still maps to the value
+    /// by subtracting one.
+    /// </summary>
+    public enum ELabels
+    {
+        /// <summary>
+        /// Message01 is 0, Message99 is 98 and Message108 is 107.
+        /// </summary>
+        story_047_Message01,
+        story_047_Message02,
+        story_047_Message03,
+        story_047_Message04,
+        story_047_Message05,
+        story_047_Message06,
+        story_047_Message07,
+        story_047_Message08,
+        story_047_Message09,
+        story_047_Message10,
+        story_047_Message11,
+        story_047_Message12,
+        story_047_Message13,
+        story_047_Message14,
+        story_047_Message15,
+        story_047_Message16,
+        story_047_Message17,
+        story_047_Message18,
+        story_047_Message19,
+        story_047_Message20,
+        story_047_Message21,
+        story_047_Message22,
+        story_047_Message23,
+        story_047_Message24,
+        story_047_Message25,
+        story_047_Message26,
+        story_047_Message27,
+        story_047_Message28,
+        story_047_Message29,
+        story_047_Message30,
+        story_047_Message31,
+        story_047_Message32,
+        story_047_Message33,
+        story_047_Message34,
+        story_047_Message35,
+        story_047_Message36,
+        story_047_Message37,
+        story_047_Message38,
+        story_047_Message39,
+        story_047_Message40,
+        story_047_Message41,
+        story_047_Message42,
+        story_047_Message43,
+        story_047_Message44,
+        story_047_Message45,
+        story_047_Message46,
+        story_047_Message47,
+        story_047_Message48,
+        story_047_Message49,
+        story_047_Message50,
+        story_047_Message51,
+        story_047_Message52,
+        story_047_Message53,
+        story_047_Message54,
+        story_047_Message55,
+        story_047_Message56,
+        story_047_Message57,
+        story_047_Message58,
+        story_047_Message59,
+        story_047_Message60,
+        story_047_Message61,
+        story_047_Message62,
+        story_047_Message63,
+        story_047_Message64,
+        story_047_Message65,
+        story_047_Message66,
+        story_047_Message67,
+        story_047_Message68,
+        story_047_Message69,
+        story_047_Message70,
+        story_047_Message71,
+        story_047_Message72,
+        story_047_Message73,
+        story_047_Message74,
+        story_047_Message75,
+        story_047_Message76,
+        story_047_Message77,
+        story_047_Message78,
+        story_047_Message79,
+        story_047_Message80,
+        story_047_Message81,
+        story_047_Message82,
+        story_047_Message83,
+        story_047_Message84,
+        story_047_Message85,
+        story_047_Message86,
+        story_047_Message87,
+        story_047_Message88,
+        story_047_Message89,
+        story_047_Message90,
+        story_047_Message91,
+        story_047_Message92,
+        story_047_Message93,
+        story_047_Message94,
+        story_047_Message95,
+        story_047_Message96,
+        story_047_Message97,
+        story_047_Message98,
+        story_047_Message99,
+        /// <summary>
+        /// Message100 has the value 99. The three-digit suffixes do not change the numbering
+        /// pattern.
+        /// </summary>
+        story_047_Message100,
+        story_047_Message101,
+        story_047_Message102,
+        story_047_Message103,
+        story_047_Message104,
+        story_047_Message105,
+        story_047_Message106,
+        story_047_Message107,
+        story_047_Message108,
+        /// <summary>
+        /// MAX is 108, the line count. It must stay after the last label so it equals that count.
+        /// </summary>
+        MAX
+    }
+}
