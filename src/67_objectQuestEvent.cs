@@ -423,10 +423,10 @@ bool startEvent()
 {
 	// -1 means no event script is due for event quests. Any other value is the sub number of the
 	// script to start.
-	eventSubNo_ = eventFlags_.GetFirstStartFlagId((int)EventConnectData.EventType.EventQuest);
+	eventSubNo_ = eventFlags_.GetFirstStartFlagId((int)GameManager.eEventType.EventPrologue);
 	if(eventSubNo_ != -1)
 	{
-		EventParam						param	= new EventParam(GameManager.getEventToName((int)EventConnectData.EventType.EventQuest, eventSubNo_), eventFlags_, (int)EventConnectData.EventType.EventQuest, eventSubNo_ );
+		EventParam						param	= new EventParam(GameManager.getEventToName((int)GameManager.eEventType.EventPrologue, eventSubNo_), eventFlags_, (int)GameManager.eEventType.EventPrologue, eventSubNo_ );
 		BaseScreen						screen	= new screenEvent(param);
 
 		iScriptScreenId_ = SystemManager.addScreen( ref screen, "Event");
@@ -718,7 +718,7 @@ public override bool sendButtonMessage( InputReceiveParam pParam )
 	//Webviewの起動時はボタン操作を無効にする
 	if(step_ == eStep.Wait && WebView.isVisible() == false)
 	{
-		if (pParam.iId_ == (int)eButtonId.Object)
+		if (pParam.iId_ == (int)eButtonUniqueId.Quest)
 		{
 			switch ((eButtonLocalId)pParam.iLocalId_)
 			{
@@ -732,7 +732,7 @@ public override bool sendButtonMessage( InputReceiveParam pParam )
 				case eButtonLocalId.Item:
 					GameManager.playSe(GameManager.eSeType.SeType_StartNormal);
 					//ドロップ受信
-					sendMessageScreen(screenQuest.eReceiveMessage.SetStoryIndex, new object[] { EventList__[pParam.iUserValue_].id_, (int)screenQuest.ePAGE_TYPE.StoryCutting_ });
+					sendMessageScreen(screenQuest.eReceiveMessage.SetStoryIndex, new object[] { EventList__[pParam.iUserValue_].id_, (int)screenQuest.eQuestType.Event });
 					SelectQuestId_ = pParam.iUserValue_;
 					selectButton_ = eButtonLocalId.Item;
 					return true;
@@ -749,7 +749,7 @@ public override bool sendButtonMessage( InputReceiveParam pParam )
 					return true;
 			}
 		}
-		else if (pParam.iId_ == (int)eButtonId.Shortcut)
+		else if (pParam.iId_ == (int)eButtonUniqueId.System)
 		{
 			switch ((eButtonSystemLocalId)pParam.iLocalId_)
 			{
@@ -1204,7 +1204,7 @@ void CreateEventList()
 
 		//dropdata表示
 		addBonusData( TmpBom.getManageGameObject((int)EUiButtonObject.TagLabel).GetComponent<UILabel>(), null,
-			TmpBom.getManageGameObject((int)EUiButtonObject.Tag), EventList__[i].QuestDataOrg_.bonus_data);
+			TmpBom.getManageGameObject((int)EUiButtonObject.Tag), EventList__[i].QuestDataOrg_.bonus_data, null);
 
 
 		switch(EventList__[i].key_type_)

@@ -1,5 +1,4 @@
 using System;
-using B2Network;
 
 public class ArenaMenuTimer
 {

@@ -11,6 +11,8 @@ public class BaseObject
 	///////////////////////////////////////////////////
 	// メンバ
 	//////////////////////////////////////////////////
+    //オブジェクトＩＤなし (addObject が失敗した時の値)
+    public const UInt32 ID_NULL = 0;
     //オブジェクトＩＤ
     protected UInt32 iObjectId_;
     //親オブジェクトＩＤ
@@ -530,7 +532,7 @@ public class BaseObject
 	//オブジェクトを追加
 
 	//オブジェクトを追加
-	protected UInt32 addObject(BaseObject pObj, GameObject pRootObject)
+	protected UInt32 addObject(BaseObject pObj, GameObject pRootObject = null)
     {
         return this.addObject(pObj, pRootObject, true, 0);
     }

@@ -164,7 +164,7 @@ public class BaseScreen
 		return iListObjectUniqueId_;
 	}
 	//------------------------------------------------------
-	public uint addObject( BaseObject pObj, GameObject pRootObject )
+	public uint addObject( BaseObject pObj, GameObject pRootObject = null )
 	{
 		return addObject( pObj, pRootObject, 0 );
 	}

@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Module;
 using UnityEngine;
 
 public class objectBattleMenuGiveUp : Base2DObject

@@ -1,5 +1,4 @@
 using KopiLua;
-using MiniJSON;
 using System;
 using System.Security.Cryptography;
 using UnityEngine;

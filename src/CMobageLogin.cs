@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using MobageUnity;
 
 public class CMobageLogin
 {

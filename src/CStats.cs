@@ -4,6 +4,13 @@
 /// </summary>
 public class CStats:System.Collections.Generic.Dictionary<uint, string>
 {
+	// 図鑑の状態 (0:未発見)
+	public enum BOOK_STATE
+	{
+		READ = 1,		// 見た(未所持)
+		UNLOCKED = 2,	// 手に入れた
+	}
+
 	public CStats()
 		: base()
 	{

@@ -657,6 +657,14 @@ public class CommonDialog : Base2DObject
 		}
 	}
 
+	// ボタンの並び(setupDialog に渡した文字列の順). result、setButtonType、setBackButton の番号.
+	public enum eButtonID
+	{
+		Left = 0,
+		Right,
+		Num
+	}
+
 	public enum ButtonType
 	{
 		Default = 0,

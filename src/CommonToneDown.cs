@@ -60,7 +60,7 @@ public class CommonToneDown : Base2DObject
 		}
 
 		// The object id is in the name so each tone-down gets its own fade instance.
-		halfFadeObject_ = ui00Dialog.getManageObject(DefineUi.ManageObjectPart.FadeHalf, "FadeHalf_" + iObjectId_);
+		halfFadeObject_ = ui00Dialog.getManageObject((int)EUi00DialogObject.FadeHalf, "FadeHalf_" + iObjectId_);
 		uint halfFadeId = addObject(halfFadeObject_, halfFadeObject_.getRootGameObject(), true);
 		screen.initializeImmediate(halfFadeId);
 		Utility.setGameObjectHierarchyParentFixTransform(halfFadeObject_.getGameObject(), getGameObject());
@@ -102,7 +102,7 @@ public class CommonToneDown : Base2DObject
 	{
 		CommonDialogManageObject ui00Dialog = GameManager.getScreenResident().getUi00Dialog();
 
-		setRootGameObject(ui00Dialog.getManageGameObject(DefineUi.ManageObjectPart.Base));
+		setRootGameObject(ui00Dialog.getManageGameObject((int)EUi00DialogObject.DialogRoot));
 		setUsedGameObjectName("window_" + iObjectId_, true);
 
 		base._initialize();

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using Game;
 using Mobage;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Common.GlobalWork;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Arena skill cut-in: one portrait slot plus a skill-name banner whose in/out animations are

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Ability;
-using Ability.GameArena;
 using Common;
-using Master;
 
 /**
   @class GameArenaCockpitManager

@@ -62,7 +62,7 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 		MessageManager messageMgr = SystemManager.getMessageManager();
 		requestButton = raidTop.findChildObjectPath("button-request_anchor");
 		UILabel requestLabel = requestButton.findChildObjectPath(new string[] { "button-request", "button-request_bg", "button-request_label" }).GetComponent<UILabel>();
-		requestLabel.text = messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_REQUEST);
+		requestLabel.text = messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_HELP_REQUEST);
 
 		// Every part gets the shared play mode manager and cockpit root before its own Setup,
 		// because each Setup looks up its widgets under m_raidTop.
@@ -244,8 +244,8 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 
 			MessageManager messageMgr = SystemManager.getMessageManager();
 			m_message = new string[(int)Message.MAX];
-			m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_RANK);
-			m_message[(int)Message.POINT]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_POINT);
+			m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_RANK);
+			m_message[(int)Message.POINT]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_POINT);
 		}
 
 		public override void BattleStart()
@@ -521,14 +521,14 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 				historyPlate_[i].iconResourceId		= 0;
 				historyPlate_[i].unitId				= 0;
 				m_message = new string[(int)Message.MAX];
-				m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_RANK);
+				m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_RANK);
 
 				historyPlate_[i].top.SetActive(false);
 			}
 			// Plate.Max marks that no plate has been shown yet, so the first entry hides nothing.
 			activePlate_ = Plate.Max;
 			m_message = new string[(int)Message.MAX];
-			m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_RANK);
+			m_message[(int)Message.RANK]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_RANK);
 
 			top.SetActive(false);
 		}
@@ -857,10 +857,10 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 
 			MessageManager messageMgr = SystemManager.getMessageManager();
 			m_message = new string[(int)Message.MAX];
-			m_message[(int)Message.TIME_JSON]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_TIME);
-			m_message[(int)Message.TIME_1]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_TIME_1);
-			m_message[(int)Message.TIME_2]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_TIME_2);
-			m_message[(int)Message.TIME_3]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_TIME_3);
+			m_message[(int)Message.TIME_JSON]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_TIME_JSON);
+			m_message[(int)Message.TIME_1]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_TIME_1);
+			m_message[(int)Message.TIME_2]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_TIME_2);
+			m_message[(int)Message.TIME_3]			= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_TIME_3);
 
 			// The TIME message is a JSON int array of second thresholds. At least two values are
 			// needed, in descending order: time at or above [0] uses TIME_1, at or above [1] uses
@@ -922,10 +922,10 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 
 			MessageManager messageMgr = SystemManager.getMessageManager();
 			m_message = new string[(int)Message.MAX];
-			m_message[(int)Message.PARTY_COUNT]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_PARTY_COUNT);
-			m_message[(int)Message.PARTY_COUNT_06]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_PARTY_COUNT_06);
-			m_message[(int)Message.PARTY_COUNT_10]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_PARTY_COUNT_10);
-			m_message[(int)Message.PARTY_COUNT_15]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_PARTY_COUNT_15);
+			m_message[(int)Message.PARTY_COUNT]		= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_PARTY_COUNT);
+			m_message[(int)Message.PARTY_COUNT_06]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_PARTY_COUNT_06);
+			m_message[(int)Message.PARTY_COUNT_10]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_PARTY_COUNT_10);
+			m_message[(int)Message.PARTY_COUNT_15]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_PARTY_COUNT_15);
 
 			countText.text = string.Empty;
 		}
@@ -989,8 +989,8 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 
 			MessageManager messageMgr = SystemManager.getMessageManager();
 			m_message = new string[(int)Message.MAX];
-			m_message[(int)Message.ENEMY_LV]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_ENEMY_LV);
-			m_message[(int)Message.ENEMY_HP]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)Battle.eMessage.RAID_ENEMY_HP);
+			m_message[(int)Message.ENEMY_LV]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_ENEMY_LV);
+			m_message[(int)Message.ENEMY_HP]	= messageMgr.getMessage(EResourceMessage.BATTLE, (int)battleMessage.ELabels.RAID_COCKPIT_BOSS_HP);
 
 			UpdateTargetHp(null);
 		}
@@ -1290,7 +1290,7 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 				// 画像読み込み
 				if (!setTexFlag && texResourceId != 0 && ResourceManager.isLoaded(texResourceId))
 				{
-					Texture2D texture = ResourceManager.getTexture(texResourceId);
+					Texture2D texture = (Texture2D)ResourceManager.getTexture(texResourceId);
 					GameObject unitIcon = root.findChildObjectPath("unit_icon_anim/unit_icon_t");
 					UITexture uiTexture = unitIcon.GetComponent<UITexture>();
 					uiTexture.mainTexture = texture;
@@ -1387,7 +1387,7 @@ public class GameBattleRaidCockpitManager : GameBattleCockpitManager
 					// すぐに読み込んでいたら即反映する
 					if (!setTexFlag && texResourceId != 0 && ResourceManager.isLoaded(texResourceId))
 					{
-						Texture2D texture = ResourceManager.getTexture(texResourceId);
+						Texture2D texture = (Texture2D)ResourceManager.getTexture(texResourceId);
 						GameObject unitIcon = root.findChildObjectPath("unit_icon_anim/unit_icon_t");
 						UITexture uiTexture = unitIcon.GetComponent<UITexture>();
 						uiTexture.mainTexture = texture;

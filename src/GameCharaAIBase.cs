@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using MasterData;
 using KopiLua;
 using Game;
 
@@ -10,7 +9,7 @@ using Game;
 /// AIデータを生成する大本の親クラスです。
 /// 共通のオーバーライドできる関数とヘルパー的な関数を定義します。
 /// </summary>
-public class GameCharaAIBase : Game.GameObj
+public class GameCharaAIBase : GameObj
 {
 	public class TurnHistory
 	{
@@ -32,6 +31,28 @@ public class GameCharaAIBase : Game.GameObj
 			this.attackId = new List<Game.Utility.AttackId>();
 			damageHistory = new List<DamageHistory>();
 		}
+	}
+
+	/// <summary>
+	/// スキルの使用状況
+	/// </summary>
+	public enum SkillState
+	{
+		nomal,			///< 通常
+		skillDown,		///< 弱体中
+		skillFine,		///< 強化中
+	}
+
+	/// <summary>
+	/// 技の種類（AttackIdと同じ並び）
+	/// </summary>
+	public enum SkillKind
+	{
+		NomalAttack = 0,
+		Skill_1,
+		Skill_2,
+		Skill_3,
+		Skill_4,
 	}
 
 	public class DamageHistory
@@ -279,6 +300,26 @@ public class GameCharaAIBase : Game.GameObj
 	}
 
 	/// <summary>
+	/// 攻撃履歴の初期化：ターン履歴がまだ無ければ作る（最初のNewTurnStartの前でも記録できる）
+	/// </summary>
+	/// <param name="clearTurn">残すターン数</param>
+	protected void InitAttackHistory( int clearTurn )
+	{
+		if ( this.m_turnHistory.Count == 0 )
+		{
+			this.StartTurnHistory( clearTurn );
+		}
+	}
+
+	/// <summary>
+	/// 攻撃履歴を記録
+	/// </summary>
+	protected void AddAttackHistory( Utility.AttackId attackId )
+	{
+		this.AddTurnHistory( attackId );
+	}
+
+	/// <summary>
 	/// メンバーの行動記録登録を有効にします：通常時に実行すると記録してワザ５の時に読み込む
 	/// </summary>
 	protected void EnableSetAgreeFlag()
@@ -500,7 +541,7 @@ public class GameCharaAIBase : Game.GameObj
 	/// </summary>
 	/// <param name="id">取得する攻撃ID</param>
 	/// <param name="turn">最新のターンから何ターン分を参照するか</param>
-	protected int GetAttackNum( Game.Utility.AttackId id, int turn )
+	protected int GetAttackNum( Game.Utility.AttackId id, int turn = int.MaxValue )
 	{
 		int					num				= 0;
 		for ( int i = 0; i < turn; i++ )

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 using Global = Common.Global;
 
 /// <summary>

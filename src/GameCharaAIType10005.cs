@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.Define;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Enemy profile whose skill chance rises as its own party shrinks and its health drops. Compared

@@ -1,4 +1,4 @@
-using Game.Utility;
+using static Game.Utility;
 using UnityEngine;
 
 /// <summary>

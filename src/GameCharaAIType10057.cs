@@ -1,5 +1,5 @@
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.Define;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Enemy profile making two attacks per turn, each with a 30% Skill_1 roll.

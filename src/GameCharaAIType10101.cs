@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.Define;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Enemy profile using a fixed 30% skill chance on a full gauge. Its row weights fall from 10 to 1,

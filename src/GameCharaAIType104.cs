@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.Define;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Enemy profile making a single attack. Skill_1 is unlocked once its health is at 70% or below.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.Define;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Enemy profile making one attack, with a 75% chance of a second.

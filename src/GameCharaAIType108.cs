@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Attack;
-using Game.AttackData;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 ///  キャラAI

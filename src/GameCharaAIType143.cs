@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// BattleAIType143

@@ -1,10 +1,8 @@
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 using System.Collections.Generic;
-using Battle;
-using GlobalWorkID;
 using Common;
-using Common.GlobalWork;
+using static Common.GlobalWork;
 
 //=========================================================================
 /// <summary>

@@ -1,15 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Battle;
-using GlobalWorkID;
-using GamePartyControlID;
-using GameCharaControlID;
-using Game.Utility;
+using static Game.Utility;
 
 using Common;
-using Common.GlobalWork;
-using Common.DebugLog;
-using Common.CommonTools;
+using static Common.GlobalWork;
 
 //=========================================================================
 /// <summary>

@@ -1,16 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Battle;
-using GlobalWorkID;
-using GamePartyControlID;
-using GameCharaControlID;
-using Game.Utility;
+using static Game.Utility;
 
 using Common;
-using Common.GlobalWork;
-using Common.DebugLog;
-using Common.CommonTools;
+using static Common.GlobalWork;
 
 //=========================================================================
 /// <summary>

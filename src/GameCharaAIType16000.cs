@@ -2,8 +2,8 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Fixed timetable: Skill_1 on turn 1 and on every tenth turn, Skill_2 on turns 11, 21 …, Normal

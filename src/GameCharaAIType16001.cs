@@ -2,8 +2,8 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Skill_1 on turns 10, 20 …, Skill_2 on turns 1, 11, 21 …, Normal otherwise.

@@ -2,8 +2,8 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Same timetable as type 16001, but with two actions per turn.

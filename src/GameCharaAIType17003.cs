@@ -2,8 +2,8 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// 敵AI: 17003

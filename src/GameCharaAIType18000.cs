@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
-using Galvitia;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI with a one-time Skill_3 once HP falls to DANGEROUS_HP_RATE percent or lower; other

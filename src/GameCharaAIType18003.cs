@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
-using Galvitia;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Same logic as GameCharaAIType18000 with a 25% HP threshold, the earliest trigger of the four.

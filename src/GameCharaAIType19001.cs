@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
-using Galvitia;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Same as GameCharaAIType19000, but it turns angry when 2 or fewer of its party are alive.

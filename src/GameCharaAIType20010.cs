@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
-using Galvitia;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI whose one-time Skill_2 flag is kept in shared save slot 0, so it outlives this

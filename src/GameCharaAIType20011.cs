@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
-using Galvitia;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Same as GameCharaAIType20010, but with three actions, rising to five when it is the last one

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Enemy rule set with two actions per turn, three when it is the last one alive; a one-time
 /// Skill_2 fires when it is left alone.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Same rules as 20012, but with three actions per turn, or five when it is the last one alive.
 /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Two actions a turn with no saved state; the choice rests only on chance and past use.
 /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// On the second action of a turn it may pick a skill based on the buff count that slots 0 and 1
 /// hold.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Keeps a signed buff count in slot 0 and the number of living allies in slot 1, which other rule
 /// sets read.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.Global;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Keeps no state of its own, but writes slot 2 as 1 and its living ally count into slot 1.
 /// </summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Global;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// A betting cycle saved across turns: normal, bet, wait for two turns, judge, then back to normal.
 /// Losing an ally switches to shock and then lonely, and it stays lonely.

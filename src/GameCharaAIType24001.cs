@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Global;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 /// <summary>
 /// Same betting cycle as 24000, but the wait phase lasts three turns instead of two.
 /// </summary>

@@ -1,7 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 
 /// <summary>
 /// Watermelon routine: picks a phase from how many allies are alive and whether that count changed

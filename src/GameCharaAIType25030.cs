@@ -1,7 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 
 /// <summary>
 /// One action per turn, two when own health is at or below 30 percent, with a skill that rotates on

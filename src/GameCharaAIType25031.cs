@@ -1,7 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 
 /// <summary>
 /// One action per turn, using Skill_1 to Skill_8 in turn order on an 8-turn cycle.

@@ -1,7 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 
 /// <summary>
 /// Acts once for each living ally, with one skill slot rotating as in slot 0; uses Skill_1 to

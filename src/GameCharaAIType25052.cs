@@ -1,7 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Utility;
+using static Game.Utility;
 
 /// <summary>
 /// Single-survivor counterpart of 25051, using Skill_5 to Skill_8 by turn; it returns to 25050 when

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Common.GlobalWork;
+using static Common.GlobalWork;
 /// <summary>
 /// Data: game_chara_status_ai_data
 /// 大切な方　AIタイプ

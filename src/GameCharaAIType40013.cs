@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Same pattern as the 2-attack variant but with three attacks per turn; the sequence move can only

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// Two attacks per turn, with sequence moves spaced at least 5 turns apart.

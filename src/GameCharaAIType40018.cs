@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// One attack per turn on a 3-turn cycle; it also counters party species damage buffs with Skill_5

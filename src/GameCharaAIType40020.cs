@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Common;
-using Game.ResulteData;
-using Game.Utility;
+using PartyCharaID = Common.GlobalWork.PartyCharaID;
+using static Game.Utility;
 
 /// <summary>
 /// AI 40020

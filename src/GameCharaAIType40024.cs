@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI that acts once per turn. From the second turn on, that action becomes a staged skill,

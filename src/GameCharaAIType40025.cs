@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI that acts twice per turn. From the second turn on, its second action becomes a staged

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI that acts three times per turn. From the second turn on, its third action becomes a

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using Game.Utility;
-using Common.GlobalWork;
+using static Game.Utility;
+using static Common.GlobalWork;
 
 /// <summary>
 /// Enemy AI that acts twice per turn on a three-turn loop. Turn 1 ends with the staged skill, turn

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Common.GlobalWork;
+using static Common.GlobalWork;
 
 /// <summary>
 /// ポイズンのAIを定義します。

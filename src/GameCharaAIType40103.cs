@@ -1,10 +1,7 @@
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using System.Collections.Generic;
-using Common.Utility;
-using Common.Component;
-using Game.Utility;
+using static Game.Utility;
 using UnityEngine;
-using Common.Table;
 
 /// <summary>
 /// Boss AI that cycles makeDying, declare and strongAttack. The step, the turns since the last step

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Common.Struct;
-using Common.GlobalWork;
-using Game.Utility;
-using Game.AiData;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// AIデータ

@@ -1,9 +1,8 @@
 using UnityEngine;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 using Game;
 using System.Collections.Generic;
-using Parameter;
 using System;
 
 /// <summary>
@@ -116,7 +115,7 @@ public partial class GameCharaManager : GameManagerBase {
             GameCharaStatus.ParamData charaParam = GetCharaParam(partySide, (PartyCharaID)i);
             if (!charaParam.enable) continue;
             if (charaParam.dead) continue;
-            SetMotion(partySide, (PartyCharaID)i, MotionID.Move, UnityEngine.WrapMode.Loop);
+            SetMotion(partySide, (PartyCharaID)i, MotionID.Move, UnityEngine.WrapMode.Loop, 0.2f);
         }
     }
 
@@ -675,7 +674,7 @@ public partial class GameCharaManager : GameManagerBase {
     private void SpRecordRenew(Common.GlobalWork.PartySideType partySide, PartyCharaID partyCharaId, int spNum) {
         // Navi and Raid save per-battle skill counts; every other mode only bumps the unsaved
         // arena count.
-        if (s_gamePlayMode == PlayMode.Navi || s_gamePlayMode == PlayMode.Raid) {
+        if (s_gamePlayMode == PlayMode.Normal || s_gamePlayMode == PlayMode.Raid) {
             GameScreen.RecordDataSaveBase recordDataSaveBase = s_gameScreen.GetRecordDataSaveBaseData();
             if (recordDataSaveBase != null) {
                 if (spNum >= 5) {

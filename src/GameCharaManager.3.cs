@@ -55,7 +55,7 @@ public partial class GameCharaManager : GameManagerBase
 					chara = enemy;
 
 					// 적 정보 표시
-					if (					 Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Main
+					if (					 Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Normal
 						||					 Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Raid )
 					{
 						GameCharaStatus.ParamData							param;
@@ -696,6 +696,12 @@ public partial class GameCharaManager : GameManagerBase
 		locationId = GetCharaLocation(partySide, partyCharaId);
 
 		return GetCharaStartPosVector3(partySide, locationId, moveInOffset);
+	}
+
+	// 立ち位置の情報（座標とタッチ判定の半径）
+	public CharaPosEntry GetCharaPosEntry(Common.GlobalWork.PartySideType partySide, Common.GlobalWork.PartyCharaID location)
+	{
+		return new CharaPosEntry(GetCharaStartPosVector3(partySide, location), 40.0f, 60.0f);
 	}
 
 	// 전투 현재 위치

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Common.GlobalWork;
-using Game.Utility;
+using static Common.GlobalWork;
+using static Game.Utility;
 
 /// <summary>
 /// ゲームキャラクター管理
@@ -133,40 +133,42 @@ public partial class GameCharaManager : GameManagerBase
 
 		for (int speciesCount = 0; speciesCount < 8; speciesCount++)
 		{
+			// SpeciesDamageUp1～8（1と2の間にAttributeFix、ConditionDamageUpが入っている）
+			EffectCategoryType speciesCategory = (speciesCount == 0) ? EffectCategoryType.SpeciesDamageUp1 : EffectCategoryType.SpeciesDamageUp2 + (speciesCount - 1);
 			// A type of zero or less skips that slot, so its value stays 0. Callers pass unused
 			// species slots this way.
 			if (type1 > 0 )
 			{
 				// 増加
-				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], (EffectCategoryType.SpeciesDamageUp__Start + speciesCount), type1);
+				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], speciesCategory, type1);
 				val1 += (float)m_paramCorrection1.GetTotal();
 			}
 
 			if (type2 > 0 )
 			{
 				// 増加
-				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], (EffectCategoryType.SpeciesDamageUp__Start + speciesCount), type2);
+				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], speciesCategory, type2);
 				val2 += (float)m_paramCorrection1.GetTotal();
 			}
 
 			if (type3 > 0 )
 			{
 				// 増加
-				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], (EffectCategoryType.SpeciesDamageUp__Start + speciesCount), type3);
+				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], speciesCategory, type3);
 				val3 += (float)m_paramCorrection1.GetTotal();
 			}
 
 			if (type4 > 0 )
 			{
 				// 増加
-				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], (EffectCategoryType.SpeciesDamageUp__Start + speciesCount), type4);
+				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], speciesCategory, type4);
 				val4 += (float)m_paramCorrection1.GetTotal();
 			}
 
 			if (type5 > 0 )
 			{
 				// 増加
-				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], (EffectCategoryType.SpeciesDamageUp__Start + speciesCount), type5);
+				m_paramCorrection1 = CalcSkillAndEquip(myPartySide, myPartyCharaId, tgtPartySide, tgtPartyCharaId, m_skillAndEquipConditionHashSet[(int)CalcSkillAndEquipConditionHashSetType.SpeciesDamageUp], speciesCategory, type5);
 				val5 += (float)m_paramCorrection1.GetTotal();
 			}
 		}

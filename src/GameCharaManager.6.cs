@@ -3,19 +3,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using Global = Server.Utility.Global;
-using Constant = Server.Utility.Constant;
 
 using GlobalWork = Common.GlobalWork;
-using ModelMotionID = Common.ModelMotionID;
-using MotionCategory = Common.MotionCategory;
-using Utility = Game.Utility;
-using EffectRoot = Game.EffectRoot;
-using GameModel = Game.GameModel;
-using MESCameraBehaviour = Game.MESCameraBehaviour;
-using NGUIAnchorController = Game.NGUIAnchorController;
-using UtilityMod = Game.UtilityMod;
-using BaseScreen = Game.BaseScreen;
 
 // ゲームキャラ管理
 public partial class GameCharaManager : GameManagerBase

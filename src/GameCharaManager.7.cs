@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.Define;
-using Common.Script;
-using GameCharaStatus;
+using static GameCharaStatus;
 
 public partial class GameCharaManager : GameManagerBase
 {
@@ -207,7 +205,7 @@ public partial class GameCharaManager : GameManagerBase
                                 // selects the condition two places after AttributeAdd_Fire. A
                                 // local_id outside that run maps to whichever condition sits at
                                 // that offset.
-                                checkCondition = (Game.Utility.conditionType)(Game.Utility.conditionType.AttributeAdd_Fire + itemEffect.local_id);
+                                checkCondition = (Game.Utility.conditionType)(Game.Utility.conditionType.AttributeAddRed + itemEffect.local_id);
                                 effectType = 3;		// レートも同じか
                             }
                             break;
@@ -733,7 +731,7 @@ public partial class GameCharaManager : GameManagerBase
                                 // This uses the same offset scheme as AttributeAdd. The
                                 // AttributeFix_ conditions must stay consecutive from
                                 // AttributeFix_Fire.
-                                checkCondition = (Game.Utility.conditionType)((int)Game.Utility.conditionType.AttributeFix_Fire + itemEffect.local_id);
+                                checkCondition = (Game.Utility.conditionType)((int)Game.Utility.conditionType.AttributeFixRed + itemEffect.local_id);
                                 effectType = 3;		// レートも同じか
                             }
                             break;
@@ -741,7 +739,7 @@ public partial class GameCharaManager : GameManagerBase
                             {
                                 // The AttributeDamageUp_ conditions must stay consecutive from
                                 // AttributeDamageUp_Fire, and local_id is the offset.
-                                checkCondition = (Game.Utility.conditionType)((int)Game.Utility.conditionType.AttributeDamageUp_Fire + itemEffect.local_id);
+                                checkCondition = (Game.Utility.conditionType)((int)Game.Utility.conditionType.AttributeRedDamageUp + itemEffect.local_id);
                                 effectType = 3;		// レートも同じか
                             }
                             break;

@@ -676,11 +676,4 @@ public partial class GameCharaManager : GameManagerBase
         OpenGuide = 4,
         Max = 5,
     }
-
-    private struct TargetSort
-    {
-        public int virtualHp;
-        public int hpNow;
-        public bool isTarget;
-    }
 }

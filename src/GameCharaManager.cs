@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using Common;
-using Game.MoveScreen2D;
 
 /// <summary>
 /// ゲームキャラマネージャー.

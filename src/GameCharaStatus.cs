@@ -781,7 +781,7 @@ public class GameCharaStatus : GameObj
 				if( Game.Utility.s_gameScreen.IsSkillInfinity() ){
 					// Infinity takes precedence over both reset and the runaway block, so the
 					// gauge stays full while it lasts.
-					spNow = responceBattleUnitData.skill_gauge_max;
+					spNow = (float)responceBattleUnitData.skill_gauge_max;
 				}
 				//リセット
 				else if( reset ){
@@ -807,7 +807,7 @@ public class GameCharaStatus : GameObj
 					if( spNow <= 0 ){
 						spNow = 0;
 					} else if( spNow > responceBattleUnitData.skill_gauge_max ){
-						spNow = responceBattleUnitData.skill_gauge_max;
+						spNow = (float)responceBattleUnitData.skill_gauge_max;
 						if( !isSpMax ){
 							SystemManager.getSoundManager().PlaySe( Adx2CueID.CueID.CRI_DOWNLOAD_008_BAT_SKILLGAGE_MAX );
 						}
@@ -858,7 +858,7 @@ public class GameCharaStatus : GameObj
 		{
 			INetReqQuests_decideQuest.SBattleUnit	responceBattleUnitData = charaObj.GetResponceUnit();
 			if( responceBattleUnitData != null ){
-				return responceBattleUnitData.skill_gauge_max;
+				return (float)responceBattleUnitData.skill_gauge_max;
 			}
 			return 0;
 		}

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Common;
 using Game;
-using Gsc.App;
 
 public class GameCockpitChara : GameCockpitBase
 {

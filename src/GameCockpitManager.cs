@@ -218,7 +218,7 @@ public class GameCockpitManager : GameManagerBase
 		GameObject add = null;
 
 		m_cockpitScrollObject = new GameObject( "scroll_object" );
-		global::Utility.setGameObjectHierarchyParent( m_cockpitScrollObject, m_panelObj );
+		global::Game.Utility.setGameObjectHierarchyParent( m_cockpitScrollObject, m_panelObj );
 		m_cockpitScrollObject.transform.localPosition = Vector3.zero;
 		m_cockpitScrollObject.transform.localScale = Vector3.one;
 
@@ -1271,7 +1271,7 @@ public class GameCockpitManager : GameManagerBase
 				m_parent = root;
 			}else{
 				m_parent = new GameObject( parentName );
-				global::Utility.setGameObjectHierarchyParent( m_parent, root );
+				global::Game.Utility.setGameObjectHierarchyParent( m_parent, root );
 				m_parent.transform.localPosition = Vector3.zero;
 				m_parent.transform.localScale = Vector3.one;
 				m_parent.transform.localRotation = Quaternion.identity;

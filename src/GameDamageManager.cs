@@ -1190,11 +1190,11 @@ public class GameDamageManager : GameManagerBase
                             // equals the target's attribute.
                             for (int i = 0; i < 5; ++i)
                             {
-                                if (attackParamData.CheckCondition(Game.Utility.conditionType.AttributeDamageUp1 + i))
+                                if (attackParamData.CheckCondition(Game.Utility.conditionType.AttributeRedDamageUp + i))
                                 {
-                                    if (attackParamData.GetConditionParam(Game.Utility.conditionType.AttributeDamageUp1 + i).localId == targetUnit.attribute)
+                                    if (attackParamData.GetConditionParam(Game.Utility.conditionType.AttributeRedDamageUp + i).localId == targetUnit.attribute)
                                     {
-                                        attributeDamageUp += attackParamData.GetConditionParam(Game.Utility.conditionType.AttributeDamageUp1 + i).rate;
+                                        attributeDamageUp += attackParamData.GetConditionParam(Game.Utility.conditionType.AttributeRedDamageUp + i).rate;
                                     }
                                 }
                             }
@@ -1313,7 +1313,7 @@ public class GameDamageManager : GameManagerBase
                             {
                                 // AttributeDamageDown conditions are assumed to sit in attribute
                                 // order from Red, offset by the attack attribute value.
-                                Game.Utility.conditionType attrDamageDown = (Game.Utility.conditionType)((byte)Game.Utility.conditionType.AttributeDamageDownRed + (int)paramDamageData.attackAttr);
+                                Game.Utility.conditionType attrDamageDown = (Game.Utility.conditionType)((byte)Game.Utility.conditionType.AttributeReductionRed + (int)paramDamageData.attackAttr);
                                 if (targetParamData.CheckCondition(attrDamageDown))
                                 {
                                     damageVal -= damageVal * targetParamData.GetConditionParam(attrDamageDown).rate;
@@ -2265,7 +2265,7 @@ public class GameDamageManager : GameManagerBase
                         for (int i = 0; i < paramDamageData.damageTargetList.Count; i++)
                         {
                             targetParamData = m_charaManager.GetCharaParam(paramDamageData.targetSide, paramDamageData.damageTargetList[i]);
-                            targetParamData.AddCondition((Game.Utility.conditionType.AttributeDamageUp1 + effect.local_id), effect.param / 10000.0f, effect.turn_cnt, effect.local_id, true);
+                            targetParamData.AddCondition((Game.Utility.conditionType.AttributeRedDamageUp + effect.local_id), effect.param / 10000.0f, effect.turn_cnt, effect.local_id, true);
                         }
                     }
                     break;
@@ -2400,7 +2400,7 @@ public class GameDamageManager : GameManagerBase
                     for (int i = 0; i < paramDamageData.damageTargetList.Count; i++)
                     {
                         targetParamData = m_charaManager.GetCharaParam(paramDamageData.targetSide, paramDamageData.damageTargetList[i]);
-                        targetParamData.AddCondition((Game.Utility.conditionType.AttributeDamageDownRed + effect.local_id), effect.param / 10000.0f, effect.turn_cnt, effect.local_id, true);
+                        targetParamData.AddCondition((Game.Utility.conditionType.AttributeReductionRed + effect.local_id), effect.param / 10000.0f, effect.turn_cnt, effect.local_id, true);
                     }
                     break;
             }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Common.Log;
-using Common.Struct;
-using Common.GlobalWork;
+using static Common.GlobalWork;
 using Game;
 
 /// <summary>

@@ -240,7 +240,7 @@ public class GameDamageRequestOne : BaseLayer
 			if ( m_attackSide == Common.GlobalWork.PartySideType.Friend && m_damageData.targetSide != Common.GlobalWork.PartySideType.Friend ) {
 
 				//削ったHPの割合から、このヒットでドロップする数を計算しておく
-				if (Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Endur || Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Raid) {
+				if (Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Normal || Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Raid) {
 					float rate;
 					int droMoney;
 					int dropMoneySave;
@@ -535,7 +535,7 @@ public class GameDamageRequestOne : BaseLayer
 			// record, which is only written when it exists.
 			if ( m_attackSide == Common.GlobalWork.PartySideType.Friend ) {
 				m_damageManager.m_totalDamageOfTurn += damageVal;
-				if (Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Endur || Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Raid) {
+				if (Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Normal || Game.Utility.s_gamePlayMode == Game.Utility.PlayMode.Raid) {
                     var recordDataSaveBase = Game.Utility.s_gameScreen.GetRecordDataSaveBaseData();
 					if ( recordDataSaveBase != null ) {
 						if ( recordDataSaveBase.maxdamage_per_turn < m_damageManager.m_totalDamageOfTurn ) {

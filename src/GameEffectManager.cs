@@ -125,7 +125,7 @@ public class GameEffectManager : GameManagerBase {
         return true;
 	}
 
-	public void CreateEffect(int effectNo, Common.GlobalWork.PartySideType partySide, Common.GlobalWork.PartyCharaID partyCharaId, bool reverse, Common.GlobalWork.JointType joint = Common.GlobalWork.JointType.Effect)
+	public void CreateEffect(int effectNo, Common.GlobalWork.PartySideType partySide, Common.GlobalWork.PartyCharaID partyCharaId, bool reverse = false, Common.GlobalWork.JointType joint = Common.GlobalWork.JointType.Effect)
 	{
  		Vector3	pos;
 		if(partySide == Common.GlobalWork.PartySideType.None)

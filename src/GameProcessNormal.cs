@@ -1019,7 +1019,7 @@ public class GameProcessNormal : GameProcessBase
 								for( var _id = m_charaManager.GetAttackInputPartyChara() ; _id > _inputCharaId ; _id = _id - 1 ){
 
 									if( Game.Utility.s_gameScreen.IsTutorial() == true ){
-										if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.None && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Normal && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
+										if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.All && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Normal && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
 											continue;
 										}else if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != Common.GlobalWork.PartyCharaID.None ){
 											if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != m_charaManager.GetAttackInputPartyChara() ){
@@ -1112,7 +1112,7 @@ public class GameProcessNormal : GameProcessBase
 						_inputDecide = true;
 
 						if( Game.Utility.s_gameScreen.IsTutorial() == true ){
-							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.None && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Normal && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
+							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.All && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Normal && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
 								break;
 							}else if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != Common.GlobalWork.PartyCharaID.None ){
 								if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != m_charaManager.GetAttackInputPartyChara() ){
@@ -1142,7 +1142,7 @@ public class GameProcessNormal : GameProcessBase
 						_inputDecide = true;
 
 						if( Game.Utility.s_gameScreen.IsTutorial() == true ){
-							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.None && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Guard ){
+							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.All && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Guard ){
 								break;
 							}
 						}
@@ -1166,7 +1166,7 @@ public class GameProcessNormal : GameProcessBase
 						
 
 						if( Game.Utility.s_gameScreen.IsTutorial() == true ){
-							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.None && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Skill && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
+							if( Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.All && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Skill && Game.Utility.s_gameScreen.GetTutorialBattleAttackMode() != screenTutorial.eBattleAttackMode.Attack ){
 								break;
 							}else if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != Common.GlobalWork.PartyCharaID.None ){
 								if( Game.Utility.s_gameScreen.GetTutorialBattleTargetChara() != m_charaManager.GetAttackInputPartyChara() ){

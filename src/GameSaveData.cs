@@ -98,6 +98,7 @@ public class GameSaveData : GameObj {
 	public List<CharaData> m_enemyData;
 	public GameDrop m_dropData;
 	public Dictionary<int, int> m_useItemNum;
+	public GameScreen.RecordDataSaveBase m_recordData;	// バトル記録（セーブ時の記録）
 	public int m_continueNum;
 	public bool m_continueBefore;
 	/// <summary>
@@ -221,6 +222,7 @@ public class GameSaveData : GameObj {
 		m_enemyTurnStart = enemyTurnStart;
 
 		// ゲーム中に記録したものをグローバルにコピー
+		m_recordData = Game.Utility.s_gameScreen.GetRecordDataSaveBaseData();
 		Common.GlobalWork.s_recordDataSaveNormal = Game.Utility.s_gameScreen.m_recordDataSaveNormal;
 		Common.GlobalWork.s_recordDataSaveRaid = Game.Utility.s_gameScreen.m_recordDataSaveRaid;
 

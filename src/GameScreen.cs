@@ -114,6 +114,16 @@ public class GameScreen : BaseScreen
 	,	GetDiaCount
 	}
 
+	// 協力プレイ要請の可否（m_supportRequestFlag の値）
+	public enum SUPPORT_REQUEST_FLAG
+	{	PERMISSION_NEVER = 0		// 不許可
+	,	PERMISSION_JUDGE_MESSAGE	// メッセージで判定（ギルド限定）
+	,	PERMISSION_ALWAYS			// 許可
+	}
+
+	// NowLoadingの裏でバトルを動かしているか（ヘッダー等を出さない）
+	public bool LoadingMode { get; set; }
+
 	// ▼途中離脱on_escapeQuest要求電文トリガー用（自分から逃げる場合）
 	private bool		m_escapeGameOver;
 	// ▼途中離脱on_dieQuest要求電文トリガー用（相手に倒された場合）
@@ -1022,7 +1032,7 @@ public class GameScreen : BaseScreen
 				{
 					// A non-int argument is logged and falls through to return null, so the dia
 					// count is left unchanged.
-					if(!Utility.typeCheck(args[0], typeof(int)))
+					if(!Utility.typeCheck(args, typeof(int)))
 					{
 						DebugLog.PrintError("argument error");
 						break;

@@ -35,8 +35,6 @@ public enum CockpitMode
 	EVENT_TALK
 }
 
-public delegate void CollisionCallback(Collision collision);
-
 public enum DamageEffectType
 {
 	EFFECT_COMBO,
@@ -56,7 +54,8 @@ public enum DamageType
 	/// <summary>
 	/// DAMAGE_TYPE_MAX is 6, the number of damage and recover kinds, and comes after all of them.
 	/// </summary>
-	DAMAGE_TYPE_MAX
+	DAMAGE_TYPE_MAX,
+	MISS, GUARD, IMMUNE
 }
 
 /// <summary>

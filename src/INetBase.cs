@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using LitJson;
-using GameWebUtility;
-using GameWebAPI;
 
 
 public class INetBase
@@ -10,6 +8,8 @@ public class INetBase
 	public RESPONSE_CALLBACK_ID m_response_callback_id;
 	public ResponseHeader m_ret_header;
 	protected string m_url = "";
+	protected const string serverURL = NetworkManager.URL_BASE;		// 通常のAPIサーバ
+	protected const string EventServerURL = "";						// serverURL の後ろに付けるイベント用の振り分け(今は無し)
 	private bool m_end = false;
 	private bool m_canceled = false;
 	private bool m_reqested = false;

@@ -36,7 +36,7 @@ public class INetReqEventScripts_setEventFlags : INetBase
 		{
 			return false;
 		}
-		_data = JsonMapper.ToObject<SResponce>(dataText);
+		_data = NetJsonMapper.ToObject<SResponce>(dataText);
 		return true;
 	}
 	

@@ -1,5 +1,3 @@
-using GameWebAPI;
-using GameWebUtility;
 using LitJson;
 
 

@@ -1,8 +1,5 @@
 using UnityEngine;
 using System;
-using GeneratedTypes.Battle;
-using GeneratedTypes.Gacha;
-using GeneratedTypes.Equipment;
 
 /// <summary>
 /// Sends a title change and reads back the resulting title data and a result code.

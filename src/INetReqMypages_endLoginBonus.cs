@@ -1,5 +1,4 @@
 using LitJson;
-using GameWebUtility;
 
 //リクエストの部品
 public class INetReqMypages_endLoginBonus : INetBase

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameWebUtility;
 using LitJson;
 
 //リクエストの部品

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RaidClientData;
 
 public class INetReqTutorials_getFlag : INetBase
 {
@@ -23,7 +22,7 @@ public class INetReqTutorials_getFlag : INetBase
 		{
 			return false;
 		}
-		this._data = LitJson.JsonMapper.ToObject<SResponce>(dataText);
+		this._data = NetJsonMapper.ToObject<SResponce>(dataText);
 		return true;
 	}
 	

@@ -211,7 +211,7 @@ public class InputManager
 				// While a tutorial screen reports IsTutorial(), the back key is dropped so it
 				// can't leave a guided step.
 				if( s == null || s.IsTutorial() == false ) {
-					SystemManager.reciveInputMessage (eInputType.Click, 1, 1);
+					SystemManager.reciveInputMessage (eInputType.Click, 1, 1, 0);
 				}
 			}
 		}

@@ -80,11 +80,11 @@ public class MessageManager
 		// location.
 		if (msgId == EResourceMessage.SYSTEM)
 		{
-			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.LOCAL, isImmediateLoad: true);
+			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.LOCAL);
 		}
 		else
 		{
-			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.OVER_RIDE, isImmediateLoad: true);
+			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.OVER_RIDE);
 		}
 	}
 
@@ -96,7 +96,7 @@ public class MessageManager
 		}
 		// Zeroing the handle lets the id be requested again. The parsed Message stays in
 		// listMessageParam until deleteData removes it.
-		ResourceManager.release(m_messageResourceId[(int)msgId], isCheckImmediateRelease: true);
+		ResourceManager.release(m_messageResourceId[(int)msgId]);
 		m_messageResourceId[(int)msgId] = 0u;
 	}
 
@@ -142,7 +142,7 @@ public class MessageManager
 		}
 		MessageListParam messageListParam = new MessageListParam();
 		Message message = null;
-		if (sResourceMessageData.format == EMessageFormat.STRING)
+		if (sResourceMessageData.format == EMessageFormat.TEXT)
 		{
 			message = new MessageString(resourceText);
 		}

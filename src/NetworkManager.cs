@@ -343,7 +343,7 @@ public class NetworkManager : MonoBehaviour
     }
 
 
-    public void reqStartCoroitine( RESPONSE_CALLBACK_ID id, string url, string send_json, bool isAuthCheck )
+    public void reqStartCoroitine( RESPONSE_CALLBACK_ID id, string url, string send_json, bool isAuthCheck = true )
     {
         StartCoroutine( this.BaseRequest( id, url, send_json, isAuthCheck ) );
     }
@@ -895,7 +895,7 @@ public class NetworkManager : MonoBehaviour
 		return writer;
 	}
 	
-	public static JsonWriter CreateJsonText4SessionID(bool isEnd)
+	public static JsonWriter CreateJsonText4SessionID(bool isEnd = false)
 	{
 		JsonWriter writer = new JsonWriter();
 		writer.WriteObjectStart();
@@ -912,7 +912,7 @@ public class NetworkManager : MonoBehaviour
 		return writer;
 	}
 
-	public static JsonWriter CreateJsonText4SessionID_UC(bool isEnd)
+	public static JsonWriter CreateJsonText4SessionID_UC(bool isEnd = false)
 	{
 		JsonWriter writer = CreateJsonText4SessionID(false);	// end not write
 		writer.WritePropertyName("uc");

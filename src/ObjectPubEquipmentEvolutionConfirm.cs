@@ -1,6 +1,4 @@
 using UnityEngine;
-using mypageMessage = MessageDefine.EquipevolutionMessage;
-using systemMessage = MessageDefine.SystemMessage;
 
 //! 装備進化確認
 public class objectPubEquipmentEvolutionConfirm : Base2DObject {
@@ -684,7 +682,7 @@ public class objectPubEquipmentEvolutionConfirm : Base2DObject {
         // through to the base class.
         if (step_ == eStep.Select)
         {
-            if (pParam.iId_ == (int)eUiId.Local)
+            if (pParam.iId_ == (int)eButtonUniqueId.Pub)
             {
                 switch ((eButtonLocalId)pParam.iLocalId_)
                 {
@@ -703,7 +701,7 @@ public class objectPubEquipmentEvolutionConfirm : Base2DObject {
                         return true;
                 }
             }
-            else if (pParam.iId_ == (int)eUiId.System)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 switch ((eButtonSystemLocalId)pParam.iLocalId_)
                 {

@@ -410,7 +410,7 @@ public class objectStaminaDialog : BaseObject
 	{
 		if (message is objectShopDiamondPurchase.eSendMessage)
 		{
-			if (((objectShopDiamondPurchase.eSendMessage)message) == objectShopDiamondPurchase.eSendMessage.Result)
+			if (((objectShopDiamondPurchase.eSendMessage)message) == objectShopDiamondPurchase.eSendMessage.End)
 			{
 				this.shopEnd_ = true;
 			}

@@ -1,7 +1,4 @@
 using UnityEngine;
-using GeneratedTypes.Battle;
-using GeneratedTypes.Gacha;
-using GeneratedTypes.Equipment;
 
 /// <summary>
 /// Sends one footprint flag number. The response body is never read.

@@ -77,7 +77,7 @@ public class INetReqCollections_getFlags : INetBase
         {
             return false;
         }
-        _data = JsonMapper.ToObject<SResponce>(dataText);
+        _data = NetJsonMapper.ToObject<SResponce>(dataText);
         return true;
     }
 

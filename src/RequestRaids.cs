@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GeneratedTypes.Tutorial;
 using LitJson;
 using System;
 
@@ -14,6 +13,9 @@ public class INetReqRaids_updateRoom : INetBase
 		NOT		= 0,
 		NORMAL	= 1,
 		STONE	= 2,
+		DEFAULT		= NOT,		// 入室していない
+		ENTRY_NEW	= NORMAL,	// 入室
+		ENTRY_RENEW	= STONE,	// 復活
 	}
 	
 	public new enum AttackType

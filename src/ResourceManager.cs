@@ -2797,8 +2797,8 @@ public static class ResourceManager {
 			return false;
 		}
 		
-		string title = SystemManager.getMessageManager ().getMessage (EResourceMessage.SYSTEM, (int)ESystemMessage.LOAD_TITLE);
-		string button = SystemManager.getMessageManager ().getMessage(EResourceMessage.SYSTEM, (int)ESystemMessage.UPDATE_BUTTON);
+		string title = SystemManager.getMessageManager ().getMessage (EResourceMessage.SYSTEM, (int)systemMessage.ELabels.RESOURCE_ERROR_UNKNOWN_00);
+		string button = SystemManager.getMessageManager ().getMessage(EResourceMessage.SYSTEM, (int)systemMessage.ELabels.RESOURCE_ERROR_UNKNOWN_01);
 		CommonDialog cd = new CommonDialog();
 		m_dialogMediator = cd.getMediator ();
 		m_dialogMediator.setToneDown (true);

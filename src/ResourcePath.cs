@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using LuaInterface;
 using Common;
-using Common.Scene;
 
 //-------------------------------------------------------
 // リソースパス

@@ -23,7 +23,7 @@ public class InputReceiveParam
 
 	public InputReceiveParam()
 	{
-		iInputType_		= eInputType.NONE;
+		iInputType_		= eInputType.None;
 		iId_			= 0;
 		iLocalId_		= 0;
 		iUserValue_		= 0;
@@ -33,7 +33,7 @@ public class InputReceiveParam
 	/// </summary>
 	public	bool	isValid()
 	{
-		if( iInputType_ == eInputType.NONE ){
+		if( iInputType_ == eInputType.None ){
 			return	false;
 		}
 		// An id of 0 counts as no target, so a typed input with id 0 is still invalid.

@@ -181,7 +181,7 @@ public class SortDialog : Base2DObject
 
 		/* UIの初期化 */
 		SortDialogManageObject manageObject = (SortDialogManageObject) sendMessageScreen(screenMyPage.eReceiveMessage.GetSortDialog);
-		manageObject.UseStart(sortKind_);
+		manageObject.UseStart();
 
 		Transform usedTransform = pUsedObject_.transform;
 		usedTransform.localPosition = Vector3.zero;
@@ -271,7 +271,7 @@ public class SortDialog : Base2DObject
 		{
 			switch (pParam.iId_)
 			{
-			case (int)InputReceiveParam.eButtonId.Dialog:	// ダイアログメッセージ
+			case (int)eButtonUniqueId.MyPage:	// ダイアログメッセージ
 				// Checked before the close test so that 17 falls to close, and before the
 				// equipment range.
 				if (UNIT_SORT_BUTTON_ID_BEGIN <= pParam.iLocalId_ && pParam.iLocalId_ < UNIT_SORT_BUTTON_ID_END)
@@ -306,7 +306,7 @@ public class SortDialog : Base2DObject
 					return true;
 				}
 				break;
-			case (int)InputReceiveParam.eButtonId.System:	// システムメッセージ
+			case (int)eButtonUniqueId.System:	// システムメッセージ
 				switch ((eButtonSystemLocalId)pParam.iLocalId_)
 				{
 				case eButtonSystemLocalId.Back:	// 戻る

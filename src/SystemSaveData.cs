@@ -1320,7 +1320,7 @@ public class SystemSaveData
 
 				if( m_charaData.conditionBit == null )
 				{
-					m_charaData.conditionBit = new BitArray(1);
+					m_charaData.conditionBit = new BitDataArray(1);
 				}
 
 				if( m_charaData.conditionParam == null )
@@ -1545,7 +1545,7 @@ public class SystemSaveData
 		//	リザルト
 		class DataGame_Record : Data
 		{
-			private GameScreen.RecordData	m_recordData;
+			private GameScreen.RecordDataSaveBase	m_recordData;
 
 			public DataGame_Record()
 			{
@@ -1555,7 +1555,7 @@ public class SystemSaveData
 				addChildData( s_m_recordData );
 			}
 
-			public DataGame_Record(GameScreen.RecordData recordData)
+			public DataGame_Record(GameScreen.RecordDataSaveBase recordData)
 			{
 				m_recordData = recordData;
 
@@ -1605,12 +1605,12 @@ public class SystemSaveData
 				};
 
 			protected override Type getValueType() {
-				return typeof( GameScreen.RecordData );
+				return typeof( GameScreen.RecordDataSaveBase );
 			}
 
 			protected override void setData( PacketBase packet )
 			{
-				m_recordData = ( packet as Packet< GameScreen.RecordData > ).GetValue();
+				m_recordData = ( packet as Packet< GameScreen.RecordDataSaveBase > ).GetValue();
 			}
 
 			protected override void writeInit()

@@ -50,24 +50,24 @@ public class UnitFrameManageObject : Base2DObject {
 	}
 
 	// 基準サイズで正規化するアイコンのパーツ（処理順）
-	private static readonly DefineUi.eOBJ[] iconScaleTargets_ = {
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_BG,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_FRAME,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_BUTTON,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_IMAGE,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_ELEMENT,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_RARITY,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_LEVEL,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_COST,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_STATUS,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_PLUS,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_LOCK,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_NEW,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_FAVORITE,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_SELECT,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_CHECK,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_NUMBER,
-		DefineUi.eOBJ.UI00_UNIT_ICON_V3_MARK,
+	private static readonly EUi00UnitObject[] iconScaleTargets_ = {
+		EUi00UnitObject.IconPlateEffect,
+		EUi00UnitObject.IconFrame,
+		EUi00UnitObject.IconBg,
+		EUi00UnitObject.IconTexture,
+		EUi00UnitObject.IconCardType,
+		EUi00UnitObject.IconRarity,
+		EUi00UnitObject.IconUnderText,
+		EUi00UnitObject.IconUnderText2,
+		EUi00UnitObject.IconUpperText,
+		EUi00UnitObject.IconUpperNumText,
+		EUi00UnitObject.IconFilter,
+		EUi00UnitObject.IconNewText,
+		EUi00UnitObject.IconFavorite,
+		EUi00UnitObject.IconBoost,
+		EUi00UnitObject.IconEquip,
+		EUi00UnitObject.IconBadge,
+		EUi00UnitObject.IconMark,
 	};
 
 	/// <summary>
@@ -78,7 +78,7 @@ public class UnitFrameManageObject : Base2DObject {
 		setupManageObjects(DefineUi.szUi00UnitObjectName);
 
 		// アイコンの各パーツを基準サイズで正規化する
-		UIWidget baseWidget = getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3_FRAME).GetComponent<UIWidget>();
+		UIWidget baseWidget = getManageGameObject((int)EUi00UnitObject.IconFrame).GetComponent<UIWidget>();
 		// Each part is scaled by 1/width and 1/height of the frame widget, so a 100x80 frame gives
 		// x=0.01 and y=0.0125; z takes their average, 0.01125. A zero-sized frame widget would
 		// divide by zero.
@@ -91,7 +91,7 @@ public class UnitFrameManageObject : Base2DObject {
 			float offsetX = 0f;
 			Vector3 partScale = iconScale;
 
-			if (iconScaleTargets_[index] == DefineUi.eOBJ.UI00_UNIT_ICON_V3_NUMBER) {
+			if (iconScaleTargets_[index] == EUi00UnitObject.IconBadge) {
 				offsetX = 2f;
 				partScale = iconScale * 0.9f;
 			}
@@ -107,7 +107,7 @@ public class UnitFrameManageObject : Base2DObject {
 		defaultIconScale_.z = (defaultIconScale_.x + defaultIconScale_.y) * 0.5f;
 
 		// ボタンの判定は無効にしておく
-		GameObject button = getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3_BUTTON);
+		GameObject button = getManageGameObject((int)EUi00UnitObject.IconBg);
 		// The collider is kept but made zero-sized and disabled, and the message and drag handlers
 		// are disabled, so the template and copies cloned from it get no input until a user
 		// enables them.
@@ -117,7 +117,7 @@ public class UnitFrameManageObject : Base2DObject {
 		Utility.getOrAddComponent<UIButtonMessage>(button).enabled = false;
 		Utility.getOrAddComponent<UIDragScrollView>(button).enabled = false;
 
-		GameObject toneDown = Utility.findChildObjectPath(getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3), "UI_unit_tone-down");
+		GameObject toneDown = Utility.findChildObjectPath(getManageGameObject((int)EUi00UnitObject.UnitIconRoot), "UI_unit_tone-down");
 		if (toneDown != null) {
 			// The tone-down child is removed from the template before the visibility snapshot is
 			// taken, so later restores never look for it.
@@ -125,7 +125,7 @@ public class UnitFrameManageObject : Base2DObject {
 		}
 
 		setManageObjectVisible(false);
-		setManageObjectVisible((int)DefineUi.eOBJ.UI00_UNIT, true);
+		setManageObjectVisible((int)EUi00UnitObject.UnitRoot, true);
 		setActiveFlag(false);
 		// Must run after the visibility changes above, because the snapshot records each child's
 		// activeSelf at this moment and every returned icon is reset to it.
@@ -224,7 +224,7 @@ public class UnitFrameManageObject : Base2DObject {
 	private int iconCreateCount_;														// アイコントランスフォーム生成カウント
 
 	void UnitIconDataInit() {
-		GameObject icon_parent = getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3);
+		GameObject icon_parent = getManageGameObject((int)EUi00UnitObject.UnitIconRoot);
 
 		iconVisibleData_ = CreateVisibleData(icon_parent.transform);
 	}
@@ -290,7 +290,7 @@ public class UnitFrameManageObject : Base2DObject {
 		}
 
 		// The name counter rises only for new clones, so cached reuse keeps the old name.
-		unitFrameObject = Utility.cloneGameObject(getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3), "Unit_" + iconCreateCount_, false);
+		unitFrameObject = Utility.cloneGameObject(getManageGameObject((int)EUi00UnitObject.UnitIconRoot), "Unit_" + iconCreateCount_, false);
 		iconCreateCount_ += 1;
 
 		return unitFrameObject;
@@ -304,7 +304,7 @@ public class UnitFrameManageObject : Base2DObject {
 		if (obj == null) {
 			return;
 		}
-		GameObject unitFrameObject = getManageGameObject((int)DefineUi.eOBJ.UI00_UNIT_ICON_V3);
+		GameObject unitFrameObject = getManageGameObject((int)EUi00UnitObject.UnitIconRoot);
 
 		// 自身のオブジェクトをCanvasに戻す、戻さないとオプジェクト参照不正
 		Utility.setGameObjectHierarchyParent(obj, unitFrameObject);

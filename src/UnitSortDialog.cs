@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using mypageMessage;
+using static mypageMessage;
 
 //並び替え・フィルターダイアログ
 public class UnitSortDialog : Base2DObject

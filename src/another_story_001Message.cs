@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for the first side-story chapter; each value is a zero-based position, so

@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for side-story chapter 002; each name's number is its value plus one.

@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for side-story chapter 003, zero-based, so Message01 is 0.

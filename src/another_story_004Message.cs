@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for side-story chapter 004; each name's number is one more than its value.

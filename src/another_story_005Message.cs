@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for side-story chapter 005, zero-based in declaration order.

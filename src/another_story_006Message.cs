@@ -1,4 +1,3 @@
-using CountryClassDefine;
 
 /// <summary>
 /// Label indices for side-story chapter 006; a name's number is its value plus one, so Message114

@@ -1,7 +1,7 @@
 #define USE_STATISTICS
 
 using UnityEngine;
-using MessageData;
+using static MessageData;
 using System.Collections.Generic;
 
 public class combinationSkillList : BaseObject

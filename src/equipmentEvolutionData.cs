@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Message;
-using Message.Data;
 
 /// <summary>
 /// 装飾具:育成

@@ -94,7 +94,7 @@ public sealed class invitationSNS
             {
                 // With no message given, a stored template is used; the invite code fills its {0}
                 // placeholder.
-                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_LINE);
+                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_LINE_MESSAGE);
             }
 
 			// 招待コード入り
@@ -118,7 +118,7 @@ public sealed class invitationSNS
 		{
             if (message == null)
             {
-                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_TWITTER);
+                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_TWITTER_MESSAGE);
             }
 
 			// 招待コード入り
@@ -141,11 +141,11 @@ public sealed class invitationSNS
 		{
             if (title == null)
             {
-                title = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_FACEBOOK);
+                title = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_FACEBOOK_TITLE);
             }
             if (message == null)
             {
-                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_MESSAGE_FACEBOOK);
+                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_FACEBOOK_MESSAGE);
             }
 
 			// 招待コード入り
@@ -169,11 +169,11 @@ public sealed class invitationSNS
 		{
             if (title == null)
             {
-                title = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_MAIL);
+                title = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_MAIL_TITLE);
             }
             if (message == null)
             {
-                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.SNS_INVITE_MESSAGE_MAIL);
+                message = SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.FRIEND_SNS_MAIL_MESSAGE);
             }
 
 			// 招待コード入り

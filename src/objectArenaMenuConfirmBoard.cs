@@ -107,6 +107,7 @@ public partial class objectArenaMenuConfirmBoard : Base2DObject
             "party-list_pt-num",
         };
 
+    private enum eUiAnim { }
     private static readonly string[] szUiAnimName = new string[]
     {
     };
@@ -348,7 +349,7 @@ public partial class objectArenaMenuConfirmBoard : Base2DObject
     string GetLeaderSkillText()
     {
         string txt = GameManager.getLeaderSkillDescription(m_PartyData.unitList[m_PartyData.deck.leader_location].unit.leader_skill_id);
-        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)objectPartyMenu.eString.Leader, new object[] { txt });
+        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_LEADER_SKILL, new object[] { txt });
     }
 
     string GetCostText()
@@ -365,12 +366,12 @@ public partial class objectArenaMenuConfirmBoard : Base2DObject
         string txt = color + m_PartyData.cost.ToString() + "[-]";
 
         // Fills the CurrentCost message with the colored cost and the plain maximum.
-        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)objectPartyMenu.eString.CurrentCost, new object[] { txt, m_PartyData.costMax });
+        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_COST_VALUE, new object[] { txt, m_PartyData.costMax });
     }
     string GetPartyText()
     {
         // LocalId is zero-based, so the first board shows party 1 of GetNumParty().
-        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)objectPartyMenu.eString.PartyNum, new object[] { (m_ReceiveInfo.LocalId + 1), m_ReceiveInfo.ConfirmScreen.GetNumParty() });
+        return SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_COST_VALUE, new object[] { (m_ReceiveInfo.LocalId + 1), m_ReceiveInfo.ConfirmScreen.GetNumParty() });
     }
 
     void CreatePartyData()
@@ -536,7 +537,7 @@ public partial class objectArenaMenuConfirmBoard : Base2DObject
             cIcon.parentObject = pCopy;
             addObject(cIcon);
 
-            cIcon.SetUnitData(m_PartyData.unitList[i].unit);
+            cIcon.SetUnitData(m_PartyData.unitList[i].unit, "", "");
             cIcon.SetAppend(DataList.eAppendType.None);
 
             // The texture id is kept in resourceIdContainer_. The Load step waits on it, and

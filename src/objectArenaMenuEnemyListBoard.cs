@@ -456,7 +456,7 @@ public class objectArenaMenuEnemyListBoard : Base2DObject {
 	
 	//------------------------------------------
 	void WriteInit(){
-		m_UseUi.Level.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_005 , new System.Object[]{ GetLevel() } );
+		m_UseUi.Level.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 5 , new System.Object[]{ GetLevel() } );
 		
 		// toname
 		m_UseUi.Name.text = GetName();
@@ -467,28 +467,28 @@ public class objectArenaMenuEnemyListBoard : Base2DObject {
 		if( ! m_bRankingFlag )
 		{
 			// A rank of zero or less uses a message that takes no number.
-			if( 0 < Rank ){m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_446 , new System.Object[]{ GetRank() } );}
-			else					 {m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_447 , new System.Object[]{} );}
+			if( 0 < Rank ){m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 446 , new System.Object[]{ GetRank() } );}
+			else					 {m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 447 , new System.Object[]{} );}
 		}
 		if( m_bRankingFlag )	
-			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_470 , new System.Object[]{ GetNumBattle() , GetNumWin() } );
+			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 470 , new System.Object[]{ GetNumBattle() , GetNumWin() } );
 		else
-			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_445 , new System.Object[]{ GetNumWin() } );
+			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 445 , new System.Object[]{ GetNumWin() } );
 		
 	
 	
 		
 		if( m_bRankingFlag )
-			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_467 , new System.Object[]{ GetPoint() } );
+			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 467 , new System.Object[]{ GetPoint() } );
 		else
-			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_448 , new System.Object[]{ GetPoint() } );
+			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 448 , new System.Object[]{ GetPoint() } );
 
 		
 	
 		
 		if( m_bRankingFlag ){
-			m_UseUi.RankBonusTitle.text = SystemManager.getMessageManager().getMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_468 );
-			m_UseUi.RankBonus.text      = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)EResourceMessage.START_AUTO_469 , new System.Object[]{ GetRankBonus() } );
+			m_UseUi.RankBonusTitle.text = SystemManager.getMessageManager().getMessage( EResourceMessage.START_AUTO , 468 );
+			m_UseUi.RankBonus.text      = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 469 , new System.Object[]{ GetRankBonus() } );
 		}
 		
 		
@@ -523,7 +523,7 @@ public class objectArenaMenuEnemyListBoard : Base2DObject {
 		
 		pIcon_.parentObject = pIconGameObject_;
 		addObject( pIcon_ );
-		pIcon_.SetUnitData(m_ReceiveInfo.NetData.leader_unit_data);
+		pIcon_.SetUnitData(m_ReceiveInfo.NetData.leader_unit_data, "", "");
 		pIcon_.SetAppend(DataList.eAppendType.None);
 		// The id returned here is the one the Load step polls. The row cannot pass Load until this
 		// texture is ready.

@@ -519,7 +519,7 @@ public class objectArenaMenuTop : Base2DObject
 		// dialog's OK can move on.
 		if( null == m_rankingStartDialog || m_rankingStartDialog.close )
 		{
-			if( eButtonSystemId.PartyMenu == (eButtonSystemId)pParam.iId_ )
+			if( eButtonUniqueId.ArenaMenu == (eButtonUniqueId)pParam.iId_ )
 			{
 				switch( ( eButtonLocalId ) pParam.iLocalId_ )
 				{
@@ -552,7 +552,7 @@ public class objectArenaMenuTop : Base2DObject
 				}
 			}
 			else
-			if( eButtonSystemId.Back == (eButtonSystemId)pParam.iId_ )
+			if( eButtonUniqueId.System == (eButtonUniqueId)pParam.iId_ )
 			{
 				eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
 

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using CustomSkill;
-using B2Network;
 
-using EResourceMessage = MessageManager.EResourceFile;
 
 public class objectArenaMenuTopEvent : Base2DObject
 {

@@ -751,7 +751,7 @@ public class objectArenaResultBattle : Base2DObject {
     /// Only the Next button is recorded here. update and CommonUpdate act on it in the next frame.
     /// </summary>
     public override bool sendButtonMessage(InputReceiveParam pParam) {
-        if (pParam.iId_ == (int)CInGameButton.ID.BUTTON) {
+        if (pParam.iId_ == (int)eButtonUniqueId.ArenaResult) {
             eButtonLocalId ButtonId = (eButtonLocalId)pParam.iLocalId_;
             switch (ButtonId) {
             case eButtonLocalId.Next:

@@ -588,7 +588,7 @@ public class objectBattleMenu : Base2DObject
 			// The face texture is looked up by slot number i, while the unit data comes from
 			// unitForms[pos].
 			uint textureID = gameResourceMan.GetCharaData(  Common.GlobalWork.PartySideType.Player, (Common.GlobalWork.PartyCharaID)i ).faceIconId;
-			icon.SetUnitData( unit );
+			icon.SetUnitData( unit, "", "" );
 			icon.SetTexture( textureID );
 			icon.setScale( UnitIcon.sizeNormal );
             icon.setDepthVal(c_CharaIconDepth);

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using PrivetorCard;
 
 /// <summary>
 /// バトルメニュー設定オブジェクト.
@@ -919,7 +918,7 @@ public class objectBattleMenuSetUp : Base2DObject
         // fall through to the base class.
         if (step_ == eStep.Wait)
         {
-            if (pParam.iId_ == (int)GameScreen.eButtonId.ButtonActive)
+            if (pParam.iId_ == (int)eButtonUniqueId.Battle)
             {
                 switch((GameScreen.ButtonLocalId)pParam.iLocalId_)
                 {
@@ -992,7 +991,7 @@ public class objectBattleMenuSetUp : Base2DObject
                 }
             }
             // SideMenuから呼ばれた場合.
-            else if (pParam.iId_ == (int)Mypage.Main.eButtonId.ButtonActive)
+            else if (pParam.iId_ == (int)eButtonUniqueId.Menu)
             {
                 switch ((screenMenu.eButtonLocalId)pParam.iLocalId_)
                 {
@@ -1001,7 +1000,7 @@ public class objectBattleMenuSetUp : Base2DObject
                         break;
                 }
             }
-            else if (pParam.iId_ == (int)GameScreen.eButtonId.ButtonSystem)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 switch ((eButtonSystemLocalId)pParam.iLocalId_)
                 {

@@ -130,7 +130,7 @@ public class objectBattleMenuTop : Base2DObject {
     public override bool sendButtonMessage(InputReceiveParam pParam)
     {
         // Menu buttons count only while in Wait, so a second tap after a choice is ignored.
-        if ((step_ == eStep.Wait) && (pParam.iId_ == (int)eInputSystem.BattleMenu))
+        if ((step_ == eStep.Wait) && (pParam.iId_ == (int)eButtonUniqueId.Battle))
         {
             switch ((GameScreen.ButtonLocalId)pParam.iLocalId_)
             {
@@ -156,7 +156,7 @@ public class objectBattleMenuTop : Base2DObject {
                     break;
             }
         }
-        else if (pParam.iId_ == ((int)eInputSystem.System))
+        else if (pParam.iId_ == ((int)eButtonUniqueId.System))
         {
             switch ((eButtonSystemLocalId)pParam.iLocalId_)
             {

@@ -299,7 +299,7 @@ public class objectBattleMenuUnit : Base2DObject {
 
     public override bool sendButtonMessage(InputReceiveParam pParam)
     {
-        if ((step_ == eStep.Wait) && (pParam.iId_ == (int)eInputSystem.BattleMenu))
+        if ((step_ == eStep.Wait) && (pParam.iId_ == (int)eButtonUniqueId.Battle))
         {
             switch ((GameScreen.ButtonLocalId)pParam.iLocalId_)
             {
@@ -313,7 +313,7 @@ public class objectBattleMenuUnit : Base2DObject {
 
         // The system back key is checked whatever the step, so it can record Back before Wait is
         // reached.
-        if (pParam.iId_ == ((int)eInputSystem.System))
+        if (pParam.iId_ == ((int)eButtonUniqueId.System))
         {
             switch ((eButtonSystemLocalId)pParam.iLocalId_)
             {

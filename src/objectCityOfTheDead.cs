@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using UINavi;
 using UnityEngine;
-using Utage;
-using Boomlagoon.JSON;
 
-using nn.hive;
 
 /// <summary>
 /// 都市オブジェクト

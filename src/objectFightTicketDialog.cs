@@ -445,7 +445,7 @@ public class objectFightTicketDialog : BaseObject
 		{
 			switch ( (objectShopDiamondPurchase.eSendMessage)message )
 			{
-			case objectShopDiamondPurchase.eSendMessage.Shop_End:
+			case objectShopDiamondPurchase.eSendMessage.End:
 				shopEnd_ = true;
 				break;
 			}

@@ -673,7 +673,7 @@ public class objectFriendApply : Base2DObject, ScrollControll<Int32>.IScrollData
 		// ignored. The system Back consumes the event; screen buttons still pass it to the base.
 		if (step_ == eStep.Wait)
 		{
-			if (pParam.iId_ == (int)EInputReceiveID.System)
+			if (pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				switch ((eButtonSystemLocalId)pParam.iLocalId_)
 				{
@@ -684,7 +684,7 @@ public class objectFriendApply : Base2DObject, ScrollControll<Int32>.IScrollData
 				}
 			}
 			else
-			if (pParam.iId_ == (int)EInputReceiveID.Screen)
+			if (pParam.iId_ == (int)eButtonUniqueId.Friend)
 			{
 				switch ((eButtonLocalId)pParam.iLocalId_)
 				{
@@ -745,7 +745,7 @@ public class objectFriendApply : Base2DObject, ScrollControll<Int32>.IScrollData
 		{
 			switch ((UnitIcon.eMessage)message)
 			{
-			case UnitIcon.eMessage.TapCallBack:	// タップ
+			case UnitIcon.eMessage.OnTap:	// タップ
 				selectButton_ = eSelectButton.Item;
 				// The icon tap sends the index that SetTapCallback registered in the row Setup.
 				selectIndex_ = (int)args[0];

@@ -5,7 +5,6 @@ using UnityEngine;
 using eScreen = GameManager.eScreen;
 
 using MessageId = mypageMessage.ELabels;
-using MsgData = mypageMessage.SMessageData;
 using MessageMgr = SystemManager;
 
 /// <summary>

@@ -496,7 +496,7 @@ public class objectFriendList : Base2DObject, ScrollControll<int>.IScrollData
 				return this.step_ == objectFriendList.eStep.End;
 			}
 		}
-		if (message is UnitIcon.eMessage && (UnitIcon.eMessage)message == UnitIcon.eMessage.OnClicked)
+		if (message is UnitIcon.eMessage && (UnitIcon.eMessage)message == UnitIcon.eMessage.OnTap)
 		{
 			this.selectButton_ = objectFriendList.eSelectButton.Item;
 			// The tap callback gets the friend index set in SetupScrollItem.

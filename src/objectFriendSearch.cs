@@ -442,7 +442,7 @@ public class objectFriendSearch : Base2DObject
 		// ignored.
 		if(step_ == eStep.Wait) {
 			// 待ち受け中のみ操作を受け付ける.
-			if(pParam.iId_ == (int)UIInformation.BUTTON_ID.PAGE) {
+			if(pParam.iId_ == (int)eButtonUniqueId.Friend) {
 				switch((eButtonLocalId)pParam.iLocalId_) {
 				// 戻る.
 				case eButtonLocalId.BackButton:
@@ -456,7 +456,7 @@ public class objectFriendSearch : Base2DObject
 					break;
 				}
 			}
-			else if(pParam.iId_ == (int)UIManager.BUTTON_ID.SYSTEM){
+			else if(pParam.iId_ == (int)eButtonUniqueId.System){
 				// Back button on Android.
 				switch((eButtonSystemLocalId)pParam.iLocalId_) {
 				case eButtonSystemLocalId.Back:			// 戻る.

@@ -354,7 +354,7 @@ public class objectFriendTop : Base2DObject{
 	{
 		if(step_ == eStep.Wait) {
 			// 待ち受け中のみ操作を受け付ける.
-			if(pParam.iId_ == (int)UIInformation.BUTTON_ID.PAGE) {
+			if(pParam.iId_ == (int)eButtonUniqueId.Friend) {
 				// フレンド画面のメニューの操作.
 				switch((eButtonLocalId)pParam.iLocalId_) {
 				// 戻る.
@@ -380,7 +380,7 @@ public class objectFriendTop : Base2DObject{
 					break;
 				}
 			}
-			else if(pParam.iId_ == (int)UIManager.BUTTON_ID.SYSTEM) {
+			else if(pParam.iId_ == (int)eButtonUniqueId.System) {
 				switch((eButtonSystemLocalId)pParam.iLocalId_) {
 				case eButtonSystemLocalId.Back:			// 戻る.
 					selectButton_ = eSelectButton.BackButton;

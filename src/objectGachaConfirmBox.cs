@@ -397,7 +397,7 @@ public class objectGachaConfirmBox : Base2DObject
 	/// <param name="pParam">P parameter.</param>
 	public override bool sendButtonMessage( InputReceiveParam pParam )
 	{
-		if (pParam.iId_ == (int)colliderID.kButtonCollider)
+		if (pParam.iId_ == (int)eButtonUniqueId.Gacha)
 		{
 			// 通常ボタン実行
 			if (m_SelectButton == eButtonLocalId.None)
@@ -485,7 +485,7 @@ public class objectGachaConfirmBox : Base2DObject
 				}
 			}
 		}
-		else if (pParam.iId_ == (int)colliderID.kSystemButtonCollider)
+		else if (pParam.iId_ == (int)eButtonUniqueId.System)
 		{
 			switch ((eButtonSystemLocalId)pParam.iLocalId_)
 			{
@@ -3985,7 +3985,7 @@ public class objectGachaConfirmBox : Base2DObject
 		
 		public override bool sendButtonMessage(InputReceiveParam pParam)
 		{
-			if (pParam.iId_ == (int)colliderID.kButtonCollider)
+			if (pParam.iId_ == (int)eButtonUniqueId.Gacha)
 			{
 				if (mPhase == ePhase.Idle)
 				{

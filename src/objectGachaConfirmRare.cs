@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Common.GlobalWork;
+using static Common.GlobalWork;
 
 public class objectGachaConfirmRare : Base2DObject
 {
@@ -220,7 +220,7 @@ public class objectGachaConfirmRare : Base2DObject
 		{
 			switch((objectShopDiamondPurchase.eSendMessage)message)
 			{
-				case objectShopDiamondPurchase.eSendMessage.CLOSE:
+				case objectShopDiamondPurchase.eSendMessage.End:
 					m_ShopEnd = true ;
 					sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutEnable);
 

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonDefine;
-using SimpleJSON;
 using UnitType = INetReqMypages_getAsyncMypageData.CUnit;
 using AbilityType = INetReqMypages_getAsyncMypageData.CUnitAbility;
 using ItemType = INetReqMypages_getAsyncMypageData.CItem;
-using MobageUnity = JP.Mobage.Unity;
 
 /// <summary>
 /// 結果オブジェクト(連続ガチャ用)
@@ -275,7 +272,7 @@ public class objectGachaResultContinuity : Base2DObject
 		{
 			switch ((int)message)
 			{
-			case (int)objectResultRewardChara.eReceiveMessage.End:
+			case (int)objectResultRewardChara.eReceiveMessage.EndResultRewardCharaInfo:
 				// Set on any End message, whatever the current step, unlike the single-draw
 				// screen, which checks the phase first.
 				mStep = eStep.CharaInfoEnd;

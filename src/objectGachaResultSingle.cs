@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using CommonDefine;
-using SimpleJSON;
 using UnitType = INetReqMypages_getAsyncMypageData.CUnit;
 using AbilityType = INetReqMypages_getAsyncMypageData.CUnitAbility;
 using ItemType = INetReqMypages_getAsyncMypageData.CItem;
-using MobageUnity = JP.Mobage.Unity;
 
 /// <summary>
 /// 結果オブジェクト(1回ガチャ用)
@@ -256,7 +253,7 @@ public class objectGachaResultSingle : Base2DObject
 		{
 			switch ((int)message)
 			{
-			case (int)objectResultRewardChara.eReceiveMessage.End:
+			case (int)objectResultRewardChara.eReceiveMessage.EndResultRewardCharaInfo:
 				// The check drops stray End messages so a late one cannot skip the details or send
 				// the leave messages twice.
 				if (mPhase == ePhase.CharaInfo)

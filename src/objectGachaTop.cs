@@ -319,7 +319,7 @@ public class objectGachaTop : Base2DObject
         // 初回プレイクリア済みで動作中のみ受け付ける
         if (GameManager.isFirstPlayClear() && m_Phase == ePhase.RunWait)
         {
-            if (pParam.iId_ == (int)InputManager.TouchInfo.Button)
+            if (pParam.iId_ == (int)eButtonUniqueId.Gacha)
             {
                 m_SelectButton = (eButtonLocalId)pParam.iLocalId_;
                 switch ((eButtonLocalId)pParam.iLocalId_)
@@ -369,7 +369,7 @@ public class objectGachaTop : Base2DObject
                 }
             }
             // システムボタン
-            else if (pParam.iId_ == (int)InputManager.TouchInfo.SystemButton)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 eButtonSystemLocalId id = (eButtonSystemLocalId)pParam.iLocalId_;
 
@@ -595,7 +595,7 @@ public class objectGachaTop : Base2DObject
                 // then stays in the next phase, and the added object takes over.
                 Base2DObject addObj = new objectGachaEmissionDirect();
                 screenGacha castScreen = getScreen() as screenGacha;
-                objectIdFirstPlay_ = addObject(addObj, castScreen.getUiObject().getManageGameObject((int)screenGacha.eUiObject.CanvasEmissionDirect));
+                objectIdFirstPlay_ = addObject(addObj, castScreen.getUiObject().getManageGameObject((int)EUi12Object.EmissionDirect));
                 initializeImmediate(objectIdFirstPlay_);
                 m_Phase = ePhase.FirstPlayEmissionDirectWait;
                 break;
@@ -685,7 +685,7 @@ public class objectGachaTop : Base2DObject
                         m_Phase = ePhase.FirstPlayGachaWait;
                         Base2DObject addObj = new objectGachaConfirmRare();
                         screenGacha castScreen = getScreen() as screenGacha;
-                        objectIdFirstPlay_ = addObject(addObj, castScreen.getUiObject().getManageGameObject((int)screenGacha.eUiObject.CanvasConfirm));
+                        objectIdFirstPlay_ = addObject(addObj, castScreen.getUiObject().getManageGameObject((int)EUi12Object.ConfirmRare));
                         initializeImmediate(objectIdFirstPlay_);
                         GameManager.requestFadeOut();
 

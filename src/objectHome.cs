@@ -891,7 +891,7 @@ public class objectHome : Base2DObject
 				return false;
 			}
 			
-			if (pParam.iId_ == (int)eButtonInputId.DW_BUTTON)
+			if (pParam.iId_ == (int)eButtonUniqueId.Home)
 			{
 				
 				switch ((eButtonLocalId)pParam.iLocalId_)
@@ -1125,7 +1125,7 @@ public class objectHome : Base2DObject
 					return true;
 				}
 			}
-			else if (pParam.iId_ == (int)eButtonInputId.SYSTEM_BUTTON)
+			else if (pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				switch ((eButtonSystemLocalId)pParam.iLocalId_)
 				{

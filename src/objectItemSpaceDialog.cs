@@ -475,7 +475,7 @@ public class objectItemSpaceDialog : BaseObject
 		{
 			switch ( (objectShopDiamondPurchase.eSendMessage)message )
 			{
-			case objectShopDiamondPurchase.eSendMessage.Shop_End:
+			case objectShopDiamondPurchase.eSendMessage.End:
 				shopEnd_ = true;
 				break;
 			}

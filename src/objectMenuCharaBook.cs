@@ -48,9 +48,9 @@ public class objectMenuCharaBook : Base2DObject
     /// </summary>
     private enum eButtonLocalId
     {
-        None = INDEX_BUTTON_ID.LOCAL_NONE,	//  なし
+        None = (int)screenMenu.eButtonLocalId.None,	//  なし
 
-        Back = INDEX_BUTTON_ID.LOCAL_0,		//  戻る
+        Back = (int)screenMenu.eButtonLocalId.Back,		//  戻る
     };
 
 	/// <summary>
@@ -389,7 +389,7 @@ public class objectMenuCharaBook : Base2DObject
                 break;
             }
 			sendMessageScreen( screenMyPage.eReceiveMessage.CreateInfoCharacterParam,
-				screenMyPage.CreateInfoCharacterParam.Create( sUnitCollection_[m_IconTouchIndex] as INetReqMypages_getAsyncMypageData.SUnit, null, true ));
+				screenMyPage.CreateInfoCharacterParam.Create( sUnitCollection_[m_IconTouchIndex] as INetReqMypages_getAsyncMypageData.SUnit, null, true, false ));
             step_ = eStep.Detail;
             break;
         case eStep.Detail:
@@ -455,7 +455,7 @@ public class objectMenuCharaBook : Base2DObject
         //  入力時に送るメッセージ
         //----------------
         if(eStep.Wait == step_) {
-		    if( pParam.iId_ == INDEX_BUTTON_ID.LOCAL_BUTTON ) {
+		    if( pParam.iId_ == (int)eButtonUniqueId.Menu ) {
 			    //------------
 			    //  ボタン
 			    //------------
@@ -466,7 +466,7 @@ public class objectMenuCharaBook : Base2DObject
 				    selectButton_ = eSelectButton.Back;
                     break;
 			    }
-            } else if( pParam.iId_ == INDEX_BUTTON_ID.SYSTEM ) {
+            } else if( pParam.iId_ == (int)eButtonUniqueId.System ) {
 			    //------------
 			    //  システムボタン
 				eButtonSystemLocalId pKind = (eButtonSystemLocalId)pParam.iLocalId_;

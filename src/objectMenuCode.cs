@@ -197,7 +197,7 @@ public class objectMenuCode : Base2DObject
         }
 
 		// Only local buttons are read here; all input still goes on to the base class.
-		if( pParam.iId_ != INDEX_BUTTON_ID.LOCAL_BUTTON )
+		if( pParam.iId_ != (int)eButtonUniqueId.Menu )
         {
             return base.sendButtonMessage(pParam);
         }

@@ -192,7 +192,7 @@ public class objectMenuCredit : Base2DObject
         {
             // In Wait only local buttons are read; other ids and other steps go straight to the
             // base class.
-            if( pParam.iId_ != INDEX_BUTTON_ID.LOCAL_BUTTON ) {
+            if( pParam.iId_ != (int)eButtonUniqueId.Menu ) {
                 return base.sendButtonMessage(pParam);
             }
         

@@ -589,7 +589,7 @@ public class objectMenuItemBook : Base2DObject
         if (step_ == eStep.Wait)
         {
             // ボタンが対象のものか.
-            if (pParam.iId_ == (int)screenMenu.eReceiveMessage.ButtonMessage)
+            if (pParam.iId_ == (int)eButtonUniqueId.Menu)
             {
                 switch ((eButtonLocalId)pParam.iLocalId_)
                 {
@@ -605,7 +605,7 @@ public class objectMenuItemBook : Base2DObject
                 }
             }
             //システムからきた場合は以下
-            else if (pParam.iId_ == (int)screenMyPage.eReceiveMessage.SystemMessage)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 switch ((eButtonSystemLocalId)pParam.iLocalId_)
                 {
@@ -623,7 +623,7 @@ public class objectMenuItemBook : Base2DObject
         if (step_ == eStep.Detail)
         {
             // ボタンが対象のものか.
-            if (pParam.iId_ == (int)screenMenu.eReceiveMessage.ButtonMessage)
+            if (pParam.iId_ == (int)eButtonUniqueId.Menu)
             {
                 switch ((eButtonLocalId)pParam.iLocalId_)
                 {
@@ -643,7 +643,7 @@ public class objectMenuItemBook : Base2DObject
                 }
             }
             //システムからきた場合は以下
-            else if (pParam.iId_ == (int)screenMyPage.eReceiveMessage.SystemMessage)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 switch ((eButtonSystemLocalId)pParam.iLocalId_)
                 {

@@ -198,7 +198,7 @@ public class objectMenuNewInfo : Base2DObject
         if (step_ == eStep.Wait)
         {
             // ボタンが対象のものか.
-            if (pParam.iId_ == (int)screenMenu.eReceiveMessage.ButtonMessage)
+            if (pParam.iId_ == (int)eButtonUniqueId.Menu)
             {
                 switch ((screenMenu.eButtonLocalId)pParam.iLocalId_)
                 {

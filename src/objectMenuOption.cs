@@ -166,7 +166,7 @@ public class objectMenuOption : Base2DObject
 		// the System Back returns true, so the base never sees it.
 		if (step_ == eStep.Wait) {
 			switch (pParam.iId_) {
-			case (int) InputReceiveParam.eButtonId.Material:
+			case (int) eButtonUniqueId.Menu:
 			{
 				switch ((screenMenu.eButtonLocalId) pParam.iLocalId_) {
 				case screenMenu.eButtonLocalId.Back:
@@ -179,7 +179,7 @@ public class objectMenuOption : Base2DObject
 				break;
 			}
 
-			case (int) InputReceiveParam.eButtonId.System:
+			case (int) eButtonUniqueId.System:
 			{
 				switch ((eButtonSystemLocalId) pParam.iLocalId_) {
 				case eButtonSystemLocalId.Back:

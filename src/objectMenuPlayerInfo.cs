@@ -89,7 +89,7 @@ public class objectMenuPlayerInfo : objectProfile
                             screenMyPage.eCategory srcCategory = GetSrcCategory();
                             // With no source category the menu goes back to its top category;
                             // otherwise my-page returns to that category.
-                            if (srcCategory == screenMyPage.eCategory.NON)
+                            if (srcCategory == screenMyPage.eCategory.None)
                             {
                                 sendMessageScreen(screenMenu.eReceiveMessage.ChangeCategory, screenMenu.eCategory.Top);
                             }

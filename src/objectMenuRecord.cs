@@ -605,7 +605,7 @@ public class objectMenuRecord : Base2DObject
 		// Input is only taken while waiting; in other steps it goes to the base class.
 		if(step_ == eStep.Wait)
 		{
-			if(pParam.iId_ == (int)ButtonID.ButtonID_OK)
+			if(pParam.iId_ == (int)eButtonUniqueId.Menu)
 			{
 				screenMenu.eButtonLocalId localId = (screenMenu.eButtonLocalId)pParam.iLocalId_;
 				switch(localId)
@@ -616,7 +616,7 @@ public class objectMenuRecord : Base2DObject
 					break;
 				}
 			}
-			else if(pParam.iId_ == (int)ButtonID.ButtonID_SYSTEM)
+			else if(pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
 				if(localId == eButtonSystemLocalId.Back)

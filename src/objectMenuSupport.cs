@@ -261,7 +261,7 @@ public class objectMenuSupport : Base2DObject
 		// Outside Wait every input goes to the base class.
 		if(step_ == eStep.Wait)
 		{
-			if(pParam.iId_ == (int)ButtonID.ButtonID_OK)
+			if(pParam.iId_ == (int)eButtonUniqueId.Menu)
 			{
 				screenMenu.eButtonLocalId localId = (screenMenu.eButtonLocalId)pParam.iLocalId_;
 				switch(localId)

@@ -508,7 +508,7 @@ public class objectMenuTop : Base2DObject
 		// Wait only, so a second press while a web page or dialog is open is ignored.
 		if(step_ == eStep.Wait)
 		{
-			if(pParam.iId_ == (int)ButtonID.ButtonID_OK)
+			if(pParam.iId_ == (int)eButtonUniqueId.Menu)
 			{
 				screenMenu.eButtonLocalId localId = (screenMenu.eButtonLocalId)pParam.iLocalId_;
 				switch(localId)
@@ -589,7 +589,7 @@ public class objectMenuTop : Base2DObject
 					return true;
 				}
 			}
-			else if(pParam.iId_ == (int)ButtonID.ButtonID_SYSTEM)
+			else if(pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
 				if(localId == eButtonSystemLocalId.Back)

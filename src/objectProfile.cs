@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using screenMyPage = GameMain.mypageScreen.screenMyPage;
 
 //----------------------------------------------------------------------
 // @brief プロフィールボタンを押したとき
@@ -164,7 +163,7 @@ public class objectProfile : Base2DObject
 
 	private profileUserTitleTimer	userTitleTimer_ = null;
 
-	private screenMyPage.eCategory	srcCategory_ = screenMyPage.eCategory.TOP;
+	private screenMyPage.eCategory	srcCategory_ = screenMyPage.eCategory.Home;
 	#endregion
 
 	#endregion
@@ -172,7 +171,7 @@ public class objectProfile : Base2DObject
 
 	#region member methods
 	/// コンストラクタ
-	public objectProfile(ulong playerId, screenMyPage.eCategory srcCategory = screenMyPage.eCategory.TOP)
+	public objectProfile(ulong playerId, screenMyPage.eCategory srcCategory = screenMyPage.eCategory.Home)
 	{
 		// The playerId property reads the history head, so the list must hold an entry before any
 		// phase runs.
@@ -591,7 +590,7 @@ public class objectProfile : Base2DObject
 			if (0 < args.Length) {
 				if (args[0] is UIProfile.IconLocalMessage) {
 					switch ((UIProfile.IconLocalMessage)args[0]) {
-					case UIProfile.IconLocalMessage.Open:
+					case UIProfile.IconLocalMessage.FootprintIcon:
 						return sendMessageObject(ObjectId(UIProfile.View.Footprints), message, args);
 					}
 				}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using screenMyPage = GameMain.mypageScreen.screenMyPage;
 
 public class objectProfileFootprintInput : Base2DObject
 {
@@ -342,7 +341,7 @@ public class objectProfileFootprintInput : Base2DObject
 	{
 		// OK presses count only in Wait, so repeated taps during a send or dialog are ignored.
 		if (step_ == eStep.Wait) {
-			if (pParam.iId_ == InputManager.TouchInfo.Phase.ENDED) 
+			if (pParam.iId_ == (int)eButtonUniqueId.Profile) 
 			{
 				switch ((UIProfile.ButtonId)pParam.iLocalId_)
                 {

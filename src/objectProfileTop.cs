@@ -1172,7 +1172,7 @@ public class objectProfileTop : Base2DObject
                 if (isEnable)
                 {
                     // ボタンタイプ
-                    if (pParam.iId_ == (int)UIDefaultButton.ID.BUTTON_EFFECT)                     // よくあるボタンタイプの型.
+                    if (pParam.iId_ == (int)eButtonUniqueId.Profile)                     // よくあるボタンタイプの型.
                     {
                         switch ((UIProfile.ButtonId)(pParam.iLocalId_))
                         {
@@ -1238,7 +1238,7 @@ public class objectProfileTop : Base2DObject
                                 return true;
                         }
                     }
-                    else if (pParam.iId_ == (int)UIDefaultButton.ID.BUTTON_SYSTEM) // システム.
+                    else if (pParam.iId_ == (int)eButtonUniqueId.System) // システム.
                     {
                         switch ((eButtonSystemLocalId)(pParam.iLocalId_))
                         {

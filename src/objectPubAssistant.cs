@@ -884,7 +884,7 @@ public class objectPubAssistant : Base2DObject
 		// sort dialog goes straight to the base class.
 		if( step_ == eStep.Select )
 		{
-			if( pParam.iId_ == (int)eObjectId.Screen )
+			if( pParam.iId_ == (int)eButtonUniqueId.Pub )
 			{
 				switch( (eButtonLocalId)pParam.iLocalId_ )
 				{
@@ -938,7 +938,7 @@ public class objectPubAssistant : Base2DObject
 			}
 			
 			else if( pParam.iId_ ==
-				(int)eObjectId.System)	// システムからの戻るが来た
+				(int)eButtonUniqueId.System)	// システムからの戻るが来た
 			{
 				eButtonSystemLocalId	iLocalId	= (eButtonSystemLocalId)pParam.iLocalId_;
 
@@ -1006,7 +1006,7 @@ public class objectPubAssistant : Base2DObject
 
 				long seqId = getUnitData((int)uiImputID).UnitInfo.unit_seq_id;
 				sendMessageScreen (screenMyPage.eReceiveMessage.CreateInfoCharacterParam,
-				                  screenMyPage.CreateInfoCharacterParam.Create (seqId));
+				                  screenMyPage.CreateInfoCharacterParam.Create (seqId, false));
 				GameManager.playSe(GameManager.eSeType.SeType_StartNormal);
 				return null;
 			}

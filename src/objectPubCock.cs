@@ -43,8 +43,8 @@ public class objectPubCock : objectPubCraftmanBase
 
 	public override objectPubCraftmanBase.FuncResult InBefore()
 	{
-		getManageGameObject((int)objectPubCraftmanBase.eUiObject.AllAndMarkLabel).SetActive(true);
-		getManageGameObject((int)objectPubCraftmanBase.eUiObject.NameAndMarkLabel).SetActive(false);
+		getManageGameObject((int)EUiObject.TitleButtonCraftsman).SetActive(true);
+		getManageGameObject((int)EUiObject.TitleButtonCock).SetActive(false);
 
 		return objectPubCraftmanBase.FuncResult.Next;
 	}

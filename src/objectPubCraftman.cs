@@ -1,5 +1,4 @@
 using UnityEngine;
-using Message;
 
 /// <summary>
 /// 蛎虎亭オブジェクト.

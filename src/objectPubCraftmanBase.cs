@@ -485,7 +485,7 @@ public abstract class objectPubCraftmanBase : Base2DObject
         // class.
         if (step_ == eStep.Wait)
         {
-            if (UiDefines2D.ID_TOUCH_END == pParam.iId_)
+            if ((int)eButtonUniqueId.Pub == pParam.iId_)
             {
                 eButtonLocalId localId = (eButtonLocalId)pParam.iLocalId_;
                 switch(localId){
@@ -504,7 +504,7 @@ public abstract class objectPubCraftmanBase : Base2DObject
                         }
                 }
             }
-            else if (pParam.iId_ == (int)InputManager.eInputType.EInputType_System)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
                 switch (localId)

@@ -160,10 +160,10 @@ public class objectPubEquipCell : Base2DObject
 		getManageGameObject((int)EUiObject.Scroll_view_hit_cra_sm).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
 
 		MessageManager msg = SystemManager.getMessageManager();
-		getManageGameObject((int)EUiObject.Txt_cra_selltitle00).GetComponent<UILabel>().text = msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.START_SELL_MENU_NAME);
+		getManageGameObject((int)EUiObject.Txt_cra_selltitle00).GetComponent<UILabel>().text = msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_EQUIP_SELL_TITLE);
 
 		// ヘルプを表示
-		sendMessageScreen(screenMyPage.eReceiveMessage.HelpMessage, SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.HELP_SELL_INFO_NAME));
+		sendMessageScreen(screenMyPage.eReceiveMessage.HelpMessage, SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_EQUIP_SELL_GUID));
 
 		getManageGameObject((int)EUiObject.NeedData).SetActive(true);
 		getManageGameObject((int)EUiObject.NoNneedData).SetActive(false);
@@ -611,15 +611,15 @@ public class objectPubEquipCell : Base2DObject
 			if (isUse)
 			{
 				MessageManager msg = SystemManager.getMessageManager();
-				string mes = msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.EQUIP_IN_USE_CONFIRMATION_INFO);
+				string mes = msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_EQUIP_USE_DIALOG);
 
 				CommonDialog ev_dlg = new CommonDialog();
 				ConfirmationDialog_ = ev_dlg.getMediator();
 
 				string[] list = new string[]
 				{
-					msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.YES_NAME),
-					msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.NO_NAME),
+					msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.YES_BUTTON),
+					msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.NO_BUTTON),
 				};
 				
 				addObject(ev_dlg);
@@ -681,15 +681,15 @@ public class objectPubEquipCell : Base2DObject
 			if (isRare)
 			{
 				MessageManager msg = SystemManager.getMessageManager();
-				string mes = msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.SELL_RARE_CONFIRMATION_INFO);
+				string mes = msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_EQUIP_SELL_DIALOG);
 
 				CommonDialog ev_dlg = new CommonDialog();
 				ConfirmationDialog_ = ev_dlg.getMediator();
 
 				string[] list = new string[]
 				{
-					msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.YES_NAME),
-					msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.NO_NAME),
+					msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.YES_BUTTON),
+					msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.NO_BUTTON),
 				};
 				
 				addObject(ev_dlg);
@@ -736,15 +736,15 @@ public class objectPubEquipCell : Base2DObject
 		if (ConfirmationDialog_ == null)
 		{
 			MessageManager msg = SystemManager.getMessageManager();
-			string mes = msg.getFormatMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.CONFIRMATION_SELL_EQUIP_INFO, Income_);
+			string mes = msg.getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_SELL_CONFIRMATION, Income_);
 
 			CommonDialog ev_dlg = new CommonDialog();
 			ConfirmationDialog_ = ev_dlg.getMediator();
 
 			string[] list = new string[]
 			{
-				msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.YES_NAME),
-				msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.NO_NAME),
+				msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.YES_BUTTON),
+				msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.NO_BUTTON),
 			};
 			
 			addObject(ev_dlg);
@@ -841,14 +841,14 @@ public class objectPubEquipCell : Base2DObject
 			MessageManager msg = SystemManager.getMessageManager();
 			// Income_ has not been recalculated yet, so it still holds the total of the items just
 			// sold.
-			string mes = msg.getFormatMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.SELL_RESULT_EQUIP_INFO, Income_, string.Empty);
+			string mes = msg.getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.PUB_EQUIP_SELL_RESULT, Income_, string.Empty);
 
 			CommonDialog ev_dlg = new CommonDialog();
 			ConfirmationDialog_ = ev_dlg.getMediator();
 
 			string[] list = new string[]
 			{
-				msg.getMessage(EResourceMessage.START_AUTO, (int)EResourceIndex.OK_NAME),
+				msg.getMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.OK_BUTTON),
 			};
 			
 			addObject(ev_dlg);
@@ -900,7 +900,7 @@ public class objectPubEquipCell : Base2DObject
 			}
 			EquipSort.DataResource rec		= new EquipSort.DataResource();
 			rec.EquipInfo					= item.Value;
-			string plus = (item.Value.plus == 0) ? string.Empty : SystemManager.getMessageManager().getFormatMessage(EResourceMessage.SYSTEM, (int)EResourceIndex.BLESS_INFO, item.Value.plus.ToString());
+			string plus = (item.Value.plus == 0) ? string.Empty : SystemManager.getMessageManager().getFormatMessage(EResourceMessage.SYSTEM, (int)systemMessage.ELabels.EQUIP_LEVEL, item.Value.plus.ToString());
 			string icon = GameManager.getEquipIconName(item.Value.equipment_id);
 			DataListTemp temp = new DataListTemp(item.Value, fil, plus, icon);
 			// This is worked out once while building the list. It uses the party deck list, which

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using EquipSort;
+using static EquipSort;
 
 public class objectPubEquipmentEvolutionList : Base2DObject
 {
@@ -588,7 +588,7 @@ public class objectPubEquipmentEvolutionList : Base2DObject
 		// class.
 		if( step_ == eStep.Select )
 		{
-			if( pParam.iId_ == (int)eButtonShortcutId.Screen )
+			if( pParam.iId_ == (int)eButtonUniqueId.Pub )
 			{
 				switch( (eButtonLocalId)pParam.iLocalId_ )
 				{
@@ -599,7 +599,7 @@ public class objectPubEquipmentEvolutionList : Base2DObject
 					return true;
 				}
 			}
-			else if( pParam.iId_ == (int)eButtonSystemId.Screen )
+			else if( pParam.iId_ == (int)eButtonUniqueId.System )
 			{
 				switch( (eButtonSystemLocalId)pParam.iLocalId_ )
 				{

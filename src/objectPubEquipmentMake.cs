@@ -619,7 +619,7 @@ public class objectPubEquipmentMake : Base2DObject
 		{
 			// Buttons are ignored outside Select, so presses during the in and out animations fall
 			// to the base handler.
-			if (pParam.iId_ == (int)eObject.Button)
+			if (pParam.iId_ == (int)eButtonUniqueId.Pub)
 			{
 				switch ((eButtonLocalId)pParam.iLocalId_)
 				{
@@ -637,7 +637,7 @@ public class objectPubEquipmentMake : Base2DObject
 				}
 			}
 			
-			if (pParam.iId_ == (int)eObject.SystemButton)
+			if (pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				switch ((eButtonSystemLocalId)pParam.iLocalId_)
 				{

@@ -854,7 +854,7 @@ public class objectPubEquipmentSummary : Base2DObject
 		   descripsionStep_ == eDescripsionStep.Wait)
 		{
 			//技アイコンからの入力.
-			if(pParam.iId_ == (int)SkillManager.eMessageSkillIcon.NoneShortcutSelect)
+			if(pParam.iId_ == (int)eButtonUniqueId.Pub)
 			{
 				switch((eButtonLocalId)pParam.iLocalId_)
 				{
@@ -879,7 +879,7 @@ public class objectPubEquipmentSummary : Base2DObject
 				}
 			}
 			//screenLayoutButtonからの入力 .
-			else if( pParam.iId_ == (int)screenLayoutButton.MESG_ID )
+			else if( pParam.iId_ == (int)eButtonUniqueId.System )
 			{
 				switch( ( eButtonSystemLocalId )pParam.iLocalId_ )
 				{

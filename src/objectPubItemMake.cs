@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using mypageMessage = MessageResources.Mypage.mypageMessage;
-using systemMessage = MessageResources.System.systemMessage;
 
 /// <summary>
 /// アイテム作成
@@ -785,7 +783,7 @@ public class objectPubItemMake : Base2DObject
         // loading falls through to the base class.
         if( step_ == eStep.Select )
         {
-            if( pParam.iId_ == (int)WindowBase.eWindowId.Base ) 
+            if( pParam.iId_ == (int)eButtonUniqueId.Pub ) 
             {
                 switch( (eButtonLocalId)pParam.iLocalId_ )
                 {
@@ -800,7 +798,7 @@ public class objectPubItemMake : Base2DObject
                         return true;
                 }
             }
-            else if( pParam.iId_ == (int)WindowBase.eWindowId.System ) 
+            else if( pParam.iId_ == (int)eButtonUniqueId.System ) 
             {
                 // The system window's back button does the same thing as the panel's own Back
                 // button.

@@ -145,10 +145,10 @@ public class objectPubItemSummary : Base2DObject
 
 		// manage関連初期化
 		setupManageObjects( szUiObjectName );
-		setManageObjectVisible( (uint)eUiObject.Main, true );
-		setManageObjectVisible( (uint)eUiObject.Fade, false );
-		setManageObjectVisible( (uint)eUiObject.Descripsion, false );
-		setManageObjectVisible( (uint)eUiObject.TextCock, false );
+		setManageObjectVisible( (int)eUiObject.Main, true );
+		setManageObjectVisible( (int)eUiObject.Fade, false );
+		setManageObjectVisible( (int)eUiObject.Descripsion, false );
+		setManageObjectVisible( (int)eUiObject.TextCock, false );
 
 		// パブ倉庫の数取得
 		INetReqMypages_getSyncMypageData.SPlayerData pPlayerData = (INetReqMypages_getSyncMypageData.SPlayerData)sendMessageScreen( (object)screenMyPage.eReceiveMessage.GetPlayerData );
@@ -157,44 +157,44 @@ public class objectPubItemSummary : Base2DObject
 		itemMax_ = pPlayerData.item_max;
 
 		// アニメ関連
-		getManageGameObject( (uint)eUiObject.AnimPlate ).animation.Stop();
-		getManageGameObject( (uint)eUiObject.AnimParts ).animation.Stop();
+		getManageGameObject( (int)eUiObject.AnimPlate ).animation.Stop();
+		getManageGameObject( (int)eUiObject.AnimParts ).animation.Stop();
 
 		// カウント関連
-		getManageGameObject((uint)eUiObject.TextItemNum).GetComponent<UILabel>().text = "0";
-		getManageGameObject((uint)eUiObject.TextItemMax).GetComponent<UILabel>().text = "" + itemMax_;
+		getManageGameObject((int)eUiObject.TextItemNum).GetComponent<UILabel>().text = "0";
+		getManageGameObject((int)eUiObject.TextItemMax).GetComponent<UILabel>().text = "" + itemMax_;
 
-		getManageGameObject((uint)eUiObject.TextTitle).GetComponent<UILabel>().text = getMessage( mypageMessage.ELabels.PUB_ITEM_SUMMARY_TITLE );
+		getManageGameObject((int)eUiObject.TextTitle).GetComponent<UILabel>().text = getMessage( mypageMessage.ELabels.PUB_ITEM_SUMMARY_TITLE );
 
 		// 描画の有効化
-		setManageObjectVisible( (uint)eUiObject.ItemNum, true );
+		setManageObjectVisible( (int)eUiObject.ItemNum, true );
 
 		// ドラッグエフェクト関連
-		getManageGameObject( (uint)eUiObject.ScrollViewHit ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
-		UnityEngine.GameObject pScrollView = getManageGameObject( (uint)eUiObject.ScrollView );
+		getManageGameObject( (int)eUiObject.ScrollViewHit ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
+		UnityEngine.GameObject pScrollView = getManageGameObject( (int)eUiObject.ScrollView );
 		uiScrollView_ = pScrollView.GetComponent<UIScrollView>();
 		uiScrollView_.dragEffect = UIScrollView.DragEffect.Momentum;
 		uiScrollView_.ResetPosition();
 
 		// ボタンエフェクト関連
-		getManageGameObject( (uint)eUiObject.ScrollBarBg ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
-		getManageGameObject( (uint)eUiObject.ScrollBarBlock ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
+		getManageGameObject( (int)eUiObject.ScrollBarBg ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
+		getManageGameObject( (int)eUiObject.ScrollBarBlock ).GetComponent<UIWidget>().pivot = UIWidget.Pivot.Center;
 
 		// ポップアップで作ったパネルを削除しないようにする
 		isDestroyPanel_ = new bool[3];
 		for( int i = 0; i < isDestroyPanel_.Length; ++i ) {
 			isDestroyPanel_[ i ] = false;
 		}
-		if( null == getManageGameObject( (uint)eUiObject.Fade ).GetComponent<UIPanel>() ) {
-			getManageGameObject( (uint)eUiObject.Fade ).AddComponent<UIPanel>().depth = 2;
+		if( null == getManageGameObject( (int)eUiObject.Fade ).GetComponent<UIPanel>() ) {
+			getManageGameObject( (int)eUiObject.Fade ).AddComponent<UIPanel>().depth = 2;
 			isDestroyPanel_[ 0 ] = true;
 		}
-		if( null == getManageGameObject( (uint)eUiObject.Descripsion ).GetComponent<UIPanel>() ) {
-			getManageGameObject( (uint)eUiObject.Descripsion ).AddComponent<UIPanel>().depth = 3;
+		if( null == getManageGameObject( (int)eUiObject.Descripsion ).GetComponent<UIPanel>() ) {
+			getManageGameObject( (int)eUiObject.Descripsion ).AddComponent<UIPanel>().depth = 3;
 			isDestroyPanel_[ 1 ] = true;
 		}
-		if( null == getManageGameObject( (uint)eUiObject.AnimPlate ).GetComponent<UIPanel>() ) {
-			getManageGameObject( (uint)eUiObject.AnimPlate ).AddComponent<UIPanel>().depth = 4;
+		if( null == getManageGameObject( (int)eUiObject.AnimPlate ).GetComponent<UIPanel>() ) {
+			getManageGameObject( (int)eUiObject.AnimPlate ).AddComponent<UIPanel>().depth = 4;
 			isDestroyPanel_[ 2 ] = true;
 		}
 
@@ -390,7 +390,7 @@ public class objectPubItemSummary : Base2DObject
 		// items. This overwrites the distinct-item count set in initialize. When it is over
 		// itemMax_, the NGUI colour prefix turns the label red.
 		itemNum_ = itemDataList_.Count;
-		getManageGameObject((uint)eUiObject.TextItemNum).GetComponent<UILabel>().text = (itemNum_ > itemMax_) ? (ITEM_OVER_COLOR + itemNum_) : (""+itemNum_);
+		getManageGameObject((int)eUiObject.TextItemNum).GetComponent<UILabel>().text = (itemNum_ > itemMax_) ? (ITEM_OVER_COLOR + itemNum_) : (""+itemNum_);
 	}
 
 	static private int SortItemList( ItemData a, ItemData b )
@@ -419,12 +419,12 @@ public class objectPubItemSummary : Base2DObject
 		// Stretch the rect downward by the device's extra screen height, keeping yMax fixed. This
 		// lets the list fill taller screens.
 		just.yMin = just.yMax - (SCROLL_VIEW_USE_RECT.height + SystemManager.GetScreenHeightScaleSize());
-		dataList_.SetupInfoSummary( getManageGameObject( (uint)eUiObject.ScrollView ), START_OFFSET_Y, just, true );
+		dataList_.SetupInfoSummary( getManageGameObject( (int)eUiObject.ScrollView ), START_OFFSET_Y, just, true );
 		dataList_.SetDataList( create, 10 );
-		dataList_.SetScrollViewAndCollider( getManageGameObject( (uint)eUiObject.ScrollView ), getManageGameObject( (uint)eUiObject.ScrollViewHit ), SCROLL_VIEW_POS, 7 );
+		dataList_.SetScrollViewAndCollider( getManageGameObject( (int)eUiObject.ScrollView ), getManageGameObject( (int)eUiObject.ScrollViewHit ), SCROLL_VIEW_POS, 7 );
 
 		itemIconList_ = new UnitIconList();
-		itemIconList_.setParent( getManageGameObject( (uint)eUiObject.ScrollView ) );
+		itemIconList_.setParent( getManageGameObject( (int)eUiObject.ScrollView ) );
 		itemIconList_.Setup( dataList_, new Vector2( ICON_SIZE, ICON_SIZE ) );
 		itemIconList_.SetupInput( true, false );
 		addObject( itemIconList_, "UI_00" );
@@ -448,14 +448,14 @@ public class objectPubItemSummary : Base2DObject
 
 			case eDescripsionStep.FadeInInit:
 			{
-				getManageGameObject( (uint)eUiObject.Fade ).animation.Play( "ui_14_cra_fade_in" );
+				getManageGameObject( (int)eUiObject.Fade ).animation.Play( "ui_14_cra_fade_in" );
 
 				descripsionStep_ = eDescripsionStep.FadeInWait;
 			} break;
 
 			case eDescripsionStep.FadeInWait:
 			{
-				if( getManageGameObject( (uint)eUiObject.Fade ).animation.isPlaying ) {
+				if( getManageGameObject( (int)eUiObject.Fade ).animation.isPlaying ) {
 					break;
 				}
 
@@ -464,13 +464,13 @@ public class objectPubItemSummary : Base2DObject
 
 			case eDescripsionStep.AnimInInit:
 			{
-				getManageGameObject( (uint)eUiObject.AnimDescripsion ).animation.Play( "ui_14_cra_details_in" );
+				getManageGameObject( (int)eUiObject.AnimDescripsion ).animation.Play( "ui_14_cra_details_in" );
 				descripsionStep_ = eDescripsionStep.AnimInWait;
 			} break;
 
 			case eDescripsionStep.AnimInWait:
 			{
-				if( getManageGameObject( (uint)eUiObject.AnimDescripsion ).animation.isPlaying ) {
+				if( getManageGameObject( (int)eUiObject.AnimDescripsion ).animation.isPlaying ) {
 					break;
 				}
 
@@ -489,14 +489,14 @@ public class objectPubItemSummary : Base2DObject
 
 			case eDescripsionStep.AnimOutInit:
 			{
-				getManageGameObject( (uint)eUiObject.AnimDescripsion ).animation.Play( "ui_14_cra_details_out" );
+				getManageGameObject( (int)eUiObject.AnimDescripsion ).animation.Play( "ui_14_cra_details_out" );
 
 				descripsionStep_ = eDescripsionStep.AnimOutWait;
 			} break;
 
 			case eDescripsionStep.AnimOutWait:
 			{
-				if( getManageGameObject( (uint)eUiObject.AnimDescripsion ).animation.isPlaying ) {
+				if( getManageGameObject( (int)eUiObject.AnimDescripsion ).animation.isPlaying ) {
 					break;
 				}
 
@@ -505,21 +505,21 @@ public class objectPubItemSummary : Base2DObject
 
 			case eDescripsionStep.FadeOutInit:
 			{
-				getManageGameObject( (uint)eUiObject.Fade ).animation.Play( "ui_14_cra_fade_out" );
+				getManageGameObject( (int)eUiObject.Fade ).animation.Play( "ui_14_cra_fade_out" );
 
 				descripsionStep_ = eDescripsionStep.FadeOutWait;
 			} break;
 
 			case eDescripsionStep.FadeOutWait:
 			{
-				if( getManageGameObject( (uint)eUiObject.Fade ).animation.isPlaying ) {
+				if( getManageGameObject( (int)eUiObject.Fade ).animation.isPlaying ) {
 					break;
 				}
 
 				// Hide both objects only after the fade-out finishes, so the animation is not cut
 				// short.
-				setManageObjectVisible( (uint)eUiObject.Descripsion, false );
-				setManageObjectVisible( (uint)eUiObject.Fade, false );
+				setManageObjectVisible( (int)eUiObject.Descripsion, false );
+				setManageObjectVisible( (int)eUiObject.Fade, false );
 
 				descripsionStep_ = eDescripsionStep.End;
 			} break;
@@ -544,18 +544,18 @@ public class objectPubItemSummary : Base2DObject
 			descripsionItemIcon_ = null;
 		}
 
-		setManageObjectVisible( (uint)eUiObject.Fade, true );
-		setManageObjectVisible( (uint)eUiObject.Descripsion, true );
+		setManageObjectVisible( (int)eUiObject.Fade, true );
+		setManageObjectVisible( (int)eUiObject.Descripsion, true );
 		
 		// Uses selectItemNum_ as the index. It must be a valid index when the popup opens and must
 		// not be reset before this point.
 		string fileName = GameManager.getDownLoadResourceName( GameManager.eDownLoadResourceType.UI_ItemPng, itemDataList_[ selectItemNum_ ].Item.image_no );
 		descripsionItemIconId_ = ResourceManager.requestLoadCache( fileName, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE, false );
-		descripsionItemIcon_ = createItemIcon( getManageGameObject( (uint)eUiObject.IconDescripsion ), descripsionItemIconId_ );
+		descripsionItemIcon_ = createItemIcon( getManageGameObject( (int)eUiObject.IconDescripsion ), descripsionItemIconId_ );
 
-		getManageGameObject( (uint)eUiObject.TextDescripsionName  ).GetComponent<UILabel>().text = getItemName( itemDataList_[ selectItemNum_ ].Item.item_id );
-		getManageGameObject( (uint)eUiObject.TextDescripsion ).GetComponent<UILabel>().text = getItemDescription( itemDataList_[ selectItemNum_ ].Item.item_id );
-		getManageGameObject( (uint)eUiObject.TextDescripsion2 ).GetComponent<UILabel>().text = "";
+		getManageGameObject( (int)eUiObject.TextDescripsionName  ).GetComponent<UILabel>().text = getItemName( itemDataList_[ selectItemNum_ ].Item.item_id );
+		getManageGameObject( (int)eUiObject.TextDescripsion ).GetComponent<UILabel>().text = getItemDescription( itemDataList_[ selectItemNum_ ].Item.item_id );
+		getManageGameObject( (int)eUiObject.TextDescripsion2 ).GetComponent<UILabel>().text = "";
 	}
 
 	private bool isDescripsionEnd()
@@ -594,18 +594,18 @@ public class objectPubItemSummary : Base2DObject
 	}
 	private void playInAnimation()
 	{
-		getManageGameObject( (uint)eUiObject.AnimPlate ).animation.Play( "ui_13_bh_title_in" );
-		getManageGameObject( (uint)eUiObject.AnimParts ).animation.Play( "ui_13_bh_parts_in" );
+		getManageGameObject( (int)eUiObject.AnimPlate ).animation.Play( "ui_13_bh_title_in" );
+		getManageGameObject( (int)eUiObject.AnimParts ).animation.Play( "ui_13_bh_parts_in" );
 	}
 	private void playOutAnimation()
 	{
-		getManageGameObject( (uint)eUiObject.AnimPlate ).animation.Play( "ui_13_bh_title_out" );
-		getManageGameObject( (uint)eUiObject.AnimParts ).animation.Play( "ui_13_bh_parts_out" );
+		getManageGameObject( (int)eUiObject.AnimPlate ).animation.Play( "ui_13_bh_title_out" );
+		getManageGameObject( (int)eUiObject.AnimParts ).animation.Play( "ui_13_bh_parts_out" );
 	}
 	private bool isEndAnimation()
 	{
-		if( getManageGameObject( (uint)eUiObject.AnimPlate ).animation.isPlaying ) return false;
-		if( getManageGameObject( (uint)eUiObject.AnimParts ).animation.isPlaying ) return false;
+		if( getManageGameObject( (int)eUiObject.AnimPlate ).animation.isPlaying ) return false;
+		if( getManageGameObject( (int)eUiObject.AnimParts ).animation.isPlaying ) return false;
 
 		return true;
 	}
@@ -773,17 +773,17 @@ public class objectPubItemSummary : Base2DObject
 			descripsionItemIcon_ = null;
 		}
 		
-		setManageObjectVisible( (uint)eUiObject.Main, false );
+		setManageObjectVisible( (int)eUiObject.Main, false );
 
 		// ポップアップで作ったパネルを削除する
 		if( isDestroyPanel_[ 0 ] ) {
-			Object.Destroy( getManageGameObject( (uint)eUiObject.Fade ).GetComponent<UIPanel>() );
+			Object.Destroy( getManageGameObject( (int)eUiObject.Fade ).GetComponent<UIPanel>() );
 		}
 		if( isDestroyPanel_[ 1 ] ) {
-			Object.Destroy( getManageGameObject( (uint)eUiObject.Descripsion ).GetComponent<UIPanel>() );
+			Object.Destroy( getManageGameObject( (int)eUiObject.Descripsion ).GetComponent<UIPanel>() );
 		}
 		if( isDestroyPanel_[ 2 ] ) {
-			Object.Destroy( getManageGameObject( (uint)eUiObject.AnimPlate ).GetComponent<UIPanel>() );
+			Object.Destroy( getManageGameObject( (int)eUiObject.AnimPlate ).GetComponent<UIPanel>() );
 		}
 			
 		base.release();

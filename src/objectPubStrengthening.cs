@@ -1145,7 +1145,7 @@ public class objectPubStrengthening : Base2DObject
 	{
 		if (step_ == eStep.Select)
 		{
-			if (pParam.iId_ == (int)eUI.GENERALITY_BACK)
+			if (pParam.iId_ == (int)eButtonUniqueId.Pub)
 			{
 				switch (pParam.iLocalId_)
 				{
@@ -1169,7 +1169,7 @@ public class objectPubStrengthening : Base2DObject
 					return true;
 				}
 			}
-			else if (pParam.iId_ == (int)eUiSystem.eObject.Back)
+			else if (pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				switch ((eButtonSystemLocalId)pParam.iLocalId_)
 				{
@@ -1185,7 +1185,7 @@ public class objectPubStrengthening : Base2DObject
 		// during the level-up effect lets it continue afterwards.
 		if (step_ == eStep.GaugeEffect || step_ == eStep.LevelUpEffect)
 		{
-			if (pParam.iId_ == (int)eUI.GENERALITY_BACK)
+			if (pParam.iId_ == (int)eButtonUniqueId.Pub)
 			{
 				if (pParam.iLocalId_ == (int)eButtonLocalId.Strength)
 				{

@@ -771,7 +771,7 @@ public class objectPubTop : Base2DObject
         if (step_ == eStep.Wait)
         {
             bool is_outer_sound = false;
-            if ((int)eButtonMessageId.Local == pParam.iId_)
+            if ((int)eButtonUniqueId.Pub == pParam.iId_)
             {
                 eButtonLocalId id = (eButtonLocalId)pParam.iLocalId_;
                 switch (id)
@@ -794,7 +794,7 @@ public class objectPubTop : Base2DObject
                     return true;
                 }
             }
-            else if (pParam.iId_ == (int)eButtonMessageId.System)
+            else if (pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
                 switch (localId)
@@ -849,7 +849,7 @@ public class objectPubTop : Base2DObject
                         GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
                         // Long press opens the character detail. While it is open, WaitMainProc
                         // does not collect items.
-                        sendMessageScreen(screenMyPage.eReceiveMessage.CreateInfoCharacterParam, screenMyPage.CreateInfoCharacterParam.Create(NetPigBaseData_.weiter_unit_seq_id));
+                        sendMessageScreen(screenMyPage.eReceiveMessage.CreateInfoCharacterParam, screenMyPage.CreateInfoCharacterParam.Create(NetPigBaseData_.weiter_unit_seq_id, false));
                         DebugLog.Print("Opne UnitDetail Window : unit_seq_id = " + NetPigBaseData_.weiter_unit_seq_id + "\n");
                     }
                     return null;
@@ -1080,7 +1080,7 @@ public class objectPubTop : Base2DObject
         INetReqMypages_getAsyncMypageData.SUnit unit = UnitListSearch(NetPigBaseData_.weiter_unit_seq_id);
         // Without a matching unit, image number 0 is loaded.
         string resource = GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaUnitPng, (unit == null) ? 0 : unit.image_no);
-        AssistantPng_ = ResourceManager.requestLoadCache(resource, EResourceDataType.TEXTURE);
+        AssistantPng_ = ResourceManager.requestLoadCache(resource, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE);
     }
 
     bool isLoadedAssistantImage()
@@ -1104,13 +1104,13 @@ public class objectPubTop : Base2DObject
         // Without a unit the icon is cleared to an empty slot with no rarity, mark or boost.
         if (unit != null)
         {
-            icon.SetUnitData(unit);
+            icon.SetUnitData(unit, "", "");
             icon.SetBoost(unit.unit_id);
         }
         else
         {
-            icon.SetUpperText();
-            icon.SetUnderText();
+            icon.SetUpperText("");
+            icon.SetUnderText("");
             icon.SetUpperTextCount(0);
             icon.SetUnderTextCount(0);
             icon.SetRarity(0);
@@ -1130,7 +1130,7 @@ public class objectPubTop : Base2DObject
             // Visitor textures use resource numbers 60001 upward, one per slot. For example, slot
             // 0 is 60001 and slot 19 is 60020.
             string resource = GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaVisitorPng, (i + 60001));
-            VisitorPngList_.Add(ResourceManager.requestLoad(resource, EResourceDataType.TEXTURE));
+            VisitorPngList_.Add(ResourceManager.requestLoad(resource, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE));
         }
     }
 
@@ -1189,8 +1189,8 @@ public class objectPubTop : Base2DObject
     {
         ItemGimmickData_ = new PubGimmickData();
         // ドロップ予定のアイコン生成
-        ItemGimmickData_.dropId = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.GimmicPrefab, 0), EResourceDataType.PREFAB);
-        ItemGimmickData_.materialId = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.GimmicPrefab, 3), EResourceDataType.PREFAB);
+        ItemGimmickData_.dropId = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.GimmicPrefab, 0), EResourceDataType.PREFAB, EResourceLocation.OVER_RIDE);
+        ItemGimmickData_.materialId = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.GimmicPrefab, 3), EResourceDataType.PREFAB, EResourceLocation.OVER_RIDE);
         for (int i = 0; i < NetTableItems_.Count; i++)
         {
             if (NetTableItems_[i] != null)
@@ -1202,7 +1202,7 @@ public class objectPubTop : Base2DObject
                     (ItemGimmickData_.materialImageId.ContainsKey(NetTableItems_[i].image_no) == false)
                     )
                 {
-                    uint mat = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_ItemPng, NetTableItems_[i].image_no), EResourceDataType.TEXTURE);
+                    uint mat = ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_ItemPng, NetTableItems_[i].image_no), EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE);
                     ItemGimmickData_.materialImageId.Add(NetTableItems_[i].image_no, mat);
                 }
             }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Text = System.String;
-using Network;
 
 public class objectQuestConfirmPartyPanel : Base2DObject
 {

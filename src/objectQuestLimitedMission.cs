@@ -204,8 +204,8 @@ public class objectQuestLimitedMission : Base2DObject
 			}
 		}
 		
-		isExistsEventScriptPrologue_ = m_EventFlags.ExistsStep((int)MessageData.EVENT_SCRIPT.PROLOGUE, story_.subId);
-		isExistsEventScriptEpilogue_ = m_EventFlags.ExistsStep((int)MessageData.EVENT_SCRIPT.EPILOGUE, story_.subId);
+		isExistsEventScriptPrologue_ = m_EventFlags.ExistsStep((int)GameManager.eEventType.EventPrologue, story_.subId);
+		isExistsEventScriptEpilogue_ = m_EventFlags.ExistsStep((int)GameManager.eEventType.EventEpilogue, story_.subId);
 		
 		GameObject buttonobj = getManageGameObject((int)EUiObject.ScrollView);
 		UIPanel panel = buttonobj.GetComponent<UIPanel>();
@@ -260,7 +260,7 @@ public class objectQuestLimitedMission : Base2DObject
 				Utility.setPosXGameObject(getManageGameObject((int)EUiObject.Epilogue), EVENT_SCRIPT_BUTTON_RIGHT_POSITION);
 
 				// Epilogueが読み終わっているかどうか。
-				int iScriptLocalId = (int)MessageData.EVENT_SCRIPT.EPILOGUE;
+				int iScriptLocalId = (int)GameManager.eEventType.EventEpilogue;
 				int iScriptSubId = story_.subId;
 				// When both stories exist, the epilogue button stays disabled until the epilogue's
 				// end flag is set.
@@ -492,7 +492,7 @@ public class objectQuestLimitedMission : Base2DObject
 	private bool startEvent()
 	{
 		int iScriptLocalId, iScriptSubId;
-		iScriptLocalId = (int)MessageData.EVENT_SCRIPT.PROLOGUE;
+		iScriptLocalId = (int)GameManager.eEventType.EventPrologue;
 		iScriptSubId = story_.subId;
 		
 		bool bStart = m_EventFlags.GetStartFlag(iScriptLocalId,iScriptSubId);
@@ -505,8 +505,8 @@ public class objectQuestLimitedMission : Base2DObject
 			BaseScreen scene = new screenEvent(s);
 			m_iScriptScreenId = SystemManager.addScreen(ref scene,"Event");
 			
-			sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{(int)screenMyPage.eBackupShortcut.EventScript});
-			sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{(int)screenMyPage.eBackupShortcut.EventScript});
+			sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{0});
+			sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{0});
 			
 			return true;
 		}
@@ -671,8 +671,8 @@ public class objectQuestLimitedMission : Base2DObject
 					
 					m_Step = eStep.WebView;
 					
-					sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{(int)screenMyPage.eBackupShortcut.WebView});
-					sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{(int)screenMyPage.eBackupShortcut.WebView});
+					sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{0});
+					sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{0});
 					
 				}else if(m_SelectButton == eButtonLocalId.PointRule){
 					WebView.create(
@@ -686,8 +686,8 @@ public class objectQuestLimitedMission : Base2DObject
 					
 					m_Step = eStep.WebView;
 					
-					sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{(int)screenMyPage.eBackupShortcut.WebView});
-					sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{(int)screenMyPage.eBackupShortcut.WebView});
+					sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut,new object[]{0});
+					sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable,new object[]{0});
 					
 				}else if( m_ForceClose == false && m_SelectButton == eButtonLocalId.Item && createDialog() == true )
 				{
@@ -802,7 +802,7 @@ public class objectQuestLimitedMission : Base2DObject
 				GameObject webObject = Utility.getGameObject(null,"WebView");
 				if (webObject != null)
 				{
-					sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut, new object[]{(int)screenMyPage.eBackupShortcut.WebView});
+					sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut, new object[]{0});
 					m_Step = eStep.Select;
 				}
 			}
@@ -818,13 +818,13 @@ public class objectQuestLimitedMission : Base2DObject
 					if (SystemManager.isScreenAlive(m_iScriptScreenId) == false)
 					{
 						//それぞれが別イベントスクリプトを消していたのでここで消すように
-						sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut,new object[]{(int)screenMyPage.eBackupShortcut.EventScript});
+						sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut,new object[]{0});
 						
 						m_iScriptScreenId = 0;
 						m_Step = eStep.InInit;
 					}
 				} else {
-					sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut,new object[]{(int)screenMyPage.eBackupShortcut.EventScript});
+					sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut,new object[]{0});
 					
 					m_iScriptScreenId = 0;
 					m_Step = eStep.InInit;

@@ -267,7 +267,7 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
 		// アニメーション実行
 		for (int i = 0; i < this.animationObjects_.Count; ++i)
 		{
-			this.animationObjects_[i].animation.Play(screenQuest.IN_ANIMATION_KEY);
+			this.animationObjects_[i].animation.Play("In");
 		}
 	}
 
@@ -288,7 +288,7 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
 		// アニメーション実行
 		for (int i = 0; i < this.animationObjects_.Count; ++i)
 		{
-			this.animationObjects_[i].animation.Play(screenQuest.OUT_ANIMATION_KEY);
+			this.animationObjects_[i].animation.Play("Out");
 		}
 	}
 
@@ -308,13 +308,13 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
 	private bool startEvent()
 	{
 		// 開始するイベントを取得
-		eventSubNo_ = eventFlags_.GetFirstStartFlagId( (int)INetReqEventScripts_setEventFlags.eEventType.STORY );
+		eventSubNo_ = eventFlags_.GetFirstStartFlagId( (int)GameManager.eEventType.MainPrologue );
 		// -1 means there is no story event flagged to start.
 		if( eventSubNo_ != -1 )
 		{
 			// イベントスクリプト開始
 			EventParam addScreenParam;
-			addScreenParam = new EventParam( GameManager.getEventToName( (int)INetReqEventScripts_setEventFlags.eEventType.STORY, eventSubNo_ ), eventFlags_, (int)INetReqEventScripts_setEventFlags.eEventType.STORY, eventSubNo_ );
+			addScreenParam = new EventParam( GameManager.getEventToName( (int)GameManager.eEventType.MainPrologue, eventSubNo_ ), eventFlags_, (int)GameManager.eEventType.MainPrologue, eventSubNo_ );
 			BaseScreen pScreen = new screenEvent( addScreenParam );
 			iScriptScreenId_ = SystemManager.addScreen( ref pScreen, "Event" );
 
@@ -577,7 +577,7 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
         if( step_ == eStep.Wait )
         {
             // ボタンからのメッセージ？
-            if( pParam.iId_ == Button.ICON_BUTTON_MESSAGE_ID )
+            if( pParam.iId_ == (int)eButtonUniqueId.Quest )
             {
                 switch( (eButtonLocalId)pParam.iLocalId_ )
                 {
@@ -599,7 +599,7 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
                 }
             }
 			// バックキーと共通ロジック
-			else if( pParam.iId_ == Button.COMMON_BUTTON_SYSTEM_MESSAGE_ID )
+			else if( pParam.iId_ == (int)eButtonUniqueId.System )
 			{
 				switch((eButtonSystemLocalId)pParam.iLocalId_ )
 				{

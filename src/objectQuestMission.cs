@@ -810,7 +810,7 @@ public class objectQuestMission : Base2DObject {
 		// base class.
 		if( step_ == eStep.Wait )
 		{
-			if( pParam.iId_ == (int)objectInputBase.eCollider.BUTTON_COLLIDER ) {
+			if( pParam.iId_ == (int)eButtonUniqueId.Quest ) {
 				switch( (eButtonLocalId)pParam.iLocalId_ ) {
 					case eButtonLocalId.Back:
 					{
@@ -848,7 +848,7 @@ public class objectQuestMission : Base2DObject {
 					}
 				}
 					
-			}else if( pParam.iId_ == (int)objectInputBase.eCollider.SYSTEM_COLLIDER ) {
+			}else if( pParam.iId_ == (int)eButtonUniqueId.System ) {
 				switch( (eButtonSystemLocalId)pParam.iLocalId_ ) {
 					case eButtonSystemLocalId.Back:
 					{

@@ -196,7 +196,7 @@ public class objectQuestSub : objectQuestCommon
                     buttonObj.getManageGameObject((int)EUiButtonObject.Event).GetComponent<UILabel>(),
                     buttonObj.getManageGameObject((int)EUiButtonObject.Time).GetComponent<UILabel>(), 
                     null,
-                    questProgress_.questsList[storyType_].list[i].bonus_data);
+                    questProgress_.questsList[storyType_].list[i].bonus_data, null);
 
                 // データ反映
                 buttonObj.getManageGameObject((int)EUiButtonObject.Chapter).GetComponent<UILabel>().text = 
@@ -336,12 +336,12 @@ public class objectQuestSub : objectQuestCommon
     private bool startEvent()
     {
         // 再生できるイベントがあるか調べる
-        eventSubNo_ = eventFlags_.GetFirstStartFlagId((uint)GameDefine.eEventCategoryType.STORY);
+        eventSubNo_ = eventFlags_.GetFirstStartFlagId((int)GameDefine.eEventCategoryType.STORY);
         if (eventSubNo_ != -1)
         {
             // The event's sub number, the flags and the STORY category are passed to the new event
             // screen. Its id is kept so the Event step can detect when that screen closes.
-            EventParam param = new EventParam(GameManager.getEventToName((uint)GameDefine.eEventCategoryType.STORY, eventSubNo_), eventFlags_, (uint)GameDefine.eEventCategoryType.STORY, eventSubNo_);
+            EventParam param = new EventParam(GameManager.getEventToName((uint)GameDefine.eEventCategoryType.STORY, eventSubNo_), eventFlags_, (int)GameDefine.eEventCategoryType.STORY, eventSubNo_);
             BaseScreen screen = new screenEvent(param);
             iScriptScreenId_ = SystemManager.addScreen(ref screen, "Event");
 
@@ -635,7 +635,7 @@ public class objectQuestSub : objectQuestCommon
                         GameManager.playSe(GameManager.eSeType.SeType_StartNormal);
                         // The pressed list index (iUserValue_, set by SetValue) is sent along with
                         // the ITEM story type before moving to the mission category.
-                        sendMessageScreen(screenQuest.eReceiveMessage.SetStoryIndex, pParam.iUserValue_, (int)EStoryType.ITEM);
+                        sendMessageScreen(screenQuest.eReceiveMessage.SetStoryIndex, pParam.iUserValue_, (int)screenQuest.eQuestType.Sub);
                         selectButton_ = eButtonLocalId.Item;
                         return true;
                 }

@@ -463,7 +463,7 @@ public class objectRaidMenuBattleInfo : Base2DObject
 	
 	public override bool sendButtonMessage( InputReceiveParam pParam )
 	{
-		if (pParam.iId_ == (int)SystemManager.eSystemId.MAIN_SCREEN_01)
+		if (pParam.iId_ == (int)eButtonUniqueId.System)
 		{
 			eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
 			switch (localId)
@@ -483,7 +483,7 @@ public class objectRaidMenuBattleInfo : Base2DObject
 			}
 		}
 		else
-		if (pParam.iId_ == (int)MessageInterfadeClass.eMessageId.RAID_MENU_BATTLE_INFO)
+		if (pParam.iId_ == (int)eButtonUniqueId.ArenaMenu)
 		{
 			eButtonLocalId localId = (eButtonLocalId)pParam.iLocalId_;
 			switch (localId)

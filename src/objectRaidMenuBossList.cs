@@ -968,7 +968,7 @@ public class objectRaidMenuBossList : Base2DObject {
         /*******************/
         case eStep.RewardInit:
             // ショートカットボタン無効化
-            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { (int)screenMyPage.eShortcutDisableType.ALL });
+            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { 0 });
             // 演出初期化
             mAnimRankingBorad.Play(mAnimName[(int)eAnimName.RankingBoradOut]);
             mAnimTitleBar.Play(mAnimName[(int)eAnimName.TitleBarOut]);
@@ -1027,7 +1027,7 @@ public class objectRaidMenuBossList : Base2DObject {
         /*******************/
         case eStep.EndBattleRankInit:
             // ショートカットボタン無効化
-            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { (int)screenMyPage.eShortcutDisableType.ALL });
+            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { 0 });
             // 演出初期化
             mAnimRankingBorad.Play(mAnimName[(int)eAnimName.RankingBoradOut]);
             mAnimTitleBar.Play(mAnimName[(int)eAnimName.TitleBarOut]);
@@ -1147,7 +1147,7 @@ public class objectRaidMenuBossList : Base2DObject {
     {
         // Only COMMON-receiver buttons are handled here, and SYSTEM back. Every action is accepted
         // only while mStep is Run, so inputs during loading or animations are dropped.
-        if (pParam.iId_ == (int)screenRaidMenu.eInputReceiverId.COMMON)
+        if (pParam.iId_ == (int)eButtonUniqueId.ArenaMenu)
         {
             // ローカルボタンの場合
             switch ((eButtonLocalId)pParam.iLocalId_)
@@ -1244,7 +1244,7 @@ public class objectRaidMenuBossList : Base2DObject {
             }
         }
         //優先度高 システムボタン優先
-        else if (pParam.iId_ == (int)screenMyPage.eInputReceiverId.SYSTEM)
+        else if (pParam.iId_ == (int)eButtonUniqueId.System)
         {
             switch ((eButtonSystemLocalId)pParam.iLocalId_)
             {
@@ -1390,13 +1390,13 @@ public class objectRaidMenuBossList : Base2DObject {
         {
             // Restore undoes the backup taken when disabling, so shortcut states before the
             // operation come back.
-            sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut, new object[] { (int)screenMyPage.eShortcutDisableType.ALL });
+            sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut, new object[] { 0 });
         }
         else
         {
             // The current shortcut state is backed up before everything is disabled.
-            sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut, new object[] { (int)screenMyPage.eShortcutDisableType.ALL });
-            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { (int)screenMyPage.eShortcutDisableType.ALL });
+            sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut, new object[] { 0 });
+            sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[] { 0 });
         }
     }
 

@@ -674,7 +674,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 
 	public override bool sendButtonMessage(InputReceiveParam pParam)
 	{
-		if(pParam.iId_ == (int)eTouchButtonId.Button01)
+		if(pParam.iId_ == (int)eButtonUniqueId.ArenaMenu)
 		{
 			switch((eButtonLocalId)pParam.iLocalId_)
 			{
@@ -723,7 +723,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 				break;
 			}
 		}
-		else if(pParam.iId_ == (int)eTouchButtonId.Back)
+		else if(pParam.iId_ == (int)eButtonUniqueId.System)
 		{
 			switch((eButtonSystemLocalId)pParam.iLocalId_)
 			{

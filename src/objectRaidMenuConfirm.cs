@@ -786,7 +786,7 @@ public class objectRaidMenuConfirm : Base2DObject
                             else
                             {
                                 //期限切れ、ボス死亡、時間切れ
-                                if (mRaidBattleNet._data.room_state != INetReqRaids_startBattle.ERoomState.NONE)
+                                if (mRaidBattleNet._data.room_state != INetReqRaids_startBattle.ERoomState.OK)
                                 {
                                     m_Phase = ePhase.ErrorDialogInit;
                                     break;

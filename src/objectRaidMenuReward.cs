@@ -93,7 +93,7 @@ public class objectRaidMenuReward : Base2DObject
 		case eStep.RunInit:
 			{
 				BaseScreen s = new screenRaidResult(
-					reward_ ? screenRaidResult.eType.Reward : screenRaidResult.eType.Ranking,
+					reward_ ? screenRaidResult.eType.Menu_RankReward : screenRaidResult.eType.Menu_Rank,
 					rankData_);
 				screenId_ = SystemManager.addScreen(ref s, "RaidResult");
 				step_ = eStep.Run;

@@ -119,8 +119,8 @@ public class objectRaidMenuTop : Base2DObject
 		public UILabel		RecordRankingLabel;
 		public UILabel		RecordRankingNum;
 		public UILabel		TitleLabel;
-		public Animation	TopAnim;
-		public Animation	TitleAnim;
+		public UnityEngine.Animation	TopAnim;
+		public UnityEngine.Animation	TitleAnim;
 		public UILabel		EventPeriodLabel;
 		public UITexture	EventTexture;
 	};
@@ -431,7 +431,7 @@ public class objectRaidMenuTop : Base2DObject
 	public override bool sendButtonMessage( InputReceiveParam pParam )
 	{
 		if(m_raidEndDialog == null || m_raidEndDialog.close){
-			if(pParam.iId_ == (int)eDialogId.Raid){
+			if(pParam.iId_ == (int)eButtonUniqueId.ArenaMenu){
 				switch((eButtonLocalId)pParam.iLocalId_){
 					case eButtonLocalId.Back:		m_SelectButton = eSelectButton.Back;		break;
 					case eButtonLocalId.Entry:		if(!syncMypageDataDefine_.kenka_close_flag) {m_SelectButton = eSelectButton.Entry; m_goto = eGoTo.Entry;} break; // 挑戦する.
@@ -440,7 +440,7 @@ public class objectRaidMenuTop : Base2DObject
 					case eButtonLocalId.Ranking:	m_SelectButton = eSelectButton.Ranking;		break;
 					case eButtonLocalId.EventInfo:	m_SelectButton = eSelectButton.EventInfo;		break;
 				}
-			}else if(pParam.iId_ == (int)eDialogId.System){
+			}else if(pParam.iId_ == (int)eButtonUniqueId.System){
 				switch((eButtonSystemLocalId)pParam.iLocalId_){
 				case eButtonSystemLocalId.Back:
 					GameManager.playSe(GameManager.eSeType.SeType_Cancel);

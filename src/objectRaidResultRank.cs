@@ -446,7 +446,7 @@ public class objectRaidResultRank : Base2DObject
 				
 				// An image_no of 0 is loaded as image 1, so the icon always requests some texture.
 				string shortTexturePath = GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaUnitPng, unitMaster.image_no == 0 ? 1 : unitMaster.image_no);
-				UInt32 uiResourceId = ResourceManager.requestLoadCache(shortTexturePath, EResourceDataType.TEXTURE);
+				UInt32 uiResourceId = ResourceManager.requestLoadCache(shortTexturePath, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE);
 				
 				// Every texture requested here is recorded so release can free them all together.
 				resourceIdContainer_.Add(uiResourceId);

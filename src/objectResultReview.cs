@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ui08_common_enum;
 
 /// <summary>
 /// Review prompt shown after a battle. Left asks later, Right sends a review and opens the returned

@@ -373,8 +373,8 @@ public class objectResultRewardMaterial : Base2DObject {
 	}
 
 	public override bool sendButtonMessage(InputReceiveParam pParam) {
-		switch((InputReceiveParam.eId)pParam.iId_) {
-		case InputReceiveParam.eId.Screen:
+		switch((eButtonUniqueId)pParam.iId_) {
+		case eButtonUniqueId.Result:
 			switch((eButtonLocalId)pParam.iLocalId_) {
 			case eButtonLocalId.Next:
 				selectButton_ = eSelectButton.Next;

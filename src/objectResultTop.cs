@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using KBWebSocket;
-using KBWebSocket.Message.Req;
-using KBWebSocket.Message.Res;
 
 //=============================================================================
 /**
@@ -152,11 +149,11 @@ public class objectResultTop : Base2DObject
         {
             // Shows how much experience is still needed: next threshold minus experience before
             // the battle, e.g. threshold 500 and old_exp 320 gives 180.
-            this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)MessageData.START_AOTU_IDS.KEIKENTI, (this.resultData_.level_up.up_exp[1] - this.resultData_.player_data.old_exp));
+            this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.RESULT_EXP_REST, (this.resultData_.level_up.up_exp[1] - this.resultData_.player_data.old_exp));
         }
         else
         {
-            this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)MessageData.START_AOTU_IDS.KEIKENTI, 0);
+            this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.RESULT_EXP_REST, 0);
         }
 
         this.setActiveFlag(false);
@@ -455,7 +452,7 @@ public class objectResultTop : Base2DObject
                         // The label shows only the gained amount, the drawn total minus the
                         // experience before the battle.
                         this.getManageGameObject((int)EUiObject.ExpText).GetComponent<UILabel>().text=(drawValue_ - player_exp).ToString();
-                        this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text =SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)MessageData.START_AOTU_IDS.KEIKENTI, (max - now));
+                        this.getManageGameObject((int)EUiObject.NextExpText).GetComponent<UILabel>().text =SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.RESULT_EXP_REST, (max - now));
                         this.sendMessageScreen(screenMyPage.eReceiveMessage.SetParameterExp, now, max);
                         this.sendMessageScreen(screenMyPage.eReceiveMessage.SetParameterLevel, lv);
 
@@ -606,7 +603,7 @@ public class objectResultTop : Base2DObject
     //=========================================================================
     public override bool sendButtonMessage(InputReceiveParam pParam) {
         switch (pParam.iId_) {
-            case (int)CBattleUi.eButtonId.Main:
+            case (int)eButtonUniqueId.Result:
                 switch ((eButtonLocalId)(int)pParam.iLocalId_) {
                     case eButtonLocalId.Next:
                         this.selectButton_ = eSelectButton.Next;

@@ -186,7 +186,7 @@ public class objectShopCharacterExtension : Base2DObject {
 
 		if (message is objectUnitSpaceDialog.eSendMessage) {
 			switch ((objectUnitSpaceDialog.eSendMessage)((int)message)) {
-			case objectUnitSpaceDialog.eSendMessage.Close:
+			case objectUnitSpaceDialog.eSendMessage.Result:
 				if (!Utility.typeCheck(args, new System.Type[] { typeof(objectUnitSpaceDialog.eResult) })) {
 					DebugLog.PrintError("argument error", DebugLog.Category.ALL);
 					return null;

@@ -372,7 +372,7 @@ public class objectShopDiamondPurchase : Base2DObject
                             }
                             else
                             {
-                                text = GameManager.GetMessage(data.campaign_type == 1 ? mypageMessage.ELabels.DIAMOND_FIRST_TIME : mypageMessage.ELabels.DIAMOND_SALE_TIME_AND_COUNT, sec);
+                                text = GameManager.GetMessage(data.campaign_type == 1 ? mypageMessage.ELabels.DIAMOND_DISCOUNT_TITLE_1 : mypageMessage.ELabels.DIAMOND_DISCOUNT_TITLE_4, sec);
                             }
 
                             this.m_textDiscount1[i].GetComponent<UILabel>().text = text;
@@ -428,7 +428,7 @@ public class objectShopDiamondPurchase : Base2DObject
         if (update && dataCampaign!=null && (bool)this.sendMessageScreen(screenMyPage.eReceiveMessage.GetShopItemListRenewFlag, new object[] { }))
         {
             this.sendMessageScreen(screenMyPage.eReceiveMessage.ResetShopItemListRenewFlag, new object[] { });
-            string hint = GameManager.GetMessage(dataCampaign.campaign_type == 3 ? mypageMessage.ELabels.DIAMOND_SALE_END_AND_COUNT : mypageMessage.ELabels.DIAMOND_SALE_END, Utility.dateTimeFromUnixTimeStamp(dataCampaign.campaign_end_view).ToString(GameManager.GetMessage(mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP)));
+            string hint = GameManager.GetMessage(dataCampaign.campaign_type == 3 ? mypageMessage.ELabels.DIAMOND_DISCOUNT_INFO_2 : mypageMessage.ELabels.DIAMOND_DISCOUNT_INFO_1, Utility.dateTimeFromUnixTimeStamp(dataCampaign.campaign_end_view).ToString(GameManager.GetMessage(mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP)));
             this.sendMessageScreen(screenMyPage.eReceiveMessage.HelpMessage, new object[] { hint });
         }
     }

@@ -260,7 +260,7 @@ public class objectShopFightTicketRecover : Base2DObject {
 			
 			switch( pParam.iId_ ){
 			//----------
-			case C_BTN_SYSTEM:
+			case (int)eButtonUniqueId.Shop:
 				eButtonLocalId btnLocal = (eButtonLocalId)pParam.iLocalId_;
 				
 				switch( btnLocal ){
@@ -272,7 +272,7 @@ public class objectShopFightTicketRecover : Base2DObject {
 				break;
 				
 				//----------
-			case C_BTN_MASK_0:
+			case (int)eButtonUniqueId.System:
 				{
 					// Only this mask path plays the cancel sound. The system Back path is silent.
 					if( ((eButtonSystemLocalId)pParam.iLocalId_) == eButtonSystemLocalId.Back ){
@@ -326,7 +326,7 @@ public class objectShopFightTicketRecover : Base2DObject {
 			objectFightTicketDialog.eSendMessage btnLocal = (objectFightTicketDialog.eSendMessage)message;
 			switch( btnLocal ){
 				//----------
-			case objectFightTicketDialog.eSendMessage.SelectResult:
+			case objectFightTicketDialog.eSendMessage.Result:
 				// A malformed result is logged and then falls through to the base callback instead
 				// of returning null.
 				if( Utility.typeCheck( args, new System.Type[]{typeof( objectFightTicketDialog.eResult )}) == false ){

@@ -260,7 +260,7 @@ public class objectShopStaminaRecover : Base2DObject {
 			
 			switch( pParam.iId_ ){
 			//----------
-			case C_BTN_SYSTEM:
+			case (int)eButtonUniqueId.Shop:
 				eButtonLocalId btnLocal = (eButtonLocalId)pParam.iLocalId_;
 				
 				switch( btnLocal ){
@@ -273,7 +273,7 @@ public class objectShopStaminaRecover : Base2DObject {
 				break;
 				
 				//----------
-			case C_BTN_MASK_0:
+			case (int)eButtonUniqueId.System:
 				{
 					if( ((eButtonSystemLocalId)pParam.iLocalId_) == eButtonSystemLocalId.Back ){
 						selectButton_ = eButtonLocalId.Back;
@@ -325,7 +325,7 @@ public class objectShopStaminaRecover : Base2DObject {
 			objectStaminaDialog.eSendMessage btnLocal = (objectStaminaDialog.eSendMessage)message;
 			switch( btnLocal ){
 				//----------
-			case objectStaminaDialog.eSendMessage.SelectResult:
+			case objectStaminaDialog.eSendMessage.Result:
 				// A malformed result is logged and then falls through to the base callback instead
 				// of returning null.
 				if( Utility.typeCheck( args, new System.Type[]{typeof( objectStaminaDialog.eResult )}) == false ){

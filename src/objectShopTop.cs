@@ -251,7 +251,7 @@ public class objectShopTop : Base2DObject
 				// Type 3 uses the TIMESTAMP1 label and the others use TIMESTAMP. The date format
 				// string always comes from the DIAMOND_DISCOUNT_TIMESTAMP message. The resulting
 				// end date is shown in the parent's help line.
-				str = GameManager.GetMessage( ( m_campaignShopItem.campaign_type == 3 ) ? mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP1 : mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP, new object[]{ Utility.dateTimeFromUnixTimeStamp( m_campaignShopItem.campaign_end_view ).ToString( GameManager.GetMessage( mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP ) )} );
+				str = GameManager.GetMessage( ( m_campaignShopItem.campaign_type == 3 ) ? mypageMessage.ELabels.DIAMOND_DISCOUNT_INFO_2 : mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP, new object[]{ Utility.dateTimeFromUnixTimeStamp( m_campaignShopItem.campaign_end_view ).ToString( GameManager.GetMessage( mypageMessage.ELabels.DIAMOND_DISCOUNT_TIMESTAMP ) )} );
 				sendMessageScreen( screenMyPage.eReceiveMessage.HelpMessage, new object[] { str } );
 			}
 		} else {
@@ -407,7 +407,7 @@ public class objectShopTop : Base2DObject
 		if( s_day == 0 ) {
 			str = SystemManager.getMessageManager().getMessage( EResourceMessage.START_AUTO, ( m_campaignShopItem.campaign_type == 1 ) ? 756 : 759 );
 		} else {
-			str = GameManager.GetMessage( ( m_campaignShopItem.campaign_type == 1 ) ? mypageMessage.ELabels.DIAMOND_DISCOUNT_DATE : mypageMessage.ELabels.DIAMOND_RECOVER_DATE, new object[] { s_day } );
+			str = GameManager.GetMessage( ( m_campaignShopItem.campaign_type == 1 ) ? mypageMessage.ELabels.DIAMOND_DISCOUNT_TITLE_1 : mypageMessage.ELabels.DIAMOND_DISCOUNT_TITLE_4, new object[] { s_day } );
 		}
 		getManageGameObject( (int)eUiObject.TextDiamondDiscount1 ).GetComponent<UILabel>().text = str;
 		getManageGameObject( (int)eUiObject.TextDiamondDiscount2 ).GetComponent<UILabel>().text = str;
@@ -460,7 +460,7 @@ public class objectShopTop : Base2DObject
 		// 入力待ちの場合
 		if(step_ == eStep.Select)
 		{
-			if(pParam.iId_ == (int)eInputReceiver.MAIN_BUTTON)
+			if(pParam.iId_ == (int)eButtonUniqueId.Shop)
 			{
 				switch( (eButtonLocalId)pParam.iLocalId_ )
 				{
@@ -474,7 +474,7 @@ public class objectShopTop : Base2DObject
 				case eButtonLocalId.Tokuteishotorihiki: selectButton_ = eButtonLocalId.Tokuteishotorihiki;   GameManager.playSe(GameManager.eSeType.SeType_StartNormal);  return true;
 				}
 			}
-			else if(pParam.iId_ == (int)eInputReceiver.SYSTEM_BUTTON)
+			else if(pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				switch( (eButtonSystemLocalId)pParam.iLocalId_ )
 				{

@@ -464,7 +464,7 @@ public class objectUnitEquipmentSelect : Base2DObject
 				if(pParam.iInputType_ == eInputType.Click)
 				{
 					// ローカルTYPE.
-					if(pParam.iId_ == (int)eInputLocalType.Button)
+					if(pParam.iId_ == (int)eButtonUniqueId.Unit)
 					{
 						switch((eButtonLocalId)pParam.iLocalId_)
 						{
@@ -501,7 +501,7 @@ public class objectUnitEquipmentSelect : Base2DObject
 							return true;
 						}
 					}
-					else if(pParam.iId_ == (int)eInputLocalType.SystemButton)
+					else if(pParam.iId_ == (int)eButtonUniqueId.System)
 					{
 						switch((eButtonSystemLocalId)pParam.iLocalId_)
 						{

@@ -323,7 +323,7 @@ public class objectUnitEquipmentSelectScroll : Base2DObject
 				// tap can open the dialog again.
 				if( m_CheckDialogMediator.close )
 				{
-					if( m_CheckDialogMediator.result == (int)CommonDialog.eButtonResult.Yes )
+					if( m_CheckDialogMediator.result == (int)CommonDialog.eButtonID.Right )
 					{
 						OverwriteEquip();
 					}
@@ -474,7 +474,7 @@ public class objectUnitEquipmentSelectScroll : Base2DObject
 		{
 			switch( (objectUnitEquipmentSelect.eSendMessage)message )
 			{
-			case objectUnitEquipmentSelect.eSendMessage.IsReleaseUi:
+			case objectUnitEquipmentSelect.eSendMessage.IsButtonEnable:
 			{
 				// While the take-over dialog is open, the row reports false so the parent keeps
 				// its UI. Otherwise it returns null and leaves the decision to others.
@@ -741,8 +741,8 @@ public class objectUnitEquipmentSelectScroll : Base2DObject
 
 			// The back button counts as No, so backing out of the dialog never triggers the
 			// take-over.
-			m_CheckDialogMediator.setButtonType( (int)CommonDialog.eButtonPos.YesEx , CommonDialog.ButtonType.ColorRed );
-			m_CheckDialogMediator.setBackButton( (int)CommonDialog.eButtonResultFlag.No );
+			m_CheckDialogMediator.setButtonType( (int)CommonDialog.eButtonID.Right , CommonDialog.ButtonType.ColorRed );
+			m_CheckDialogMediator.setBackButton( (int)CommonDialog.eButtonID.Left );
 
 			m_bIconTouchFlg			= false;
 			m_IconTouchData			= null;

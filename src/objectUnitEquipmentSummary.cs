@@ -295,7 +295,7 @@ public class objectUnitEquipmentSummary : Base2DObject
 
 		if(m_Phase == ePhase.RunWait && pParam.iInputType_ == eInputType.Click)
 		{
-			if(pParam.iId_ == (int)SystemButton.eTextureId.MyPage_UnitWindow)
+			if(pParam.iId_ == (int)eButtonUniqueId.Unit)
 			{
 				eButtonLocalId localId = (eButtonLocalId)pParam.iLocalId_;
 
@@ -342,7 +342,7 @@ public class objectUnitEquipmentSummary : Base2DObject
 					return true;
 				}
 			}
-			else if(pParam.iId_ == (int)SystemButton.eTextureId.ScreenCommon_Userwindow)
+			else if(pParam.iId_ == (int)eButtonUniqueId.System)
 			{
 				eButtonSystemLocalId localId = (eButtonSystemLocalId)pParam.iLocalId_;
 				

@@ -381,12 +381,12 @@ public class objectUnitEvolution : Base2DObject
 						{
 							// Button1 is the red confirm button and Button0 is cancel or back, as
 							// set up in ButtonAction.
-							if( m_CheckDialogMediator.result == (int)CommonDialog.eReturnCode.Button1 )
+							if( m_CheckDialogMediator.result == (int)CommonDialog.eButtonID.Right )
 							{
 								m_Phase = ePhase.OutInit;
 								m_bEvolution = true;
 							}
-							else if( m_CheckDialogMediator.result == (int)CommonDialog.eReturnCode.Button0 )
+							else if( m_CheckDialogMediator.result == (int)CommonDialog.eButtonID.Left )
 							{
 								sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutEnable);
 							}
@@ -618,8 +618,8 @@ public class objectUnitEvolution : Base2DObject
 						m_CheckDialogMediator = dialog.getMediator();
 						addObject( dialog ,string.Empty );
 						m_CheckDialogMediator.setupDialog( CommonDialog.Small ,strMsg ,false ,false ,btnArray );
-						m_CheckDialogMediator.setButtonType( (int)CommonDialog.eReturnCode.Button1 ,CommonDialog.ButtonType.ColorRed );
-						m_CheckDialogMediator.setBackButton( (int)CommonDialog.eReturnCode.Button0 );
+						m_CheckDialogMediator.setButtonType( (int)CommonDialog.eButtonID.Right ,CommonDialog.ButtonType.ColorRed );
+						m_CheckDialogMediator.setBackButton( (int)CommonDialog.eButtonID.Left );
 						
 						m_SelectButton = eButtonLocalId.None;
 					}
@@ -830,7 +830,7 @@ public class objectUnitEvolution : Base2DObject
 		int CollectionId = GameManager.getEvolvedUnitMaster(m_UnitDataListData.EvoData.unit_id).collection_seq_id;
 		// The evolved icon is dimmed when its collection entry is not yet unlocked. A collection
 		// id of 0 or less is never dimmed.
-		if ((CollectionId > 0) && (CollectionStats.getState((uint)CollectionId) < (uint)enCollectionState.COLLECTION_STATE_UNLOCKED))
+		if ((CollectionId > 0) && (CollectionStats.getState((uint)CollectionId) < (uint)CStats.BOOK_STATE.UNLOCKED))
 		{
 			filter = DataList.eFilter.HalfBlack;
 		}
@@ -994,8 +994,8 @@ public class objectUnitEvolution : Base2DObject
 		m_DialogMediator = dialog.getMediator();
 		addObject( dialog ,string.Empty );
 		m_DialogMediator.setupDialog( CommonDialog.Small ,strMsg ,false ,false ,btnArray );
-		m_DialogMediator.setButtonType( (int)CommonDialog.eReturnCode.Button0 ,CommonDialog.ButtonType.ColorRed );
-		m_DialogMediator.setBackButton( (int)CommonDialog.eReturnCode.Button0 );
+		m_DialogMediator.setButtonType( (int)CommonDialog.eButtonID.Left ,CommonDialog.ButtonType.ColorRed );
+		m_DialogMediator.setBackButton( (int)CommonDialog.eButtonID.Left );
 	}
 
 	string GetMaterialQuestInfo( INetReqMypages_getAsyncMypageData.SMaterialUnit in_MatUnit )

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Master;
 
 /// <summary>
 /// ユニット合成

@@ -468,7 +468,7 @@ public class objectUnitSpaceDialog : BaseObject
 	{
 		if (message is objectShopDiamondPurchase.eSendMessage)
 		{
-			if (((objectShopDiamondPurchase.eSendMessage)message) == objectShopDiamondPurchase.eSendMessage.Result)
+			if (((objectShopDiamondPurchase.eSendMessage)message) == objectShopDiamondPurchase.eSendMessage.End)
 			{
 				this.shopEnd_ = true;
 			}

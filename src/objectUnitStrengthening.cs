@@ -1741,13 +1741,13 @@ public class objectUnitStrengthening : Base2DObject
             {
                 getManageGameObject((int)eUiObject.Status_NextLvExp).GetComponent<UILabel>().text =
                     SystemManager.getMessageManager().getFormatMessage(
-                    EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.UNIT_EXP, "---", "---");
+                    EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_COST_VALUE, "---", "---");
             }
             else
             {
                 getManageGameObject((int)eUiObject.Status_NextLvExp).GetComponent<UILabel>().text =
                     SystemManager.getMessageManager().getFormatMessage(
-                        EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.UNIT_EXP, lvData.totalExp, lvData.lvUpExp);
+                        EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_COST_VALUE, lvData.totalExp, lvData.lvUpExp);
             }
 
             // スキルレベル&メッセージ
@@ -1768,7 +1768,7 @@ public class objectUnitStrengthening : Base2DObject
             lvMaxText.text = ("---");
             lvMaxText.color = Color.white;
 
-            getManageGameObject((int)eUiObject.Status_NextLvExp).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.UNIT_EXP, "---", "---");
+            getManageGameObject((int)eUiObject.Status_NextLvExp).GetComponent<UILabel>().text = SystemManager.getMessageManager().getFormatMessage(EResourceMessage.START_AUTO, (int)mypageMessage.ELabels.QUEST_CONFIRM_COST_VALUE, "---", "---");
             getManageGameObject((int)eUiObject.Status_SkillLevel).GetComponent<UILabel>().text = "--";
             getManageGameObject((int)eUiObject.SkillUpMessage).GetComponent<UILabel>().text = string.Empty;
 
@@ -1965,7 +1965,7 @@ public class objectUnitStrengthening : Base2DObject
         //--------------------------------------------------
         objSynthetic_ = new objectUnitSynthetic();
         Base2DObject myPageUi = (Base2DObject)sendMessageScreen(screenUnit.eReceiveMessage.GetUiScene);
-        uint synthesticId = addObject(objSynthetic_, myPageUi.getManageGameObject((int)objectUnitValueInfo.eUnitValueScene.Synthetic));
+        uint synthesticId = addObject(objSynthetic_, myPageUi.getManageGameObject((int)EUi09Object.Synthetic));
 
         //--------------------------------------------------
         // ユニットデータ取得
@@ -2551,7 +2551,7 @@ public class objectUnitStrengthening : Base2DObject
     {
         if (step_ == eStep.Select)
         {
-            if (pParam.iId_ == (int)InputManager.ViewID.BUTTON)
+            if (pParam.iId_ == (int)eButtonUniqueId.Unit)
             {
                 switch ((eButtonLocalId)pParam.iLocalId_)
                 {
@@ -2620,7 +2620,7 @@ public class objectUnitStrengthening : Base2DObject
                 }
             }
             // システムボタン
-            else if(pParam.iId_ == (int)InputManager.ViewID.SYSTEM_BUTTON)
+            else if(pParam.iId_ == (int)eButtonUniqueId.System)
             {
                 switch((eButtonSystemLocalId)pParam.iLocalId_)
                 {

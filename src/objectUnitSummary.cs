@@ -332,7 +332,7 @@ public class objectUnitSummary : Base2DObject
                 }
 
                 // 共通ボタン処理
-                else if (pParam.iId_ == (int)ID.SYSTEM)
+                else if (pParam.iId_ == (int)eButtonUniqueId.System)
                 {
                     switch ((eButtonSystemLocalId)pParam.iLocalId_)
                     {

@@ -360,7 +360,7 @@ public class objectUnitSynthetic : Base2DObject
 		{
 			switch((objectResultRewardChara.eReceiveMessage)message)
 			{
-				case objectResultRewardChara.eReceiveMessage.DeleteRequest:
+				case objectResultRewardChara.eReceiveMessage.EndResultRewardCharaInfo:
 					rewardCharaInfo_.requestDead();
 				break;
 		

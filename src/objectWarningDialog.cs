@@ -254,7 +254,7 @@ public class objectWarningDialog : BaseObject
 	{
 		if( message is objectUnitSpaceDialog.eSendMessage ) {
 			switch( (objectUnitSpaceDialog.eSendMessage) message ) {
-			case objectUnitSpaceDialog.eSendMessage.Close:
+			case objectUnitSpaceDialog.eSendMessage.Result:
 				if( false == Utility.typeCheck( args, typeof( objectUnitSpaceDialog.eResult ) ) ) {
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );
 				}
@@ -270,7 +270,7 @@ public class objectWarningDialog : BaseObject
 		}
 		if( message is objectItemSpaceDialog.eSendMessage ) {
 			switch( (objectItemSpaceDialog.eSendMessage) message ) {
-			case objectItemSpaceDialog.eSendMessage.Close:
+			case objectItemSpaceDialog.eSendMessage.Result:
 				if( false == Utility.typeCheck( args, typeof( objectItemSpaceDialog.eResult ) ) ) {
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );
 				}
@@ -284,7 +284,7 @@ public class objectWarningDialog : BaseObject
 		}
 		if( message is objectEquipSpaceDialog.eSendMessage ) {
 			switch( (objectEquipSpaceDialog.eSendMessage) message ) {
-			case objectEquipSpaceDialog.eSendMessage.Close:
+			case objectEquipSpaceDialog.eSendMessage.Result:
 				if( false == Utility.typeCheck( args, typeof( objectEquipSpaceDialog.eResult ) ) ) {
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );
 				}
@@ -298,7 +298,7 @@ public class objectWarningDialog : BaseObject
 		}
 		if( message is objectStaminaDialog.eSendMessage ) {
 			switch( (objectStaminaDialog.eSendMessage) message ) {
-			case objectStaminaDialog.eSendMessage.Close:
+			case objectStaminaDialog.eSendMessage.Result:
 				if( false == Utility.typeCheck( args, typeof( objectStaminaDialog.eResult ) ) ) {
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );
 				}
@@ -312,7 +312,7 @@ public class objectWarningDialog : BaseObject
 		}
 		if( message is objectCostOverDialog.eSendMessage ) {
 			switch( (objectCostOverDialog.eSendMessage) message ) {
-			case objectCostOverDialog.eSendMessage.Close:
+			case objectCostOverDialog.eSendMessage.Result:
 				// The cost dialog's close always sends the caller to party edit, whatever args it
 				// carries.
 				Result_ = eResult.GoPartyEdit;
@@ -322,7 +322,7 @@ public class objectWarningDialog : BaseObject
 		}
 		if( message is objectFightTicketDialog.eSendMessage ) {
 			switch( (objectFightTicketDialog.eSendMessage) message ) {
-			case objectFightTicketDialog.eSendMessage.Close:
+			case objectFightTicketDialog.eSendMessage.Result:
 				if( false == Utility.typeCheck( args, typeof( objectFightTicketDialog.eResult ) ) ) {
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );
 				}
@@ -389,7 +389,7 @@ public class objectWarningDialog : BaseObject
 			if( getScreen().isObjectAlive( StaminaId_ ) ) return;
 			// isMaxOver chooses the dialog variant: MaxOver when the quest cost is above the full
 			// bar, Lack when only current stamina is short.
-			Stamina_	= new objectStaminaDialog( isMaxOver ? objectStaminaDialog.eCallType.MaxOver : objectStaminaDialog.eCallType.Lack );
+			Stamina_	= new objectStaminaDialog( isMaxOver ? objectStaminaDialog.eCallType.QuestWarning : objectStaminaDialog.eCallType.Warning );
 			initializeImmediate( StaminaId_ = addObject( Stamina_ ) );
 			break;
 		case eType.Ticket:

@@ -713,7 +713,7 @@ public class screenArenaMenu : BaseScreen
 			screenMyPage.eSendMessage eMessage = (screenMyPage.eSendMessage)(int)message;
 			switch( eMessage )
 			{
-			case screenMyPage.eSendMessage.SetScreenId:
+			case screenMyPage.eSendMessage.ScreenId:
 				if( false == Utility.typeCheck( args, new Type[]{typeof(uint)} ) )
 				{
 					DebugLog.PrintError( "argument error", DebugLog.Category.ALL );

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UINavi;
 using UnityEngine;
 
 //****************************************
@@ -208,7 +207,7 @@ public class screenArenaResult : BaseScreen
         // Only a click on INPUT_ID_1 is consumed here; every other input returns false so it can
         // be handled elsewhere.
         if (pParam.iInputType_ == eInputType.Click) {
-            if (pParam.iId_ == (int)eInputButtonControl.INPUT_ID_1) {
+            if (pParam.iId_ == (int)eButtonUniqueId.System) {
                 return true;
             }
         }
@@ -376,7 +375,7 @@ public class screenArenaResult : BaseScreen
 
         case eStep.EndWait:
 			// アリーナメニューに戻る
-			screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.ChangeCategory, new object[] {screenMyPage.eCategory.ArenaMenu});
+			BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.ChangeCategory, new object[] {screenMyPage.eCategory.ArenaMenu});
             // Moves to End right after sending, so the return to the arena menu is requested only
             // once.
             iStep_ = eStep.End;
@@ -450,10 +449,10 @@ public class screenArenaResult : BaseScreen
 		resultData_ = new ArenaResultData();
 		// Read before the menu object is created, so GetResultDataNet can answer as soon as the
 		// child pages ask for it.
-		resultData_.Net = screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
+		resultData_.Net = BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
 
 		// ページに背景を切り替える命令を出す.
-		screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetBgDisable, new object[]{BG_COLOR_TIMER});
+		BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetBgDisable, new object[]{BG_COLOR_TIMER});
 
 		// メニューの生成.
 		objectMenuId_ = addObject(new objectArenaResult(), "UI_15");
@@ -558,7 +557,7 @@ public class screenArenaResult : BaseScreen
 
 		// Waits while My Page reports that the old screen is still alive. Any reply other than 1,
 		// including null, counts as gone.
-		object obj = screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.OldScreeAlive, new object[] {});
+		object obj = BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.OldScreeAlive, new object[] {});
 		if (null != obj)
 		{
 			int chk = (int)obj;
@@ -588,8 +587,8 @@ public class screenArenaResult : BaseScreen
 		base.load();
 		    
 		// UIリザルトの読み込み
-		requestLoadScene("UI_15", "UI_15_Root");
-		requestLoadScene("UI_31", "UI_31_Root");
+		requestLoadScene("UI_15", "UI_15_Root", true);
+		requestLoadScene("UI_31", "UI_31_Root", true);
 
 		// 背景ステージと空のモデルを読込み.
 		string stage = GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.StagePrefab, stageNo_);
@@ -608,12 +607,12 @@ public class screenArenaResult : BaseScreen
     //****************************************
     public override void initialize()
     {
-		INetReqKenkas_calcKenkaResult.SResponce resultData = screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
+		INetReqKenkas_calcKenkaResult.SResponce resultData = BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
 		// Throws if My Page returns no result data, because resultData is dereferenced without a
 		// null check.
-		screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetRankingData, new object[]{resultData.arena_event_data});
+		BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetRankingData, new object[]{resultData.arena_event_data});
 
-		if((int)screenBase.sendMessage(iMyPageScreenId_,screenMyPage.eReceiveMessage.IsResultRanking, new object[]{}) == 1)
+		if((int)BaseScreen.sendMessage(iMyPageScreenId_,screenMyPage.eReceiveMessage.IsResultRanking, new object[]{}) == 1)
 		{
 			rankingFlag_ = true;
 		}
@@ -623,7 +622,7 @@ public class screenArenaResult : BaseScreen
 		}
 		if(rankingFlag_)
 		{
-			INetReqKenkas_calcKenkaResult.SResponce data = screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
+			INetReqKenkas_calcKenkaResult.SResponce data = BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetArenaResultData, new object[]{}) as INetReqKenkas_calcKenkaResult.SResponce;
 			// Ranking events replace the default stage with the event's own background image
 			// number.
 			stageNo_ = data.arena_event_data.bg_image_no;
@@ -674,7 +673,7 @@ public class screenArenaResult : BaseScreen
 
 		// Asks My Page to fade its own background back to white over the same time used when
 		// hiding it.
-		screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetBgEnable, new object[]{Color.white, BG_COLOR_TIMER});
+		BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.SetBgEnable, new object[]{Color.white, BG_COLOR_TIMER});
     }
 
 
@@ -694,14 +693,14 @@ public class screenArenaResult : BaseScreen
         {
             // My Page messages are forwarded unchanged, so child objects can reach the page
             // through this screen.
-            return screenBase.sendMessage(iMyPageScreenId_, message, args);
+            return BaseScreen.sendMessage(iMyPageScreenId_, message, args);
         }
         // screen自体の設定.
         if (message is screenMyPage.eSendMessage)
         {
             switch ((screenMyPage.eSendMessage)message)
             {
-            case screenMyPage.eSendMessage.SetMyPage:
+            case screenMyPage.eSendMessage.ScreenId:
                 if (!Utility.typeCheck(args, typeof(UInt32)))
                 {
                     DebugLog.PrintError("argument error", DebugLog.Category.ALL);
@@ -730,7 +729,7 @@ public class screenArenaResult : BaseScreen
 			// reaches the current page.
 			if (msg == UnitIcon.eMessage.OnLongPress) {
 				// 自分側の情報検索だった場合はページに中継
-				screenBase.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.CreateInfoCharacterParam, args);
+				BaseScreen.sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.CreateInfoCharacterParam, args);
 				return null;
 			}
 			return sendMessageObject(objectId_, message, args);

@@ -270,7 +270,7 @@ public class screenFirstPlay : BaseScreen
                 // the basic unit-select description; with no tutorial screen only the battle
                 // itself starts.
                 screenTutorial.SetCategory(screenTutorial.eCategory.BattleBasic);
-                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.BattleFunction.UNIT_SELECT_BASIC_DESCRIPTION, true);
+                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.None, true);
             }
 
             // Step 2 has no case, so this stage stays parked here; leaving it is left to code
@@ -414,7 +414,7 @@ public class screenFirstPlay : BaseScreen
             if(screenTutorial != null)
             {
                 screenTutorial.SetCategory(screenTutorial.eCategory.BattlePractical);
-                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.BattleFunction.UNIT_SELECT_BASIC_DESCRIPTION, true);
+                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.None, true);
             }
 
             iStep++;
@@ -468,10 +468,10 @@ public class screenFirstPlay : BaseScreen
             dialogMediator_           = commonDialog.getMediator();
 
             string[] title = new string[1];
-            title[0] = SystemManager.getMessageManager().getMessage(EResourceMessage.SYSTEM, (int)screenMyPage.eMessage.OK);
+            title[0] = SystemManager.getMessageManager().getMessage(EResourceMessage.SYSTEM, (int)systemMessage.ELabels.button_ok);
             dialogMediator_.setupDialog(
                 CommonDialog.Small,
-                SystemManager.getMessageManager().getMessage(EResourceMessage.SYSTEM, (int)screenMyPage.eMessage.GOTO_MYPAGE),
+                SystemManager.getMessageManager().getMessage(EResourceMessage.SYSTEM, (int)systemMessage.ELabels.EVENT_DIALOG),
                 false, false, title);
 
             // ボタンの描画
@@ -597,7 +597,7 @@ public class screenFirstPlay : BaseScreen
             screenMyPage.eSendMessage sendMessage=(screenMyPage.eSendMessage)message;
             switch(sendMessage)
             {
-            case screenMyPage.eSendMessage.Register:
+            case screenMyPage.eSendMessage.ScreenId:
                 if(Utility.typeCheck(args,typeof(uint)))
                 {
                     // The my-page screen registers its id here; until that happens iMyPageScreenId

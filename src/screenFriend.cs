@@ -51,7 +51,7 @@ public class screenFriend : BaseScreen
 	}
 	
 	/// <summary>
-	/// Zero until the home page answers GetMyPageScreenId in messageCallback; messages sent before
+	/// Zero until the home page sends ScreenId to messageCallback; messages sent before
 	/// that go to id 0.
 	/// </summary>
 	private uint iMyPageScreenId_ = 0;
@@ -277,7 +277,7 @@ public class screenFriend : BaseScreen
 		else if (message is screenMyPage.eSendMessage) {
 			screenMyPage.eSendMessage eResponse = (screenMyPage.eSendMessage)message;
 			switch (eResponse) {
-			case screenMyPage.eSendMessage.GetMyPageScreenId:
+			case screenMyPage.eSendMessage.ScreenId:
 				// A bad argument returns null and keeps the old home page id.
 				if (!Utility.typeCheck(args, new Type[] {typeof(uint)})) {
 				DebugLog.PrintError("argument error", DebugLog.Category.ALL);

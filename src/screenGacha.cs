@@ -114,37 +114,37 @@ public class screenGacha : BaseScreen {
 			Base2DObject objectGachaTop = new objectGachaTop();
 			// The eCategory value doubles as the index of the managed game object, so the enum
 			// order must match the objects set up from DefineUi.szUi12ObjectName.
-			objectId_ = addObject(objectGachaTop, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaTop, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.ConfirmNormal:
 			Base2DObject objectGachaConfirmNormal = new objectGachaConfirmNormal();
-			objectId_ = addObject(objectGachaConfirmNormal, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaConfirmNormal, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.ConfirmRare:
 			Base2DObject objectGachaConfirmRare = new objectGachaConfirmRare();
-			objectId_ = addObject(objectGachaConfirmRare, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaConfirmRare, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.ConfirmBox:
 			Base2DObject objectGachaConfirmBox = new objectGachaConfirmBox();
-			objectId_ = addObject(objectGachaConfirmBox, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaConfirmBox, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.EmissionDirect:
 			Base2DObject objectGachaEmissionDirect = new objectGachaEmissionDirect();
-			objectId_ = addObject(objectGachaEmissionDirect, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaEmissionDirect, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.ResultSingle:
 			Base2DObject objectGachaResultSingle = new objectGachaResultSingle();
-			objectId_ = addObject(objectGachaResultSingle, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaResultSingle, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 
 		case eCategory.ResultContinuity:
 			Base2DObject objectGachaResultContinuity = new objectGachaResultContinuity();
-			objectId_ = addObject(objectGachaResultContinuity, ui12Object_.getManageGameObject((uint)iNextCategory_));
+			objectId_ = addObject(objectGachaResultContinuity, ui12Object_.getManageGameObject((int)iNextCategory_));
 			break;
 		}
 
@@ -306,7 +306,7 @@ public class screenGacha : BaseScreen {
 			screenMyPage.eSendMessage eMessage = (screenMyPage.eSendMessage)message;
 
 			switch(eMessage) {
-			case screenMyPage.eSendMessage.Create:
+			case screenMyPage.eSendMessage.ScreenId:
 				if( !Utility.typeCheck(args, new Type[]{typeof(uint)}) ){
 					DebugLog.PrintError("argument error", DebugLog.Category.ALL);
 					break;

@@ -431,7 +431,7 @@ public class screenHome : BaseScreen {
 		// not touched.
 		for(int i = 0; i < 7; i++) {
 			screenMyPage.eShortcut shortcut = (screenMyPage.eShortcut)i;
-			if(shortcut                      == screenMyPage.eShortcut.None) continue;
+			if(shortcut                      == screenMyPage.eShortcut._Max) continue;
 			sendMessage(iMyPageScreenId, screenMyPage.eReceiveMessage.SetOnceShortcutEnable, shortcut);
 		}
 		sendMessage(iMyPageScreenId, screenMyPage.eReceiveMessage.ResetAutoChangeShortcutWait);

@@ -111,6 +111,22 @@ public class screenInfoCharacter : BaseScreen
 		_Max,				//!< 終端 .
 	}
 	
+	private enum eButtonLocalId	//!< ボタンのローカルID (eButtonUniqueId.Common) .
+	{
+		INFO_SLC_CLOSE = 1,
+		INFO_SLC_LOCK_ON,
+		INFO_SLC_LOCK_OFF,
+		INFO_SLC_MODEL_ON,
+		INFO_SLC_MODEL_OFF,
+		INFO_SLC_STATUS,
+		INFO_SLC_SKILL,
+		INFO_SLC_EQUIP,
+		INFO_SLC_INFO,
+		INFO_SLC_COMBI,
+		INFO_SLC_BACK,
+		INFO_SLC_VOICE,
+	}
+	
 	private eStep iStep_ = eStep.None;							//!< ステップ .
 	
 	private eButton iButton = eButton._Max;						//!< ボタンを格納 .
@@ -181,7 +197,7 @@ public class screenInfoCharacter : BaseScreen
 	private string motion_damage_end_name;						//!< ダメージ終了のアニメーション名 .
 	//
 	private CommonDialog.Mediator dialogMediator_ = null;		//!< メディエイター .
-	private uint iDialogId_ = SystemManager.OBJECT_ID_NULL;		//!< 配置ダイアログ .
+	private uint iDialogId_ = BaseObject.ID_NULL;		//!< 配置ダイアログ .
 	private bool bInputTouchEnable	=	false ;
 
 	private uint voiceHandle_ = 0u;								//!< ボイスの再生ハンドル格納用
@@ -327,7 +343,7 @@ public class screenInfoCharacter : BaseScreen
 
 	public override bool sendButtonMessage( InputReceiveParam pParam ) {
 		if( iStep_ == eStep.Idle && pParam.iInputType_ == eInputType.Click ){
-			if( pParam.iId_ == (uint)eCommonButton.INFO_TOP ){
+			if( pParam.iId_ == (uint)eButtonUniqueId.Common ){
 				switch( (eButtonLocalId)pParam.iLocalId_ ){
 					case eButtonLocalId.INFO_SLC_CLOSE:		//閉じる.
 						iStep_ = eStep.Net ;
@@ -421,7 +437,7 @@ public class screenInfoCharacter : BaseScreen
 						}
 						return true;
 				}
-			}else if( pParam.iId_ == (uint)eButtonSystem.BACK ){
+			}else if( pParam.iId_ == (uint)eButtonUniqueId.System ){
 				switch( (eButtonSystemLocalId)pParam.iLocalId_ ){
 					case eButtonSystemLocalId.Back:			//Backボタン .
 						GameManager.playSe( GameManager.eSeType.SeType_Cancel ) ;
@@ -464,7 +480,7 @@ public class screenInfoCharacter : BaseScreen
 			objectIcon_.parentObject = statusTopObject_ ;
 			objectIcon_.setScale( new Vector3( 96f, 96f, 1f ) ) ;
 			objectIcon_.SetTexture( iconTexResId_ ) ;
-			objectIcon_.SetUnitData( unit_ ) ;
+			objectIcon_.SetUnitData( unit_, "", "" ) ;
 			objectIcon_.setActiveFlag( true ) ;
 			objectIcon_.addDepthVal( 100 ) ;
 			obj = Utility.getGameObject( statusTopObject_, "icon-chara" ) ;
@@ -1449,7 +1465,7 @@ public class screenInfoCharacter : BaseScreen
 					Utility.setActiveFlagGameObject( touchButtonObject_, true ) ;
 
 					/// ==== チュートリアル開始
-					if( GameManager.getScreenTutorialId() != SystemManager.OBJECT_ID_NULL ) {
+					if( GameManager.getScreenTutorialId() != BaseObject.ID_NULL ) {
 						screenTutorial tutorial = GameManager.getScreenTutorial() ;
 						if( ( null != tutorial ) && ( tutorial.IsFirstPlay() == true ) ) {
 							tutorial.SetActiveTouchScreen( true ) ;
@@ -1464,7 +1480,7 @@ public class screenInfoCharacter : BaseScreen
 				break ;
 			
 			case eStep.Idle:			//通常状態 .
-				if( GameManager.getScreenTutorialId() != SystemManager.OBJECT_ID_NULL ) {
+				if( GameManager.getScreenTutorialId() != BaseObject.ID_NULL ) {
 					screenTutorial tutorial = GameManager.getScreenTutorial() ;
 					// The tutorial can press Back for the player, so this step has the same effect
 					// as Back.
@@ -1546,7 +1562,7 @@ public class screenInfoCharacter : BaseScreen
 				if( GameManager.isFadeBusy() ){ break ; }
 				
 				// チュートリアル中ならパラメータアニメを無効
-				if( GameManager.getScreenTutorialId() != SystemManager.OBJECT_ID_NULL ) {
+				if( GameManager.getScreenTutorialId() != BaseObject.ID_NULL ) {
 					screenTutorial tutorial = GameManager.getScreenTutorial() ;
 					// During the tutorial the parameter plate is treated as already shown, so it
 					// is not hidden on exit.
@@ -2014,14 +2030,14 @@ public class screenInfoCharacter : BaseScreen
 	//==============================================================================
 	// メッセージ送信取得（omObject送信用） .
 	protected override object messageCallback( object message, object[] args ) {
-		// My page requests are forwarded to the my page screen. This works only after SendOmObject
+		// My page requests are forwarded to the my page screen. This works only after ScreenId
 		// has supplied its id.
 		if( message is screenMyPage.eReceiveMessage ){
 			return BaseScreen.sendMessage(iMyPageScreenId_, message, args);
 		}
 		if( message is screenMyPage.eSendMessage ){
 			switch( (screenMyPage.eSendMessage)message ){
-				case screenMyPage.eSendMessage.SendOmObject:		//omObjectの受け取り .
+				case screenMyPage.eSendMessage.ScreenId:		//omObjectの受け取り .
 					if( !Utility.typeCheck( args, typeof(uint) ) ){
 						DebugLog.PrintError( "argument error" ) ;
 					}else{

@@ -385,7 +385,7 @@ public class screenLimitedTimeLoginNotice : BaseScreen
 		// banner.
 		if( notice.layout_type == 1 )
 		{
-			m_dialog.setIcon( (CommonDialog.eImageType)notice.img_type, (int)notice.img_no );
+			m_dialog.setIcon( (CommonDialog.eImageType)notice.img_type, (uint)notice.img_no );
 			m_dialog.setIconPos( new Vector2( 0, 100 ) );
 		}
 		else
@@ -397,7 +397,7 @@ public class screenLimitedTimeLoginNotice : BaseScreen
 			{
 				isButton = false;
 			}
-			m_dialog.setBanner( (CommonDialog.eImageType)notice.img_type, (int)notice.img_no, (CommonDialog.eLayoutType)notice.layout_type, isButton );
+			m_dialog.setBanner( (CommonDialog.eImageType)notice.img_type, (uint)notice.img_no, (CommonDialog.eLayoutType)notice.layout_type, isButton );
 			m_dialog.setBannerPos( new Vector2( 0, 100 ) );
 		}
 	}

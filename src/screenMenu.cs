@@ -306,7 +306,7 @@ public class screenMenu : BaseScreen
 			}
 		}
 		
-		SystemManager.SetSceneScreenSize("UI_19_Root/Camera/Anchor");
+		SystemManager.SetSceneScreenSize(new string[]{"UI_19_Root/Camera/Anchor"});
 
 		return base.loadwait();
 	}
@@ -390,7 +390,7 @@ public class screenMenu : BaseScreen
 		if(message is screenMyPage.eReceiveMessage)
 		{
 			// MyPage messages are passed through to the MyPage screen, whose id must first be set
-			// by SetScreenId; before that it is 0.
+			// by ScreenId; before that it is 0.
 			return BaseScreen.sendMessage(iMyPageScreenId_, message, args);
 		}
 
@@ -398,7 +398,7 @@ public class screenMenu : BaseScreen
 		{
 			switch((screenMyPage.eSendMessage)message)
 			{
-			case screenMyPage.eSendMessage.SetScreenId:
+			case screenMyPage.eSendMessage.ScreenId:
 				// まずはswitch分岐で該当パターンをreturnする
 				if(!Utility.typeCheck(args, typeof(uint)))
 				{

@@ -106,75 +106,75 @@ public class screenPub : BaseScreen
                 // Main categories set objectId_, and Assistant and Strengthening set subObjectId_.
                 // Cock and later categories leave isSubObject_ unchanged, so its earlier value
                 // decides which branch below runs.
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.TopRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.Top));
                 isSubObject_ = false;
                 break;
 
             case eCategory.Assistant:
                 baseObject = new objectPubAssistant();
-                subObjectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.AssistantRoot));
+                subObjectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.Assistant));
                 isSubObject_ = true;
                 break;
 
             case eCategory.Strengthening:
                 baseObject = new objectPubStrengthening();
-                subObjectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.StrengtheningRoot));
+                subObjectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.Strengthening));
                 isSubObject_ = true;
                 break;
 
             case eCategory.Cock:
                 baseObject = new objectPubCock();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.CockRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.Cock));
                 break;
 
             case eCategory.Craftsman:
                 baseObject = new objectPubCraftman();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.CraftmanRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.Craftsman));
                 break;
 
             case eCategory.EquipList:
                 baseObject = new objectPubEquipmentSummary();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.EquipListRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.EquipList));
                 break;
 
             case eCategory.EquipMake:
                 baseObject = new objectPubEquipmentMakeSelect();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.EquipMakeRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.EquipMake));
                 break;
 
             case eCategory.EquipSynthesis:
                 baseObject = new objectPubEquipCompose();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.EquipSynthesisRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.EquipSynthesis));
                 break;
 
             case eCategory.EquipSell:
                 baseObject = new objectPubEquipCell();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.EquipSellRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.EquipSell));
                 break;
 
             case eCategory.EquipEvolution:
                 baseObject = new objectPubEquipmentEvolutionList();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.EquipEvolutionRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.EquipEvolution));
                 break;
 
             case eCategory.ItemList:
                 baseObject = new objectPubItemSummary();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.ItemListRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.ItemList));
                 break;
 
             case eCategory.ItemMake:
                 baseObject = new objectPubItemMakeSelect();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.ItemMakeRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.ItemMake));
                 break;
 
             case eCategory.ItemFormation:
                 baseObject = new objectPubItemFormation(isCallItemFormation_);
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.ItemFormationRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.ItemFormation));
                 break;
 
             case eCategory.ItemSell:
                 baseObject = new objectPubItemCell();
-                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)DefineUi.EUi13ObjectType.ItemSellRoot));
+                objectId_ = addObject(baseObject, ui13Object_.getManageGameObject((int)EUi13Object.ItemSell));
 				break;
 
             default:
@@ -396,7 +396,7 @@ public class screenPub : BaseScreen
 
     public override void load()
     {
-        requestLoadScene("UI_13_boar_hat", "UI_13_Root");
+        requestLoadScene("UI_13_boar_hat", "UI_13_Root", true);
 
         base.load();
     }
@@ -456,7 +456,7 @@ public class screenPub : BaseScreen
     public override void initialize()
     {
         // These are unboxed with casts, so this needs iMyPageScreenId_ to be set already, through
-        // AddScreen, before initialize.
+        // ScreenId, before initialize.
         eventFlags_ = (INetReqEventScripts_setEventFlags.SEventScriptFlags)sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetEventFlags);
         pigData_ = (INetReqBases_powerUp.SBase)sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.GetPigData);
 
@@ -486,7 +486,7 @@ public class screenPub : BaseScreen
             screenMyPage.eSendMessage msg = (screenMyPage.eSendMessage)message;
             switch (msg)
             {
-                case screenMyPage.eSendMessage.AddScreen:
+                case screenMyPage.eSendMessage.ScreenId:
                     {
                         if (Utility.typeCheck(args, typeof(uint)) == false)
                         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Network;
 using Common;
 
 public class screenQuest : BaseScreen
@@ -139,21 +138,21 @@ public class screenQuest : BaseScreen
 		{
 			case eCategory.QuestSelect:
 				obj = new objectQuestSelect();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content120));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.QuestSelect));
 				break;
 			case eCategory.Main:
 				obj = new objectQuestMain();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content126));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Chapter));
 				questType_ = eQuestType.Main;
 				break;
 			case eCategory.Sub:
 				obj = new objectQuestSub();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content127));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Dropping));
 				questType_ = eQuestType.Sub;
 				break;
 			case eCategory.Side:
 				obj = new objectQuestSide();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content128));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.SideStory));
 				questType_ = eQuestType.Side;
 				break;
 			case eCategory.Mission:
@@ -164,29 +163,29 @@ public class screenQuest : BaseScreen
 				{
 					case eQuestType.Main:
 						obj = new objectQuestMission();
-						objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content121));
+						objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Cpmission));
 						break;
 					case eQuestType.Sub:
 						obj = new objectQuestMission();
-						objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content122));
+						objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Dpmission));
 						break;
 					case eQuestType.Event:
 						obj = new objectQuestLimitedMission();
-						objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content125));
+						objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Lqmission));
 						break;
 					case eQuestType.Side:
 						obj = new objectQuestMission();
-						objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content129));
+						objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Ssmission));
 						break;
 				}
 				break;
 			case eCategory.Supporter:
 				obj = new objectQuestSupporter();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content123));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Frselect));
 				break;
 			case eCategory.Confirm:
 				obj = new objectQuestConfirm();
-				objectId_ = addObject(obj, ui06Object_.getManageGameObject((uint)Base2DObject.eManageObject.content124));
+				objectId_ = addObject(obj, ui06Object_.getManageGameObject((int)EUi06Object.Check));
 				break;
 			// Prologue and epilogue add no child object; obj stays null, so the background block
 			// below is skipped and update() watches iScriptScreenId_ instead.
@@ -586,7 +585,7 @@ public class screenQuest : BaseScreen
 		{
 			switch ((screenMyPage.eSendMessage)message)
 			{
-				case screenMyPage.eSendMessage.SetScreenId:
+				case screenMyPage.eSendMessage.ScreenId:
 					if (Utility.typeCheck(args, typeof(uint)) == false)
 					{
 						DebugLog.PrintError("argument error");

@@ -24,9 +24,9 @@ public class screenQuestRetire : BaseScreen {
         }
         // screenMyPageから送られたメッセージの保管
         if (message is screenMyPage.eSendMessage) {
-            // CreateEnd must arrive before update sends ChangeCategory. Before that, the id is 0.
+            // ScreenId must arrive before update sends ChangeCategory. Before that, the id is 0.
             switch ((screenMyPage.eSendMessage)(int)message) {
-            case screenMyPage.eSendMessage.CreateEnd:
+            case screenMyPage.eSendMessage.ScreenId:
                 if (!Utility.typeCheck(args, new System.Type[] { typeof(uint) })) {
                     DebugLog.PrintError("argument error", DebugLog.Category.ALL);
                     return null;

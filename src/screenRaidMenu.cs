@@ -469,7 +469,7 @@ public class screenRaidMenu : BaseScreen {
         object o = sendMessage(iMyPageScreenId_, screenMyPage.eReceiveMessage.OldScreeAlive);
         if (o != null) {
             int iRet = (int)o;
-            if (iRet == (int)screenMyPage.eResult.Send) {
+            if (iRet == 1) {
                 return true;
             }
         }
@@ -654,7 +654,7 @@ public class screenRaidMenu : BaseScreen {
             return sendMessage(iMyPageScreenId_, message, args);
         } else if (message is screenMyPage.eSendMessage) {
             switch ((screenMyPage.eSendMessage)message) {
-            case screenMyPage.eSendMessage.MyPageId:
+            case screenMyPage.eSendMessage.ScreenId:
                 if (!Utility.typeCheck(args, typeof(uint))) {
                     DebugLog.PrintError("argument error", DebugLog.Category.ALL);
                     break;

@@ -35,7 +35,7 @@ public class screenRaidResult : BaseScreen
 
     /// <summary>
     /// Handle of the my-page screen that every screenMyPage message is forwarded to. The
-    /// constructor sets it only for menu entries; for Result it arrives through CallGameMainStart.
+    /// constructor sets it only for menu entries; for Result it arrives through ScreenId.
     /// </summary>
     uint iMyPageScreenId_;
 
@@ -225,7 +225,7 @@ public class screenRaidResult : BaseScreen
             screenMyPage.eSendMessage eMsg = (screenMyPage.eSendMessage)message;
             switch (eMsg)
             {
-                case screenMyPage.eSendMessage.CallGameMainStart:
+                case screenMyPage.eSendMessage.ScreenId:
                     {
                         if (Utility.typeCheck(args, typeof(uint)) == false)
                         {

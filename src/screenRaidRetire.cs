@@ -103,7 +103,7 @@ public class screenRaidRetire : BaseScreen
             screenMyPage.eSendMessage eMsg = (screenMyPage.eSendMessage)message;
             switch (eMsg)
             {
-                case screenMyPage.eSendMessage.CallGameMainStart:
+                case screenMyPage.eSendMessage.ScreenId:
                     {
                         if (Utility.typeCheck(args, typeof(uint)) == false)
                         {

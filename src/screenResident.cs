@@ -49,13 +49,13 @@ public class screenResident : BaseScreen
 	public override bool sendButtonMessage( InputReceiveParam pParam )
 	{
 		// Only click input is handled here; everything else falls through to the base handler.
-		if ( pParam.iInputType_ == BaseLayout.eInputType.Click ) {
+		if ( pParam.iInputType_ == eInputType.Click ) {
 			switch( pParam.iId_ ) {
-			case (int)ObjectButton.eButtonEvent.ButtonPositiveDown:
+			case (int)eButtonUniqueId.Common:
 				switch( pParam.iLocalId_ ) {
 				// Local3 on a positive-down button is the web-view close button; the flag stays
 				// set until clearWebviewHeaderCloseButton is called.
-				case (int)BaseButton.eItemEvent.Local3://webviewを閉じる
+				case 3://webviewを閉じる
 					bWebviewClose_ = true;
 					return true;
 				}

@@ -344,17 +344,17 @@ public class screenResult : BaseScreen {
         // screenMyPageからきたメッセージはすべて送信する
         if (message is screenMyPage.eReceiveMessage) {
             // Requests meant for MyPage are relayed because this screen only knows MyPage by the
-            // id received in CreateEnd.
+            // id received in ScreenId.
             return sendMessage(iMyPageScreenId_, message, args);
         }
         if (message is screenMyPage.eSendMessage) {
             switch ((screenMyPage.eSendMessage)(int)message) {
-            case screenMyPage.eSendMessage.CreateEnd:
+            case screenMyPage.eSendMessage.ScreenId:
                 if (!Utility.typeCheck(args, new System.Type[] { typeof(uint) })) {
                     DebugLog.PrintError("argument error", DebugLog.Category.ALL);
                     return null;
                 }
-                // Until CreateEnd arrives, iMyPageScreenId_ is 0, and every MyPage message goes to
+                // Until ScreenId arrives, iMyPageScreenId_ is 0, and every MyPage message goes to
                 // that id.
                 iMyPageScreenId_ = (uint)args[0];
                 return null;

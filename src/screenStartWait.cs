@@ -42,14 +42,14 @@ public class screenStartWait : BaseScreen
         if (message is screenMyPage.eReceiveMessage)
         {
             // Messages meant for the My Page screen are forwarded using the id set by
-            // MyPageScreenId, which is 0 until that message arrives.
+            // ScreenId, which is 0 until that message arrives.
             return sendMessage(iMyPageScreenId, message, args);
         }
         else if (message is screenMyPage.eSendMessage)
         {
             switch ((screenMyPage.eSendMessage)message)
             {
-                case screenMyPage.eSendMessage.MyPageScreenId:
+                case screenMyPage.eSendMessage.ScreenId:
                     // The id is taken only when args holds a uint; otherwise an error is logged
                     // and the method falls through to return null.
                     if (!Utility.typeCheck(args, typeof(uint)))

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using Transition;
 
 /// <summary>
 /// Title screen state machine. update() first waits for the system message resource, then for the
@@ -228,7 +227,7 @@ public class screenTitle : BaseScreen
 	public override bool sendButtonMessage( InputReceiveParam pParam ){
 		if(state_ == eState.Title){
 			if(stateTitle_ == eStateTitle.LogoWait){
-				if( pParam.iInputType_ == eInputType.Click && pParam.iId_ == (int)eButtonSystem.LocalButton ){
+				if( pParam.iInputType_ == eInputType.Click && pParam.iId_ == (int)eButtonUniqueId.Title ){
 					eButtonLocalId iLocalId = (eButtonLocalId)pParam.iLocalId_;
 					if(iLocalId == eButtonLocalId.LogoTouch) {
 						bLogoSkip_ = true;
@@ -243,7 +242,7 @@ public class screenTitle : BaseScreen
                                         // stateTitle_ away from Normal. This blocks a second tap
                                         // from opening another one until UpdateTitle returns to
                                         // Normal.
-                                        if(pParam.iId_==(int)eButtonSystem.LocalButton){
+                                        if(pParam.iId_==(int)eButtonUniqueId.Title){
                                                 switch ((eButtonLocalId)pParam.iLocalId_){
                                                         case eButtonLocalId.Info:		// 'お知らせ'ボタンタッチ
                                                                 WebView.create("http://production.game-server.example/Server/v13010/Webviews/mypageNotice" ) ;
@@ -266,7 +265,7 @@ public class screenTitle : BaseScreen
                                                                 stateTitle_ = eStateTitle.WebViewWait ;
                                                                 return true ;
                                                 }
-                                        }else if( pParam.iId_ == (int)eButtonSystem.BackKey ){       // 予約済みのバックキーが押されかどうか
+                                        }else if( pParam.iId_ == (int)eButtonUniqueId.System ){       // 予約済みのバックキーが押されかどうか
                                         eButtonSystemLocalId iLocalId = (eButtonSystemLocalId)pParam.iLocalId_;
                                                 if(iLocalId == eButtonSystemLocalId.Back){
                                                         createDialog();

@@ -77,49 +77,49 @@ public class screenUnit : BaseScreen
 		case eCategory.Top:
 			{
 				Base2DObject pObject = new objectUnitTop();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Top));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Top));
 				break;
 			}
 		case eCategory.Summary:
 			{
 				Base2DObject pObject = new objectUnitSummary();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Unit));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Summary));
 				break;
 			}
 		case eCategory.PartyEdit:
 			{
 				Base2DObject pObject = new objectUnitPartyEdit(isCallPartyEdit_,srcCategory_);
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.PartyEdit));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.PartyEdit));
 				break;
 			}
 		case eCategory.Sale:
 			{
 				Base2DObject pObject = new objectUnitSale();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Sale));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Sale));
 				break;
 			}
 		case eCategory.Strengthening:
 			{
 				Base2DObject pObject = new objectUnitStrengthening();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Strengthening));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Strengthening));
 				break;
 			}
 		case eCategory.Evolution:
 			{
 				Base2DObject pObject = new objectUnitEvolutionSummary();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Unit));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Summary));
 				break;
 			}
 		case eCategory.Synthetic:
 			{
 				Base2DObject pObject = new objectUnitSynthetic();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Disassembling));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Synthetic));
 				break;
 			}
 		case eCategory.Equipment:
 			{
 				Base2DObject pObject = new objectUnitEquipmentSummary();
-				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)eParentObject.Unit));
+				objectId_ = addObject(pObject, ui09Object_.getManageGameObject((int)EUi09Object.Summary));
 				break;
 			}
 		}
@@ -257,7 +257,7 @@ public class screenUnit : BaseScreen
 		if(objStatus != null)
 		{
 			int iCheckStatus = (int)objStatus;
-			if(iCheckStatus == (int)screenMyPage.eStatus.SubScreenChange)
+			if(iCheckStatus == 1)
 			{
 				return true;
 			}
@@ -301,7 +301,7 @@ public class screenUnit : BaseScreen
 		{
 			switch ((screenMyPage.eSendMessage)message)
 			{
-			case screenMyPage.eSendMessage.SetMyPageScreen:
+			case screenMyPage.eSendMessage.ScreenId:
 				{
 					if (!Utility.typeCheck(args, typeof(uint)))
 					{

@@ -96,7 +96,7 @@ public class screenShop : BaseScreen
 		// アンカーに付属しているので
 		// ここで通過阻止をしてタッチを外に流さないようにする
 		if(pParam.iInputType_ == eInputType.Click
-		   && pParam.iId_ == (int)eInputReceiver.SYSTEM_BUTTON)
+		   && pParam.iId_ == (int)eButtonUniqueId.System)
 		{
 			// Swallows system-button clicks so they do not pass through to screens behind.
 			// Everything else returns false.
@@ -339,7 +339,7 @@ public class screenShop : BaseScreen
 	{
 		if(pMessage is screenMyPage.eReceiveMessage)
 		{
-			// Messages meant for the parent are forwarded using the id set by RegistId. Before
+			// Messages meant for the parent are forwarded using the id set by ScreenId. Before
 			// that, iMyPageScreenId_ is 0.
 			return BaseScreen.sendMessage(iMyPageScreenId_, pMessage, pArgs);
 		}
@@ -347,7 +347,7 @@ public class screenShop : BaseScreen
 		{
 			switch((screenMyPage.eSendMessage)pMessage)
 			{
-			case screenMyPage.eSendMessage.RegistId:
+			case screenMyPage.eSendMessage.ScreenId:
 				if(!Utility.typeCheck(pArgs, new System.Type[] { typeof(uint) }))
 				{
 					DebugLog.PrintError("argument error");

@@ -7,7 +7,7 @@ namespace Game
     /// Shared battle settings: play mode, screen access, masked numbers, effect and condition
     /// kinds, skill lookups and depth from height.
     /// </summary>
-    public static class Utility
+    public static partial class Utility
     {
         public enum AttackId
         {
@@ -31,7 +31,10 @@ namespace Game
             Normal = 0,
             Arena,
             Raid,
-            Max
+            Max,
+            Main = Normal,      // 通常クエスト
+            Navi = Normal,      // 通常クエスト
+            Endur = Normal,     // 通常クエスト
         }
 
         public static PlayMode s_gamePlayMode = PlayMode.Normal;
@@ -128,6 +131,7 @@ namespace Game
             S_ChangeAdd,                // スキル変更
             AttributeDamageCut,         //　属性ダメージカット
             Max,
+            SpeciesDamageUp__Start = SpeciesDamageUp1,  // 種族ダメージアップの先頭
         }
 
         // エフェクト対象タイプ
@@ -293,6 +297,12 @@ namespace Game
             Avoid_S_AbnormalCondition,// 全大状態無効
 
             Max = 128, // MAX.
+
+            AttributeAdd_Fire = AttributeAddRed,            // 属性付与の先頭(赤)
+            AttributeFix_Fire = AttributeFixRed,            // 属性固定の先頭(赤)
+            AttributeDamageUp_Fire = AttributeRedDamageUp,  // 属性ダメージ増加の先頭(赤)
+            AttributeDamageUp1 = AttributeRedDamageUp,      // 属性ダメージ増加の先頭(赤)
+            AttributeDamageDownRed = AttributeReductionRed, // 属性ダメージ軽減の先頭(赤)
         }
             
         public enum SkillNum5Type

@@ -1,0 +1,104 @@
+// Stand-in for the game server: the API endpoints, keyed by "Controller/action" (case-insensitive), each computing the
+// body its response class reads from the request and the one in-memory player. Unknown actions answer OK with "{}".
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+	public sealed partial class GameApi
+	{
+		readonly Dictionary<string, Func<JsonData, object>> m_actions = new Dictionary<string, Func<JsonData, object>>(StringComparer.OrdinalIgnoreCase);
+
+		public ServerPlayer Player { get; set; } = new ServerPlayer();
+		/// <summary>Title background id for Clients/getTitleScreen (0: none, no download).</summary>
+		public int TitleBgId { get; set; }
+		/// <summary>When set, every API call answers SRC_MAINTENANCE with this message.</summary>
+		public string Maintenance { get; set; }
+		/// <summary>Actions answered by the fallback "{}" (not implemented here).</summary>
+		public List<string> Unhandled { get; } = new List<string>();
+
+		public GameApi()
+		{
+			AddTitle();
+			AddMypage();
+			AddItems();
+		}
+
+		/// <summary>Adds or replaces an endpoint (e.g. from a test).</summary>
+		public void On(string action, Func<JsonData, object> handler) { m_actions[action] = handler; }
+
+		public ApiReply Call(string action, string json)
+		{
+			if (Maintenance != null)
+				return new ApiReply { Status = NETWORK_RESPONSE_ID.SRC_MAINTENANCE, Body = JsonMapper.ToJson(new Dictionary<string, object> { { "msg", Maintenance } }) };
+			JsonData req = null;
+			if (!string.IsNullOrEmpty(json)) { try { req = JsonMapper.ToObject(json); } catch (JsonException) { } }
+			if (!m_actions.TryGetValue(action, out Func<JsonData, object> f))
+			{
+				Unhandled.Add(action);
+				return ApiReply.Ok("{}");
+			}
+			object body = f(req);
+			return body as ApiReply ?? ApiReply.Ok(body);
+		}
+
+		// ---- request helpers ----
+		static string Str(JsonData req, string key) => req != null && req.IsObject && req.Keys.Contains(key) && req[key] != null ? req[key].ToString() : null;
+		static long Num(JsonData req, string key, long def = 0) => long.TryParse(Str(req, key), out long v) ? v : def;
+		/// <summary>A field the game sends as a JSON string holding JSON (JsonMapper.ToJson(list)), or as JSON itself.</summary>
+		static JsonData Inner(JsonData req, string key)
+		{
+			if (req == null || !req.IsObject || !req.Keys.Contains(key) || req[key] == null) return null;
+			JsonData v = req[key];
+			return v.IsString ? JsonMapper.ToObject((string)v) : v;
+		}
+		static Dictionary<string, object> Obj(params object[] kv)
+		{
+			var d = new Dictionary<string, object>();
+			for (int i = 0; i + 1 < kv.Length; i += 2) d[(string)kv[i]] = kv[i + 1];
+			return d;
+		}
+
+		// ---- title to home: login, player, tutorial ----
+		void AddTitle()
+		{
+			On("Clients/getTitleScreen", req => Obj("bg_img_id", TitleBgId));
+			On("logins/getVersion", req => Obj("app_version", 0));
+			On("logins/getTemporary", req =>
+			{
+				Player.UserId = Str(req, "userId") ?? Player.UserId;
+				Player.TempSessionId = "tmp-" + Guid.NewGuid().ToString("N");
+				return Obj("oauth_token", "token-" + Player.UserId, "oauth_token_secret", "secret", "session_id", Player.TempSessionId, "uc", (long)Player.Uc);
+			});
+			On("logins/getToken", req =>
+			{
+				Player.SessionId = "ses-" + Guid.NewGuid().ToString("N");
+				return Obj("session_id", Player.SessionId);
+			});
+			On("titles/deleteUserMemCache", req => Obj());
+			On("Logins/createPlayer", req =>
+			{
+				bool create = !Player.Created;
+				Player.Created = true;
+				Player.Uc++;
+				return Obj("uc", (long)Player.Uc, "is_create", create, "title_data", Obj("tutorial", 0));
+			});
+			On("Tutorials/getFlag", req =>
+			{
+				var flags = new Dictionary<string, object>();
+				foreach (var kv in Player.TutorialFlags) flags[kv.Key.ToString()] = kv.Value;
+				return Obj("tutoFlgs", flags, "qestIDs", Player.TutorialQuestIds);
+			});
+			On("Tutorials/setFlag", req =>
+			{
+				uint no = (uint)Num(req, "flagNo");
+				Player.TutorialFlags.TryGetValue(no >> 6, out long word);
+				Player.TutorialFlags[no >> 6] = word | (1L << (int)(no & 0x3f));
+				return Obj();
+			});
+			On("Quests/restartQuest", req => Obj("is_restart", false, "stone_total", Player.Stone));
+			On("Raids/restartBattle", req => Obj("is_restart", false, "stone_total", Player.Stone));
+		}
+	}
+}

@@ -1,0 +1,159 @@
+// Stand-in for the game server: presents, party and battle formation, units, shop and profile endpoints, working on
+// the in-memory player.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+	public sealed partial class GameApi
+	{
+		// Present box tabs (INetReqGifts_getGiftAllType): 0 all, 1 unit, 2 item, 3 equip, 4 other, 5 exp.
+		static bool InTab(ServerPlayer.Present p, int tab)
+		{
+			switch (tab)
+			{
+				case 0: return true;
+				case 1: return p.Kind == "unit";
+				case 2: return p.Kind == "item";
+				case 3: return p.Kind == "equip";
+				case 5: return p.Kind == "exp";
+				default: return p.Kind != "unit" && p.Kind != "item" && p.Kind != "equip" && p.Kind != "exp";
+			}
+		}
+
+		/// <summary>Gives one present to the player; the lists collect what was added.</summary>
+		void Claim(ServerPlayer.Present present, List<object> units, List<object> items)
+		{
+			ServerPlayer p = Player;
+			switch (present.Kind)
+			{
+				case "money": p.Money += present.amount; break;
+				case "stone": p.Stone += present.amount; break;
+				case "fp": p.Fp += present.amount; break;
+				case "unit":
+					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Unit u = p.NewUnit(present.uid); p.Units.Add(u); units.Add(u); }
+					break;
+				case "item":
+					ServerPlayer.Item item = p.Items.Find(x => x.item_id == present.uid);
+					if (item == null) p.Items.Add(item = new ServerPlayer.Item { item_id = present.uid, image_no = present.image_no });
+					item.amount += present.amount;
+					items.Add(new ServerPlayer.Item { item_id = present.uid, image_no = present.image_no, amount = present.amount });
+					break;
+			}
+			p.Presents.Remove(present);
+		}
+
+		object GiftResult(int result, List<object> units, List<object> items)
+		{
+			ServerPlayer p = Player;
+			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", null, "itemList", items.Count > 0 ? items : null,
+				"keyList", null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
+				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", null);
+		}
+
+		void AddItems()
+		{
+			// presents
+			On("Gifts/getGiftList", req => Obj("presentList", Player.Presents));
+			On("Gifts/getGift", req =>
+			{
+				ulong id = (ulong)Num(req, "id");
+				ServerPlayer.Present present = Player.Presents.Find(x => x.id == id);
+				var units = new List<object>(); var items = new List<object>();
+				if (present == null) return GiftResult(1, units, items);	// NG_TIME_IS_OVER: gone
+				Claim(present, units, items);
+				return GiftResult(0, units, items);
+			});
+			On("Gifts/getGiftAllType", req =>
+			{
+				int tab = (int)Num(req, "type");
+				var units = new List<object>(); var items = new List<object>();
+				int amount = 0;
+				foreach (ServerPlayer.Present present in Player.Presents.ToArray())
+					if (InTab(present, tab)) { Claim(present, units, items); amount++; }
+				var body = (Dictionary<string, object>)GiftResult(0, units, items);
+				body["amount"] = amount;
+				body["presentList"] = Player.Presents;
+				return body;
+			});
+
+			// formation
+			On("Quests/setPlayerBattleData", req =>
+			{
+				Player.DeckNo = (int)Num(req, "deck_no", Player.DeckNo);
+				JsonData decks = Inner(req, "partyDeckList");
+				if (decks != null && decks.IsArray && decks.Count > 0) Player.Decks = JsonMapper.ToObject<List<ServerPlayer.Deck>>(decks.ToJson());
+				JsonData form = Inner(req, "itemFormation");
+				if (form != null && form.IsArray && form.Count > 0) Player.ItemFormation = JsonMapper.ToObject<List<ServerPlayer.Slot>>(form.ToJson());
+				return Obj("result", true);
+			});
+			On("Units/setPartyForm", req =>
+			{
+				Player.DeckNo = (int)Num(req, "deck_no", Player.DeckNo);
+				JsonData decks = Inner(req, "partyDeckList");
+				if (decks != null && decks.IsArray && decks.Count > 0) Player.Decks = JsonMapper.ToObject<List<ServerPlayer.Deck>>(decks.ToJson());
+				return Obj("result", true);
+			});
+			On("Bases/setItemForm", req =>
+			{
+				JsonData form = Inner(req, "itemFormation");
+				if (form != null && form.IsArray && form.Count > 0) Player.ItemFormation = JsonMapper.ToObject<List<ServerPlayer.Slot>>(form.ToJson());
+				return Obj("result", true);
+			});
+
+			// units
+			On("Units/sale", req =>
+			{
+				JsonData list = Inner(req, "unitSeqIdList");
+				if (list != null && list.IsArray)
+					for (int i = 0; i < list.Count; i++)
+					{
+						long seq = long.Parse(list[i].ToString());
+						ServerPlayer.Unit u = Player.Units.Find(x => x.unit_seq_id == seq);
+						if (u != null) { Player.Money += u.sell_price; Player.Units.Remove(u); }
+					}
+				return Obj("money", Player.Money);
+			});
+			On("Units/setFavorite", req =>
+			{
+				JsonData list = Inner(req, "unitList");
+				if (list != null && list.IsArray)
+					for (int i = 0; i < list.Count; i++)
+					{
+						long seq = Num(list[i], "seqId");
+						ServerPlayer.Unit u = Player.Units.Find(x => x.unit_seq_id == seq);
+						if (u != null) u.is_favorite = (int)Num(list[i], "flag");
+					}
+				return Obj();
+			});
+
+			// shop (stone purchases go through billing, which stays unpaid)
+			On("Shops/getItemList", req => Obj("shop_item_list", ShopItems(), "mode_close_flags", Obj("stone_close_flag", false, "kenka_close_flag", false)));
+			On("Shops/recoverStamina", req =>
+			{
+				int result = 1;	// NG_STAMINA_MAX
+				if (Player.Stamina < Player.StaminaMax && Player.Stone >= 1) { Player.Stone -= 1; Player.Stamina = Player.StaminaMax; result = 0; }
+				else if (Player.Stamina < Player.StaminaMax) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				return Obj("result", result, "stone_total", Player.Stone, "open_type", 0, "shop_item_list", ShopItems(),
+					"player_data", Obj("stamina", Player.Stamina, "stamina_max_time", Player.StaminaMaxTime));
+			});
+			On("Shops/addUnitCapacity", req => Capacity(ref Player.UnitMax, "unit_max"));
+			On("Shops/addItemCapacity", req => Capacity(ref Player.ItemMax, "item_max"));
+			On("Shops/addEquipCapacity", req => Capacity(ref Player.EquipMax, "equip_max"));
+
+			// profile
+			On("Menus/setName", req => { Player.Nickname = Str(req, "setText") ?? Player.Nickname; return Obj("result", true, "setText", Player.Nickname); });
+			On("Menus/setComment", req => { Player.Comment = Str(req, "setText") ?? Player.Comment; return Obj("result", true, "setText", Player.Comment); });
+			On("Menus/getComment", req => Obj("comment", Player.Comment));
+		}
+
+		object Capacity(ref int max, string key)
+		{
+			if (Player.Stone < 1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+			Player.Stone -= 1;
+			max += 5;
+			return Obj(key, max, "stone_total", Player.Stone, "open_type", 0, "shop_item_list", ShopItems());
+		}
+	}
+}

@@ -1,0 +1,98 @@
+// Stand-in for the game server: the my-page and home endpoints (mypages/getSyncMypageData, mypages/getAsyncMypageData,
+// Homes/getHomeData, login bonus, footprint), built from the in-memory player.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+	public sealed partial class GameApi
+	{
+		static readonly object[] Empty = new object[0];
+
+		object TitleInfo() => Obj("title_id", 0, "title_name", "", "title_rank", 0);
+
+		object PlayerRef()
+		{
+			ServerPlayer p = Player;
+			ServerPlayer.Unit leader = p.Units.Count > 0 ? p.Units[0] : null;
+			return Obj("player_id", p.PlayerId, "nickname", p.Nickname, "comment", p.Comment, "lv", p.Lv, "image_no", leader != null ? leader.image_no : 0,
+				"friend_max", p.FriendMax, "last_login_time", DateTimeOffset.UtcNow.ToUnixTimeSeconds(), "leader_unit_data", leader,
+				"leader_unit_equip_list", Empty, "title_data", TitleInfo());
+		}
+
+		object PlayerData()
+		{
+			ServerPlayer p = Player;
+			return Obj("playerRef", PlayerRef(), "exp", p.Exp, "level_up_exp", p.LevelUpExp, "money", p.Money, "stone_total", p.Stone, "fp", p.Fp,
+				"hawk_sprit", p.Hawk, "cost", p.Cost, "stamina", p.Stamina, "stamina_max", p.StaminaMax, "stamina_max_time", p.StaminaMaxTime,
+				"arena_ticket", p.ArenaTicket, "arena_ticket_max", p.ArenaTicketMax, "arena_ticket_max_time", p.ArenaTicketMaxTime,
+				"deck_no", p.DeckNo, "unit_max", p.UnitMax, "equip_max", p.EquipMax, "item_max", p.ItemMax, "friend_max", p.FriendMax, "invite_code", p.InviteCode);
+		}
+
+		object Define()
+		{
+			ServerPlayer p = Player;
+			return Obj("stamina_rec_sec", p.StaminaRecSec, "arena_ticket_rec_sec", p.ArenaTicketRecSec, "player_lv_max", 99, "player_nickname_max", 10,
+				"player_comment_max", 40, "money_max", 999999999, "stone_max", 99999, "hawk_soul_max", 9999999, "party_deck_max", p.Decks.Count,
+				"equip_max", 300, "purchase_unit_max", 300, "purchase_item_slot_max", 100, "unit_skill_lv_max", 10, "unit_coll_max", 100,
+				"unit_coll_page_capa", 20, "equip_coll_max", 100, "item_coll_max", 100, "tutorial_sub_party_lv", 5, "facebook_app_id", "",
+				"sns_app_page_url", "", "stone_close_flag", false, "kenka_close_flag", false);
+		}
+
+		object EquipList()
+		{
+			var d = new Dictionary<string, object>();
+			foreach (var kv in Player.Equips) d[kv.Key.ToString()] = kv.Value;
+			return d;
+		}
+
+		object ShopItems()
+		{
+			var list = new List<object>();
+			foreach (uint si in new uint[] { 1, 6, 10001, 10002, 10003, 10004, 10005 })
+				list.Add(Obj("si_id", si, "si_uid", si, "amount", si < 100 ? (int)si : 1, "price", si < 100 ? (si * 120).ToString() : "1", "old_price", "",
+					"is_campaign", false, "res_campaign_end_sec", 0, "campaign_end_view", 0, "campaign_type", 0));
+			return list;
+		}
+
+		void AddMypage()
+		{
+			On("mypages/getSyncMypageData", req => Obj(
+				"playerData", PlayerData(), "define", Define(), "partyDeckList", Player.Decks,
+				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
+				"req_friend_cnt", 0, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
+				"arenaRefData", Obj("battle_point", 0, "win", 0, "lose", 0, "battle_num", 0, "ticket_num", Player.ArenaTicket),
+				"arenaScoreData", Obj("win", 0, "lose", 0),
+				"raidRefData", Obj("raid_point", 0, "raid_rank", 0, "defeat_num", 0, "ticket_num", 0),
+				"arena_event_data", null, "raid_event_data", null, "limitedTimeLoginList", Empty));
+
+			On("mypages/getAsyncMypageData", req => Obj(
+				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveList", Empty, "equipEvolveEnable", false,
+				"equipPlusHawkSoulList", Empty, "itemList", Player.Items, "itemFormation", Player.ItemFormation, "pigBaseData", null,
+				"questProgress", QuestProgress(), "eventQuestProgress", Obj("quests", Empty), "questKeyList", Empty, "questBonusRateList", Empty,
+				"raid_bonus_data", null, "eventScriptFlags", Obj(), "supporterList", Empty, "friendList", Empty, "friendApplyList", Empty,
+				"friendReceiveList", Empty, "gacha_info", Obj("gacha_ico", 0, "list", Empty), "shop_item_list", ShopItems(),
+				"arenaNextReward", null, "combinationList", Empty, "unitColStats", Obj(), "equipColFlgs", Obj(), "itemColFlgs", Obj(), "SNSPostText", ""));
+
+			On("Homes/getHomeData", req => Obj(
+				"present_num", Player.Presents.Count, "bg_image_no", 0, "effect_type", 0, "mission_flag", false,
+				"mission_list", Empty, "title_list", Empty, "arena_event_rank", null, "raid_rank", null, "habitBonus", null, "limitedBonus", null,
+				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
+				"comment_data", Obj("nickname", Player.Nickname, "comment_msg", Player.Comment, "foot_print_flag", false, "raid_sos_flag", false),
+				"arenaRefData", null, "arena_event_data", null, "raid_event_data", null));
+
+			On("mypages/getLoginBonus", req => Obj("habitBonus", null, "limitedBonus", null));
+			On("mypages/endLoginBonus", req => Obj());
+			On("Homes/getFootPrintFlag", req => Obj("foot_print_flag", 0));
+			On("Homes/setFootPrintFlag", req => Obj());
+		}
+
+		/// <summary>Quest progress: one story list per story type (empty until quest master data is known to the server).</summary>
+		object QuestProgress()
+		{
+			return Obj("valid_time", 3600, "quests", Empty, "questsList", new object[] { Obj("list", Empty) },
+				"storyTypeList", new object[] { Obj("story_type", 0, "story_group", 0, "banner_no", 0) });
+		}
+	}
+}

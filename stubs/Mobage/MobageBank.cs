@@ -1,0 +1,36 @@
+// Stand-in for the Mobage SDK's billing (MobageBankDebit, Bank.Account, the bank UI): nothing is ever paid. A
+// transaction is answered as cancelled by the user and the coin balance is 0. Only a test may switch the answer to
+// paid, with MobageBankDebit.TestSetPaid(true); nothing in the game or the player calls it.
+using System;
+
+public static class MobageBankDebit
+{
+	static bool s_testPaid;
+
+	public static void TestSetPaid(bool paid) { s_testPaid = paid; }
+
+	public static void continueTransaction(string transactionId, BankTranDlgCmpCallBackLib.OnSuccess onSuccess,
+		BankTranDlgCmpCallBackLib.OnError onError, BankTranDlgCmpCallBackLib.OnCancel onCancel)
+	{
+		bool paid = s_testPaid;
+		SdkCallbacks.Post(() =>
+		{
+			if (paid) onSuccess(new MobageTransaction { id = transactionId });
+			else if (onCancel != null) onCancel();
+		});
+	}
+}
+
+namespace Mobage
+{
+	public static class Bank
+	{
+		public static class Account
+		{
+			public static void GetBalance(Action<int> onSuccess, Action<MobageError> onError)
+			{
+				SdkCallbacks.Post(() => onSuccess(0));
+			}
+		}
+	}
+}

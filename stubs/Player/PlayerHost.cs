@@ -1,0 +1,100 @@
+// Stand-in for the Unity player: builds the boot scene the engine would load (a `RootMain` object with the RootMain
+// component, and `/MobageCallback` with NetworkManager and NetBaseObject), runs frames, and is the device
+// (taps on button objects, reading back what the screens show).
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Player
+{
+	public sealed class PlayerHost
+	{
+		public const float FrameSeconds = 1f / 30f;
+
+		/// <summary>Clears the engine, sets the data folder and builds the boot scene.</summary>
+		public static PlayerHost Boot(string dataFolder)
+		{
+			PlayerLoop.Reset();
+			PlayerLoop.SetDataFolder(dataFolder);
+			GameObject callback = new GameObject("MobageCallback");
+			callback.AddComponent<NetworkManager>();
+			callback.AddComponent<NetBaseObject>();
+			GameObject root = new GameObject("RootMain");
+			root.AddComponent<RootMain>();
+			return new PlayerHost();
+		}
+
+		public void Frames(int count)
+		{
+			for (int i = 0; i < count; i++) PlayerLoop.RunFrame(FrameSeconds);
+		}
+
+		/// <summary>Runs frames until the condition holds; false when it still doesn't after maxFrames.</summary>
+		public bool RunUntil(Func<bool> condition, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames; i++) {
+				if (condition()) return true;
+				PlayerLoop.RunFrame(FrameSeconds);
+			}
+			return condition();
+		}
+
+		/// <summary>Every active object of the scene, depth first.</summary>
+		public static IEnumerable<GameObject> ActiveObjects()
+		{
+			Stack<Transform> stack = new Stack<Transform>();
+			GameObject[] roots = PlayerLoop.GetRootObjects();
+			for (int i = roots.Length - 1; i >= 0; i--) stack.Push(roots[i].transform);
+			while (stack.Count > 0) {
+				Transform t = stack.Pop();
+				if (!t.gameObject.activeSelf) continue;
+				yield return t.gameObject;
+				for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+			}
+		}
+
+		/// <summary>The active button object of that name: one with a UIButtonMessage first, else any object so named.</summary>
+		public static GameObject FindButton(string name)
+		{
+			GameObject any = null;
+			foreach (GameObject go in ActiveObjects()) {
+				if (go.name != name) continue;
+				if (go.GetComponents<UIButtonMessage>().Length > 0) return go;
+				if (any == null) any = go;
+			}
+			return any;
+		}
+
+		/// <summary>A click on the button object of that name, delivered as NGUI delivers it, then one frame.</summary>
+		public bool Tap(string name)
+		{
+			GameObject go = FindButton(name);
+			if (go == null) return false;
+			UICamera.Click(go);
+			Frames(1);
+			return true;
+		}
+
+		/// <summary>The active labels and sprites, one a line: path, then text or sprite name.</summary>
+		public static string Dump()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject go in ActiveObjects()) {
+				// GetComponents: a lookup that adds nothing to a placeholder
+				foreach (UILabel label in go.GetComponents<UILabel>())
+					if (label.enabled) sb.Append("label ").Append(PathOf(go)).Append(" = ").AppendLine(label.text);
+				foreach (UISprite sprite in go.GetComponents<UISprite>())
+					if (sprite.enabled) sb.Append("sprite ").Append(PathOf(go)).Append(" = ").AppendLine(sprite.spriteName);
+			}
+			return sb.ToString();
+		}
+
+		public static string PathOf(GameObject go)
+		{
+			string path = go.name;
+			for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+			return "/" + path;
+		}
+	}
+}

@@ -1,0 +1,144 @@
+// Stand-in for the Unity engine's legacy Animation and its clips, states and curves. Clips and states keep what
+// is set on them and curves evaluate, but nothing is played: isPlaying is always false (a play ends at once).
+// On a placeholder object a state asked for by name is made up (blank clip) so the scripts' settings stick.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public class TrackedReference { }
+
+	public class AnimationState : TrackedReference
+	{
+		public string name { get; set; }
+		public AnimationClip clip { get; internal set; }
+		public bool enabled { get; set; }
+		public float time { get; set; }
+		public float speed { get; set; } = 1f;
+		public float weight { get; set; }
+		public int layer { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public float length => clip != null ? clip.length : 0f;
+	}
+
+	public class AnimationClip : Object
+	{
+		readonly List<(string path, Type type, string property, AnimationCurve curve)> m_curves = new List<(string, Type, string, AnimationCurve)>();
+
+		public WrapMode wrapMode { get; set; }
+
+		/// <summary>The last key time over all curves.</summary>
+		public float length
+		{
+			get
+			{
+				float l = 0f;
+				foreach (var c in m_curves) if (c.curve != null && c.curve.length > 0) l = Math.Max(l, c.curve[c.curve.length - 1].time);
+				return l;
+			}
+		}
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			m_curves.RemoveAll(c => c.path == relativePath && c.type == type && c.property == propertyName);
+			if (curve != null) m_curves.Add((relativePath, type, propertyName, curve));
+		}
+	}
+
+	public struct Keyframe
+	{
+		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+		public float time { get; set; }
+		public float value { get; set; }
+		public float inTangent { get; set; }
+		public float outTangent { get; set; }
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
+
+		public int length => keys.Length;
+		public Keyframe this[int index] => keys[index];
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float t = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
+		}
+
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
+			new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+
+		/// <summary>Hermite interpolation between keys, clamped outside them.</summary>
+		public float Evaluate(float time)
+		{
+			if (keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+			{
+				Keyframe a = keys[i - 1], b = keys[i];
+				if (time > b.time) continue;
+				float dt = b.time - a.time;
+				if (dt <= 0f) return b.value;
+				float s = (time - a.time) / dt, s2 = s * s, s3 = s2 * s;
+				return (2f * s3 - 3f * s2 + 1f) * a.value + (s3 - 2f * s2 + s) * dt * a.outTangent + (-2f * s3 + 3f * s2) * b.value + (s3 - s2) * dt * b.inTangent;
+			}
+			return keys[keys.Length - 1].value;
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		List<AnimationState> m_states = new List<AnimationState>();
+
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+		public bool isPlaying => false;
+
+		AnimationState State(string name)
+		{
+			foreach (var s in m_states) if (s.name == name) return s;
+			if (m_gameObject == null || !m_gameObject.isPlaceholder || name == null) return null;
+			AddClip(new AnimationClip { name = name }, name);
+			return m_states[m_states.Count - 1];
+		}
+
+		public AnimationState this[string name] => State(name);
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			RemoveClip(newName);
+			m_states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
+		}
+
+		public void RemoveClip(string clipName) => m_states.RemoveAll(s => s.name == clipName);
+		public void RemoveClip(AnimationClip clip) => m_states.RemoveAll(s => s.clip == clip);
+		public AnimationClip GetClip(string name) => State(name)?.clip;
+		public int GetClipCount() => m_states.Count;
+
+		public bool Play() => clip != null || m_states.Count > 0;
+		public bool Play(string animation) => State(animation) != null;
+		public void CrossFade(string animation, float fadeLength) => Play(animation);
+		public AnimationState PlayQueued(string animation) => State(animation);
+		public bool IsPlaying(string name) => false;
+		public void Stop() { }
+		public void Stop(string name) { }
+		public void Sample() { }
+
+		public IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();
+
+		internal override void OnCloned()
+		{
+			var states = m_states.ToArray();
+			m_states.Clear();
+			foreach (var s in states) m_states.Add(new AnimationState { name = s.name, clip = s.clip, enabled = s.enabled, time = s.time, speed = s.speed, weight = s.weight, layer = s.layer, wrapMode = s.wrapMode });
+		}
+	}
+}
