@@ -200,8 +200,8 @@ public override void initialize()
 	// Walks backwards so removing entry i does not shift the indexes still to be visited. The
 	// timer entry and the quest are removed together to keep timer index i aligned with quest i.
 	for ( int i = questProgress_.quests.Count - 1 ; i >= 0 ; -- i ){
-		questProgress_.quests[i].valid_time     = limitedEventTimer.LimitedTotalSeconds(i);
-		questProgress_.quests[i].countdown_start= limitedEventTimer.StartRemainTotalSeconds(i);
+		questProgress_.quests[i].valid_time     = (int)limitedEventTimer.LimitedTotalSeconds(i);
+		questProgress_.quests[i].countdown_start= (int)limitedEventTimer.StartRemainTotalSeconds(i);
 		// A quest is dropped only when both its play period and its countdown-to-start have run
 		// out. A quest that has not started yet stays in the list until the second pass.
 		if( questProgress_.quests[i].valid_time <= 0 && questProgress_.quests[i].countdown_start <= 0)
@@ -217,7 +217,7 @@ public override void initialize()
 		EventList__.Add(new QuestInfo());
 		EventList__[i].id_					= i;
 		EventList__[i].QuestDataOrg_ 	    = questProgress_.quests[i];
-		EventList__[i].key_type_		    = questProgress_.quests[i].key_type;
+		EventList__[i].key_type_		    = (int)questProgress_.quests[i].key_type;
 		EventList__[i].banner_no_ 		    = questProgress_.quests[i].banner_no;
 		EventList__[i].key_rgb_			    = questProgress_.quests[i].key_rgb;
 		EventList__[i].valid_time_			= limitedEventTimer.LimitedTotalSeconds(i);
@@ -938,7 +938,7 @@ eStep KeyConfirmationProc()
 			GameManager.getScreenResident().getIndicator().setDisp( true );
 			// The request uses the server-side key_type and story_id from the original quest data,
 			// not the copies in QuestInfo.
-			this.NetSendKeyinfo_ = new INetReqQuests_useKey( this.EventList__[ SelectQuestId_ ].QuestDataOrg_.key_type, this.EventList__[ SelectQuestId_ ].QuestDataOrg_.story_id );
+			this.NetSendKeyinfo_ = new INetReqQuests_useKey( (int)this.EventList__[ SelectQuestId_ ].QuestDataOrg_.key_type, this.EventList__[ SelectQuestId_ ].QuestDataOrg_.story_id );
 			selectList = eStep.NetWait;
 		}
 

@@ -249,6 +249,8 @@ public class INetReqMypages_getAsyncMypageData : INetBase
 		public int		is_play;
 		public int		clear_count;
 		public int		countdown_try;
+		public int		battle_cnt;
+		public int		unit_image_no;
 	}
 
 	public class SStoryBonus
@@ -272,8 +274,11 @@ public class INetReqMypages_getAsyncMypageData : INetBase
 		public int		eventId;
 		public int		chapter_no;
 		public int		sort;
+		public int		sort_open;
 		public int		banner_no;
 		public int		unit_image_no;
+		public uint		key_rgb;
+		public long		key_open_time;
 		public int		quest_cnt;
 		public bool		is_new;
 		public bool		is_clear;

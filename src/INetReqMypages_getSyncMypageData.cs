@@ -93,6 +93,7 @@ public class INetReqMypages_getSyncMypageData : INetBase
 		public int		player_lv_max;
 		public int		player_nickname_max;
 		public int		player_comment_max;
+		public int		foot_print_comennt_max;
 		public int		money_max;
 		public int		stone_max;
 		public int		hawk_soul_max;
@@ -115,6 +116,8 @@ public class INetReqMypages_getSyncMypageData : INetBase
 	{
 		public int		location;
 		public long		unit_seq_id;
+		public ulong	unit_id;
+		public int		image_no;
 		public long[]	equip_seq_id;
 	}
 

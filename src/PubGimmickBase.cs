@@ -351,13 +351,13 @@ public class PubGimmickBase : GameObj
 		switch( m_gimmickType ) {
 		case GimmickType.Money:
 			if( m_effectObj != null ) {
-				Destroy( m_effectObj );
+				GameObject.Destroy( m_effectObj );
 				m_effectObj = null;
 			}
 			break;
 
 		case GimmickType.Material:
-			DestroyImmediate( modelData_ );
+			GameObject.DestroyImmediate( modelData_ );
 			break;
 		}
 	}
@@ -482,7 +482,7 @@ public class PubGimmickBase : GameObj
 			// Particleしているのならば
 			if( m_effectObj != null ) {
 				// Particleを終了させる
-				Destroy( m_effectObj );
+				GameObject.Destroy( m_effectObj );
 				m_effectObj = null;
 			}
 		} else {
@@ -540,7 +540,7 @@ public class PubGimmickBase : GameObj
 		m_CollectWait = (float)wait / 30.0f;
 
 		if( m_gimmickType == GimmickType.Money ) {
-			m_effectObj = Instantiate( ResourceManager.getPrefab( Common.GlobalWork.GetCommonEffectResId( Common.GlobalWork.CommonEffect._02007 ) ) ) as GameObject;
+			m_effectObj = GameObject.Instantiate( ResourceManager.getPrefab( Common.GlobalWork.GetCommonEffectResId( Common.GlobalWork.CommonEffect._02007 ) ) ) as GameObject;
 			// Kept hidden until the first PhaseCollect step, so it doesn't show at the origin
 			// while waiting.
 			m_effectObj.SetActive( false );

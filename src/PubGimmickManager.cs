@@ -183,9 +183,9 @@ public class PubGimmickManager : GameManagerBase {
 			Utility.changeLayer( transform.gameObject, (int)Common.define.Layers._17 );
 		};
 
-		m_originalObject		= Instantiate( ResourceManager.getPrefab( DropId_ ) ) as GameObject;
+		m_originalObject		= GameObject.Instantiate( ResourceManager.getPrefab( DropId_ ) ) as GameObject;
 		initSetter( m_originalObject.transform );
-		m_originalObjectMaterial= Instantiate( ResourceManager.getPrefab( MaterialId_ ) ) as GameObject;
+		m_originalObjectMaterial= GameObject.Instantiate( ResourceManager.getPrefab( MaterialId_ ) ) as GameObject;
 		initSetter( m_originalObjectMaterial.transform );
 
 		// アニメーションの取得
@@ -264,7 +264,7 @@ public class PubGimmickManager : GameManagerBase {
 				GimmickBase.gimmickType = GimmickType.Material;
 
 				// モデルを生成して表示位置を含めて各種初期化する
-				EffectObjectIcon = Instantiate( m_originalObjectMaterial ) as GameObject;
+				EffectObjectIcon = GameObject.Instantiate( m_originalObjectMaterial ) as GameObject;
 				// Throws if image_no has no key in MaterialImageId_.
 				EffectObjectIcon.renderer.material.mainTexture  = ResourceManager.getTexture( MaterialImageId_[ NetTableItems_[ i ].image_no ] );
 				EffectObjectIcon.transform.localPosition = ( i < PosList.Count ) ? PosList[ i ] : Vector3.zero;
@@ -397,7 +397,7 @@ public class PubGimmickManager : GameManagerBase {
 			for (int j = 0; j < MaterialObjectList_.Count; j ++ ) {
 				// Material models are destroyed here, and gimmick.Release below destroys them
 				// again through modelData_.
-				DestroyImmediate( MaterialObjectList_[ j ] );
+				GameObject.DestroyImmediate( MaterialObjectList_[ j ] );
 			}
 		}
 		
@@ -413,12 +413,12 @@ public class PubGimmickManager : GameManagerBase {
 
 		// オリジナルオブジェクト
 		if (m_originalObject!=null) {
-			DestroyImmediate(m_originalObject);
+			GameObject.DestroyImmediate(m_originalObject);
 		}
 
 		// オリジナルオブジェクト（マテリアル）
 		if( m_originalObjectMaterial != null ) {
-			DestroyImmediate( m_originalObjectMaterial );
+			GameObject.DestroyImmediate( m_originalObjectMaterial );
 		}
 	}
 

@@ -10,7 +10,7 @@ public class TouchEffect : BaseObject {
 	public override void initialize() {
 		//カメラのGameObjectつくって
 		this.m_touchEffectCameraObject = new GameObject("TouchEffectCamera");
-		DontDestroyOnLoad(this.m_touchEffectCameraObject);
+		Object.DontDestroyOnLoad(this.m_touchEffectCameraObject);
 		this.m_touchEffectCameraObject.layer = 20;
 
 		//ポーズのときに引き伸ばされるようにスケールを設定して
@@ -53,7 +53,7 @@ public class TouchEffect : BaseObject {
 		switch (this.m_phase) {
 		case Phase.Load:
 			if (ResourceManager.isLoaded(this.m_resourceId)) {
-				this.m_touchEffect = Instantiate(ResourceManager.getPrefab(this.m_resourceId)) as GameObject;
+				this.m_touchEffect = Object.Instantiate(ResourceManager.getPrefab(this.m_resourceId)) as GameObject;
 				this.m_touchEffect.transform.parent = this.m_touchEffectCameraObject.transform;
 				// The loaded template is kept inactive and is only cloned; each copy is switched
 				// on separately.
@@ -80,14 +80,14 @@ public class TouchEffect : BaseObject {
 					// it is spawned.
 					if (isDestroy) {
 						this.m_effectList.Remove(temp);
-						Destroy(temp.obj);
+						Object.Destroy(temp.obj);
 					}
 				}
 
 				//エフェクト発生
 				InputManager inputManager = SystemManager.getInputManager();
 				if (inputManager.isTouchStart()) {
-					GameObject tempObj = (GameObject)Instantiate(this.m_touchEffect);
+					GameObject tempObj = (GameObject)Object.Instantiate(this.m_touchEffect);
 					tempObj.transform.parent = this.m_touchEffectCameraObject.transform;
 
 					//位置を調整する

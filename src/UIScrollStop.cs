@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 横並びのページ(パーティなど)をスクロールビューで1ページずつ止める.
-/// ページ幅はパネルのクリップ幅. ドラッグを離すと慣性を足した位置に一番近いページへ戻り、
+/// ページ幅はグリッドの間隔(なければパネルのクリップ幅). ドラッグを離すと慣性を足した位置に一番近いページへ戻り、
 /// WarpPrev / WarpNext で隣のページへ補間移動する(端からは反対の端へ回る).
 /// </summary>
 public class UIScrollStop : MonoBehaviour
@@ -133,8 +133,14 @@ public class UIScrollStop : MonoBehaviour
 		return (grid != null && grid.transform.childCount > 0) ? grid.transform.childCount : 1;
 	}
 
+	// ページ幅. ページを並べるグリッドがあればその間隔、なければパネルのクリップ幅
 	private float getPageWidth()
 	{
+		UIGrid grid = GetComponentInChildren<UIGrid>();
+		if (grid != null && grid.cellWidth > 0.0f)
+		{
+			return grid.cellWidth;
+		}
 		return (m_Panel != null) ? m_Panel.baseClipRegion.z : 0.0f;
 	}
 

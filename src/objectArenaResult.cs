@@ -65,8 +65,8 @@ public class objectArenaResult : Base2DObject
 		GameObject pRoot;
 		GameObject pWindowRoot;
 		
-		pRoot = getManageGameObject( (int)EUi15Object.Root );
-		pWindowRoot = getManageGameObject( (int)EUi15Object.WindowRoot );
+		pRoot = getManageGameObject( (int)EUi15Object.Result );
+		pWindowRoot = getManageGameObject( (int)EUi15Object.Window );
 		
 		title_ = Utility.getGameObject( pRoot, "result_plate_01" );
 		titleText_ = Utility.getGameObject( pRoot, "result_plate_text" ).GetComponent<UILabel>();

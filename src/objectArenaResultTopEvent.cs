@@ -365,7 +365,7 @@ public class objectArenaResultTopEvent : Base2DObject
     /// </summary>
     bool isEndBonus()
     {
-        Screen pTopScreen = SystemManager.getScreen(getScreenId(), true);
+        BaseScreen pTopScreen = SystemManager.getScreen(getScreenId(), true);
         if (pTopScreen.isObjectAlive(m_ChildObj))
         {
             return false;

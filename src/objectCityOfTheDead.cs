@@ -188,7 +188,7 @@ public class objectCityOfTheDead : Base2DObject
 		// Collected from the last button to the first, so the last button gets delay 0 and earlier
 		// ones start later.
 		for( int i=buttons_.Length-1; i>=0; --i ) {
-			if( panel_.IsVisible( buttons_[i].getManageGameObject( (int)Base2DObject.eUiObject.Root ).GetComponent<UIWidget>() ) ) {
+			if( panel_.IsVisible( buttons_[i].getManageGameObject( (int)EUiButtonObject.Button ).GetComponent<UIWidget>() ) ) {
 				animationObjects_.Add( buttons_[i] );
 			}
 		}
@@ -233,7 +233,7 @@ public class objectCityOfTheDead : Base2DObject
 		// Visibility is checked again here because the list may have scrolled since the In
 		// animation.
 		for( int i=buttons_.Length-1; i>=0; --i ) {
-			if( panel_.IsVisible( buttons_[i].getManageGameObject( (int)Base2DObject.eUiObject.Root ).GetComponent<UIWidget>() ) ) {
+			if( panel_.IsVisible( buttons_[i].getManageGameObject( (int)EUiButtonObject.Button ).GetComponent<UIWidget>() ) ) {
 				animationObjects_.Add( buttons_[i] );
 			}
 		}
@@ -399,9 +399,9 @@ public class objectCityOfTheDead : Base2DObject
 
 	public override bool sendButtonMessage(InputReceiveParam pParam)
 	{
-		// Only presses on INPUT_ID_13 made during Wait count; anything else goes to the base
+		// Only Quest button presses made during Wait count; anything else goes to the base
 		// handler.
-		if( step_ != eStep.Wait || pParam.iId_ != (int)eInputButtonControl.INPUT_ID_13 ) {
+		if( step_ != eStep.Wait || pParam.iId_ != (int)eButtonUniqueId.Quest ) {
 			// ボタン操作以外
 			return base.sendButtonMessage( pParam );
 		}

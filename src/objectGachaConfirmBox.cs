@@ -549,7 +549,7 @@ public class objectGachaConfirmBox : Base2DObject
 		//--------------------------------------------------------
 		case ePhase.NetRequestInit:
 			GameManager.getScreenResident().getIndicator().setDisp(true);
-			m_netBoxGachaData = new INetReqGachaes_getBoxGachaData(m_GachaInfo.id);
+			m_netBoxGachaData = new INetReqGachaes_getBoxGachaData((long)m_GachaInfo.id);
 			m_Phase = ePhase.NetRequestWait;
 			break;
 		case ePhase.NetRequestWait:
@@ -1224,7 +1224,7 @@ public class objectGachaConfirmBox : Base2DObject
 		case ePhase.RareGachaNetInit:
 			GameManager.getScreenResident().getIndicator().setDisp(true);
 			GachaButtonInfo rareSelectInfo= getGachaButtonInfo(m_SelectButton,m_SelectButtonId);
-			m_netGachaStone = new INetReqGachaes_boxGachaStone(m_GachaInfo.id, rareSelectInfo.count);
+			m_netGachaStone = new INetReqGachaes_boxGachaStone((long)m_GachaInfo.id, rareSelectInfo.count);
 			m_Phase = ePhase.RareGachaNetWait;
 			break;
 		//--------------------------------------------------------
@@ -1481,7 +1481,7 @@ public class objectGachaConfirmBox : Base2DObject
 		case ePhase.NormalGachaNetInit:
 			GameManager.getScreenResident().getIndicator().setDisp(true);
 			GachaButtonInfo NormalSelectInfo= getGachaButtonInfo(m_SelectButton,m_SelectButtonId);
-			m_netGachaMedal = new INetReqGachaes_boxGachaMedal(m_GachaInfo.id, NormalSelectInfo.uid, NormalSelectInfo.count);
+			m_netGachaMedal = new INetReqGachaes_boxGachaMedal((long)m_GachaInfo.id, NormalSelectInfo.uid, NormalSelectInfo.count);
 			m_Phase = ePhase.NormalGachaNetWait;
 			break;
 		//--------------------------------------------------------
@@ -1626,7 +1626,7 @@ public class objectGachaConfirmBox : Base2DObject
 		//--------------------------------------------------------
 		case ePhase.StepupNetInit:
 			GameManager.getScreenResident().getIndicator().setDisp(true);
-			m_netGachaStepup = new INetReqGachaes_boxGachaStepup(m_GachaInfo.id);
+			m_netGachaStepup = new INetReqGachaes_boxGachaStepup((long)m_GachaInfo.id);
 			m_Phase = ePhase.StepupNetWait;
 			break;
 		//--------------------------------------------------------

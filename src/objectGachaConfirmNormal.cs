@@ -632,7 +632,7 @@ public class objectGachaConfirmNormal : Base2DObject {
 		// 処理開始（通信待ちアイコン表示）
 		GameManager.getScreenResident().getIndicator().setDisp(true);
 		// Building the request sends it; OutWait polls it for completion.
-		m_Net = new INetReqGachaes_normalGacha(m_GachaInfo.id, (uint)m_NumUnit);
+		m_Net = new INetReqGachaes_normalGacha((long)m_GachaInfo.id, (uint)m_NumUnit);
         
         m_bGacha = true;
         // The out step plays a fade instead of the panel animation because m_bGacha is now set,

@@ -888,7 +888,7 @@ public class objectGachaConfirmRare : Base2DObject
 			m_NetTutorial = new INetReqGachaes_tutorialGacha() ;
 		}else{
 			GameManager.getScreenResident().getIndicator().setDisp( true ) ;
-			long gachaId = m_GachaInfo.id ;
+			long gachaId = (long)m_GachaInfo.id ;
 			m_Net = new INetReqGachaes_rareGacha( gachaId, ( uint )numUnit ) ;
 		}
 		m_bGacha = true ;

@@ -474,7 +474,7 @@ public class objectGachaDropEffect : Base2DObject
 							GameManager.requestFadeOut(eFadeList.Normal, 1.0f / 3.0f, Color.white);
 							// The movie index is saved at fade start, so the plate is restyled for
 							// the movie that just ended while the screen is white.
-							mNowMovieNum = tInfo.cnt_concatenated_movie;
+							mNowMovieNum = (uint)tInfo.cnt_concatenated_movie;
 							mPhase = ePhase.PromoteFadeOutWait;
 						}
 					}

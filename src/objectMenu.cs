@@ -53,10 +53,10 @@ public class objectMenu : Base2DObject
 		//自身のGameObjectを初期化
 		setupManageObjects(DefineUi.szUi19ObjectName);
 		//親を表示
-		getManageGameObject((int)EUi19Object.BTTAN).transform.parent.gameObject.SetActive(true);
+		getManageGameObject((int)EUi19Object.Title).transform.parent.gameObject.SetActive(true);
 		
 		// Held so SetTitleText can change the heading label without looking it up again.
-		titleText_	= getGameObject( getManageGameObject((int)EUi19Object.BTTAN), "Label" ).GetComponent<UILabel>();
+		titleText_	= getGameObject( getManageGameObject((int)EUi19Object.Title), "Label" ).GetComponent<UILabel>();
 		
 		//最初は非表示
 		setManageObjectVisible(false);
@@ -157,19 +157,19 @@ public class objectMenu : Base2DObject
 			case eReceiveMessage.TitleIn:
 			{
 				//UI_19_midasi_in
-				setManageObjectVisible( (int)EUi19Object.BTTAN, true );
-				getManageGameObject((int)EUi19Object.BTTAN).animation.Play( "UI_19_midasi_in" );
+				setManageObjectVisible( (int)EUi19Object.Title, true );
+				getManageGameObject((int)EUi19Object.Title).animation.Play( "UI_19_midasi_in" );
 				
 			}return null;
 			case eReceiveMessage.TitleOut:
 			{
 				//UI_19_midasi_out
-				getManageGameObject((int)EUi19Object.BTTAN).animation.Play( "UI_19_midasi_out" );
+				getManageGameObject((int)EUi19Object.Title).animation.Play( "UI_19_midasi_out" );
 				
 			}return null;
 			case eReceiveMessage.IsTitleAnimPlaying:
 			{
-				return getManageGameObject((int)EUi19Object.BTTAN).animation.isPlaying;
+				return getManageGameObject((int)EUi19Object.Title).animation.isPlaying;
 			}
 			}
 		}

@@ -197,7 +197,7 @@ public class objectMenuCharaBook : Base2DObject
             // Page count is a ceiling division of the collection size by the page capacity, e.g.
             // 250 entries at 100 per page gives (250 + 99) / 100 = 3 pages; a zero capacity falls
             // back to one page so the division never divides by zero.
-            collectionPageMax_ = (syncMypageDataDefine_.unit_coll_max + syncMypageDataDefine_.unit_coll_page_capa - 1) / syncMypageDataDefine_.unit_coll_page_capa;
+            collectionPageMax_ = (uint)((syncMypageDataDefine_.unit_coll_max + syncMypageDataDefine_.unit_coll_page_capa - 1) / syncMypageDataDefine_.unit_coll_page_capa);
         } else {
             collectionPageMax_ = 1;
         }

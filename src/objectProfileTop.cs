@@ -367,7 +367,7 @@ public class objectProfileTop : Base2DObject
             charaObject_[i] = chara;
 
             // プロフィールに登録されたキャラはリーダー
-            if (profileData_.unitList[i].unit_seq_id == profileData_.leader_seqId)
+            if ((ulong)profileData_.unitList[i].unit_seq_id == profileData_.leader_seqId)
             {
                 leaderIndex = i;
                 readerTag.SetActive(true);

@@ -736,7 +736,7 @@ public class objectProfileUserTitleSelect : Base2DObject
             // ボタンの反映
             switch (info.title_.title_rank)
             {
-            case (int)INetReqMenus_getProfileData.TITLE_RANK.B:
+            case 1:
             default:
                 btn.normalSprite = "degree_select_button_1";
                 Utility.setSpriteNo(info.panelObject_.getManageGameObject(
@@ -746,21 +746,21 @@ public class objectProfileUserTitleSelect : Base2DObject
                 if (valid) { ++crownCntArray[0]; }
                 break;
                 
-            case (int)INetReqMenus_getProfileData.TITLE_RANK.C:
+            case 2:
                 btn.normalSprite ="degree_select_button_2";
                 Utility.setSpriteNo(info.panelObject_.getManageGameObject(
                     (int)EUiPanelObject.Base), "degree_select_button_2");
                 if (valid) { ++crownCntArray[1]; }
                 break;
                 
-            case (int)INetReqMenus_getProfileData.TITLE_RANK.S:
+            case 3:
                 btn.normalSprite = "degree_select_button_3";
                 Utility.setSpriteNo(info.panelObject_.getManageGameObject(
                     (int)EUiPanelObject.Base), "degree_select_button_3");
                 if (valid) { ++crownCntArray[2]; }
                 break;
                 
-            case (int)INetReqMenus_getProfileData.TITLE_RANK.G:
+            case 4:
                 btn.normalSprite = "degree_select_button_4";
                 Utility.setSpriteNo(info.panelObject_.getManageGameObject(
                     (int)EUiPanelObject.Base), "degree_select_button_4");

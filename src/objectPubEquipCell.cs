@@ -375,7 +375,7 @@ public class objectPubEquipCell : Base2DObject
 			// ダイアログが無いか、ダイアログが閉じている時のみ
 			if (ConfirmationDialog_ == null || ConfirmationDialog_.close)
 			{
-				const int iMenuTag = (int)InputManager.eId.GUI;
+				const int iMenuTag = (int)eButtonUniqueId.Pub;
 				if (iMenuTag == pParam.iId_)
 				{
 					switch ((eButtonLocalId)pParam.iLocalId_)

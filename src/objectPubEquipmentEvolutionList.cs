@@ -384,7 +384,7 @@ public class objectPubEquipmentEvolutionList : Base2DObject
 			// still 400.
 			scrollViewRect.yMin = scrollViewRect.yMax - (SCROLL_VIEW_USE_RECT.height + SystemManager.GetScreenHeightScaleSize());
 			dataList_.SetupInfoSummary( getManageGameObject((int)eUiObject.ScrollView), START_OFFSET_Y, scrollViewRect, true );
-			dataList_.SetDataList( data, (int)eDepth.UnitIconBg );
+			dataList_.SetDataList( data, 10 );
 			// コライダーと、スクロールビューをリストからオブジェクトにセットする.
 			dataList_.SetScrollViewAndCollider( getManageGameObject((int)eUiObject.ScrollView), getManageGameObject((int)eUiObject.ScrollViewHit), SCROLL_VIEW_POS, (int)eUiObject.ScrollBarBlock );
 		}

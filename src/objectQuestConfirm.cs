@@ -1429,7 +1429,7 @@ public class objectQuestConfirm : Base2DObject {
         INetReqMypages_getAsyncMypageData.SQuest quest = getQuestData();
         if( quest == null) { return 0; }
 
-        return quest.conditions_id;
+        return (long)quest.conditions_id;
     }
 
     // 出発条件あるかチェック

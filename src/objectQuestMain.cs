@@ -651,7 +651,7 @@ public class objectQuestMain : objectQuestCommon, ScrollControll<int>.IScrollDat
 	{
 		// The portrait comes from the last entry of the chapter list, which is also the chapter
 		// shown at the top of the scroll; only called when the list has at least one entry.
-		ulong unitId = questProgress_.questsList[(int)storyType_].list[questProgress_.questsList[(int)storyType_].list.Count - 1].unit_image_no;
+		ulong unitId = (ulong)questProgress_.questsList[(int)storyType_].list[questProgress_.questsList[(int)storyType_].list.Count - 1].unit_image_no;
 
 		// キャラクター画像設定
 		// 現在パーティで選択されているキャラクターよりストーリー解放をしているため、

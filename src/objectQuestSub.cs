@@ -85,7 +85,7 @@ public class objectQuestSub : objectQuestCommon
 
     private INetReqMypages_getAsyncMypageData.SQuestProgress questProgress_;
 
-    private uint storyType_;
+    private int storyType_;
 
     private Base2DObject[] buttons_;
 
@@ -128,7 +128,7 @@ public class objectQuestSub : objectQuestCommon
 
         // ストーリータイプ取得
         questProgress_ = (INetReqMypages_getAsyncMypageData.SQuestProgress)sendMessageScreen(screenMyPage.eReceiveMessage.GetQuestProgress);
-        storyType_ = GameManager.getStoryType();
+        storyType_ = (int)GameManager.getStoryType();
 
         eventFlags_ = (INetReqEventScripts_setEventFlags.SEventScriptFlags)sendMessageScreen(screenMyPage.eReceiveMessage.GetEventFlags);
 
@@ -139,7 +139,7 @@ public class objectQuestSub : objectQuestCommon
         setActiveFlag(true);
         getManageGameObject((int)EUiObject.Title).animation.Stop();
 
-        MessageData.StoryTypeParamData param = GameManager.getStoryTypeParamData(storyType_);
+        MessageData.StoryTypeParamData param = GameManager.getStoryTypeParamData((uint)storyType_);
         getManageGameObject((int)EUiObject.TitleText).GetComponent<UILabel>().text = param.msg;
 
         charaResourceIndex_ = 0;

@@ -129,8 +129,8 @@ public class objectResultRewardCharaInfo : Base2DObject {
 				texId_ = resourceIdContainer_.Add(ResourceManager.requestLoad(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaFullPng, imageNo_),
 				                                                              EResourceDataType.TEXTURE,
 				                                                              EResourceLocation.OVER_RIDE));
-				requestLoadEffect((uint)EEffectResource.CharaIntroAppealKira);
-				requestLoadEffect((uint)EEffectResource.CharaIntroMagicCircle);
+				requestLoadEffect((uint)EEffectResource.EffectKirakira);
+				requestLoadEffect((uint)EEffectResource.EffectMagicCircle);
 				step_ = eStep.Load;
 				break;
 			case eStep.Load:
@@ -157,11 +157,11 @@ public class objectResultRewardCharaInfo : Base2DObject {
 				Vector3 gachaCharaPos = getManageGameObject((int)EUiObject.CharaTexture).transform.localPosition;
 				gachaCharaPos.y -= Utility.getHeight(getManageGameObject((int)EUiObject.CharaTexture)) * 0.5f;
 
-				effKiraId_ = createEffect((uint)EEffectResource.CharaIntroAppealKira);
+				effKiraId_ = createEffect((uint)EEffectResource.EffectKirakira);
 				playEffect(effKiraId_);
 				setPositionEffect(effKiraId_, gachaCharaPos.x, gachaCharaPos.y);
 				
-				effMagicCircleId_ = createEffect((uint)EEffectResource.CharaIntroMagicCircle);
+				effMagicCircleId_ = createEffect((uint)EEffectResource.EffectMagicCircle);
 				playEffect(effMagicCircleId_);
 				setPositionEffect(effMagicCircleId_, gachaCharaPos.x, gachaCharaPos.y);
 

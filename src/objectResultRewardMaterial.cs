@@ -104,7 +104,7 @@ public class objectResultRewardMaterial : Base2DObject {
 		template.SetActive(false);
 
 		materials_ = new List<INetReqBattles_calcQuestResult.CDropMaterial>();
-		foreach(INetReqBattles_calcQuestResult.CDropMaterial material in resultData_.materials) {
+		foreach(INetReqBattles_calcQuestResult.CDropMaterial material in resultData_.get_materials) {
 			int amount = material.amount;
 			// A drop is split into icons of at most 99 each, e.g. 250 gives 99, 99 and 52. The
 			// do-while means an amount of 0 or less still yields one icon.

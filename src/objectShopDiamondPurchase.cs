@@ -265,7 +265,7 @@ public class objectShopDiamondPurchase : Base2DObject
             UnitIcon icon = new UnitIcon();
             icon.parentObject = targetObj;
             icon.SetCategory(DataList.eCategory.Item, false);
-            Texture tTexture = (Texture)ResourceManager.requestLoadCache(resName, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE, false);
+            uint tTexture = ResourceManager.requestLoadCache(resName, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE, false);
             icon.SetTexture(tTexture);
             icon.setScale(new Vector3(widget.width, widget.height, 1.0f));
             icon.setDepthVal(widget.depth);

@@ -196,7 +196,7 @@ public class questBonusData
 				{
 					StoryBonusRateData storyBonusRateData = new StoryBonusRateData();
 					storyBonusRateData.bonus = bonusDatas[i];
-					storyBonusRateData.rate = GetBonusRate(storyBonusRateData.bonus.bonus_type);
+					storyBonusRateData.rate = GetBonusRate((int)storyBonusRateData.bonus.bonus_type);
 					list.Add(storyBonusRateData);
 				}
 			}

@@ -676,7 +676,7 @@ public class screenInfoCharacter : BaseScreen
 					modelCharacter_.transform.localRotation = Quaternion.Euler( 0f, fRotateModel_, 0f ) ;
 					modelCharacter_.transform.localScale = new Vector3( MODEL_SCALE, MODEL_SCALE, MODEL_SCALE ) ;
 
-					scaleDivision(unit_.scale_posy) ;
+					scaleDivision((ulong)unit_.scale_posy) ;
 					
 					// Animation is set up only when all three motions loaded. Otherwise
 					// modelAnimation_ stays null and the motion steps are never entered.

@@ -93,7 +93,7 @@ public class screenMissionNotice : BaseScreen
 			List<int>          missionTypeList = new List<int>();
 			foreach( INetReqHomes_getHomeData.SMissionNotice notice in missionList_ )
 			{
-				missionIdList.Add( notice.mission_id );
+				missionIdList.Add( (int)notice.mission_id );
 				missionTypeList.Add( notice.mission_type );
 			}
 		

@@ -411,7 +411,7 @@ public class screenRaidMenu : BaseScreen {
             pStage_[i].transform.localRotation = pStage_[i].transform.localRotation;
 
             // レイヤーを変更
-            Utility.changeLayer(pStage_[i], SystemManager.Layer.ActorFront);
+            Utility.changeLayer(pStage_[i], (int)Common.GlobalWork.LayerID.ModelBackground);
             // 空
             pSky_[i] = Object.Instantiate(resourceSky) as GameObject;
             pSky_[i].name = resourceSky.name;
@@ -426,7 +426,7 @@ public class screenRaidMenu : BaseScreen {
             pSky_[i].transform.localRotation = pSky_[i].transform.localRotation;
 
             // レイヤーを変更
-            Utility.changeLayer(pSky_[i], SystemManager.Layer.ActorFront);
+            Utility.changeLayer(pSky_[i], (int)Common.GlobalWork.LayerID.ModelBackground);
         }
 
         // 元画面を暗くしてください

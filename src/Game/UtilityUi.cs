@@ -273,16 +273,23 @@ namespace Game
             public int GetHashCode(object o) { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o); }
         }
 
+        // そのまま使う値 ( エンジンのオブジェクトとデリゲートは参照のまま )
         private static bool isPlainValue(Type t)
         {
-            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime);
+            return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime)
+                || typeof(UnityEngine.Object).IsAssignableFrom(t) || typeof(Delegate).IsAssignableFrom(t);
         }
 
-        private static IEnumerable<FieldInfo> instanceFields(Type t)
+        private static IEnumerable<FieldInfo> instanceFields(Type t, bool publicOnly)
         {
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
+            if (!publicOnly)
+            {
+                flags |= BindingFlags.NonPublic;
+            }
             for (; t != null && t != typeof(object); t = t.BaseType)
             {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (FieldInfo f in t.GetFields(flags))
                 {
                     yield return f;
                 }
@@ -341,7 +348,7 @@ namespace Game
             {
                 done[src] = copy;
             }
-            foreach (FieldInfo f in instanceFields(t))
+            foreach (FieldInfo f in instanceFields(t, false))
             {
                 f.SetValue(copy, cloneValue(f.GetValue(src), done));
             }
@@ -395,7 +402,8 @@ namespace Game
                 }
                 return true;
             }
-            foreach (FieldInfo f in instanceFields(t))
+            // 公開フィールドだけを比べる
+            foreach (FieldInfo f in instanceFields(t, true))
             {
                 if (!sameValue(f.GetValue(a), f.GetValue(b)))
                 {

@@ -23,6 +23,7 @@ namespace GameServer
 			AddTitle();
 			AddMypage();
 			AddItems();
+			AddQuests(); AddBattles(); AddGacha(); AddShop(); AddBases(); AddUnits(); AddFriends(); AddMenus(); AddKenkas(); AddRaids();
 		}
 
 		/// <summary>Adds or replaces an endpoint (e.g. from a test).</summary>

@@ -1,11 +1,12 @@
 // Stand-in for the game server: the one in-memory player (created at login/createPlayer). Field names of the nested
 // records are the JSON keys the game's response classes read, so JsonMapper.ToJson writes them as the game expects.
+// Each GameApi<Controller>.cs adds the part of the player state that its endpoints work on (partial class).
 using System;
 using System.Collections.Generic;
 
 namespace GameServer
 {
-	public sealed class ServerPlayer
+	public sealed partial class ServerPlayer
 	{
 		public string UserId, SessionId, TempSessionId;
 		public uint Uc = 1;
@@ -18,7 +19,7 @@ namespace GameServer
 		public int DeckNo;
 		/// <summary>Tutorial flag words (key = flag/64, bit = flag%64); all set means the tutorial is done.</summary>
 		public Dictionary<uint, long> TutorialFlags = new Dictionary<uint, long> { { 0, -1L } };
-		public List<ulong> TutorialQuestIds = new List<ulong>();
+		public List<ulong> TutorialQuestIds = new List<ulong> { GameApi.QuestId(0, 1, 1), GameApi.QuestId(0, 1, 2) };
 		public List<Unit> Units = new List<Unit>();
 		public Dictionary<long, Equip> Equips = new Dictionary<long, Equip>();
 		public List<Item> Items = new List<Item>();
@@ -48,11 +49,14 @@ namespace GameServer
 			Presents.Add(new Present { id = (ulong)NextSeq++, uid = 0, amount = 5, category_no = 1, msg = "Welcome", valid_date = "2099/12/31", Kind = "stone" });
 		}
 
+		/// <summary>A new unit of the server's unit catalogue (GameApi.UnitRarity): stats grow with rarity.</summary>
 		public Unit NewUnit(ulong unitId)
 		{
-			return new Unit { unit_seq_id = NextSeq++, unit_id = unitId, lv = 1, lv_max = 30, lv_max_base = 30, lvup_exp = 100, image_no = (int)unitId, model_no = (int)unitId,
-				attribute = (int)(unitId % 5), rarity = 1, cost = 5, hp = 100, attack = 50, defense = 30, recover = 20, i_hp = 100, i_atk = 50, i_def = 30, i_rec = 20,
-				skill_lv = 1, equip_max = 2, sell_price = 100, power_up_base_price = 100, power_up_material_exp = 100, collection_seq_id = (int)unitId, is_new = 1 };
+			int r = GameApi.UnitRarity(unitId);
+			return new Unit { unit_seq_id = NextSeq++, unit_id = unitId, lv = 1, lv_max = 20 + 10 * r, lv_max_base = 20 + 10 * r, lvup_exp = 100, image_no = (int)unitId, model_no = (int)unitId,
+				attribute = (int)(unitId % 5), rarity = r, cost = 3 + 2 * r, hp = 80 + 20 * r, attack = 40 + 10 * r, defense = 25 + 5 * r, recover = 15 + 5 * r, i_hp = 80 + 20 * r,
+				i_atk = 40 + 10 * r, i_def = 25 + 5 * r, i_rec = 15 + 5 * r, skill_id = (uint)unitId, skill_lv = 1, equip_max = 2, sell_price = 100 * r, power_up_base_price = 100 * r,
+				power_up_material_exp = 100 * r, collection_seq_id = GameApi.CollectionNo(unitId), is_new = 1 };
 		}
 
 		/// <summary>Stamina now, recovered one point per StaminaRecSec up to the maximum.</summary>

@@ -28,14 +28,15 @@ namespace KopiLua
 			LUA_TSTRING = 4, LUA_TTABLE = 5, LUA_TFUNCTION = 6, LUA_TUSERDATA = 7, LUA_TTHREAD = 8;
 		static readonly string[] s_typeNames = { "no value", "nil", "boolean", "userdata", "number", "string", "table", "function", "userdata", "thread" };
 
-		// MoonSharp takes the engine stand-in for the real engine and reports on the console that it cannot reach the
-		// engine's resources; that report is kept off the console.
+		// .NET types are made known to scripts as they are met. MoonSharp takes the engine stand-in for the real engine
+		// and reports on the console that it cannot reach the engine's resources; that report is kept off the console.
 		static Lua()
 		{
 			var o = Console.Out;
 			Console.SetOut(TextWriter.Null);
 			try { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Script).TypeHandle); }
 			finally { Console.SetOut(o); }
+			UserData.RegistrationPolicy = MoonSharp.Interpreter.Interop.InteropRegistrationPolicy.Automatic;
 		}
 
 		// ---- states ----
@@ -262,8 +263,6 @@ namespace KopiLua
 		{
 			if (p == null) return DynValue.Nil;
 			if (p is string || p is bool || p.GetType().IsPrimitive || p is DynValue || p is Delegate) return DynValue.FromObject(L.script, p);
-			var t = p.GetType();
-			if (!UserData.IsTypeRegistered(t)) UserData.RegisterType(t, InteropAccessMode.Default, null);
 			return UserData.Create(p);
 		}
 		static DynValue Index(lua_State L, DynValue t, DynValue k)
