@@ -5,8 +5,10 @@ using System.Collections.Generic;
 	private Dictionary<string, Transform> objList_;
 	private IEnumerator<Transform> iterator_;
 	private string findName_;
+	private Transform root_;
 	public FindChildObject(GameObject rootObj) {
 		Transform rootTransform = rootObj.transform;
+		root_ = rootTransform;
 		objList_ = new Dictionary<string, Transform>();
 		objList_[rootObj.name] = rootTransform;
 		// Nothing is walked until the first cache miss.
@@ -30,7 +32,9 @@ using System.Collections.Generic;
 				}
 			}
 		}
-		return null;
+		// Not under the root: Transform.Find answers (null in a loaded scene; an engine stand-in's blank placeholder makes one up).
+		Transform found = root_ != null ? root_.Find(name) : null;
+		return found != null ? found.gameObject : null;
 	}
 	
 	IEnumerable<Transform> FindFunc(Transform t) {
@@ -55,6 +59,7 @@ using System.Collections.Generic;
 
 	public void Dispose() {
 		objList_ = null;
+		root_ = null;
 		if (iterator_ != null) {
 			iterator_.Dispose();
 			iterator_ = null;

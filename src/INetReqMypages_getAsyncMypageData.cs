@@ -23,7 +23,6 @@ public class INetReqMypages_getAsyncMypageData : INetBase
 		public int		attack;
 		public int		defense;
 		public int		recover;
-		public int		i_hp;
 		public int		i_atk;
 		public int		i_def;
 		public int		i_rec;

@@ -117,6 +117,7 @@ public class NetworkManager : MonoBehaviour
     void Awake()
     {
         Common.GlobalWork.m_rc4Key = Encoding.UTF8.GetBytes( "<RC4_KEY>" );
+        JsonMapper.RegisterImporter<long, ulong>( v => (ulong)v );	// 64bitのユニークID(上位8bitが種別)を ulong の欄へ読む
         DBG_Init();
         MobageSocialRemoteNotification.Instance.Receive += (System.Object sender, MobageRemoteNotificationPayload payload ) => {
             DebugLog.Print("message" + payload.message, DebugLog.Category.ALL);

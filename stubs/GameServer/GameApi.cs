@@ -54,6 +54,13 @@ namespace GameServer
 			JsonData v = req[key];
 			return v.IsString ? JsonMapper.ToObject((string)v) : v;
 		}
+		/// <summary>A record's public fields as a JSON object, to add keys to (e.g. SUnit_gacha's "first").</summary>
+		static Dictionary<string, object> Fields(object o)
+		{
+			var d = new Dictionary<string, object>();
+			foreach (var f in o.GetType().GetFields()) d[f.Name] = f.GetValue(o);
+			return d;
+		}
 		static Dictionary<string, object> Obj(params object[] kv)
 		{
 			var d = new Dictionary<string, object>();
@@ -98,8 +105,6 @@ namespace GameServer
 				Player.TutorialFlags[no >> 6] = word | (1L << (int)(no & 0x3f));
 				return Obj();
 			});
-			On("Quests/restartQuest", req => Obj("is_restart", false, "stone_total", Player.Stone));
-			On("Raids/restartBattle", req => Obj("is_restart", false, "stone_total", Player.Stone));
 		}
 	}
 }

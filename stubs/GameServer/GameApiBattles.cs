@@ -23,6 +23,7 @@ namespace GameServer
 			public ulong Key, QuestId, RoomUid, Opponent;
 			public string Token;
 			public int Cost, Result = -1, Continues, Exp, Money, Hawk, Fp;
+			public long Damage;
 			public bool Paid;
 			public object Stage, Party, ItemForms;
 			public List<ulong> DropUnits = new List<ulong>();
@@ -110,10 +111,10 @@ namespace GameServer
 			return list;
 		}
 
-		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hpScale = 1)
+		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0)
 		{
 			int r = UnitRarity(unitId);
-			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, (60 + 20 * lv) * hpScale, 15 + 5 * lv, 10 + 3 * lv, 0),
+			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, hp > 0 ? hp : 60 + 20 * lv, 15 + 5 * lv, 10 + 3 * lv, 0),
 				"battle_ai", 1, "lv", lv, "drop_unit_rarity", dropRarity, "drop_money", money, "disp_drop_money", money, "drop_hawk_soul", hawk,
 				"disp_drop_hawk_soul", hawk, "treasure_box_items", Empty, "drop_materials", drops ?? Empty, "skills", new[] { Skill((uint)unitId, 1, 6, 15000) },
 				"leader_skill", LeaderSkill(0), "weakness", Empty);

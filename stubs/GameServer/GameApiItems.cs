@@ -145,7 +145,6 @@ namespace GameServer
 			// profile
 			On("Menus/setName", req => { Player.Nickname = Str(req, "setText") ?? Player.Nickname; return Obj("result", true, "setText", Player.Nickname); });
 			On("Menus/setComment", req => { Player.Comment = Str(req, "setText") ?? Player.Comment; return Obj("result", true, "setText", Player.Comment); });
-			On("Menus/getComment", req => Obj("comment", Player.Comment));
 		}
 
 		object Capacity(ref int max, string key)

@@ -2,6 +2,7 @@
 // Homes/getHomeData, login bonus, footprint), built from the in-memory player.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -9,8 +10,6 @@ namespace GameServer
 	public sealed partial class GameApi
 	{
 		static readonly object[] Empty = new object[0];
-
-		object TitleInfo() => Obj("title_id", 0, "title_name", "", "title_rank", 0);
 
 		object PlayerRef()
 		{
@@ -61,38 +60,27 @@ namespace GameServer
 			On("mypages/getSyncMypageData", req => Obj(
 				"playerData", PlayerData(), "define", Define(), "partyDeckList", Player.Decks,
 				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
-				"req_friend_cnt", 0, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
-				"arenaRefData", Obj("battle_point", 0, "win", 0, "lose", 0, "battle_num", 0, "ticket_num", Player.ArenaTicket),
-				"arenaScoreData", Obj("win", 0, "lose", 0),
-				"raidRefData", Obj("raid_point", 0, "raid_rank", 0, "defeat_num", 0, "ticket_num", 0),
-				"arena_event_data", null, "raid_event_data", null, "limitedTimeLoginList", Empty));
+				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
+				"arenaRefData", ArenaRef(), "arenaScoreData", Obj("win", Rec("arena_win"), "lose", Rec("arena_lose")), "raidRefData", RaidRef(),
+				"arena_event_data", null, "raid_event_data", RaidEvent(), "limitedTimeLoginList", Empty));
 
 			On("mypages/getAsyncMypageData", req => Obj(
-				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveList", Empty, "equipEvolveEnable", false,
-				"equipPlusHawkSoulList", Empty, "itemList", Player.Items, "itemFormation", Player.ItemFormation, "pigBaseData", null,
-				"questProgress", QuestProgress(), "eventQuestProgress", Obj("quests", Empty), "questKeyList", Empty, "questBonusRateList", Empty,
-				"raid_bonus_data", null, "eventScriptFlags", Obj(), "supporterList", Empty, "friendList", Empty, "friendApplyList", Empty,
-				"friendReceiveList", Empty, "gacha_info", Obj("gacha_ico", 0, "list", Empty), "shop_item_list", ShopItems(),
-				"arenaNextReward", null, "combinationList", Empty, "unitColStats", Obj(), "equipColFlgs", Obj(), "itemColFlgs", Obj(), "SNSPostText", ""));
+				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveEnable", true,
+				"equipEvolveList", EquipRecipes.Where(r => EquipEvolved(r.Id) != 0).Select(r => (object)Obj("equipment_id", r.Id, "open_evolve_sec", 0)).ToList(),
+				"equipPlusHawkSoulList", PlusHawkList(), "itemList", Player.Items, "itemFormation", Player.ItemFormation, "pigBaseData", PigBase(),
+				"questProgress", QuestProgress(), "eventQuestProgress", EventQuestProgress(), "questKeyList", QuestKeys(), "questBonusRateList", Empty,
+				"raid_bonus_data", null, "eventScriptFlags", Player.EventFlags, "supporterList", Supporters(), "friendList", FriendList(),
+				"friendApplyList", Waiting(Player.Applied), "friendReceiveList", Waiting(Player.Received), "gacha_info", GachaInfo(), "shop_item_list", ShopItems(),
+				"arenaNextReward", null, "combinationList", Empty, "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
 
 			On("Homes/getHomeData", req => Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 0, "effect_type", 0, "mission_flag", false,
 				"mission_list", Empty, "title_list", Empty, "arena_event_rank", null, "raid_rank", null, "habitBonus", null, "limitedBonus", null,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
-				"comment_data", Obj("nickname", Player.Nickname, "comment_msg", Player.Comment, "foot_print_flag", false, "raid_sos_flag", false),
-				"arenaRefData", null, "arena_event_data", null, "raid_event_data", null));
+				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", null, "raid_event_data", RaidEvent()));
 
 			On("mypages/getLoginBonus", req => Obj("habitBonus", null, "limitedBonus", null));
 			On("mypages/endLoginBonus", req => Obj());
-			On("Homes/getFootPrintFlag", req => Obj("foot_print_flag", 0));
-			On("Homes/setFootPrintFlag", req => Obj());
-		}
-
-		/// <summary>Quest progress: one story list per story type (empty until quest master data is known to the server).</summary>
-		object QuestProgress()
-		{
-			return Obj("valid_time", 3600, "quests", Empty, "questsList", new object[] { Obj("list", Empty) },
-				"storyTypeList", new object[] { Obj("story_type", 0, "story_group", 0, "banner_no", 0) });
 		}
 	}
 }

@@ -26,7 +26,6 @@ namespace GameServer
 		public List<Slot> ItemFormation = new List<Slot>();
 		public List<Deck> Decks = new List<Deck>();
 		public List<Present> Presents = new List<Present>();
-		public HashSet<ulong> ClearedQuests = new HashSet<ulong>();
 		public long NextSeq = 1;
 
 		int m_stamina, m_ticket;

@@ -17,6 +17,8 @@ namespace Player
 		{
 			PlayerLoop.Reset();
 			PlayerLoop.SetDataFolder(dataFolder);
+			// The game's own data (message tables, masters, Lua scripts): data/Resources, copied beside the Player; GAME_RESOURCES overrides it.
+			if (string.IsNullOrEmpty(PlayerLoop.resourcesFolder)) PlayerLoop.resourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "data", "Resources");
 			GameObject callback = new GameObject("MobageCallback");
 			callback.AddComponent<NetworkManager>();
 			callback.AddComponent<NetBaseObject>();
@@ -74,6 +76,20 @@ namespace Player
 			UICamera.Click(go);
 			Frames(1);
 			return true;
+		}
+
+		/// <summary>A click on the scene's button that carries these ids. Scenes are engine data and not written, so the
+		/// device stands in for the button: a UIButtonMessage with the ids, clicked as NGUI delivers it, then one frame.</summary>
+		public void Click(int uniqueId, int localId, int value = 0)
+		{
+			GameObject go = new GameObject("__DeviceButton");
+			UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+			button.uniqueId = uniqueId;
+			button.localId = localId;
+			button.SetValue(value);
+			UICamera.Click(go);
+			UnityEngine.Object.Destroy(go);
+			Frames(1);
 		}
 
 		/// <summary>The active labels and sprites, one a line: path, then text or sprite name.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's executable: boots the game and reads typed device commands from standard input
-// (`frames N`, `tap NAME`, `dump`, `quit`); Debug.Log output goes to standard output.
+// (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `screens`, `dump`, `quit`); Debug.Log output goes to standard output.
 using System;
 using System.IO;
 
@@ -23,13 +23,22 @@ namespace Player
 				case "tap":
 					if (words.Length < 2 || !host.Tap(words[1])) Console.WriteLine("no button " + (words.Length > 1 ? words[1] : ""));
 					break;
+				case "click":
+					string[] ids = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+					if (ids.Length >= 2 && int.TryParse(ids[0], out int unique) && int.TryParse(ids[1], out int local))
+						host.Click(unique, local, ids.Length > 2 && int.TryParse(ids[2], out int value) ? value : 0);
+					else Console.WriteLine("click UNIQUE LOCAL [VALUE]");
+					break;
+				case "screens":
+					for (int i = 0; i < SystemManager.getScreenCount(); i++) Console.WriteLine("screen " + SystemManager.getScreenName(i));
+					break;
 				case "dump":
 					Console.Write(PlayerHost.Dump());
 					break;
 				case "quit":
 					return 0;
 				default:
-					Console.WriteLine("commands: frames N | tap NAME | dump | quit");
+					Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | screens | dump | quit");
 					break;
 				}
 			}

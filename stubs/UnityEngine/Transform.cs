@@ -100,7 +100,13 @@ namespace UnityEngine
 		}
 
 		public int childCount => m_children.Count;
-		public Transform GetChild(int index) => m_children[index];
+		/// <summary>On a placeholder, a child past the last is made up blank (the scene data that would hold it is not written).</summary>
+		public Transform GetChild(int index)
+		{
+			while (m_gameObject.isPlaceholder && index >= m_children.Count && index >= 0)
+				GameObject.CreatePlaceholder(m_gameObject.name + "_" + m_children.Count, this, m_gameObject.m_isAsset);
+			return m_children[index];
+		}
 
 		internal Transform FindChildNamed(string n)
 		{

@@ -1,0 +1,33 @@
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The start: title and login, then my page's home screen.</summary>
+	public class StartTests
+	{
+		const int ScreenTouch = 5;	// screenTitle.eButtonLocalId.ScreenTouch
+
+		/// <summary>Boots and taps the title until my page's home screen stands.</summary>
+		public static void ToHome(GameRun run)
+		{
+			run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+			run.Until(() => {
+				if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, ScreenTouch);
+				return run.Alive<screenHome>();
+			}, 3000, "the home screen");
+		}
+
+		[Fact]
+		public void TitleLogsInAndReachesHome()
+		{
+			using (GameRun run = new GameRun()) {
+				ToHome(run);
+				Assert.True(run.Called("logins/getTemporary"));
+				Assert.True(run.Called("Logins/createPlayer"));
+				Assert.True(run.Called("getSyncMypageData"));
+				run.Until(() => run.Called("Homes/getHomeData") && run.Called("getAsyncMypageData"), 1200, "the home and async my page data");
+				Assert.True(run.Alive<screenMyPage>());
+			}
+		}
+	}
+}
