@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using static Game.Utility;
 using static Common.GlobalWork;
-using Global = Common.Global;
 
 /// <summary>
 /// ゴーレムキャラ用AIデータ0

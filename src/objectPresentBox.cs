@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Global = GlobalDefine;
 
 public class objectPresentBox : Base2DObject, ScrollControll<int>.IScrollData
 {

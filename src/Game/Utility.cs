@@ -31,10 +31,7 @@ namespace Game
             Normal = 0,
             Arena,
             Raid,
-            Max,
-            Main = Normal,      // 通常クエスト
-            Navi = Normal,      // 通常クエスト
-            Endur = Normal,     // 通常クエスト
+            Max
         }
 
         public static PlayMode s_gamePlayMode = PlayMode.Normal;
@@ -131,7 +128,6 @@ namespace Game
             S_ChangeAdd,                // スキル変更
             AttributeDamageCut,         //　属性ダメージカット
             Max,
-            SpeciesDamageUp__Start = SpeciesDamageUp1,  // 種族ダメージアップの先頭
         }
 
         // エフェクト対象タイプ
@@ -297,12 +293,6 @@ namespace Game
             Avoid_S_AbnormalCondition,// 全大状態無効
 
             Max = 128, // MAX.
-
-            AttributeAdd_Fire = AttributeAddRed,            // 属性付与の先頭(赤)
-            AttributeFix_Fire = AttributeFixRed,            // 属性固定の先頭(赤)
-            AttributeDamageUp_Fire = AttributeRedDamageUp,  // 属性ダメージ増加の先頭(赤)
-            AttributeDamageUp1 = AttributeRedDamageUp,      // 属性ダメージ増加の先頭(赤)
-            AttributeDamageDownRed = AttributeReductionRed, // 属性ダメージ軽減の先頭(赤)
         }
             
         public enum SkillNum5Type

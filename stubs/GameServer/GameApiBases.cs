@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
+using Equip = GameServer.ServerPlayer.Equip;
+using Item = GameServer.ServerPlayer.Item;
 
 namespace GameServer
 {
@@ -39,19 +41,19 @@ namespace GameServer
 		static readonly Recipe[] EquipRecipes = Enumerable.Range(1, 6).Select(n => new Recipe { Id = Uid(GlobalType.Equip, (ulong)n), Lv = (n + 1) / 2,
 			Hawk = 20 * n, Materials = new[] { (Item((n - 1) % 4 + 1), 1 + n / 2) } }).ToArray();
 
-		ServerPlayer.Item AddItem(ulong uid, int n)
+		Item AddItem(ulong uid, int n)
 		{
-			ServerPlayer.Item item = Player.Items.Find(x => x.item_id == uid);
-			if (item == null) Player.Items.Add(item = new ServerPlayer.Item { item_id = uid, image_no = (int)(uid & 0xffff), sell_price = ItemPrice(uid), is_new = 1 });
+			Item item = Player.Items.Find(x => x.item_id == uid);
+			if (item == null) Player.Items.Add(item = new Item { item_id = uid, image_no = (int)(uid & 0xffff), sell_price = ItemPrice(uid), is_new = 1 });
 			item.amount = Math.Min(item.amount_max, item.amount + n);
 			Player.Collected.Add(uid);
 			return item;
 		}
 
-		ServerPlayer.Equip NewEquip(ulong uid)
+		Equip NewEquip(ulong uid)
 		{
 			int id = (int)(uid & 0xffff);
-			var e = new ServerPlayer.Equip { equip_seq_id = Player.NextSeq++, equipment_id = uid, category = id % 2 == 1 ? 1 : 2, icon_type = id % 2 == 1 ? 1 : 2,
+			var e = new Equip { equip_seq_id = Player.NextSeq++, equipment_id = uid, category = id % 2 == 1 ? 1 : 2, icon_type = id % 2 == 1 ? 1 : 2,
 				image_no = id, rarity = EquipRarity(uid), sell_price = 100 * EquipRarity(uid), is_new = 1 };
 			Player.Equips[e.equip_seq_id] = e;
 			Player.Collected.Add(uid);
@@ -73,7 +75,7 @@ namespace GameServer
 				p.TableAt = p.TableAt.AddSeconds(TableSec);
 				int n = p.Table.Count;
 				ulong uid = n % 2 == 0 ? Uid(GlobalType.Money, 1) : Item(1 + n / 2 % 4);
-				p.Table.Add(new ServerPlayer.Item { item_id = uid, image_no = (int)(uid & 0xffff), amount = n % 2 == 0 ? 50 * p.PubLv[0] : 1 });
+				p.Table.Add(new Item { item_id = uid, image_no = (int)(uid & 0xffff), amount = n % 2 == 0 ? 50 * p.PubLv[0] : 1 });
 			}
 		}
 
@@ -128,7 +130,7 @@ namespace GameServer
 				{
 					long total = 0;
 					for (int i = 0; i < list.Count; i++) total += Math.Max(0, Num(list[i], "amount"));
-					if (total > Player.Hawk) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (total > Player.Hawk) return Short();
 					for (int i = 0; i < list.Count; i++)
 					{
 						int f = (int)Num(list[i], "type") - 1;
@@ -147,20 +149,20 @@ namespace GameServer
 				JsonData list = req != null && req.Keys.Contains("tableItemNoList") ? req["tableItemNoList"] : null;
 				var taken = new SortedSet<int>();
 				if (list != null && list.IsArray) for (int i = 0; i < list.Count; i++) { int n = int.Parse(list[i].ToString()); if (n >= 0 && n < Player.Table.Count) taken.Add(n); }
-				var items = new List<ServerPlayer.Item>();
+				var items = new List<Item>();
 				foreach (int n in taken.Reverse())
 				{
-					ServerPlayer.Item t = Player.Table[n];
+					Item t = Player.Table[n];
 					Player.Table.RemoveAt(n);
 					if (t.item_id >> 56 == (ulong)GlobalType.Money) Player.Money += t.amount;
-					else { ServerPlayer.Item held = AddItem(t.item_id, t.amount); if (!items.Contains(held)) items.Add(held); }
+					else { Item held = AddItem(t.item_id, t.amount); if (!items.Contains(held)) items.Add(held); }
 				}
 				return Obj("money", Player.Money, "items", items);
 			});
 			On("Bases/setWaiter", req =>
 			{
 				long seq = Num(req, "waiterUnitSeqId");
-				if (seq != 0 && !Player.Units.Exists(u => u.unit_seq_id == seq)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (seq != 0 && !Player.Units.Exists(u => u.unit_seq_id == seq)) return BadParams();
 				Player.Waiter = seq;
 				foreach (ServerPlayer.Unit u in Player.Units) u.is_pig_base = u.unit_seq_id == seq;
 				return Obj();
@@ -169,9 +171,9 @@ namespace GameServer
 			{
 				JsonData list = Inner(req, "makeEquipList");
 				int count = list != null && list.IsArray ? Enumerable.Range(0, list.Count).Sum(i => (int)Num(list[i], "add_amount")) : 0;
-				if (Player.Equips.Count + count > Player.EquipMax) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (Player.Equips.Count + count > Player.EquipMax) return BadParams();
 				var orders = Spend(list, "equip_id", EquipRecipes, 1);
-				if (orders == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (orders == null) return Short();
 				var made = new List<object>();
 				foreach (var o in orders) for (int i = 0; i < o.n; i++) made.Add(NewEquip(o.r.Id));
 				return Obj("hawk_soul", Player.Hawk, "equipments", made);
@@ -179,7 +181,7 @@ namespace GameServer
 			On("Bases/makeItems", req =>
 			{
 				var orders = Spend(Inner(req, "makeItemList"), "item_id", ItemRecipes, 2);
-				if (orders == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (orders == null) return Short();
 				return Obj("hawk_soul", Player.Hawk, "items", orders.Select(o => AddItem(o.r.Id, o.n)).Distinct().ToList());
 			});
 			On("Bases/saleItems", req =>
@@ -188,9 +190,9 @@ namespace GameServer
 				if (list != null && list.IsArray)
 					for (int i = 0; i < list.Count; i++)
 					{
-						ServerPlayer.Item item = Player.Items.Find(x => x.item_id == (ulong)Num(list[i], "item_id"));
+						Item item = Player.Items.Find(x => x.item_id == (ulong)Num(list[i], "item_id"));
 						int n = (int)Num(list[i], "amount");
-						if (item == null || n < 1 || n > item.amount) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+						if (item == null || n < 1 || n > item.amount) return BadParams();
 						item.amount -= n; Player.Money += item.sell_price * n;
 					}
 				Player.Items.RemoveAll(x => x.amount <= 0);
@@ -206,14 +208,14 @@ namespace GameServer
 			On("Bases/saleEquipments", req =>
 			{
 				JsonData list = Inner(req, "equipSeqIdList");
-				var sold = new List<ServerPlayer.Equip>();
+				var sold = new List<Equip>();
 				if (list != null && list.IsArray)
 					for (int i = 0; i < list.Count; i++)
 					{
-						if (!Player.Equips.TryGetValue(long.Parse(list[i].ToString()), out ServerPlayer.Equip e) || e.unit_seq_id != -1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+						if (!Player.Equips.TryGetValue(long.Parse(list[i].ToString()), out Equip e) || e.unit_seq_id != -1) return BadParams();
 						sold.Add(e);
 					}
-				foreach (ServerPlayer.Equip e in sold) { Player.Money += e.sell_price; Player.Equips.Remove(e.equip_seq_id); }
+				foreach (Equip e in sold) { Player.Money += e.sell_price; Player.Equips.Remove(e.equip_seq_id); }
 				return Obj("money", Player.Money);
 			});
 			On("Bases/plusEquipments", req =>
@@ -223,10 +225,10 @@ namespace GameServer
 				if (list != null && list.IsArray)
 					for (int i = 0; i < list.Count; i++)
 					{
-						if (!Player.Equips.TryGetValue(Num(list[i], "baseEquipSeqId"), out ServerPlayer.Equip b) || !Player.Equips.TryGetValue(Num(list[i], "materialEquipSeqId"), out ServerPlayer.Equip m)
-							|| b == m || m.unit_seq_id != -1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+						if (!Player.Equips.TryGetValue(Num(list[i], "baseEquipSeqId"), out Equip b) || !Player.Equips.TryGetValue(Num(list[i], "materialEquipSeqId"), out Equip m)
+							|| b == m || m.unit_seq_id != -1) return BadParams();
 						int cost = 10 * b.rarity * (Math.Min(b.plus + m.plus, 9) + 1);
-						if (Player.Hawk < cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+						if (Player.Hawk < cost) return Short();
 						Player.Hawk -= cost; b.plus = Math.Min(9, b.plus + m.plus + 1);
 						Player.Equips.Remove(m.equip_seq_id);
 					}
@@ -234,9 +236,9 @@ namespace GameServer
 			});
 			On("Bases/evolveEquipments", req =>
 			{
-				if (!Player.Equips.TryGetValue(Num(req, "base_seq_id"), out ServerPlayer.Equip e) || EquipEvolved(e.equipment_id) == 0) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (!Player.Equips.TryGetValue(Num(req, "base_seq_id"), out Equip e) || EquipEvolved(e.equipment_id) == 0) return BadParams();
 				int cost = 100 * e.rarity;
-				if (Player.Hawk < cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (Player.Hawk < cost) return Short();
 				Player.Hawk -= cost;
 				// The evolved piece keeps half its plus steps (equipmentEvolutionData.GetEvolvePlus) and stays on its unit.
 				e.equipment_id = EquipEvolved(e.equipment_id); e.image_no = (int)(e.equipment_id & 0xffff); e.rarity = EquipRarity(e.equipment_id);

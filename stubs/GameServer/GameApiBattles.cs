@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using Fight = GameServer.ServerPlayer.Fight;
+using Unit = GameServer.ServerPlayer.Unit;
 
 namespace GameServer
 {
@@ -55,7 +57,7 @@ namespace GameServer
 
 		object EquipRef(long seq) => Player.Equips.TryGetValue(seq, out ServerPlayer.Equip e) ? Obj("equipment_id", e.equipment_id, "effects", Empty, "is_sacred", false) : null;
 
-		object PartyUnit(ServerPlayer.Unit u, int loc)
+		object PartyUnit(Unit u, int loc)
 		{
 			// Equipment adds 10 attack per plus step and its rarity.
 			int bonus = 0;
@@ -69,12 +71,12 @@ namespace GameServer
 
 		/// <summary>The party (SParty) of a deck: deck places 0-3 are members 1-4, places 4-5 the two subs (PartyCharaID 5, 6);
 		/// the supporter (if any) is member 5 (PartyCharaID 4).</summary>
-		object BuildParty(List<ServerPlayer.Unit> units, ServerPlayer.Deck deck, ServerPlayer.Unit supporter, bool friend)
+		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend)
 		{
-			var slots = new ServerPlayer.Unit[7];
+			var slots = new Unit[7];
 			foreach (ServerPlayer.Party p in deck.partyList)
 			{
-				ServerPlayer.Unit u = units.Find(x => x.unit_seq_id == p.unit_seq_id);
+				Unit u = units.Find(x => x.unit_seq_id == p.unit_seq_id);
 				if (u != null && p.location >= 0 && p.location < 6) slots[p.location < 4 ? p.location : p.location + 1] = u;
 			}
 			slots[4] = supporter;
@@ -135,8 +137,10 @@ namespace GameServer
 			}
 		}
 
-		ServerPlayer.Fight Current(string mode) => Player.Battle != null && Player.Battle.Mode == mode ? Player.Battle : null;
+		Fight Current(string mode) => Player.Battle != null && Player.Battle.Mode == mode ? Player.Battle : null;
 		static ApiReply Invalid() => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_INVALID);
+		static ApiReply BadParams() => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+		static ApiReply Short() => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
 
 		/// <summary>Adds player experience; answers the CLevelUp record (start_lv, up_exp thresholds, before/after).</summary>
 		object GainExp(int exp)
@@ -160,41 +164,41 @@ namespace GameServer
 		{
 			On("Battles/useStamina", req =>
 			{
-				ServerPlayer.Fight f = Current("quest");
+				Fight f = Current("quest");
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					if (Player.Stamina < f.Cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (Player.Stamina < f.Cost) return Short();
 					Player.Stamina -= f.Cost; f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "recvAfter", Player.StaminaMaxTime);
 			});
 			On("Battles/usePower", req =>
 			{
-				ServerPlayer.Fight f = Current("arena");
+				Fight f = Current("arena");
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					if (Player.ArenaTicket < 1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (Player.ArenaTicket < 1) return Short();
 					Player.ArenaTicket -= 1; f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "recvAfter", Player.ArenaTicketMaxTime);
 			});
 			On("Shops/recoverBattle", req =>
 			{
-				ServerPlayer.Fight f = Current("quest");
+				Fight f = Current("quest");
 				if (f == null) return Invalid();
 				int cnt = (int)Num(req, "continue_cnt");
 				if (cnt > f.Continues)	// a repeated request for the same continue is not charged again
 				{
-					if (Player.Stone < ContinueStone) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (Player.Stone < ContinueStone) return Short();
 					Player.Stone -= ContinueStone; f.Continues = cnt; Player.Count("continue");
 				}
 				return Obj("cont", f.Continues, "stone", Player.Stone, "request_date", Num(req, "request_date"));
 			});
 			On("Battles/endBattle", req =>
 			{
-				ServerPlayer.Fight f = Current("quest");
+				Fight f = Current("quest");
 				if (f == null) return Invalid();
 				if (f.Result < 0)
 				{
@@ -209,7 +213,7 @@ namespace GameServer
 			});
 			On("Battles/calcQuestResult", req =>
 			{
-				ServerPlayer.Fight f = Current("quest");
+				Fight f = Current("quest");
 				if (f == null || f.Key != (ulong)Num(req, "return_key") || f.Result != 1) return Invalid();
 				Player.Battle = null;
 				return QuestResult(f);

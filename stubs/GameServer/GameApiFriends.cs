@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
+using Other = GameServer.ServerPlayer.Other;
 
 namespace GameServer
 {
@@ -39,22 +40,22 @@ namespace GameServer
 		static object NoTitle() => Obj("title_id", 0, "title_name", "", "title_rank", 0);
 
 		/// <summary>SPlayerRef of another player.</summary>
-		static object OtherRef(ServerPlayer.Other o) => Obj("player_id", o.player_id, "nickname", o.nickname, "comment", o.comment, "lv", o.lv, "image_no", o.Leader.image_no,
+		static object OtherRef(Other o) => Obj("player_id", o.player_id, "nickname", o.nickname, "comment", o.comment, "lv", o.lv, "image_no", o.Leader.image_no,
 			"friend_max", 20, "last_login_time", o.last_login_time, "leader_unit_data", o.Leader, "leader_unit_equip_list", Empty, "title_data", NoTitle());
 
-		ServerPlayer.Other OtherOf(ulong id) => Player.Others.Find(o => o.player_id == id);
-		ServerPlayer.Other SupporterOf(long seq) => seq >= 1 && seq <= Player.Others.Count ? Player.Others[(int)seq - 1] : null;
+		Other OtherOf(ulong id) => Player.Others.Find(o => o.player_id == id);
+		Other SupporterOf(long seq) => seq >= 1 && seq <= Player.Others.Count ? Player.Others[(int)seq - 1] : null;
 
 		List<object> Waiting(List<ulong> ids) => ids.Select(OtherOf).Where(o => o != null)
 			.Select(o => (object)Obj("player", OtherRef(o), "request_date", Player.RequestDates.GetValueOrDefault(o.player_id), "title_data", NoTitle())).ToList();
-		object FriendOf(ServerPlayer.Other o) => Obj("friend", OtherRef(o), "is_favorite", Player.Favorites.Contains(o.player_id) ? 1L : 0L, "last_login_time", o.last_login_time);
+		object FriendOf(Other o) => Obj("friend", OtherRef(o), "is_favorite", Player.Favorites.Contains(o.player_id) ? 1L : 0L, "last_login_time", o.last_login_time);
 		List<object> FriendList() => Player.Friends.Select(OtherOf).Where(o => o != null).Select(FriendOf).ToList();
 
 		/// <summary>Supporters for a quest: friends first (more friend points), then the other players.</summary>
 		List<object> Supporters()
 		{
 			var list = new List<object>();
-			foreach (ServerPlayer.Other o in Player.Others.OrderBy(o => Player.Friends.Contains(o.player_id) ? 0 : 1))
+			foreach (Other o in Player.Others.OrderBy(o => Player.Friends.Contains(o.player_id) ? 0 : 1))
 			{
 				bool friend = Player.Friends.Contains(o.player_id);
 				list.Add(Obj("seq_id", Player.Others.IndexOf(o) + 1, "nickname", o.nickname, "lv", o.lv, "is_friend", friend ? 1 : 0, "add_fp", friend ? 10 : 5,
@@ -86,13 +87,13 @@ namespace GameServer
 			});
 			On("Friends/find", req =>
 			{
-				ServerPlayer.Other o = OtherOf((ulong)Num(req, "friend_id"));
+				Other o = OtherOf((ulong)Num(req, "friend_id"));
 				return o == null ? Obj("result", 1, "friend", null) : Obj("result", 0, "friend", OtherRef(o));
 			});
 			On("Friends/sendRequest", req =>
 			{
 				ulong id = (ulong)Num(req, "friend_id");
-				if (OtherOf(id) == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (OtherOf(id) == null) return BadParams();
 				if (Player.Friends.Count + Player.Applied.Count >= Player.FriendMax) return FriendLists(1);	// NG_FULL
 				if (!Player.Friends.Contains(id) && !Player.Applied.Contains(id))
 				{
@@ -103,8 +104,8 @@ namespace GameServer
 			});
 			On("Friends/setFavorite", req =>
 			{
-				ServerPlayer.Other o = OtherOf((ulong)Num(req, "friend_id"));
-				if (o == null || !Player.Friends.Contains(o.player_id)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				Other o = OtherOf((ulong)Num(req, "friend_id"));
+				if (o == null || !Player.Friends.Contains(o.player_id)) return BadParams();
 				if (Str(req, "favorite") == "True" || Str(req, "favorite") == "true") Player.Favorites.Add(o.player_id); else Player.Favorites.Remove(o.player_id);
 				return Obj("friend", FriendOf(o));
 			});
@@ -117,7 +118,7 @@ namespace GameServer
 			On("Menus/getComment", req =>
 			{
 				string id = Str(req, "getPlayerId");
-				ServerPlayer.Other o = ulong.TryParse(id, out ulong pid) ? OtherOf(pid) : null;
+				Other o = ulong.TryParse(id, out ulong pid) ? OtherOf(pid) : null;
 				return Obj("getText", o != null ? o.comment : Player.Comment);
 			});
 		}

@@ -97,8 +97,8 @@ namespace GameServer
 			{
 				var g = Gachas.FirstOrDefault(x => x.id == Num(req, "id") && x.type == 1);
 				int num = (int)Num(req, "num");
-				if (g.id == 0 || num < 1 || num > 10 || !RoomFor(num)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
-				if (Player.Fp < g.cost * num) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (g.id == 0 || num < 1 || num > 10 || !RoomFor(num)) return BadParams();
+				if (Player.Fp < g.cost * num) return Short();
 				Player.Fp -= (int)g.cost * num;
 				var units = Enumerable.Range(0, num).Select(i => GachaUnit(TierUnit(RollTier(false)))).ToList();
 				return Obj("end_gacha", false, "unit_list", units, "uc", (long)++Player.Uc, "fp", Player.Fp, "gacha_info", GachaInfo());
@@ -107,8 +107,8 @@ namespace GameServer
 			{
 				var g = Gachas.FirstOrDefault(x => x.id == Num(req, "id") && (x.type == 2 || x.type == 3));
 				int num = (int)Num(req, "num");
-				if (g.id == 0 || num != g.count + g.bonus || !RoomFor(num)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
-				if (Player.Stone < g.cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (g.id == 0 || num != g.count + g.bonus || !RoomFor(num)) return BadParams();
+				if (Player.Stone < g.cost) return Short();
 				Player.Stone -= (int)g.cost;
 				var units = Enumerable.Range(0, num).Select(i => GachaUnit(TierUnit(RollTier(true)))).ToList();
 				return Obj("end_gacha", false, "unit_list", units, "uc", (long)++Player.Uc, "stone", Player.Stone, "gacha_info", GachaInfo());
@@ -116,7 +116,7 @@ namespace GameServer
 			On("Gachaes/tutorialGacha", req =>
 			{
 				// Once only, free: one unit of tier 3.
-				if (Player.TutorialGachaDone) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (Player.TutorialGachaDone) return BadParams();
 				Player.TutorialGachaDone = true;
 				return Obj("unit_list", new[] { GachaUnit(TierUnit(3)) });
 			});
@@ -125,8 +125,8 @@ namespace GameServer
 			{
 				int num = (int)Num(req, "num");
 				var b = BoxButtons.FirstOrDefault(x => x.count == num);
-				if (b.count == 0 || BoxEmpty || !RoomFor(num)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
-				if (Player.Stone < b.cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (b.count == 0 || BoxEmpty || !RoomFor(num)) return BadParams();
+				if (Player.Stone < b.cost) return Short();
 				Player.Stone -= b.cost;
 				var reply = BoxReply(Num(req, "id"), DrawBox(num, 1, 6));
 				reply["stone_num"] = Player.Stone;
@@ -135,15 +135,15 @@ namespace GameServer
 			On("Gachaes/boxGachaMedal", req =>
 			{
 				int medal = (int)Num(req, "uid") - 1000, num = (int)Num(req, "num");
-				if (!Player.Medals.ContainsKey(medal) || num < 1 || !RoomFor(num)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
-				if (Player.Medals[medal] < MedalCost * num) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (!Player.Medals.ContainsKey(medal) || num < 1 || !RoomFor(num)) return BadParams();
+				if (Player.Medals[medal] < MedalCost * num) return Short();
 				List<object> results = DrawBox(num, 1, 3);
 				Player.Medals[medal] -= MedalCost * results.Count;	// only the draws the box could give are paid
 				return BoxReply(Num(req, "id"), results);
 			});
 			On("Gachaes/boxGachaStepup", req =>
 			{
-				if (!StepupEnable) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (!StepupEnable) return BadParams();
 				Player.BoxStep++;
 				Player.Box = BoxMax(Player.BoxStep);
 				var reply = BoxReply(Num(req, "id"), new List<object>());

@@ -45,7 +45,7 @@ namespace GameServer
 			On("Kenkas/getBattleData", req =>
 			{
 				ServerPlayer.Other o = OtherOf((ulong)Num(req, "targetPlayerId"));
-				if (o == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (o == null) return BadParams();
 				ServerPlayer.Deck deck = TakeDeck(req);
 				var team = OtherTeam(o);
 				var f = new ServerPlayer.Fight { Mode = "arena", Token = Guid.NewGuid().ToString("N"), Opponent = o.player_id };

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
+using Foot = GameServer.ServerPlayer.Foot;
 
 namespace GameServer
 {
@@ -32,6 +33,10 @@ namespace GameServer
 		List<object> TitleList() => new ulong[] { 1, 2, 3 }.Select(id => (object)Obj("title_id", id, "state", HasTitle(id) ? 1 : 0,
 			"new_flag", HasTitle(id) && !Player.TitlesSeen.Contains(id), "valid_time", 0, "valid_date", "")).ToList();
 
+		/// <summary>Home notices (STitleNotice) for titles won and not yet noticed (Missions/setTitleNoticeFlag).</summary>
+		List<object> TitleNotices() => new ulong[] { 2, 3 }.Where(id => HasTitle(id) && !Player.TitlesSeen.Contains(id))
+			.Select(id => (object)Obj("title_id", id, "title_name", "")).ToList();
+
 		ServerPlayer.Unit Leader()
 		{
 			ServerPlayer.Deck deck = Player.Decks.Find(d => d.deck_no == Player.DeckNo) ?? Player.Decks[0];
@@ -43,7 +48,7 @@ namespace GameServer
 			"foot_print_flag", Player.Boards.GetValueOrDefault(owner)?.Count > 0, "raid_sos_flag", false);
 
 		/// <summary>A board as SCommentList entries; delete_flag: the viewer may delete it (own board or own comment).</summary>
-		List<object> Board(ulong owner) => (Player.Boards.GetValueOrDefault(owner) ?? new List<ServerPlayer.Foot>()).Select(f => (object)Obj("nickname", f.nickname,
+		List<object> Board(ulong owner) => (Player.Boards.GetValueOrDefault(owner) ?? new List<Foot>()).Select(f => (object)Obj("nickname", f.nickname,
 			"comment", f.comment, "comment_id", f.comment_id, "player_id", f.player_id, "unit_id", f.unit_id, "write_time", f.write_time,
 			"delete_flag", owner == Player.PlayerId || f.player_id == Player.PlayerId)).ToList();
 
@@ -73,7 +78,7 @@ namespace GameServer
 			{
 				ulong id = (ulong)Num(req, "user_id");
 				ServerPlayer.Other o = OtherOf(id);
-				if (o == null && id != Player.PlayerId && id != 0) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (o == null && id != Player.PlayerId && id != 0) return BadParams();
 				ServerPlayer.Unit lead = o?.Leader ?? Leader();
 				var equips = Player.Equips.Values.Where(e => o == null && lead != null && e.unit_seq_id == lead.unit_seq_id).ToList();
 				long attack = o != null ? lead.attack : Player.Decks.Find(d => d.deck_no == Player.DeckNo)?.partyList
@@ -95,10 +100,10 @@ namespace GameServer
 			{
 				ulong owner = (ulong)Num(req, "owner_id");
 				string text = Str(req, "comment") ?? "";
-				if (NameOf(owner) == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				if (NameOf(owner) == null) return BadParams();
 				if (text.Trim().Length == 0) return Obj("result", 1, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));	// NG_NG_WORD
-				if (!Player.Boards.TryGetValue(owner, out var board)) Player.Boards[owner] = board = new List<ServerPlayer.Foot>();
-				board.Add(new ServerPlayer.Foot { comment_id = (Player.NextComment++).ToString(), nickname = Player.Nickname, comment = text, player_id = Player.PlayerId,
+				if (!Player.Boards.TryGetValue(owner, out var board)) Player.Boards[owner] = board = new List<Foot>();
+				board.Add(new Foot { comment_id = (Player.NextComment++).ToString(), nickname = Player.Nickname, comment = text, player_id = Player.PlayerId,
 					unit_id = Leader()?.unit_id ?? 0, write_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
 				if (board.Count > BoardMax) board.RemoveAt(0);
 				return Obj("result", 0, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));
@@ -106,8 +111,8 @@ namespace GameServer
 			On("Menus/deleteComment", req =>
 			{
 				ulong owner = (ulong)Num(req, "owner_id"); string cid = Str(req, "comment_id");
-				List<ServerPlayer.Foot> board = Player.Boards.GetValueOrDefault(owner);
-				ServerPlayer.Foot f = board?.Find(x => x.comment_id == cid);
+				List<Foot> board = Player.Boards.GetValueOrDefault(owner);
+				Foot f = board?.Find(x => x.comment_id == cid);
 				bool ok = f != null && (owner == Player.PlayerId || f.player_id == Player.PlayerId);
 				if (ok) board.Remove(f);
 				return Obj("result", ok, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner) ?? ""));

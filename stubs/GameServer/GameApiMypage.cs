@@ -75,7 +75,7 @@ namespace GameServer
 
 			On("Homes/getHomeData", req => Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 0, "effect_type", 0, "mission_flag", false,
-				"mission_list", Empty, "title_list", Empty, "arena_event_rank", null, "raid_rank", null, "habitBonus", null, "limitedBonus", null,
+				"mission_list", Empty, "title_list", TitleNotices(), "arena_event_rank", null, "raid_rank", null, "habitBonus", null, "limitedBonus", null,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", null, "raid_event_data", RaidEvent()));
 

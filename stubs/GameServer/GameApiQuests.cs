@@ -134,7 +134,7 @@ namespace GameServer
 			{
 				QuestDef d = QuestList.Find(x => x.Id == (ulong)Num(req, "quest_id"));
 				if (d == null || !QuestOpen(d)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_CONDITION);
-				if (Player.Stamina < d.Cost) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+				if (Player.Stamina < d.Cost) return Short();
 				ServerPlayer.Deck deck = TakeDeck(req);
 				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id"));
 				var f = new ServerPlayer.Fight { Mode = "quest", Key = NewKey(), QuestId = d.Id, Cost = d.Cost, Opponent = helper?.player_id ?? 0 };

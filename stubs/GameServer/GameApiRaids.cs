@@ -6,6 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
+using Room = GameServer.ServerPlayer.Room;
+using Fight = GameServer.ServerPlayer.Fight;
 
 namespace GameServer
 {
@@ -33,12 +35,12 @@ namespace GameServer
 
 		static ulong RaidQuestId(int no) => QuestId(4, 1, no);
 		static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		bool Open(ServerPlayer.Room r) => !r.Defeated && Now < r.Limit;
-		ServerPlayer.Room RoomOf(long uid) => Player.Rooms.Find(r => r.Uid == (ulong)uid);
+		bool Open(Room r) => !r.Defeated && Now < r.Limit;
+		Room RoomOf(long uid) => Player.Rooms.Find(r => r.Uid == (ulong)uid);
 
-		ServerPlayer.Room NewRoom(int no, ulong owner)
+		Room NewRoom(int no, ulong owner)
 		{
-			var r = new ServerPlayer.Room { Uid = Player.NextRoom++, QuestId = RaidQuestId(no), BossId = (ulong)(9 + no), Owner = owner, No = no, Lv = 20 * no,
+			var r = new Room { Uid = Player.NextRoom++, QuestId = RaidQuestId(no), BossId = (ulong)(9 + no), Owner = owner, No = no, Lv = 20 * no,
 				MaxHp = 5000 * no, Limit = Now + RoomSec };
 			r.Hp = r.MaxHp;
 			Player.Rooms.Add(r);
@@ -50,19 +52,19 @@ namespace GameServer
 		{
 			if (Player.RoomsSeeded) return;
 			Player.RoomsSeeded = true;
-			ServerPlayer.Room r = NewRoom(1, Player.Friends.FirstOrDefault(100002UL));
+			Room r = NewRoom(1, Player.Friends.FirstOrDefault(100002UL));
 			r.Support = true; r.Damage[r.Owner] = 1000; r.Hp -= 1000;
 		}
 
-		List<(ulong id, long damage)> Ranking(ServerPlayer.Room r) => r.Damage.OrderByDescending(d => d.Value).Select(d => (d.Key, d.Value)).ToList();
-		int RankIn(ServerPlayer.Room r) => Ranking(r).FindIndex(x => x.id == Player.PlayerId) + 1;
+		List<(ulong id, long damage)> Ranking(Room r) => r.Damage.OrderByDescending(d => d.Value).Select(d => (d.Key, d.Value)).ToList();
+		int RankIn(Room r) => Ranking(r).FindIndex(x => x.id == Player.PlayerId) + 1;
 		ServerPlayer.Unit LeaderOf(ulong id) => id == Player.PlayerId ? Leader() : OtherOf(id)?.Leader;
 		int LvOf(ulong id) => id == Player.PlayerId ? Player.Lv : OtherOf(id)?.lv ?? 1;
 
-		object RoomList(ServerPlayer.Room r) => Obj("room_uid", r.Uid, "quest_id", r.QuestId, "quest_no", r.No, "boss_uid", r.Owner, "boss_id", r.BossId,
+		object RoomList(Room r) => Obj("room_uid", r.Uid, "quest_id", r.QuestId, "quest_no", r.No, "boss_uid", r.Owner, "boss_id", r.BossId,
 			"boss_start_lv", (uint)r.Lv, "boss_end_lv", (uint)r.Lv, "boss_max_hp", r.MaxHp, "boss_hp", r.Hp, "entry_num", (uint)r.Damage.Count,
 			"limit_time", r.Limit, "entry_flag", r.Damage.ContainsKey(Player.PlayerId), "own_boss_flag", r.Owner == Player.PlayerId, "stamina_cost", 5 * r.No,
-			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : 1, "empty_flag", 0, "support_flag", r.Support ? 1u : 0u,
+			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : 1, "support_flag", r.Support ? 1u : 0u,
 			"player_name", NameOf(r.Owner) ?? "", "friend_flag", Player.Friends.Contains(r.Owner) ? 1 : 0,
 			"rank_data", Ranking(r).Take(3).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "player_lv", (uint)LvOf(d.id),
 				"damage", (int)d.damage, "leader", LeaderOf(d.id), "equip", null, "equip_2", null)).ToList());
@@ -72,8 +74,7 @@ namespace GameServer
 			Player.Rooms.Where(r => r.No == no && r.Owner == Player.PlayerId && Open(r)).Select(RoomList).FirstOrDefault() ?? Obj("room_uid", 0, "quest_id", RaidQuestId(no),
 				"quest_no", no, "boss_id", (ulong)(9 + no), "boss_start_lv", (uint)(20 * no), "boss_end_lv", (uint)(20 * no), "boss_max_hp", 5000 * no, "boss_hp", 0,
 				"stamina_cost", 5 * no, "ticket_cost", 1, "rank_data", Empty),
-			"quest_sort", no, "quest_banner_no", no, "rare_boss_flag", 0, "rare_boss_start_at", 0, "rare_boss_start_time", 0, "rare_boss_end_time", 0,
-			"boss_find_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds))).ToList();
+			"quest_sort", no, "quest_banner_no", no, "rare_boss_flag", 0, "boss_find_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds))).ToList();
 
 		object RaidEvent() => Obj("raid_flag", true, "event_start_flag", 1, "effect_type", 0, "view_flag", Player.RaidViewFlag, "image_no", 1, "bg_image_no", 1,
 			"room_max", RoomMax, "event_start_time", 0, "event_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds),
@@ -82,27 +83,25 @@ namespace GameServer
 		int RaidRank() => 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint);
 		object RaidRef() => Obj("raid_point", Player.RaidPoint, "raid_rank", RaidRank(), "defeat_num", Player.RaidDefeats, "ticket_num", Player.RaidTicket);
 
-		void Log(ServerPlayer.Room r, int entryType, long damage, int attackType) => r.Logs.Add(Obj("logId", r.Logs.Count + 1, "name", Player.Nickname, "rank", RankIn(r),
+		void Log(Room r, int entryType, long damage, int attackType) => r.Logs.Add(Obj("logId", r.Logs.Count + 1, "name", Player.Nickname, "rank", RankIn(r),
 			"damage", (int)damage, "conditionList", Empty, "unitId", (int)(Leader()?.unit_id ?? 0), "isOwn", true, "entryType", entryType, "attackType", attackType,
 			"growthType", 0, "playerId", Player.PlayerId));
 
 		/// <summary>The room as INetReqRaids_updateRoom.SResponce.</summary>
-		Dictionary<string, object> RoomState(ServerPlayer.Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", Empty, "lastLogId", r.Logs.Count, "logList", r.Logs,
+		Dictionary<string, object> RoomState(Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", Empty, "lastLogId", r.Logs.Count, "logList", r.Logs,
 			"netxSyncSec", 10, "rankList", Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "damage", (int)d.damage)).ToList(),
-			"entryNum", r.Damage.Count, "remainSec", (int)Math.Max(0, r.Limit - Now), "uc", (long)Player.Uc, "support_effect_atk", 0, "support_effect_def", 0,
-			"atk_up_level", 0, "def_up_level", 0, "stone_pt_up_rate", 0, "entrantList", r.Damage.Keys.Select(id => (object)Obj("playerId", id, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0))).ToList());
+			"entryNum", r.Damage.Count, "remainSec", (int)Math.Max(0, r.Limit - Now), "uc", (long)Player.Uc, "entrantList", r.Damage.Keys.Select(id => (object)Obj("playerId", id, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0))).ToList());
 
-		object Boss(ServerPlayer.Room r) => Obj("unit_id", r.BossId, "clear_sec", r.Defeated ? (int)(DateTime.UtcNow - r.Created).TotalSeconds : 0, "entry_num", r.Damage.Count,
+		object Boss(Room r) => Obj("unit_id", r.BossId, "clear_sec", r.Defeated ? (int)(DateTime.UtcNow - r.Created).TotalSeconds : 0, "entry_num", r.Damage.Count,
 			"total_damage", (int)(r.MaxHp - r.Hp), "lv", r.Lv);
-		List<object> RoomRanks(ServerPlayer.Room r) => Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "name", NameOf(d.id) ?? "", "lv", LvOf(d.id), "damage", (int)d.damage,
+		List<object> RoomRanks(Room r) => Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "name", NameOf(d.id) ?? "", "lv", LvOf(d.id), "damage", (int)d.damage,
 			"playerId", d.id, "unitId", (int)(LeaderOf(d.id)?.unit_id ?? 0), "unitLv", LeaderOf(d.id)?.lv ?? 1, "stoneNum", 0, "title_data", NoTitle())).ToList();
 
 		/// <summary>The start record (stage with the boss at its present HP, party, items, raid values) for startBattle and restartBattle.</summary>
-		Dictionary<string, object> RaidStart(ServerPlayer.Fight f, ServerPlayer.Room r, int state) => Obj("room_state", state, "stageData", f.Stage, "party", f.Party,
+		Dictionary<string, object> RaidStart(Fight f, Room r, int state) => Obj("room_state", state, "stageData", f.Stage, "party", f.Party,
 			"itemForms", f.ItemForms, "return_key_val", f.Key, "stone_total", Player.Stone, "boost_rate_hp_org", 1.0, "boost_rate_atk_org", 1.0, "boost_rate_def_org", 1.0,
 			"boost_rate_rec_org", 1.0, "boost_rate_hp", 1.0, "boost_rate_atk", 1.0, "boost_rate_def", 1.0, "boost_rate_rec", 1.0,
-			"support_req_friend_flag", r != null && r.Support ? 1 : 0, "support_req_everyone_flag", 0, "room_uid", r?.Uid ?? 0, "revival_value", 50,
-			"hp_type_support_rec_value", 0, "rec_type_support_rec_value", 0, "support_atk_max_level", 0, "support_def_max_level", 0, "support_stone_pt_max_rate", 0);
+			"support_req_friend_flag", r != null && r.Support ? 1 : 0, "room_uid", r?.Uid ?? 0, "revival_value", 50);
 
 		void AddRaids()
 		{
@@ -119,28 +118,28 @@ namespace GameServer
 				&& !r.Rewarded.Contains(Player.PlayerId)).Select(RoomList).ToList()));
 			On("Raids/sendSupportRequest", req =>
 			{
-				ServerPlayer.Room r = RoomOf(Num(req, "roomUid"));
-				if (r == null || !Open(r)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				Room r = RoomOf(Num(req, "roomUid"));
+				if (r == null || !Open(r)) return BadParams();
 				r.Support = true; Player.SupportRequests++;
 				return Obj("request_num", (uint)Player.SupportRequests, "support_flag", 2u);
 			});
 			On("Raids/createRoom", req =>
 			{
 				int no = new[] { 1, 2 }.FirstOrDefault(n => RaidQuestId(n) == (ulong)Num(req, "quest_id"));
-				if (no == 0) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_INVALID);
-				ServerPlayer.Room r = Player.Rooms.Find(x => x.No == no && x.Owner == Player.PlayerId && Open(x));
+				if (no == 0) return Invalid();
+				Room r = Player.Rooms.Find(x => x.No == no && x.Owner == Player.PlayerId && Open(x));
 				if (r == null && Player.Rooms.Count(x => x.Owner == Player.PlayerId && Open(x)) >= RoomMax) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_CONDITION);
 				r ??= NewRoom(no, Player.PlayerId);
 				return Obj("room_uid", r.Uid, "boss_id", r.BossId);
 			});
 			On("Raids/startBattle", req =>
 			{
-				ServerPlayer.Room r = RoomOf(Num(req, "room_id"));
+				Room r = RoomOf(Num(req, "room_id"));
 				int state = r == null ? 100 : r.Defeated ? 2 : !Open(r) ? 1 : 0;	// ERoomState: OK, TIME_ID_OVER, BOSS_ID_DEAD, UNKNOWN
 				if (state != 0) return Obj("room_state", state, "stone_total", Player.Stone);
 				ServerPlayer.Deck deck = TakeDeck(req);
 				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id"));
-				var f = new ServerPlayer.Fight { Mode = "raid", Key = NewKey(), QuestId = r.QuestId, RoomUid = r.Uid, Cost = (int)Num(req, "ticket_num"), Opponent = helper?.player_id ?? 0 };
+				var f = new Fight { Mode = "raid", Key = NewKey(), QuestId = r.QuestId, RoomUid = r.Uid, Cost = (int)Num(req, "ticket_num"), Opponent = helper?.player_id ?? 0 };
 				f.Stage = Obj("stage_image_no", r.No, "story_chapter_no", 0, "quest_id", r.QuestId, "boss_event_image_no", 0, "boss_voice", 0, "is_battle_script", false,
 					"battleData", new[] { Obj("enemyParty", new[] { Enemy(r.BossId, r.Lv, 0, 0, null, 0, 0, (int)r.Hp) }, "locations", new[] { 0, -1, -1, -1, -1 }) });
 				f.Party = BuildParty(Player.Units, deck, helper?.Leader, helper != null && Player.Friends.Contains(helper.player_id));
@@ -152,22 +151,22 @@ namespace GameServer
 			});
 			On("Raids/restartBattle", req =>
 			{
-				ServerPlayer.Fight f = Current("raid");
+				Fight f = Current("raid");
 				if (f == null || f.Key != (ulong)Num(req, "return_key")) return Obj("is_restart", false, "stone_total", Player.Stone);
-				ServerPlayer.Room r = RoomOf((long)f.RoomUid);
+				Room r = RoomOf((long)f.RoomUid);
 				var d = RaidStart(f, r, r == null ? 100 : r.Defeated ? 2 : !Open(r) ? 1 : 0);
 				d["is_restart"] = true;
 				return d;
 			});
 			On("Raids/getSyncRoom", req =>
 			{
-				ServerPlayer.Room r = RoomOf((long)(Current("raid")?.RoomUid ?? 0));
+				Room r = RoomOf((long)(Current("raid")?.RoomUid ?? 0));
 				return r == null ? (object)Invalid() : RoomState(r);
 			});
 			On("Raids/updateRoom", req =>
 			{
-				ServerPlayer.Fight f = Current("raid");
-				ServerPlayer.Room r = RoomOf((long)(f?.RoomUid ?? 0));
+				Fight f = Current("raid");
+				Room r = RoomOf((long)(f?.RoomUid ?? 0));
 				if (r == null) return Invalid();
 				JsonData damage = Inner(req, "damage");
 				long sum = 0;
@@ -184,28 +183,27 @@ namespace GameServer
 			});
 			On("Raids/consumeCost", req =>
 			{
-				ServerPlayer.Fight f = Current("raid");
+				Fight f = Current("raid");
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
 					// ticket_num sent at start: that much stamina; 0: one raid ticket.
-					if (f.Cost > 0 ? Player.Stamina < f.Cost : Player.RaidTicket < 1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (f.Cost > 0 ? Player.Stamina < f.Cost : Player.RaidTicket < 1) return Short();
 					if (f.Cost > 0) Player.Stamina -= f.Cost; else Player.RaidTicket--;
 					f.Paid = true;
 				}
-				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "recovery_ticket_num", 0u, "ticket_rec_after", 0,
-					"stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "is_force_req_dialog", 0u, "uc", (long)++Player.Uc);
+				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "uc", (long)++Player.Uc);
 			});
 			On("Raids/continueBattle", req =>
 			{
-				ServerPlayer.Fight f = Current("raid");
+				Fight f = Current("raid");
 				if (f == null) return Invalid();
 				int cnt = (int)Num(req, "continue_cnt");
 				if (cnt > f.Continues)
 				{
-					if (Player.Stone < ContinueStone) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
+					if (Player.Stone < ContinueStone) return Short();
 					Player.Stone -= ContinueStone; f.Continues = cnt; Player.Count("continue");
-					ServerPlayer.Room r = RoomOf((long)f.RoomUid);
+					Room r = RoomOf((long)f.RoomUid);
 					if (r != null) Log(r, 2, 0, 0);
 				}
 				return Obj("continue_cnt", f.Continues, "stone_total", Player.Stone, "request_date", Num(req, "request_date"), "boost_rate_hp", 1.0, "boost_rate_atk", 1.0,
@@ -213,8 +211,8 @@ namespace GameServer
 			});
 			On("Raids/battleResult", req =>
 			{
-				ServerPlayer.Fight f = Current("raid");
-				ServerPlayer.Room r = RoomOf((long)(f?.RoomUid ?? 0));
+				Fight f = Current("raid");
+				Room r = RoomOf((long)(f?.RoomUid ?? 0));
 				if (f == null || r == null || f.Key != (ulong)Num(req, "returnKey")) return Invalid();
 				Player.Battle = null;
 				UseItems(req);
@@ -236,8 +234,8 @@ namespace GameServer
 			});
 			On("Raids/getRoomReward", req =>
 			{
-				ServerPlayer.Room r = RoomOf(Num(req, "roomUid"));
-				if (r == null || Open(r) || !r.Damage.ContainsKey(Player.PlayerId)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
+				Room r = RoomOf(Num(req, "roomUid"));
+				if (r == null || Open(r) || !r.Damage.ContainsKey(Player.PlayerId)) return BadParams();
 				var rewards = new List<object>();
 				if (r.Defeated && r.Rewarded.Add(Player.PlayerId))
 				{
@@ -251,8 +249,8 @@ namespace GameServer
 			});
 			On("Raids/getRoomRanking", req =>
 			{
-				ServerPlayer.Room r = RoomOf(Num(req, "roomUid"));
-				return r == null ? (object)ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS) : Obj("rank", RankIn(r), "rankList", RoomRanks(r), "boss", Boss(r));
+				Room r = RoomOf(Num(req, "roomUid"));
+				return r == null ? (object)BadParams() : Obj("rank", RankIn(r), "rankList", RoomRanks(r), "boss", Boss(r));
 			});
 		}
 	}

@@ -34,6 +34,9 @@ namespace Game.Tests
 
 		public bool Alive<T>() where T : BaseScreen => Screen<T>() != null;
 
+		/// <summary>Exceptions the scripts threw (the engine catches and logs them, as Unity does).</summary>
+		public List<string> Exceptions { get { lock (Log) return Log.Where(l => l.StartsWith("Exception")).ToList(); } }
+
 		public bool Called(string action) => Server.Requests.Any(r => r.IndexOf(action, StringComparison.OrdinalIgnoreCase) >= 0);
 
 		/// <summary>Runs frames until the condition holds, failing the test with the log's tail when it doesn't.</summary>

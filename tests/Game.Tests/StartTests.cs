@@ -27,6 +27,8 @@ namespace Game.Tests
 				Assert.True(run.Called("getSyncMypageData"));
 				run.Until(() => run.Called("Homes/getHomeData") && run.Called("getAsyncMypageData"), 1200, "the home and async my page data");
 				Assert.True(run.Alive<screenMyPage>());
+				run.Host.Frames(300);
+				Assert.Empty(run.Exceptions);
 			}
 		}
 	}
