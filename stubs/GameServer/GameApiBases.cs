@@ -31,15 +31,15 @@ namespace GameServer
 		static ulong EquipEvolved(ulong uid) => (uid & 0xffff) <= 4 ? uid + 2 : 0;
 
 		sealed class Recipe { public ulong Id; public int Lv, Hawk; public (ulong item, int n)[] Materials; }
-		static ulong Item(int n) => Uid(GlobalType.Item, (ulong)n);
+		static ulong ItemUid(int n) => Uid(GlobalType.Item, (ulong)n);
 		static readonly Recipe[] ItemRecipes =
 		{
-			new Recipe { Id = Item(11), Lv = 1, Hawk = 10, Materials = new[] { (Item(1), 2) } },
-			new Recipe { Id = Item(12), Lv = 2, Hawk = 20, Materials = new[] { (Item(2), 2), (Item(3), 1) } },
-			new Recipe { Id = Item(13), Lv = 3, Hawk = 40, Materials = new[] { (Item(3), 2), (Item(4), 2) } },
+			new Recipe { Id = ItemUid(11), Lv = 1, Hawk = 10, Materials = new[] { (ItemUid(1), 2) } },
+			new Recipe { Id = ItemUid(12), Lv = 2, Hawk = 20, Materials = new[] { (ItemUid(2), 2), (ItemUid(3), 1) } },
+			new Recipe { Id = ItemUid(13), Lv = 3, Hawk = 40, Materials = new[] { (ItemUid(3), 2), (ItemUid(4), 2) } },
 		};
 		static readonly Recipe[] EquipRecipes = Enumerable.Range(1, 6).Select(n => new Recipe { Id = Uid(GlobalType.Equip, (ulong)n), Lv = (n + 1) / 2,
-			Hawk = 20 * n, Materials = new[] { (Item((n - 1) % 4 + 1), 1 + n / 2) } }).ToArray();
+			Hawk = 20 * n, Materials = new[] { (ItemUid((n - 1) % 4 + 1), 1 + n / 2) } }).ToArray();
 
 		Item AddItem(ulong uid, int n)
 		{
@@ -74,7 +74,7 @@ namespace GameServer
 			{
 				p.TableAt = p.TableAt.AddSeconds(TableSec);
 				int n = p.Table.Count;
-				ulong uid = n % 2 == 0 ? Uid(GlobalType.Money, 1) : Item(1 + n / 2 % 4);
+				ulong uid = n % 2 == 0 ? Uid(GlobalType.Money, 1) : ItemUid(1 + n / 2 % 4);
 				p.Table.Add(new Item { item_id = uid, image_no = (int)(uid & 0xffff), amount = n % 2 == 0 ? 50 * p.PubLv[0] : 1 });
 			}
 		}

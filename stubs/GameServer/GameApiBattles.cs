@@ -14,6 +14,8 @@ namespace GameServer
 		/// <summary>The battle from its start (decideQuest, getBattleData, startBattle) until its result is taken.</summary>
 		public Fight Battle;
 		public bool ReviewAnswered;
+		/// <summary>The last battle result answered, so a repeated request (a retry) gets the same answer.</summary>
+		public string LastKey; public object LastReply;
 		/// <summary>Counters shown by Menus/getBattleRecord.</summary>
 		public Dictionary<string, long> Records = new Dictionary<string, long>();
 
@@ -22,9 +24,9 @@ namespace GameServer
 		public class Fight
 		{
 			public string Mode;		// "quest", "arena", "raid"
-			public ulong Key, QuestId, RoomUid, Opponent;
+			public ulong Key, QuestId, RoomUid, Opponent;	// Opponent: the arena opponent, or the quest's supporter
 			public string Token;
-			public int Cost, Result = -1, Continues, Exp, Money, Hawk, Fp;
+			public int Cost, Result = -1, Continues, Money, Hawk, Fp;
 			public long Damage;
 			public bool Paid;
 			public object Stage, Party, ItemForms;
@@ -137,6 +139,8 @@ namespace GameServer
 			}
 		}
 
+		object Replay(string key) => Player.LastKey == key ? Player.LastReply : null;
+		object Keep(string key, object reply) { Player.LastKey = key; Player.LastReply = reply; return reply; }
 		Fight Current(string mode) => Player.Battle != null && Player.Battle.Mode == mode ? Player.Battle : null;
 		static ApiReply Invalid() => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_INVALID);
 		static ApiReply BadParams() => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_PARAMS);
@@ -213,10 +217,11 @@ namespace GameServer
 			});
 			On("Battles/calcQuestResult", req =>
 			{
+				if (Replay("quest" + Num(req, "return_key")) is object again) return again;
 				Fight f = Current("quest");
 				if (f == null || f.Key != (ulong)Num(req, "return_key") || f.Result != 1) return Invalid();
 				Player.Battle = null;
-				return QuestResult(f);
+				return Keep("quest" + f.Key, QuestResult(f));
 			});
 			On("Battles/registLog", req => Obj());
 			On("Battles/sendReviewResult", req =>

@@ -21,7 +21,7 @@ namespace GameServer
 	{
 		const int BoxSteps = 3, MedalCost = 10;
 		// id, g_type (1 friend, 2 rare, 3 rare ×10, 4 box), cost, continue_count, bonus_count
-		static readonly (int id, int type, uint cost, int count, int bonus)[] Gachas = { (1, 1, 200, 1, 0), (2, 2, 5, 1, 0), (3, 3, 50, 10, 1), (4, 4, 5, 1, 0) };
+		static readonly (int id, int type, uint cost, int count, int bonus)[] Gachas = { (1, 1, 10, 1, 0), (2, 2, 5, 1, 0), (3, 3, 50, 10, 1), (4, 4, 5, 1, 0) };
 		static readonly (int count, int cost)[] BoxButtons = { (1, 5), (10, 45) };
 		public Random GachaRandom { get; set; } = new Random();
 

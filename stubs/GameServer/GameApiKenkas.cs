@@ -57,6 +57,7 @@ namespace GameServer
 			});
 			On("Kenkas/calcKenkaResult", req =>
 			{
+				if (Replay("arena" + Str(req, "token")) is object again) return again;
 				ServerPlayer.Fight f = Current("arena");
 				if (f == null || f.Token != Str(req, "token") || !f.Paid) return Invalid();
 				Player.Battle = null;
@@ -71,11 +72,11 @@ namespace GameServer
 				var rewards = new List<object>();
 				if (win) { Player.Money += ArenaWinMoney; rewards.Add(Obj("uid", Uid(GlobalType.Money, 1), "amount", ArenaWinMoney)); }
 				ServerPlayer.Other o = OtherOf(f.Opponent);
-				return Obj("result", Obj("wins", (uint)Rec("arena_win"), "loses", (uint)Rec("arena_lose"), "draws", (uint)Rec("arena_draw"), "p_base", pBase,
+				return Keep("arena" + f.Token, Obj("result", Obj("wins", (uint)Rec("arena_win"), "loses", (uint)Rec("arena_lose"), "draws", (uint)Rec("arena_draw"), "p_base", pBase,
 						"p_alive", pAlive, "p_hp", pHp, "p_turn", pTurn, "p_ds", 0u, "p_potential", 0u, "p_now", (uint)Player.ArenaPoint, "p_battle", 1.0,
 						"p_limited", 1.0, "rank", ArenaRank()),
 					"rewards", rewards, "friend", o != null && !Player.Friends.Contains(o.player_id) ? OtherRef(o) : null,
-					"arena_event_data", null, "raid_event_data", RaidEvent());
+					"arena_event_data", null, "raid_event_data", RaidEvent()));
 			});
 			On("Kenkas/setArenaNoticeFlag", req => { Player.NoticesSeen.Add("arena"); return Obj(); });
 		}

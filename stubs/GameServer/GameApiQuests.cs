@@ -43,8 +43,8 @@ namespace GameServer
 		bool StoryCleared(int type, int story) => QuestList.Where(d => d.Type == type && d.Story == story).All(d => Cleared(d.Id));
 		int KeySeconds(ulong storyId) => Player.OpenStories.TryGetValue(storyId, out DateTime until) ? Math.Max(0, (int)(until - DateTime.UtcNow).TotalSeconds) : 0;
 
-		/// <summary>A story is shown when the one before it is cleared; a quest when the one before it is cleared.</summary>
-		bool QuestOpen(QuestDef d) => (d.Story == 1 || d.Type != 0 || StoryCleared(d.Type, d.Story - 1)) &&
+		/// <summary>A story opens when the one before it is cleared, a quest when the one before it is cleared (tutorial quests always).</summary>
+		bool QuestOpen(QuestDef d) => Player.TutorialQuestIds.Contains(d.Id) || (d.Story == 1 || d.Type != 0 || StoryCleared(d.Type, d.Story - 1)) &&
 			(d.No == 1 || Cleared(QuestId(d.Type, d.Story, d.No - 1))) && (d.Key == 0 || KeySeconds(d.StoryId) > 0);
 
 		List<object> Stories(int type)

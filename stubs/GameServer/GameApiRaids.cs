@@ -211,6 +211,7 @@ namespace GameServer
 			});
 			On("Raids/battleResult", req =>
 			{
+				if (Replay("raid" + Num(req, "returnKey")) is object again) return again;
 				Fight f = Current("raid");
 				Room r = RoomOf((long)(f?.RoomUid ?? 0));
 				if (f == null || r == null || f.Key != (ulong)Num(req, "returnKey")) return Invalid();
@@ -222,8 +223,8 @@ namespace GameServer
 				Player.RaidPoint += dmg + entry + find + mvp + semi;
 				int exp = r.Lv;
 				GainExp(exp);
-				return Obj("old_raid_point", old, "raid_point", Player.RaidPoint, "rank", rank, "rewardList", Empty, "mvp_point", mvp, "semi_mvp_point", semi,
-					"damage_point", dmg, "entry_point", entry, "find_point", find, "rankList", RoomRanks(r), "boss", Boss(r), "exp", exp);
+				return Keep("raid" + f.Key, Obj("old_raid_point", old, "raid_point", Player.RaidPoint, "rank", rank, "rewardList", Empty, "mvp_point", mvp, "semi_mvp_point", semi,
+					"damage_point", dmg, "entry_point", entry, "find_point", find, "rankList", RoomRanks(r), "boss", Boss(r), "exp", exp));
 			});
 			On("Raids/battleRetire", req =>
 			{

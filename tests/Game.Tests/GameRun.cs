@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -30,6 +31,40 @@ namespace Game.Tests
 			Host = PlayerHost.Boot(m_folder);
 		}
 
+		/// <summary>The static state of the game and the stand-ins, read while the game is still up (so that every type
+		/// the run touched is initialized), to be set back after it as a new app process would have it.</summary>
+		static List<(Type type, FieldInfo[] fields, object[] values)> TouchStatics()
+		{
+			var list = new List<(Type, FieldInfo[], object[])>();
+			foreach (Assembly assembly in new[] { typeof(RootMain).Assembly, typeof(PlayerLoop).Assembly })
+				foreach (Type type in assembly.GetTypes()) {
+					if (type.ContainsGenericParameters) continue;
+					FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f => !f.IsLiteral).ToArray();
+					if (fields.Length == 0) continue;
+					try { list.Add((type, fields, fields.Select(f => f.GetValue(null)).ToArray())); }
+					catch (TypeInitializationException) { }
+				}
+			return list;
+		}
+
+		/// <summary>Zeroes the statics and runs each type's static initializer again; a type whose initializer needs the
+		/// running game keeps its values. The stand-ins' own read-only tables stay (PlayerLoop.Reset clears the engine).</summary>
+		static void ResetStatics(List<(Type type, FieldInfo[] fields, object[] values)> statics)
+		{
+			foreach (var (type, fields, values) in statics) {
+				bool keepInitializer = type.Assembly == typeof(PlayerLoop).Assembly && fields.Any(f => f.IsInitOnly);
+				try {
+					foreach (FieldInfo field in fields)
+						if (!field.IsInitOnly) field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+					// reflection won't run a type initializer twice: call it through its function pointer
+					if (!keepInitializer && type.TypeInitializer != null)
+						unsafe { ((delegate*<void>)type.TypeInitializer.MethodHandle.GetFunctionPointer())(); }
+				} catch (Exception) {
+					for (int i = 0; i < fields.Length; i++) if (!fields[i].IsInitOnly) fields[i].SetValue(null, values[i]);
+				}
+			}
+		}
+
 		public T Screen<T>() where T : BaseScreen => SystemManager.getScreen(SystemManager.getScreenId<T>()) as T;
 
 		public bool Alive<T>() where T : BaseScreen => Screen<T>() != null;
@@ -43,14 +78,22 @@ namespace Game.Tests
 		public void Until(Func<bool> condition, int maxFrames, string what)
 		{
 			if (!Host.RunUntil(condition, maxFrames))
-				Assert.Fail(what + " did not happen; log tail:\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 40))));
+			{
+				string screens = string.Join(", ", Enumerable.Range(0, SystemManager.getScreenCount()).Select(SystemManager.getScreenName));
+				Assert.Fail(what + " did not happen; screens: " + screens + "; requests: " + string.Join(" ", Server.Requests.TakeLast(8)) +
+					"; log tail:\n" + string.Join("\n", Log.Skip(Math.Max(0, Log.Count - 40))));
+			}
 		}
 
 		public void Dispose()
 		{
+			var statics = TouchStatics();
+			// The app quits as on a device: OnApplicationQuit, then every object goes with its OnDisable/OnDestroy.
+			PlayerLoop.SendApplicationQuit();
+			foreach (GameObject root in PlayerLoop.GetRootObjects()) UnityEngine.Object.DestroyImmediate(root);
 			PlayerLoop.Reset();
-			PlayerLoop.gameServer = null;
 			Server.Dispose();
+			ResetStatics(statics);
 			try { Directory.Delete(m_folder, true); } catch (IOException) { }
 		}
 	}

@@ -18,6 +18,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BootRunsResidentAndInitThenTitle()
+		{
+			using (GameRun run = new GameRun()) {
+				run.Until(() => run.Alive<screenInit>(), 5, "the init screen");
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				Assert.True(run.Alive<screenResident>());
+				Assert.Same(run.Screen<screenResident>(), GameManager.getScreenResident());
+				run.Until(() => !run.Alive<screenInit>(), 30, "the init screen's end");
+			}
+		}
+
+		[Fact]
 		public void TitleLogsInAndReachesHome()
 		{
 			using (GameRun run = new GameRun()) {

@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The title's asset download: the server's asset list names a CPK, the game installs it into the data folder.</summary>
+	public class DownloadTests
+	{
+		const string List = "AssetList_Android.txt";
+
+		static byte[] Cpk()
+		{
+			using (var m = new MemoryStream()) {
+				using (var zip = new ZipArchive(m, ZipArchiveMode.Create, true))
+				using (var w = new StreamWriter(zip.CreateEntry("readme.txt").Open())) w.Write("hello");
+				return m.ToArray();
+			}
+		}
+
+		/// <summary>An asset list with one CPK (id BINDER, type CPK, check id 7), served with the file.</summary>
+		static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true)
+		{
+			server.Assets[List] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + ",7," + cpk.Length + "\n");
+			if (withFile) server.Assets["data/pack.cpk"] = cpk;
+		}
+
+		[Fact]
+		public void DownloadInstallsTheListedCpkAndGoesHome()
+		{
+			byte[] cpk = Cpk();
+			using (GameRun run = new GameRun(server => ServeOneCpk(server, cpk))) {
+				StartTests.ToHome(run);
+				string data = Path.Combine(Application.persistentDataPath, "data");
+				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(data, "pack.cpk")));
+				Assert.Equal("7", File.ReadAllText(Path.Combine(data, "pack.v")));
+				Assert.Equal(5, ResourceManager.binder.GetFileSize("readme.txt"));	// bound after the download
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>On first play the title fetches only the tutorial list; the main list's CPK comes in the background
+		/// (screenBackgroundDownload) while the first play goes on.</summary>
+		[Fact]
+		public void FirstPlayInstallsTheMainListInTheBackground()
+		{
+			byte[] cpk = Cpk();
+			using (GameRun run = new GameRun(server => { ServeOneCpk(server, cpk); server.Api.Player.TutorialFlags = new Dictionary<uint, long>(); })) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => {
+					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					return run.Alive<screenBackgroundDownload>();
+				}, 3000, "the background download");
+				run.Until(() => !run.Alive<screenBackgroundDownload>(), 3000, "the background download's end");
+				Assert.True(run.Alive<screenMyPage>() && !run.Alive<screenHome>());
+				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A listed file the server lacks (404): the download error dialog; retry (button 1) once the server has it.</summary>
+		[Fact]
+		public void MissingFileShowsTheErrorDialogAndRetryInstallsIt()
+		{
+			byte[] cpk = Cpk();
+			using (GameRun run = new GameRun(server => ServeOneCpk(server, cpk, false))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => {
+					if (DialogButton(1) == null) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					return DialogButton(1) != null;
+				}, 3000, "the download error dialog");
+				Assert.True(run.Called("GET /DownloadData/Android/v13010/data/pack.cpk"));
+				Assert.False(run.Alive<screenMyPage>());
+				run.Server.Assets["data/pack.cpk"] = cpk;
+				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(1).GetValue());
+				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the retry");
+				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The common dialog's button of that index (its value carries the dialog's id), or null.</summary>
+		static UIButtonMessage DialogButton(int index)
+		{
+			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
+				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
+			return null;
+		}
+	}
+}
