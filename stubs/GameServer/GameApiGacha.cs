@@ -27,7 +27,9 @@ namespace GameServer
 
 		object GachaInfo() => Obj("gacha_ico", Player.Fp >= Gachas[0].cost ? 1 : 0, "list", Gachas.Select(g => (object)Obj("id", g.id, "g_id", g.id, "g_type", g.type,
 			"cost", g.cost, "continue_count", g.count, "bonus_count", g.bonus, "msg_detail", "", "resourceNo", g.id, "res_size", 0, "res_prio", 10 - g.id,
-			"start_at", 0, "end_at", 0, "recommendList", Empty)).ToList());
+			"start_at", 0, "end_at", 0, "recommendList", g.type == 2 || g.type == 3 ? new[] { Obj("g_uid", g.id, "unit_id", TierBest) } : Empty)).ToList());
+		/// <summary>The stone gachas recommend the best unit of their highest tier (g_uid keys the gacha's pick-up texts).</summary>
+		const ulong TierBest = 12;
 
 		/// <summary>A unit of a rarity tier: tiers 1-4 are the catalogue's units, 5-6 evolved forms of the rarest.</summary>
 		ulong TierUnit(int tier) => tier <= 4 ? (ulong)((tier - 1) * 3 + 1 + GachaRandom.Next(3)) : (ulong)(EvolvedOffset + 10 + GachaRandom.Next(3));

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's legacy Animation and its clips, states and curves. Clips and states keep what
-// is set on them and curves evaluate, but nothing is played: isPlaying is always false (a play ends at once).
+// is set on them and curves evaluate, but nothing is drawn: a play only lasts its clip's length in game time.
 // On a placeholder object a state asked for by name is made up (blank clip) so the scripts' settings stick.
 using System;
 using System.Collections;
@@ -101,7 +101,10 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool isPlaying => false;
+		AnimationState m_playing;
+		float m_playStart;
+		/// <summary>A play lasts its clip's length in game time (a looping one until stopped); a blank clip ends at once.</summary>
+		public bool isPlaying => m_playing != null && (m_playing.wrapMode == WrapMode.Loop || (Time.time - m_playStart) * m_playing.speed < (m_playing.clip != null ? m_playing.clip.length : 0f));
 
 		AnimationState State(string name)
 		{
@@ -124,13 +127,20 @@ namespace UnityEngine
 		public AnimationClip GetClip(string name) => State(name)?.clip;
 		public int GetClipCount() => m_states.Count;
 
-		public bool Play() => clip != null || m_states.Count > 0;
-		public bool Play(string animation) => State(animation) != null;
+		public bool Play() => clip != null ? Play(clip.name) : m_states.Count > 0 && Start(m_states[0]);
+		public bool Play(string animation) => Start(State(animation));
+		bool Start(AnimationState state)
+		{
+			if (state == null) return false;
+			m_playing = state;
+			m_playStart = Time.time;
+			return true;
+		}
 		public void CrossFade(string animation, float fadeLength) => Play(animation);
 		public AnimationState PlayQueued(string animation) => State(animation);
-		public bool IsPlaying(string name) => false;
-		public void Stop() { }
-		public void Stop(string name) { }
+		public bool IsPlaying(string name) => isPlaying && m_playing.name == name;
+		public void Stop() { m_playing = null; }
+		public void Stop(string name) { if (m_playing != null && m_playing.name == name) m_playing = null; }
 		public void Sample() { }
 
 		public IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();

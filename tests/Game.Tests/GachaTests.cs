@@ -1,37 +1,100 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>The gacha (screenGacha): the friend-point draw through to its result, the stone draw and its shortage branch.</summary>
 	public class GachaTests
 	{
-		static string Objs(BaseScreen s)
+		const int FooterGacha = 5;		// screenMyPage's footer (eButtonUniqueId.MyPage), local id 5
+		const int Banner = 100;			// objectGachaTop.eButtonLocalId.Banner; the value is the server list position
+		const int NormalSingle = 18;	// objectGachaConfirmNormal.eButtonLocalId.Single
+		const int RareStart = 11;		// objectGachaConfirmRare.eButtonLocalId.Start
+
+		/// <summary>Home, the footer's gacha button, then the banner at that list position until its confirmation label shows.</summary>
+		static void ToConfirm(GameRun run, int banner, string confirmLabel)
 		{
-			if (s == null) return "(none)";
-			var f = typeof(BaseScreen).GetField("objectDictionary_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-			var d = (System.Collections.IDictionary)f.GetValue(s);
-			var r = new System.Text.StringBuilder();
-			foreach (object p in d.Values) { object o = p.GetType().GetField("pObj_").GetValue(p); r.Append(o.GetType().Name).Append(' '); }
-			return r.ToString();
+			StartTests.ToHome(run);
+			run.Until(() => {
+				if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
+				return run.Alive<screenGacha>();
+			}, 600, "the gacha screen");
+			run.Until(() => {
+				if (Label(confirmLabel) == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, banner);
+				return Label(confirmLabel) != null;
+			}, 600, "the confirmation of banner " + banner);
 		}
+
+		/// <summary>Clicks the button until the request went out.</summary>
+		static void ClickUntilCalled(GameRun run, int localId, string action)
+		{
+			run.Until(() => {
+				if (!run.Called(action)) run.Host.Click((int)eButtonUniqueId.Gacha, localId);
+				return run.Called(action);
+			}, 600, action);
+		}
+
+		/// <summary>The text of the active label of that object name, or null.</summary>
+		static string Label(string name) =>
+			Player.PlayerHost.ActiveObjects().Where(go => go.name == name).SelectMany(go => go.GetComponents<UILabel>()).Select(l => l.text).FirstOrDefault();
+
 		[Fact]
-		public void NormalGachaSpendsFriendPointsAndShowsTheUnit()
+		public void NormalGachaSpendsFriendPointsAndShowsTheDrawnUnit()
 		{
 			using (GameRun run = new GameRun()) {
-				StartTests.ToHome(run);
-				run.Until(() => {
-					if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, 5);
-					return run.Alive<screenGacha>();
-				}, 600, "the gacha screen");
-				run.Host.Frames(200);
-				System.IO.File.WriteAllText("/tmp/jobC/dump1.txt", Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
-				run.Host.Click((int)eButtonUniqueId.Gacha, 100, 0);
-				run.Host.Frames(200);
-				run.Host.Click((int)eButtonUniqueId.Gacha, 18);
-				for (int k = 0; k < 6; k++) { run.Host.Frames(150); System.IO.File.AppendAllText("/tmp/jobC/dump3.txt", "=== " + k + " " + Objs(run.Screen<screenGacha>()) + "\n"); }
-				System.IO.File.WriteAllText("/tmp/jobC/dump2.txt", string.Join(",", run.Server.Api.Player.Units.Select(u => u.unit_id)) + " fp=" + run.Server.Api.Player.Fp + "\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log) + "\n" + string.Join("\n", run.Server.Requests));
+				ToConfirm(run, 0, "normal-board_cost");
+				int fp = run.Server.Api.Player.Fp, units = run.Server.Api.Player.Units.Count;
+				ClickUntilCalled(run, NormalSingle, "Gachaes/normalGacha");
+				run.Until(() => !string.IsNullOrEmpty(Label("chara_shoukai_fukidasi_text")), 900, "the result screen");
+				var player = run.Server.Api.Player;
+				Assert.True(player.Fp < fp);
+				Assert.Equal(units + 1, player.Units.Count);
+				// the result introduces the unit the server gave, with its master's words
+				Assert.Equal(GameManager.getUnitMasterGetWord(player.Units.Last().unit_id), Label("chara_shoukai_fukidasi_text"));
+				var list = (System.Collections.Generic.List<INetReqMypages_getAsyncMypageData.SUnit>)BaseScreen.sendMessage(
+					SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetUnitList);
+				Assert.Contains(list, u => u.unit_seq_id == player.Units.Last().unit_seq_id);
 				Assert.Empty(run.Exceptions);
 			}
+		}
+
+		[Fact]
+		public void RareGachaSpendsStones()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 5)) {
+				ToConfirm(run, 1, "label_amount");
+				ClickUntilCalled(run, RareStart, "Gachaes/rareGacha");
+				run.Until(() => Label("star-counter") == "0", 900, "the stone count after the draw");
+				Assert.Equal(0, run.Server.Api.Player.Stone);
+				Assert.Equal(4, run.Server.Api.Player.Units.Count);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Too few stones: the game's shortage dialog (buy stones or not), and no draw is asked for.</summary>
+		[Fact]
+		public void RareGachaWithoutStonesShowsTheShortageDialogAndAsksNothing()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 0)) {
+				ToConfirm(run, 1, "label_amount");
+				run.Until(() => {
+					if (DialogButton(1) == null) run.Host.Click((int)eButtonUniqueId.Gacha, RareStart);
+					return DialogButton(1) != null;
+				}, 600, "the shortage dialog");
+				run.Host.Frames(60);
+				Assert.False(run.Called("Gachaes/rareGacha"));
+				Assert.Equal(0, run.Server.Api.Player.Stone);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The common dialog's button of that index, or null.</summary>
+		static UIButtonMessage DialogButton(int index)
+		{
+			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
+				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
+			return null;
 		}
 	}
 }

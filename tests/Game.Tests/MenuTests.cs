@@ -49,18 +49,16 @@ namespace Game.Tests
 			}
 			return null;
 		}
-		static UIInput Input()
-		{
-			foreach (UnityEngine.GameObject go in Player.PlayerHost.ActiveObjects()) if (go.name.Contains("textBox") && go.GetComponents<UIInput>().Length > 0) return go.GetComponent<UIInput>();
-			return null;
-		}
+		/// <summary>The text box of the open common dialog (the field the player types into), or null.</summary>
+		static UIInput Input() => (Obj<CommonDialog>() is CommonDialog d && Get(d, "textBoxObject_") is BaseObject box) ? box.getGameObject().GetComponent<UIInput>() : null;
 		static UIButtonMessage DialogButton(int index)
 		{
 			foreach (UnityEngine.GameObject go in Player.PlayerHost.ActiveObjects())
 				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
 			return null;
 		}
-		static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
+		static System.Collections.Generic.List<string> apiLog = new System.Collections.Generic.List<string>();
+		static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", string.Join("\n", apiLog) + "\n----\n" + States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
 
 		public static void ToMenu(GameRun run)
 		{
@@ -72,7 +70,7 @@ namespace Game.Tests
 		[Fact]
 		public void Explore()
 		{
-			using (GameRun run = new GameRun()) {
+			using (GameRun run = new GameRun(srv => srv.Log = t => { lock (apiLog) apiLog.Add(t); })) {
 				try {
 					ToMenu(run);
 					run.Until(() => { run.Host.Click((int)eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Option); return Obj<objectBattleMenuSetUp>() != null; }, 600, "the options");

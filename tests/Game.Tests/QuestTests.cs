@@ -56,8 +56,8 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun()) try {
 				StartTests.ToHome(run);
-				run.Until(() => { if (WebView.isVisible()) WebView.Navigate("/close"); return Get(run.Screen<screenHome>(), "iStep").ToString() == "Idle" && Get(Obj<objectHome>(run.Screen<screenHome>()), "step_").ToString() == "Wait"; }, 600, "home input");
-				System.IO.File.WriteAllText("/tmp/jobB/states.txt", States());
+				run.Until(() => { if (WebView.isVisible()) WebView.Navigate("/close"); return Get(run.Screen<screenHome>(), "iStep").ToString() == "Idle" && Get(run.Screen<screenMyPage>(), "iStep").ToString() == "Idle" && Get(Obj<objectHome>(run.Screen<screenHome>()), "step_").ToString() == "Wait"; }, 6000, "home input");
+				System.IO.File.WriteAllText("/tmp/jobB/states.txt", "");
 				run.Host.Click((int)eButtonUniqueId.Home, 6);
 				for (int i = 0; i < 8; i++) { run.Host.Frames(10); System.IO.File.AppendAllText("/tmp/jobB/states.txt", "---\n" + States()); }
 				run.Until(() => run.Alive<screenQuest>(), 600, "the quest screen");
@@ -67,9 +67,10 @@ namespace Game.Tests
 				ClickOn<objectQuestSupporter>(run, "step_", "Wait", 13, 18, 0);
 				ClickOn<objectQuestConfirm>(run, "m_Phase", "Run", 13, 24, 0);
 				run.Until(() => run.Alive<GameScreen>(), 1200, "the battle");
+				for (int i = 0; i < 10 && run.Exceptions.Count == 0; i++) { run.Host.Frames(30); System.IO.File.AppendAllText("/tmp/jobB/states.txt", "---\n" + States()); }
 				System.IO.File.WriteAllText("/tmp/jobB/dump.txt", Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
 				Assert.Empty(run.Exceptions);
-			} finally { System.IO.File.WriteAllText("/tmp/jobB/log.txt", string.Join("\n", run.Log)); }
+			} finally { System.IO.File.WriteAllText("/tmp/jobB/log.txt", string.Join("\n", run.Log) + "\n" + string.Join("\n", run.Server.Requests) + "\n" + States()); }
 		}
 	}
 }

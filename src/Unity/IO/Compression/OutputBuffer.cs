@@ -1,17 +1,7 @@
-// Stand-in for the deflate port's input window and bit writer (Unity.IO.Compression.DeflateInput, OutputBuffer),
-// the two pieces the stored-block encoder in src/Unity/IO/Compression writes through. Bits go out least significant
-// first, as deflate lays them.
+// The deflate port's bit writer: what the stored-block encoder (CopyEncoder) writes through. Bits go out least
+// significant first, as deflate lays them.
 namespace Unity.IO.Compression
 {
-	public class DeflateInput
-	{
-		public byte[] Buffer;
-		public int StartIndex;
-		public int Count;
-
-		public void ConsumeBytes(int n) { StartIndex += n; Count -= n; }
-	}
-
 	public class OutputBuffer
 	{
 		readonly byte[] m_buf;
