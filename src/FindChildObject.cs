@@ -32,9 +32,14 @@ using System.Collections.Generic;
 				}
 			}
 		}
-		// Not under the root: Transform.Find answers (null in a loaded scene; an engine stand-in's blank placeholder makes one up).
-		Transform found = root_ != null ? root_.Find(name) : null;
-		return found != null ? found.gameObject : null;
+		// Not under the root: Transform.Find answers, from the root down (null in a loaded scene; an engine stand-in's blank placeholder makes one up).
+		if (root_ != null) {
+			foreach (Transform t in root_.GetComponentsInChildren<Transform>(true)) {
+				Transform found = t.Find(name);
+				if (found != null) return found.gameObject;
+			}
+		}
+		return null;
 	}
 	
 	IEnumerable<Transform> FindFunc(Transform t) {

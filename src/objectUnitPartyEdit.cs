@@ -374,7 +374,7 @@ public class objectUnitPartyEdit : Base2DObject
 		{
 			INetReqMypages_getSyncMypageData.SParty member = GetMember(i);
 			INetReqMypages_getAsyncMypageData.SUnit unit = (member != null) ? FindUnit(member.unit_seq_id) : null;
-			string text = (unit != null) ? unit.name : "-";
+			string text = (unit != null) ? GameManager.getUnitMasterName(unit.unit_id) : "-";
 			if (deck != null && deck.leader_location == i)
 			{
 				text = "★" + text;

@@ -151,6 +151,7 @@ public class CriFsInstallRequest : CriFsRequest
 
 	internal CriFsInstallRequest(CriFsBinder binder, string src, string dst)
 	{
+		PlayerLoop.NetworkBegin();
 		Task.Run(async () =>
 		{
 			string tmp = dst + ".tmp";
@@ -190,6 +191,7 @@ public class CriFsInstallRequest : CriFsRequest
 				try { File.Delete(tmp); } catch { }
 			}
 			m_done = true;
+			PlayerLoop.NetworkEnd();
 		});
 	}
 

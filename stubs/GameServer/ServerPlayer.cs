@@ -44,8 +44,8 @@ namespace GameServer
 				Decks.Add(deck);
 			}
 			for (int i = 0; i < 5; i++) ItemFormation.Add(new Slot { slot_no = i });
-			Presents.Add(new Present { id = (ulong)NextSeq++, uid = 0, amount = 1000, category_no = 1, msg = "Welcome", valid_date = "2099/12/31", Kind = "money" });
-			Presents.Add(new Present { id = (ulong)NextSeq++, uid = 0, amount = 5, category_no = 1, msg = "Welcome", valid_date = "2099/12/31", Kind = "stone" });
+			Presents.Add(new Present { id = (ulong)NextSeq++, uid = GameApi.Uid(GameApi.GlobalType.Money, 0), amount = 1000, category_no = 1, msg = "Welcome", valid_date = "2099/12/31", Kind = "money" });
+			Presents.Add(new Present { id = (ulong)NextSeq++, uid = GameApi.Uid(GameApi.GlobalType.Diamond, 0), amount = 5, category_no = 1, msg = "Welcome", valid_date = "2099/12/31", Kind = "stone" });
 		}
 
 		/// <summary>A new unit of the server's unit catalogue (GameApi.UnitRarity): stats grow with rarity.</summary>

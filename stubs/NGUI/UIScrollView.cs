@@ -21,7 +21,12 @@ public class UIScrollView : MonoBehaviour
 
 	public UIPanel panel { get { return GetComponent<UIPanel>(); } }
 
-	void Awake() { Remember(); }
+	void Awake()
+	{
+		Remember();
+		// A scene's scroll view has its bar wired in; on a placeholder a made-up bar (a child) stands in for it.
+		if (verticalScrollBar == null && gameObject.isPlaceholder) verticalScrollBar = transform.Find("Scroll Bar").gameObject.AddComponent<UIScrollBar>();
+	}
 
 	void Remember()
 	{

@@ -29,7 +29,16 @@ namespace Player
 
 		public void Frames(int count)
 		{
-			for (int i = 0; i < count; i++) PlayerLoop.RunFrame(FrameSeconds);
+			for (int i = 0; i < count; i++) Frame();
+		}
+
+		/// <summary>One frame. Game time runs ahead of real time, but not while the network is busy: then a frame takes
+		/// up to its real length, as on a device, so that replies come within the game's own waits.</summary>
+		static void Frame()
+		{
+			PlayerLoop.RunFrame(FrameSeconds);
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+			while (PlayerLoop.networkInFlight > 0 && clock.Elapsed.TotalSeconds < FrameSeconds) System.Threading.Thread.Sleep(1);
 		}
 
 		/// <summary>Runs frames until the condition holds; false when it still doesn't after maxFrames.</summary>
@@ -37,7 +46,7 @@ namespace Player
 		{
 			for (int i = 0; i < maxFrames; i++) {
 				if (condition()) return true;
-				PlayerLoop.RunFrame(FrameSeconds);
+				Frame();
 			}
 			return condition();
 		}

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's legacy Animation and its clips, states and curves. Clips and states keep what
 // is set on them and curves evaluate, but nothing is drawn: a play only lasts its clip's length in game time.
-// On a placeholder object a state asked for by name is made up (blank clip) so the scripts' settings stick.
+// On a placeholder object a state asked for by name is made up (blank clip, playing 0.1 s) so the scripts' settings stick.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,13 +29,15 @@ namespace UnityEngine
 		readonly List<(string path, Type type, string property, AnimationCurve curve)> m_curves = new List<(string, Type, string, AnimationCurve)>();
 
 		public WrapMode wrapMode { get; set; }
+		/// <summary>Length of a clip made up for a placeholder (the scene's clip is unknown): it is seen playing for a few frames.</summary>
+		internal float m_madeUpLength;
 
 		/// <summary>The last key time over all curves.</summary>
 		public float length
 		{
 			get
 			{
-				float l = 0f;
+				float l = m_madeUpLength;
 				foreach (var c in m_curves) if (c.curve != null && c.curve.length > 0) l = Math.Max(l, c.curve[c.curve.length - 1].time);
 				return l;
 			}
@@ -110,7 +112,7 @@ namespace UnityEngine
 		{
 			foreach (var s in m_states) if (s.name == name) return s;
 			if (m_gameObject == null || !m_gameObject.isPlaceholder || name == null) return null;
-			AddClip(new AnimationClip { name = name }, name);
+			AddClip(new AnimationClip { name = name, m_madeUpLength = 0.1f }, name);
 			return m_states[m_states.Count - 1];
 		}
 

@@ -6,6 +6,7 @@
 //                                    Update, Invoke, coroutines, LateUpdate, end-of-frame coroutines, then Destroy
 //   PlayerLoop.Reset()               clears the whole scene and engine state (no script callbacks), time back to 0
 //   PlayerLoop.GetRootObjects()      the scene's root GameObjects
+//   PlayerLoop.networkInFlight       HTTP transfers (WWW, CRI installs) not finished yet
 //   PlayerLoop.placeholderFind       set by the first scene load: GameObject.Find then makes up missing objects
 //   TouchDown/TouchMove/TouchUp, MouseDown/MouseMove/MouseUp, KeyDown/KeyUp, SetAxis: the input device (screen pixels, origin bottom-left)
 //   SendApplicationPause(bool), SendApplicationQuit(): OnApplicationPause/OnApplicationQuit to every script
@@ -60,6 +61,12 @@ namespace UnityEngine
 			if (rest[0] != '/') rest = "/" + rest;
 			return server.TrimEnd('/') + rest;
 		}
+
+		static int s_network;
+		/// <summary>HTTP transfers in flight (WWW, CRI installs): the device waits for them in real time.</summary>
+		public static int networkInFlight => System.Threading.Volatile.Read(ref s_network);
+		internal static void NetworkBegin() => System.Threading.Interlocked.Increment(ref s_network);
+		internal static void NetworkEnd() => System.Threading.Interlocked.Decrement(ref s_network);
 
 		public static GameObject[] GetRootObjects() => s_roots.FindAll(g => !g.m_destroyed).ToArray();
 

@@ -39,7 +39,9 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh mesh { get; set; }
+		Mesh m_mesh;
+		/// <summary>As in the engine, reading the mesh of a filter that has none creates and assigns a new one.</summary>
+		public Mesh mesh { get => m_mesh ??= new Mesh(); set => m_mesh = value; }
 	}
 
 	public class Collider : Component

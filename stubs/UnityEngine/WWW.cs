@@ -45,6 +45,7 @@ namespace UnityEngine
 
 		async Task Run(string target, byte[] postData, string contentType)
 		{
+			PlayerLoop.NetworkBegin();
 			try
 			{
 				HttpResponseMessage res;
@@ -61,6 +62,7 @@ namespace UnityEngine
 			}
 			catch (Exception e) { m_error = e.Message; }
 			m_done = true;
+			PlayerLoop.NetworkEnd();
 		}
 
 		public bool isDone => m_done;

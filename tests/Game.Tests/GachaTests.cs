@@ -82,6 +82,7 @@ namespace Game.Tests
 					if (DialogButton(1) == null) run.Host.Click((int)eButtonUniqueId.Gacha, RareStart);
 					return DialogButton(1) != null;
 				}, 600, "the shortage dialog");
+				Assert.Contains(SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO, 337), Player.PlayerHost.Dump());
 				run.Host.Frames(60);
 				Assert.False(run.Called("Gachaes/rareGacha"));
 				Assert.Equal(0, run.Server.Api.Player.Stone);

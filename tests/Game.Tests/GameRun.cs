@@ -72,6 +72,16 @@ namespace Game.Tests
 		/// <summary>Exceptions the scripts threw (the engine catches and logs them, as Unity does).</summary>
 		public List<string> Exceptions { get { lock (Log) return Log.Where(l => l.StartsWith("Exception")).ToList(); } }
 
+		/// <summary>Clicks button INDEX of the open common dialog (its UIButtonMessage carries the dialog's value; the
+		/// prefab's ids, eButtonUniqueId.Common and local 1, are the device's).</summary>
+		public void ClickDialogButton(int index)
+		{
+			UIButtonMessage button = PlayerHost.ActiveObjects().Where(go => go.name.StartsWith("button_" + index + "_"))
+				.SelectMany(go => go.GetComponents<UIButtonMessage>()).LastOrDefault();
+			Assert.NotNull(button);
+			Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
+		}
+
 		public bool Called(string action) => Server.Requests.Any(r => r.IndexOf(action, StringComparison.OrdinalIgnoreCase) >= 0);
 
 		/// <summary>Runs frames until the condition holds, failing the test with the log's tail when it doesn't.</summary>
@@ -95,6 +105,19 @@ namespace Game.Tests
 			Server.Dispose();
 			ResetStatics(statics);
 			try { Directory.Delete(m_folder, true); } catch (IOException) { }
+		}
+
+		/// <summary>The app quits and starts again as a new process would, in the same data folder, against the same server.</summary>
+		public void Reboot()
+		{
+			var statics = TouchStatics();
+			PlayerLoop.SendApplicationQuit();
+			foreach (GameObject root in PlayerLoop.GetRootObjects()) UnityEngine.Object.DestroyImmediate(root);
+			PlayerLoop.Reset();
+			ResetStatics(statics);
+			PlayerLoop.gameServer = Server.BaseUrl;
+			UnityEngine.Debug.logHandler = (type, text) => { lock (Log) Log.Add(type + ": " + text); };
+			PlayerHost.Boot(m_folder);
 		}
 	}
 }

@@ -1,102 +1,96 @@
+using System;
 using System.Collections;
-using System.Linq;
 using System.Reflection;
-using System.Text;
 using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>The menu: options, the player's name, the battle record and the unit book.</summary>
 	public class MenuTests
 	{
-		public static string States()
+		const BindingFlags All = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
+
+		/// <summary>A live object of that type in any screen, or null.</summary>
+		internal static T Obj<T>() where T : BaseObject
 		{
-			var sb = new StringBuilder();
-			var bf = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-			var screens = (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", bf).GetValue(null);
-			foreach (object sp in screens) {
-				object s = sp.GetType().GetField("pScreen_", bf).GetValue(sp);
-				sb.Append(Fields(s)).Append('\n');
-				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(s);
-				if (objs != null) foreach (object op in objs) { object o = op.GetType().GetField("pObj_", bf).GetValue(op); if (o != null) sb.Append("   ").Append(Fields(o)).Append('\n'); }
+			foreach (object sp in (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", All).GetValue(null)) {
+				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", All).GetValue(sp.GetType().GetField("pScreen_", All).GetValue(sp));
+				if (objs != null) foreach (object op in objs) if (op.GetType().GetField("pObj_", All).GetValue(op) is T t) return t;
 			}
-			return sb.ToString();
-		}
-		static string Fields(object o)
-		{
-			var sb = new StringBuilder(o.GetType().Name);
-			for (System.Type t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (f.FieldType.IsEnum) sb.Append(' ').Append(f.Name).Append('=').Append(f.GetValue(o));
-			return sb.ToString();
+			return null;
 		}
 
-		/// <summary>A live object of that type in any screen, or null (objects, and their children's children).</summary>
-		public static T Obj<T>() where T : BaseObject
+		/// <summary>A field of the object (its own or a base class's).</summary>
+		internal static object Get(object o, string name)
 		{
-			var bf = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-			foreach (object sp in (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", bf).GetValue(null)) {
-				object s = sp.GetType().GetField("pScreen_", bf).GetValue(sp);
-				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(s);
-				if (objs != null) foreach (object op in objs) if (op.GetType().GetField("pObj_", bf).GetValue(op) is T t) return t;
-			}
+			for (Type t = o?.GetType(); t != null; t = t.BaseType)
+				if (t.GetField(name, All | BindingFlags.DeclaredOnly) is FieldInfo f) return f.GetValue(o);
 			return null;
 		}
-		public static object Get(object o, string name)
-		{
-			for (System.Type t = o.GetType(); t != null; t = t.BaseType) {
-				var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			return null;
-		}
-		/// <summary>The text box of the open common dialog (the field the player types into), or null.</summary>
-		static UIInput Input() => (Obj<CommonDialog>() is CommonDialog d && Get(d, "textBoxObject_") is BaseObject box) ? box.getGameObject().GetComponent<UIInput>() : null;
-		static UIButtonMessage DialogButton(int index)
-		{
-			foreach (UnityEngine.GameObject go in Player.PlayerHost.ActiveObjects())
-				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
-			return null;
-		}
-		static System.Collections.Generic.List<string> apiLog = new System.Collections.Generic.List<string>();
-		static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", string.Join("\n", apiLog) + "\n----\n" + States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
 
-		public static void ToMenu(GameRun run)
+		/// <summary>The object of that type stands in the step of that name.</summary>
+		internal static bool At<T>(string step, string field = "step_") where T : BaseObject => Obj<T>() is T o && Get(o, field)?.ToString() == step;
+
+		/// <summary>Runs frames until the condition holds; frames run faster than the server answers, so the limit is wide.</summary>
+		internal static void Wait(GameRun run, Func<bool> condition, string what) => run.Until(condition, 30000, what);
+
+		/// <summary>From the title to my page's home, then a tap on the home's button of that local id (closing a notice web view).</summary>
+		internal static void FromHome(GameRun run, int homeButton, Func<bool> reached, string what)
 		{
 			StartTests.ToHome(run);
-			run.Until(() => { if (WebView.isVisible()) WebView.Navigate("/close"); run.Host.Click((int)eButtonUniqueId.Home, 2); return run.Alive<screenMenu>(); }, 6000, "the menu");
-			run.Until(() => Obj<objectMenuTop>() != null && Get(Obj<objectMenuTop>(), "step_").ToString() == "Wait", 600, "the menu top");
+			Wait(run, () => {
+				if (WebView.isVisible()) WebView.Navigate("/close");
+				if (!reached()) run.Host.Click((int)eButtonUniqueId.Home, homeButton);
+				return reached();
+			}, what);
 		}
 
+		static void Click(GameRun run, eButtonUniqueId id, int local) => run.Host.Click((int)id, local);
+
 		[Fact]
-		public void Explore()
+		public void OptionsNameRecordAndBookFromTheMenu()
 		{
-			using (GameRun run = new GameRun(srv => srv.Log = t => { lock (apiLog) apiLog.Add(t); })) {
-				try {
-					ToMenu(run);
-					run.Until(() => { run.Host.Click((int)eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Option); return Obj<objectBattleMenuSetUp>() != null; }, 600, "the options");
-					run.Until(() => Get(Obj<objectBattleMenuSetUp>(), "step_").ToString() == "Wait", 600, "the options wait");
-					run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.EffectOff);
-					run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOff);
-					run.Host.Click((int)eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Back);
-					run.Until(() => Obj<objectMenuTop>() != null && Get(Obj<objectMenuTop>(), "step_").ToString() == "Wait", 600, "the menu top again");
-					Assert.Equal(1, run.Server.Api.Player.FootPrintFlag);
-					Assert.False(Common.GlobalWork.GetBattleEffectFlag());
-					// player name
-					run.Host.Click((int)eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.PlayerInfo);
-					run.Until(() => Obj<objectProfileTop>() != null && Get(Obj<objectProfileTop>(), "step_").ToString() == "Wait", 600, "the profile");
-					run.Host.Click((int)eButtonUniqueId.Profile, (int)UIProfile.ButtonId.Change);
-					run.Until(() => Input() != null && DialogButton(1) != null, 600, "the name dialog");
-					Input().value = "Renamed";
-					run.Host.Frames(2);
-					System.IO.File.WriteAllText("/tmp/jobE/pre.txt", States() + "\n" + Input().value + " " + DialogButton(1).GetValue() + " id=" + Get(Obj<CommonDialog>(), "iObjectId_") + " valid=" + typeof(CommonDialog).GetMethod("isValidButton", BindingFlags.NonPublic|BindingFlags.Instance).Invoke(Obj<CommonDialog>(), new object[]{1}) + " " + Player.PlayerHost.PathOf(Input().gameObject) + "\n" + string.Join("\n", run.Server.Requests));
-					run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(1).GetValue());
-					run.Until(() => run.Called("Menus/setName"), 600, "Menus/setName");
-					Assert.Equal("Renamed", run.Server.Api.Player.Nickname);
-					run.Until(() => Get(Obj<objectProfileTop>(), "step_").ToString() == "Wait", 600, "the profile again");
-					run.Host.Click((int)eButtonUniqueId.Profile, (int)UIProfile.ButtonId.Record);
-					run.Until(() => Obj<objectMenuRecord>() != null && run.Called("Menus/getBattleRecord"), 600, "the record");
-					run.Host.Frames(60);
-				} finally { Save(run); }
+			using (GameRun run = new GameRun()) {
+				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
+				Assert.True(Common.GlobalWork.GetBattleEffectFlag());
+
+				// options: effects off, footprints off, back to the menu top (the options are saved as they close)
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Option);
+				Wait(run, () => At<objectBattleMenuSetUp>("Wait"), "the options");
+				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.EffectOff);
+				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOff);
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Back);
+				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the options");
+				Assert.Equal(1, run.Server.Api.Player.FootPrintFlag);
+
+				// player info: the name changes through the dialog's text box
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.PlayerInfo);
+				Wait(run, () => At<objectProfileTop>("Wait"), "the player info");
+				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.Change);
+				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the name dialog");
+				((BaseObject)Get(Obj<CommonDialog>(), "textBoxObject_")).getGameObject().GetComponent<UIInput>().value = "Renamed";
+				run.Host.Frames(1);
+				run.ClickDialogButton(1);
+				Wait(run, () => run.Server.Api.Player.Nickname == "Renamed" && At<objectProfileTop>("Wait"), "Menus/setName");
+
+				// the battle record, back to the player info and the top, then the unit book
+				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.Record);
+				Wait(run, () => At<objectMenuRecord>("Wait"), "the battle record");
+				Assert.True(run.Called("Menus/getBattleRecord"));
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Back);
+				Wait(run, () => At<objectProfileTop>("Wait"), "the player info after the record");
+				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.TopBack);
+				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the player info");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.CharaBook);
+				Wait(run, () => At<objectMenuCharaBook>("Wait"), "the unit book");
+				Assert.True(run.Called("Collections/getFlags"));
+				Assert.Contains("player-name = Renamed", Player.PlayerHost.Dump());
+				Assert.Empty(run.Exceptions);
+
+				// a new start in the same data folder reads the options back
+				System.IO.File.Delete(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs.json")); run.Reboot();
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
+				Assert.False(Common.GlobalWork.GetBattleEffectFlag());
 				Assert.Empty(run.Exceptions);
 			}
 		}

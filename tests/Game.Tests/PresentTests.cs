@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -16,15 +17,20 @@ namespace Game.Tests
 				if (WebView.isVisible()) WebView.Navigate("/close");	// the start-up notice page
 				run.Host.Click((int)eButtonUniqueId.Home, Box);
 				return run.Called("Gifts/getGiftList");
-			}, 600, "the present list request");
+			}, 3000, "the present list request");
 		}
 
-		/// <summary>Clicks the open common dialog's button of that index once it stands.</summary>
+		/// <summary>How many times the game sent that action (Called matches parts of names: getGift in getGiftList).</summary>
+		static int Sent(GameRun run, string action) => run.Server.Requests.Count(r => r == action);
+
+		/// <summary>Clicks the common dialog's button of that index once it stands, and waits until that dialog is gone.</summary>
 		static void Answer(GameRun run, int index, string what)
 		{
 			UIButtonMessage button = null;
-			run.Until(() => (button = DialogButton(index)) != null, 600, what);
-			run.Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
+			run.Until(() => (button = DialogButton(index)) != null, 3000, what);
+			int value = button.GetValue();
+			run.Host.Click((int)eButtonUniqueId.Common, 1, value);
+			run.Until(() => DialogButton(index)?.GetValue() != value, 300, what + " closing");
 		}
 
 		static UIButtonMessage DialogButton(int index)
@@ -42,17 +48,39 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				int money = player.Money, stone = player.Stone;
 				OpenBox(run);
-				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return run.Called("Gifts/getGift"); }, 600, "the receive request");
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
 				Answer(run, 0, "the received dialog");
 				Assert.Equal(money + 1000, player.Money);
 				Assert.Single(player.Presents);
-				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DialogButton(1) != null; }, 600, "the receive-all question");
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DialogButton(1) != null; }, 3000, "the receive-all question");
 				Answer(run, 1, "the receive-all question");
-				run.Until(() => run.Called("Gifts/getGiftAllType"), 600, "the receive-all request");
+				run.Until(() => run.Called("Gifts/getGiftAllType"), 3000, "the receive-all request");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received-all message");
 				Answer(run, 0, "the received-all dialog");
 				Assert.Equal(stone + 5, player.Stone);
 				Assert.Empty(player.Presents);
-				System.IO.File.WriteAllText("/tmp/jobA/dump.txt", Player.PlayerHost.Dump());
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A present gone from the server by the time it is received (expired): the expiry message, nothing given.</summary>
+		[Fact]
+		public void ExpiredPresentGivesNothing()
+		{
+			using (GameRun run = new GameRun(server => server.Api.On("Gifts/getGiftList", req => {
+				var list = new Dictionary<string, object> { { "presentList", server.Api.Player.Presents.ToList() } };
+				server.Api.Player.Presents.RemoveAt(0);	// listed, then expired
+				return list;
+			}))) {
+				var player = run.Server.Api.Player;
+				int money = player.Money;
+				OpenBox(run);
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT_EXPIRIATION"), 3000, "the expiry message");
+				Answer(run, 0, "the expiry dialog");
+				Assert.Equal(money, player.Money);
+				Assert.Single(player.Presents);
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -67,10 +67,21 @@ namespace Game.Tests
 				ClickOn<objectQuestSupporter>(run, "step_", "Wait", 13, 18, 0);
 				ClickOn<objectQuestConfirm>(run, "m_Phase", "Run", 13, 24, 0);
 				run.Until(() => run.Alive<GameScreen>(), 1200, "the battle");
-				for (int i = 0; i < 10 && run.Exceptions.Count == 0; i++) { run.Host.Frames(30); System.IO.File.AppendAllText("/tmp/jobB/states.txt", "---\n" + States()); }
+				var trace = new StringBuilder();
+				string last = "";
+				for (int f = 0; f < 3000 && run.Exceptions.Count == 0 && run.Alive<GameScreen>(); f++) {
+					run.Host.Frames(1);
+					object proc = run.Screen<GameScreen>() == null ? null : Get(run.Screen<GameScreen>(), "m_gameProcessBase");
+					string st = proc == null ? "-" : Get(proc, "m_step").ToString();
+					if (st != last) { trace.Append(f).Append(' ').Append(st).Append('\n'); last = st; }
+					if (st == "PlayerTurn" && !(bool)Get(proc, "m_battleAutoFlag")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Auto);
+					if (st == "StageClear" && f % 10 == 0) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
+				}
+				for (int f = 0; f < 20; f++) { run.Host.Frames(30); trace.Append(States()).Append("--\n"); if (run.Exceptions.Count > 0) break; }
+				System.IO.File.WriteAllText("/tmp/jobB/trace.txt", trace.ToString());
 				System.IO.File.WriteAllText("/tmp/jobB/dump.txt", Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
 				Assert.Empty(run.Exceptions);
-			} finally { System.IO.File.WriteAllText("/tmp/jobB/log.txt", string.Join("\n", run.Log) + "\n" + string.Join("\n", run.Server.Requests) + "\n" + States()); }
+			} finally { System.IO.File.WriteAllText("/tmp/jobB/log.txt", string.Join("\n", run.Log.Distinct().Take(12)) + "\n" + string.Join("\n", run.Server.Requests) + "\n" + States()); }
 		}
 	}
 }

@@ -1,0 +1,37 @@
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The server's answers that the network layer turns into dialogs, retries and returns to the title.</summary>
+	public class NetworkTests
+	{
+		[Fact]
+		public void MaintenanceShowsTheServersMessageAndClosingItQuits()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Maintenance = "closed for works")) {
+				run.Until(() => PlayerHost.Dump().Contains("closed for works"), 900, "the maintenance dialog");
+				Assert.False(Application.isQuitRequested);
+				// every request in flight meets the maintenance: each dialog is closed in turn
+				run.Until(() => { if (PlayerHost.Dump().Contains("closed for works")) run.ClickDialogButton(0); return Application.isQuitRequested; }, 600, "the quit");
+				Assert.False(run.Called("Logins/createPlayer"));
+			}
+		}
+
+		[Fact]
+		public void AnErrorOnTheMyPageDataReturnsToTheTitle()
+		{
+			using (GameRun run = new GameRun(server => server.Api.On("mypages/getSyncMypageData",
+				req => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_APP_INTERNAL)))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return run.Alive<screenMyPage>(); }, 3000, "my page");
+				run.Until(() => PlayerHost.Dump().Contains("NET_ERROR_APP_INTERNAL"), 900, "the error dialog");
+				run.ClickDialogButton(0);
+				run.Until(() => run.Alive<screenTitle>() && !run.Alive<screenMyPage>(), 900, "the return to the title");
+				Assert.False(run.Alive<screenHome>());
+			}
+		}
+	}
+}
