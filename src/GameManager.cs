@@ -661,6 +661,8 @@ public static partial class GameManager
 	static void setDecideQuestData(NetQuestData quest)
 	{
 		decideQuest_ = quest;
+		// 結果の取得と中断からの再開に使うキー.
+		Common.GlobalWork.m_return_key = quest.return_key;
 		// バトル中のコンティニューに使う石の数.
 		SetDiaCount(quest.stone_total);
 	}

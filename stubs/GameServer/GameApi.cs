@@ -26,8 +26,13 @@ namespace GameServer
 			AddQuests(); AddBattles(); AddGacha(); AddShop(); AddBases(); AddUnits(); AddFriends(); AddMenus(); AddKenkas(); AddRaids();
 		}
 
-		/// <summary>Adds or replaces an endpoint (e.g. from a test).</summary>
-		public void On(string action, Func<JsonData, object> handler) { m_actions[action] = handler; }
+		/// <summary>Adds or replaces an endpoint (e.g. from a test); answers the one it replaces.</summary>
+		public Func<JsonData, object> On(string action, Func<JsonData, object> handler)
+		{
+			m_actions.TryGetValue(action, out Func<JsonData, object> old);
+			m_actions[action] = handler;
+			return old;
+		}
 
 		public ApiReply Call(string action, string json)
 		{
@@ -89,6 +94,7 @@ namespace GameServer
 			{
 				bool create = !Player.Created;
 				Player.Created = true;
+				LoginDay();
 				Player.Uc++;
 				return Obj("uc", (long)Player.Uc, "is_create", create, "title_data", Obj("tutorial", 0));
 			});

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the my-page and home endpoints (mypages/getSyncMypageData, mypages/getAsyncMypageData,
-// Homes/getHomeData, login bonus, footprint), built from the in-memory player.
+// Homes/getHomeData, the daily login bonus, footprint), built from the in-memory player.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,9 +7,40 @@ using LitJson;
 
 namespace GameServer
 {
+	public sealed partial class ServerPlayer
+	{
+		/// <summary>Daily login bonus: the day of the last login, days logged in, and today's bonus not yet given
+		/// (Logins/createPlayer on a new day makes it due; mypages/endLoginBonus gives it).</summary>
+		public DateTime LastLogin = DateTime.Today;
+		public int LoginDays = 1;
+		public bool LoginBonusDue;
+	}
+
 	public sealed partial class GameApi
 	{
 		static readonly object[] Empty = new object[0];
+
+		/// <summary>Money for the n-th login day: 1000, and 5000 every fifth day.</summary>
+		static int LoginBonusMoney(int day) => day % 5 == 0 ? 5000 : 1000;
+
+		/// <summary>A login on a new day counts a day and makes its bonus due.</summary>
+		void LoginDay()
+		{
+			if (Player.LastLogin >= DateTime.Today) return;
+			Player.LastLogin = DateTime.Today;
+			Player.LoginDays++;
+			Player.LoginBonusDue = true;
+		}
+
+		/// <summary>The due login bonus (CHabitBonus): today's money, the next day's, told by the leader; null when none is due.</summary>
+		object HabitBonus()
+		{
+			if (!Player.LoginBonusDue) return null;
+			ulong money = Uid(GlobalType.Money, 0);
+			return Obj("item", Obj("day_count", Player.LoginDays, "image_no", 0, "id", money, "attribute", 0, "count", LoginBonusMoney(Player.LoginDays), "rarity", 1),
+				"next", Obj("day_count", 1, "image_no", 0, "id", money, "attribute", 0, "count", LoginBonusMoney(Player.LoginDays + 1), "rarity", 1),
+				"chara", Obj("image_no", Leader()?.image_no ?? 0, "font_no", 2, "voice_no", 0, "id", 1));
+		}
 
 		object PlayerRef()
 		{
@@ -75,12 +106,16 @@ namespace GameServer
 
 			On("Homes/getHomeData", req => Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 0, "effect_type", 0, "mission_flag", false,
-				"mission_list", Empty, "title_list", TitleNotices(), "arena_event_rank", null, "raid_rank", null, "habitBonus", null, "limitedBonus", null,
+				"mission_list", Empty, "title_list", TitleNotices(), "arena_event_rank", null, "raid_rank", null, "habitBonus", HabitBonus(), "limitedBonus", null,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", null, "raid_event_data", RaidEvent()));
 
-			On("mypages/getLoginBonus", req => Obj("habitBonus", null, "limitedBonus", null));
-			On("mypages/endLoginBonus", req => Obj());
+			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", null));
+			On("mypages/endLoginBonus", req =>
+			{
+				if (Player.LoginBonusDue) { Player.Money += LoginBonusMoney(Player.LoginDays); Player.LoginBonusDue = false; }
+				return Obj();
+			});
 		}
 	}
 }

@@ -17,6 +17,8 @@ namespace GameServer
 		public List<Room> Rooms = new List<Room>();
 		public ulong NextRoom = 1;
 		public bool RoomsSeeded;
+		/// <summary>Whether the raid event is running (the home's festival button leads to the raid, else to the arena).</summary>
+		public bool RaidEventOn = true;
 
 		public class Room
 		{
@@ -76,7 +78,7 @@ namespace GameServer
 				"stamina_cost", 5 * no, "ticket_cost", 1, "rank_data", Empty),
 			"quest_sort", no, "quest_banner_no", no, "rare_boss_flag", 0, "boss_find_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds))).ToList();
 
-		object RaidEvent() => Obj("raid_flag", true, "event_start_flag", 1, "effect_type", 0, "view_flag", Player.RaidViewFlag, "image_no", 1, "bg_image_no", 1,
+		object RaidEvent() => !Player.RaidEventOn ? null : Obj("raid_flag", true, "event_start_flag", 1, "effect_type", 0, "view_flag", Player.RaidViewFlag, "image_no", 1, "bg_image_no", 1,
 			"room_max", RoomMax, "event_start_time", 0, "event_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds),
 			"event_end_at", new DateTimeOffset(RaidEventEnd).ToUnixTimeSeconds(), "raid_quest_data", RaidQuests());
 

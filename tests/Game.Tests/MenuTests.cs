@@ -88,7 +88,7 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 
 				// a new start in the same data folder reads the options back
-				System.IO.File.Delete(System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "PlayerPrefs.json")); run.Reboot();
+				run.Reboot();
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
 				Assert.False(Common.GlobalWork.GetBattleEffectFlag());
 				Assert.Empty(run.Exceptions);

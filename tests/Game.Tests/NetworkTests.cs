@@ -1,4 +1,6 @@
+using System;
 using GameServer;
+using LitJson;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -31,6 +33,38 @@ namespace Game.Tests
 				run.ClickDialogButton(0);
 				run.Until(() => run.Alive<screenTitle>() && !run.Alive<screenMyPage>(), 900, "the return to the title");
 				Assert.False(run.Alive<screenHome>());
+			}
+		}
+
+		[Fact]
+		public void AFailedRequestOnTheTitleIsRetriedFromItsDialog()
+		{
+			Func<JsonData, object> createPlayer = null;
+			int calls = 0;
+			using (GameRun run = new GameRun(server => createPlayer = server.Api.On("Logins/createPlayer",
+				req => ++calls == 1 ? ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_CONNECT_SERVER) : createPlayer(req)))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("NET_ERROR_CONNECT_SERVER_00"); }, 3000, "the retry dialog");
+				Assert.Equal(1, calls);
+				run.ClickDialogButton(0);
+				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the retry");
+				Assert.Equal(2, calls);
+			}
+		}
+
+		[Fact]
+		public void AReplyWhoseSignatureDoesNotMatchIsRefused()
+		{
+			try {
+				using (GameRun run = new GameRun(server => server.Api.On("Homes/getHomeData", req => {
+					GameProtocol.SignatureKey = "not the game's key";
+					return ApiReply.Ok("{}");
+				}))) {
+					StartTests.ToHome(run);
+					run.Until(() => PlayerHost.Dump().Contains("NET_ERROR_SIGNATURE_00"), 900, "the signature error dialog");
+				}
+			} finally {
+				GameProtocol.SignatureKey = null;
 			}
 		}
 	}

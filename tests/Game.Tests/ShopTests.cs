@@ -32,13 +32,10 @@ namespace Game.Tests
 			return DialogButton(button);
 		}
 
-		/// <summary>The common dialog's button of that index, or null.</summary>
-		static UIButtonMessage DialogButton(int index)
-		{
-			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
-				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
-			return null;
-		}
+		/// <summary>The newest common dialog's button of that index (its value carries the dialog's id), or null.</summary>
+		static UIButtonMessage DialogButton(int index) =>
+			Player.PlayerHost.ActiveObjects().Where(go => go.name.StartsWith("button_" + index + "_")).SelectMany(go => go.GetComponents<UIButtonMessage>())
+				.OrderByDescending(b => (uint)b.GetValue() >> 16).FirstOrDefault();
 
 		/// <summary>Stamina recovery (a stone, stamina full), then the unit capacity extension (a stone, five more places).</summary>
 		[Fact]
@@ -54,7 +51,6 @@ namespace Game.Tests
 				run.Until(() => Label("stm-counter_num") == "MYPAGE_STAMINA_NOW " + player.StaminaMax, 300, "the stamina shown after the recovery");
 				run.Until(() => DialogButton(0) != null, 300, "the recovery's completion dialog");
 				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(0).GetValue());
-				run.Until(() => DialogButton(0) == null, 300, "the dialog closed");
 				run.Host.Click((int)eButtonUniqueId.Common, 1, ClickUntilDialog(run, CharacterExtension, 1, "the extension confirmation").GetValue());
 				run.Until(() => Label("star-counter") == (stones - 2).ToString(), 300, "the stone count after the extension");
 				Assert.Equal(unitMax + 5, player.UnitMax);

@@ -32,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void TitleLogsInAndReachesHome()
 		{
-			using (GameRun run = new GameRun()) {
+			using (GameRun run = new GameRun(server => { server.Api.Player.Nickname = "Hanako"; server.Api.Player.Money = 12345; })) {
 				ToHome(run);
 				Assert.True(run.Called("logins/getTemporary"));
 				Assert.True(run.Called("Logins/createPlayer"));
@@ -41,6 +41,10 @@ namespace Game.Tests
 				Assert.True(run.Alive<screenMyPage>());
 				run.Host.Frames(300);
 				Assert.Empty(run.Exceptions);
+				// my page shows the player from getSyncMypageData
+				string shown = Player.PlayerHost.Dump();
+				Assert.Contains("Hanako", shown);
+				Assert.Contains("12345", shown);
 			}
 		}
 	}

@@ -1,120 +1,131 @@
 using System.Collections;
 using System.Linq;
 using System.Reflection;
+using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Units: home → the unit screen (footer) → summary, party edit, sale, a unit's info.</summary>
+	/// <summary>Units: home → the unit screen (footer) → summary and a unit's info (favourite), sale, party edit.</summary>
 	public class UnitTests
 	{
+		// objectUnitTop / objectUnitSale / objectUnitPartyEdit local ids
+		const int Summary = 1, PartyEdit = 2, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23;
+		const int Member0 = 1, UnitNext = 13, Remove = 14, Decide = 16;
+		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
+
 		/// <summary>A live object of that type in any screen, or null.</summary>
 		internal static T Obj<T>() where T : BaseObject
 		{
-			var bf = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+			var bf = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 			foreach (object sp in (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", bf).GetValue(null)) {
-				object s = sp.GetType().GetField("pScreen_", BindingFlags.Public | bf).GetValue(sp);
-				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(s);
-				if (objs != null) foreach (object op in objs) if (op.GetType().GetField("pObj_", BindingFlags.Public | bf).GetValue(op) is T t) return t;
+				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(sp.GetType().GetField("pScreen_", bf).GetValue(sp));
+				if (objs != null) foreach (object op in objs) if (op.GetType().GetField("pObj_", bf).GetValue(op) is T t) return t;
 			}
 			return null;
 		}
 
-		/// <summary>A private field of a game object (its step), read as the device can't.</summary>
+		/// <summary>A private field of a screen or object (its step), which the device can't see.</summary>
 		internal static object Get(object o, string name)
 		{
-			for (System.Type t = o.GetType(); t != null; t = t.BaseType) {
+			for (System.Type t = o?.GetType(); t != null; t = t.BaseType) {
 				FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
 				if (f != null) return f.GetValue(o);
 			}
 			return null;
 		}
 
-		static string Links() => string.Join(",", ((System.Collections.Generic.List<INetBase>)Get(NetworkManager.Instance, "m_inet_link") ?? new System.Collections.Generic.List<INetBase>()).Select(l => l.GetType().Name + ":" + l.isRequested()));
-		static void Save(GameRun run, string name) =>
-			System.IO.File.WriteAllText("/tmp/jobD/" + name, Links() + "\n" + "\n----\n" + PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log) + "\n----\n" + string.Join("\n", run.Server.Requests));
+		internal static bool Step<T>(string field, string value) where T : BaseObject => Get(Obj<T>(), field)?.ToString() == value;
 
-		/// <summary>Taps the active object whose path ends so (a unit icon's plate, a dialog button).</summary>
-		static void TapPath(GameRun run, string pathEnd)
+		/// <summary>The unit plates shown in that scroll view, in list order.</summary>
+		static GameObject[] Icons(string scrollView) => PlayerHost.ActiveObjects()
+			.Where(o => o.name == "UI_unit_plate_01_bg" && PlayerHost.PathOf(o).Contains("/" + scrollView + "/")).ToArray();
+
+		static string UpperText(GameObject plate) => plate.transform.parent.Find("UI_unit_text/unit_text").GetComponent<UILabel>().text;
+
+		static string Label(string pathEnd) => PlayerHost.ActiveObjects().Where(o => PlayerHost.PathOf(o).EndsWith(pathEnd))
+			.Select(o => o.GetComponent<UILabel>()?.text).FirstOrDefault();
+
+		internal static void Tap(GameRun run, GameObject go)
 		{
-			GameObject go = PlayerHost.ActiveObjects().FirstOrDefault(o => PlayerHost.PathOf(o).EndsWith(pathEnd));
-			Assert.True(go != null, "no " + pathEnd);
-			UICamera.Click(go);
+			Assert.True(UICamera.Click(go));
 			run.Host.Frames(1);
 		}
 
-		/// <summary>Taps the n-th unit icon shown in that scroll view.</summary>
-		internal static void TapIcon(GameRun run, string scrollView, int n)
+		/// <summary>Waits for the open common dialog's button and clicks it (its value carries the dialog's id).</summary>
+		internal static void TapDialog(GameRun run, int index, string what)
 		{
-			GameObject go = PlayerHost.ActiveObjects().Where(o => o.name == "UI_unit_plate_01_bg" && PlayerHost.PathOf(o).Contains("/" + scrollView + "/")).ElementAtOrDefault(n);
-			Assert.True(go != null, "no icon " + n + " in " + scrollView);
-			UICamera.Click(go);
-			run.Host.Frames(1);
-		}
-
-		static void TapDialog(GameRun run, int index)
-		{
-			GameObject go = PlayerHost.ActiveObjects().FirstOrDefault(o => o.name.StartsWith("button_" + index + "_") && o.GetComponents<UIButtonMessage>().Length > 0);
-			Assert.True(go != null, "no dialog button " + index);
-			run.Host.Click((int)eButtonUniqueId.Common, 1, go.GetComponent<UIButtonMessage>().GetValue());
+			UIButtonMessage button = null;
+			run.Until(() => (button = PlayerHost.ActiveObjects().Where(o => o.name.StartsWith("button_" + index + "_"))
+				.Select(o => o.GetComponents<UIButtonMessage>().FirstOrDefault()).FirstOrDefault(b => b != null)) != null, 300, what);
+			run.Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
 		}
 
 		static void ToUnitTop(GameRun run)
 		{
-			run.Until(() => Obj<objectUnitTop>() != null && Get(Obj<objectUnitTop>(), "m_Phase").ToString() == "RunWait", 600, "the unit top");
+			run.Until(() => {
+				if (!run.Alive<screenUnit>()) run.Host.Click((int)eButtonUniqueId.MyPage, 2);
+				return Step<objectUnitTop>("m_Phase", "RunWait");
+			}, 900, "the unit top");
 		}
 
-		[Fact]
-		public void Explore()
+		static void UnitMenu(GameRun run, int localId, System.Func<bool> ready, string what)
 		{
-			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); })) {
+			ToUnitTop(run);
+			run.Host.Click((int)eButtonUniqueId.Unit, localId);
+			run.Until(ready, 600, what);
+		}
+
+		static GameRun TwoSpareUnits() => new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); });
+
+		[Fact]
+		public void FavouriteSaleAndPartyEditReachTheServer()
+		{
+			using (GameRun run = TwoSpareUnits()) {
+				ServerPlayer player = run.Server.Api.Player;
 				StartTests.ToHome(run);
-				run.Until(() => {
-					if (!run.Alive<screenUnit>()) run.Host.Click((int)eButtonUniqueId.MyPage, 2);
-					return run.Alive<screenUnit>();
-				}, 600, "the unit screen");
-				ToUnitTop(run);
-				run.Host.Click((int)eButtonUniqueId.Unit, 1);
-				run.Host.Frames(100);
-				TapIcon(run, "chara_ichiran_scroll_view", 4);
-				run.Until(() => run.Alive<screenInfoCharacter>(), 300, "the unit's info");
-				run.Host.Frames(100);
-				Save(run, "dump1.txt");
-				run.Host.Click((int)eButtonUniqueId.Common, 2);
-				run.Host.Frames(30);
-				TapDialog(run, 0);
-				run.Host.Frames(30);
-				run.Host.Click((int)eButtonUniqueId.Common, 1);
-				run.Until(() => !run.Alive<screenInfoCharacter>(), 1000, "the info's close");
-				run.Host.Frames(30);
-				run.Host.Click((int)eButtonUniqueId.Unit, 8);
-				ToUnitTop(run);
-				run.Host.Click((int)eButtonUniqueId.Unit, 6);
-				run.Host.Frames(100);
-				Save(run, "dump2.txt");
-				TapIcon(run, "chara_sale_scroll_view", 0);
-				run.Host.Frames(10);
-				run.Host.Click((int)eButtonUniqueId.Unit, 0x23);
-				run.Host.Frames(30);
-				Save(run, "dump3.txt");
-				TapDialog(run, 1);
-				run.Until(() => run.Called("Units/sale"), 300, "the sale");
-				run.Host.Frames(30);
-				TapDialog(run, 0);
-				run.Host.Frames(30);
-				run.Host.Click((int)eButtonUniqueId.Unit, 0x1b);
-				ToUnitTop(run);
-				run.Host.Click((int)eButtonUniqueId.Unit, 2);
-				run.Host.Frames(100);
-				run.Host.Click((int)eButtonUniqueId.Unit, 4);
-				run.Host.Click((int)eButtonUniqueId.Unit, 13);
-				Save(run, "dump4.txt");
-				run.Host.Click((int)eButtonUniqueId.Unit, 16);
-				run.Until(() => run.Called("Units/setPartyForm"), 300, "the party save");
-				ToUnitTop(run);
-				Save(run, "dump5.txt");
+
+				// Summary: all five units; a spare one (not in the party) is made a favourite in its info screen.
+				UnitMenu(run, Summary, () => Step<objectUnitSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 5, "the unit summary");
+				Assert.Equal("5", Label("chara_ichiran/ichiran_window_02_text"));
+				Tap(run, Icons("chara_ichiran_scroll_view").First(p => UpperText(p) != "PARTY_MEMBER"));
+				run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the unit's info");
+				long favourite = ((INetReqMypages_getAsyncMypageData.SUnit)Get(run.Screen<screenInfoCharacter>(), "unit_")).unit_seq_id;
+				run.Host.Click((int)eButtonUniqueId.Common, LockOn);
+				TapDialog(run, 0, "the favourite dialog");
+				run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the info again");
+				run.Host.Click((int)eButtonUniqueId.Common, InfoClose);
+				run.Until(() => !run.Alive<screenInfoCharacter>(), 600, "the info's close");
+				Assert.Equal(1, player.Units.Single(u => u.unit_seq_id == favourite).is_favorite);
+				run.Until(() => Step<objectUnitSummary>("m_Phase", "RunWait"), 300, "the summary again");
+				run.Host.Click((int)eButtonUniqueId.Unit, SummaryBack);
+
+				// Sale: party members and the favourite are left out, so only the other spare unit is offered.
+				UnitMenu(run, SaleMenu, () => Step<objectUnitSale>("step_", "Select"), "the sale list");
+				GameObject[] offered = Icons("chara_sale_scroll_view");
+				Assert.Single(offered);
+				Tap(run, offered[0]);
+				run.Host.Click((int)eButtonUniqueId.Unit, SaleRun);
+				ServerPlayer.Unit sold = player.Units.Single(u => u.unit_seq_id != favourite && u.unit_id > 3);
+				TapDialog(run, 1, "the sale confirmation");
+				TapDialog(run, 0, "the sale completion");
+				Assert.DoesNotContain(sold, player.Units);
+				Assert.Equal(10000 + sold.sell_price, player.Money);
+				Assert.Equal(player.Money.ToString(), Label("chara_sale/shoji_window_count_text"));
+				run.Until(() => Step<objectUnitSale>("step_", "Select"), 300, "the sale list again");
+				Assert.Empty(Icons("chara_sale_scroll_view"));
+				run.Host.Click((int)eButtonUniqueId.Unit, SaleBack);
+
+				// Party edit: the empty place 4 takes the unit not yet in the first deck, and the deck is saved.
+				UnitMenu(run, PartyEdit, () => Step<objectUnitPartyEdit>("m_Phase", "RunWait"), "the party edit");
+				run.Host.Click((int)eButtonUniqueId.Unit, Member0 + 3);
+				run.Host.Click((int)eButtonUniqueId.Unit, UnitNext);
+				Assert.Equal("> Unit " + player.Units.Single(u => u.unit_seq_id == favourite).unit_id, Label("party_edit_member_3"));
+				run.Host.Click((int)eButtonUniqueId.Unit, Decide);
+				run.Until(() => Step<objectUnitTop>("m_Phase", "RunWait"), 600, "the unit top after saving");
+				Assert.Contains(player.Decks[0].partyList, p => p.location == 3 && p.unit_seq_id == favourite);
 				Assert.Empty(run.Exceptions);
 			}
 		}
