@@ -192,10 +192,10 @@ public class objectRaidMenuBossSearch : Base2DObject
 	{
 		base.initialize();
 
-		mRaidEvent = (INetReqHomes_getHomeData.SRaidEvent)sendMessageScreen((int)screenMyPage.eReceiveMessage.GetRaidEvent);
-		mRaidMenuTimer = (RaidMenuTimer)sendMessageScreen((int)screenMyPage.eReceiveMessage.GetRaidMenuTimer);
-		List<INetReqMypages_getAsyncMypageData.CQuestBonusRate> bonusRate					= sendMessageScreen((int)screenMyPage.eReceiveMessage.GetQuestBonusRateList) as List<INetReqMypages_getAsyncMypageData.CQuestBonusRate>;                            
-		List<INetReqMypages_getAsyncMypageData.SStoryBonus> story_bonus 					= sendMessageScreen((int)screenMyPage.eReceiveMessage.GetRaidBonusList) as List<INetReqMypages_getAsyncMypageData.SStoryBonus>;  	
+		mRaidEvent = (INetReqHomes_getHomeData.SRaidEvent)sendMessageScreen(screenMyPage.eReceiveMessage.GetRaidEvent);
+		mRaidMenuTimer = (RaidMenuTimer)sendMessageScreen(screenMyPage.eReceiveMessage.GetRaidMenuTimer);
+		List<INetReqMypages_getAsyncMypageData.CQuestBonusRate> bonusRate					= sendMessageScreen(screenMyPage.eReceiveMessage.GetQuestBonusRateList) as List<INetReqMypages_getAsyncMypageData.CQuestBonusRate>;                            
+		List<INetReqMypages_getAsyncMypageData.SStoryBonus> story_bonus 					= sendMessageScreen(screenMyPage.eReceiveMessage.GetRaidBonusList) as List<INetReqMypages_getAsyncMypageData.SStoryBonus>;  	
 		
 		//-----------------------------------------------------------------
 		// 各オブジェクトのセットアップ.
@@ -217,7 +217,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 		mAnimBanner.Play(mAnimName[(int)eAnimName.BannerIn]);
 		mAnimBanner.Stop();
 		Utility.setAnimZeroFrame(mAnimBanner, null);	// 位置調整用.
-		sendMessageScreen((int)screenMyPage.eReceiveMessage.HelpMessage, new object[]{SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO,631)});
+		sendMessageScreen(screenMyPage.eReceiveMessage.HelpMessage, new object[]{SystemManager.getMessageManager().getMessage(EResourceMessage.START_AUTO,631)});
 		// Banners are added to this controller one by one in createObjectBanner, so it has to
 		// exist before that call.
 		mActiveControll = Utility.getOrAddComponent<UIActiveControll>(getManageGameObject((int)EUiObject.VisibleArea));
@@ -260,7 +260,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 			case eStep.NetInit:
 
 				// ショートカット無効.
-				sendMessageScreen((int)screenMyPage.eReceiveMessage.SetShortcutDisable);
+				sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable);
 	
 				// インジケータ表示
 				GameManager.getScreenResident().getIndicator().setDisp(true);
@@ -292,13 +292,13 @@ public class objectRaidMenuBossSearch : Base2DObject
 					mRoomList.Add(pNewInfo);
 				}
 
-				sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetRaidRoomList, new object[]{mRoomList});
+				sendMessageScreen(screenRaidMenu.eReceiveMessage.SetRaidRoomList, new object[]{mRoomList});
 
 				// 常設部屋情報　固定バナー表示用データ
 				if (mRoomListNet._data.update_data != null)
 				{
-					sendMessageScreen((int)screenMyPage.eReceiveMessage.SetRaidQuestData, new object[]{mRoomListNet._data.update_data.raid_quest_data});
-					sendMessageScreen((int)screenMyPage.eReceiveMessage.SetRaidDefeatNum, new object[]{mRoomListNet._data.update_data.defeat_num});
+					sendMessageScreen(screenMyPage.eReceiveMessage.SetRaidQuestData, new object[]{mRoomListNet._data.update_data.raid_quest_data});
+					sendMessageScreen(screenMyPage.eReceiveMessage.SetRaidDefeatNum, new object[]{mRoomListNet._data.update_data.defeat_num});
 				}
 
 				// No quests in the cached event data means the event data must be fetched. That
@@ -333,7 +333,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 					break;
 				}
 
-				sendMessageScreen((int)screenMyPage.eReceiveMessage.SetRaidEvent, new object[]{mRaidEventNet._data.raid_event_data});
+				sendMessageScreen(screenMyPage.eReceiveMessage.SetRaidEvent, new object[]{mRaidEventNet._data.raid_event_data});
 				// The timer and the banner list both read mRaidEvent, so it is replaced before
 				// they are rebuilt.
 				mRaidEvent = mRaidEventNet._data.raid_event_data;
@@ -383,7 +383,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 
 			case eStep.InInit:
 				// ショートカット有効.
-				sendMessageScreen((int)screenMyPage.eReceiveMessage.SetShortcutEnable);
+				sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutEnable);
 	
 				// インジケータ非表示
 				GameManager.getScreenResident().getIndicator().setDisp(false);
@@ -419,7 +419,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 					// 討伐リストボタンが押された.
 					case eSelectButton.BattleList:
 						// ボス一覧に設定.
-						sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{false});
+						sendMessageScreen(screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{false});
 
 						mStep  = eStep.OutInit;
 						break;
@@ -443,11 +443,11 @@ public class objectRaidMenuBossSearch : Base2DObject
 						else
 						{
 							// 参加ボス一覧に設定.
-							sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{true});
+							sendMessageScreen(screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{true});
 							// The banner is chosen in sendButtonMessage by matching id. If no id
 							// matched, mSelectBannerInfo is null.
 							RaidRoomInfo info = new RaidRoomInfo(mSelectBannerInfo.raidQuest.room_data);
-							sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetRaidRoomInfo, new object[]{info});
+							sendMessageScreen(screenRaidMenu.eReceiveMessage.SetRaidRoomInfo, new object[]{info});
 
 							setEnableBunnerInfoButton(false);
 							setEnableListButton(false);
@@ -498,18 +498,18 @@ public class objectRaidMenuBossSearch : Base2DObject
 					if(mBackFlag)
 					{
 						// 各オブジェクトを破棄.
-						sendMessageScreen((int)screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.Top});
+						sendMessageScreen(screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.Top});
 					}
 					else
 					{
 						if(mSelectButton == eSelectButton.BattleList)
 						{
-							sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetDirectBossList, new object[]{false});
-							sendMessageScreen((int)screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.BossList});
+							sendMessageScreen(screenRaidMenu.eReceiveMessage.SetDirectBossList, new object[]{false});
+							sendMessageScreen(screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.BossList});
 						}
 						else
 						{
-							sendMessageScreen((int)screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.BattleInfo});
+							sendMessageScreen(screenRaidMenu.eReceiveMessage.ChangeCategory, new object[]{screenRaidMenu.eCategory.BattleInfo});
 						}
 					}
 
@@ -577,32 +577,32 @@ public class objectRaidMenuBossSearch : Base2DObject
 
 					case objectWarningDialog.eResult.GoHome:
 						// マイページ　TOPへ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Home});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Home});
 						break;
 
 					case objectWarningDialog.eResult.GoShop:
 						//リソースショップへ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Shop});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Shop});
 						break;
 
 					case objectWarningDialog.eResult.GoUnit:
 						//キャラ強化へ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Unit});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Unit});
 						break;
 
 					case objectWarningDialog.eResult.GoItem:
 						//アイテム強化へ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Pub, 3});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Pub, 3});
 						break;
 
 					case objectWarningDialog.eResult.GoEquip:
 						//装備進化へ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Pub, 4});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Pub, 4});
 						break;
 
 					case objectWarningDialog.eResult.GoPartyEdit:
 						//パーティー編集へ
-						sendMessageScreen((int)screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Unit, 2});
+						sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, new object[]{screenMyPage.eCategory.Unit, 2});
 						break;
 					}
 				}
@@ -636,9 +636,9 @@ public class objectRaidMenuBossSearch : Base2DObject
 					if (mDialog.result == 1)
 					{
 						// 参加ボス一覧に設定.
-						sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{true});
+						sendMessageScreen(screenRaidMenu.eReceiveMessage.SetNewRaidQuestFlag, new object[]{true});
 						RaidRoomInfo info = new RaidRoomInfo(mSelectBannerInfo.raidQuest.room_data);
-						sendMessageScreen((int)screenRaidMenu.eReceiveMessage.SetRaidRoomInfo, new object[]{info});
+						sendMessageScreen(screenRaidMenu.eReceiveMessage.SetRaidRoomInfo, new object[]{info});
 						mStep = eStep.OutInit;
 					}
 					else
@@ -787,12 +787,12 @@ public class objectRaidMenuBossSearch : Base2DObject
 		int index = 0;
 		if(flag)
 		{
-			sendMessageScreen((int)screenMyPage.eReceiveMessage.RestoreShortcut, new object[]{index});
+			sendMessageScreen(screenMyPage.eReceiveMessage.RestoreShortcut, new object[]{index});
 		}
 		else
 		{
-			sendMessageScreen((int)screenMyPage.eReceiveMessage.BackupShortcut, new object[]{index});
-			sendMessageScreen((int)screenMyPage.eReceiveMessage.SetShortcutDisable, new object[]{index});
+			sendMessageScreen(screenMyPage.eReceiveMessage.BackupShortcut, new object[]{index});
+			sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutDisable, new object[]{index});
 		}
 	}
 
@@ -979,7 +979,7 @@ public class objectRaidMenuBossSearch : Base2DObject
 
 	private void updataButtonInfo()
 	{
-		INetReqMypages_getSyncMypageData.SPlayerData playerData = (INetReqMypages_getSyncMypageData.SPlayerData)sendMessageScreen((int)screenMyPage.eReceiveMessage.GetPlayerData);
+		INetReqMypages_getSyncMypageData.SPlayerData playerData = (INetReqMypages_getSyncMypageData.SPlayerData)sendMessageScreen(screenMyPage.eReceiveMessage.GetPlayerData);
 		foreach(BannerInfo bannerInfo in mBannerInfoList)
 		{
 			// スタミナバナー

@@ -1916,6 +1916,7 @@ public class screenMyPage : BaseScreen
 	public override void release()
 	{
 		releaseCategory();
+		if(iScreenId != 0) SystemManager.requestDelScreen(iScreenId);	// 準備前(カテゴリ未確定)の子画面も閉じる
 
 		int i = 0;
 		for(i = 0; i < openScreenIdList_.Length; i++){

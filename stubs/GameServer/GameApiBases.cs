@@ -23,6 +23,8 @@ namespace GameServer
 	public sealed partial class GameApi
 	{
 		const int TableSec = 600;
+		/// <summary>table_items is a list of places: 5 tables of 10 (PubGimmickManager), null where nothing lies.</summary>
+		const int TableSlots = 50;
 		static readonly int[] PubExpList = { 0, 100, 200, 400, 800, 1600 };	// index = level; level 6 is the top
 
 		// Items: materials 1-4 (left on the tables), consumables 11-13 (made by the chemist). Equipment 1-6: odd main, even sub.
@@ -88,7 +90,7 @@ namespace GameServer
 			FillTable();
 			ServerPlayer p = Player;
 			bool full = p.Table.Count >= TableMax;
-			return Obj("pigBase", Obj("pigBase", Craftman(0), "table_items", p.Table, "table_item_max", TableMax,
+			return Obj("pigBase", Obj("pigBase", Craftman(0), "table_items", Enumerable.Range(0, TableSlots).Select(i => i < p.Table.Count ? p.Table[i] : null).ToList(), "table_item_max", TableMax,
 					"next_generate_time", full ? 0 : Math.Max(1, TableSec - (int)(DateTime.UtcNow - p.TableAt).TotalSeconds), "table_is_full", full,
 					"guest_min", 1, "guest_max", 1 + p.PubLv[0], "weiter_unit_seq_id", p.Waiter, "base_drop_money", 50 * p.PubLv[0]),
 				"smithy", Obj("smithy", Craftman(1), "equipList", EquipRecipes.Where(r => r.Lv <= p.PubLv[1]).Select(r => (object)Obj("equip_id", r.Id,

@@ -23,6 +23,11 @@ namespace GameServer
 		object ArenaRef() => Obj("battle_point", Player.ArenaPoint, "win", Rec("arena_win"), "lose", Rec("arena_lose"),
 			"battle_num", Rec("arena_win") + Rec("arena_lose") + Rec("arena_draw"), "ticket_num", Player.ArenaTicket);
 
+		/// <summary>The arena ranking event (SArenaEvent): none is running, which the game reads from arena_flag.</summary>
+		static object ArenaEvent() => Obj("arena_flag", false, "arena_result_flag", false, "event_start_flag", 0, "effect_type", 0, "image_no", 0, "bg_image_no", 0,
+			"battle_rate", 1.0, "limited_bonus_rate", 1.0, "event_start_time", 0, "event_end_time", 0, "event_end_at", 0, "limited_bonus_start_time", 0,
+			"limited_bonus_end_time", 0, "battle_interval", 0);
+
 		/// <summary>Another player's arena team: its leader and two more units of the catalogue at the same level.</summary>
 		(List<ServerPlayer.Unit> units, ServerPlayer.Deck deck) OtherTeam(ServerPlayer.Other o)
 		{
@@ -39,7 +44,7 @@ namespace GameServer
 
 		void AddKenkas()
 		{
-			On("Kenkas/getOpponentData", req => Obj("opponentList", Player.Others.Take(3).Select(o => (object)Obj("player_id", o.player_id, "nickname", o.nickname,
+			On("Kenkas/getOpponentData", req => Obj("opponentList", Player.Others.Take(4).Select(o => (object)Obj("player_id", o.player_id, "nickname", o.nickname,
 				"lv", o.lv, "win_cnt", (uint)o.lv, "rank", (uint)(1 + Player.Others.Count(x => OtherPoint(x) > OtherPoint(o)) + (Player.ArenaPoint > OtherPoint(o) ? 1 : 0)),
 				"point", OtherPoint(o), "entry_cnt", (uint)(2 * o.lv), "pt_bonus", 0u, "leader_unit_data", o.Leader, "equip", null, "equip_2", null, "title_data", NoTitle())).ToList()));
 			On("Kenkas/getBattleData", req =>
@@ -76,7 +81,7 @@ namespace GameServer
 						"p_alive", pAlive, "p_hp", pHp, "p_turn", pTurn, "p_ds", 0u, "p_potential", 0u, "p_now", (uint)Player.ArenaPoint, "p_battle", 1.0,
 						"p_limited", 1.0, "rank", ArenaRank()),
 					"rewards", rewards, "friend", o != null && !Player.Friends.Contains(o.player_id) ? OtherRef(o) : null,
-					"arena_event_data", null, "raid_event_data", RaidEvent()));
+					"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()));
 			});
 			On("Kenkas/setArenaNoticeFlag", req => { Player.NoticesSeen.Add("arena"); return Obj(); });
 		}

@@ -29,13 +29,16 @@ namespace GameServer
 
 		/// <summary>User titles: 1 from the start, 2 for clearing the first main story, 3 for a first arena win.</summary>
 		bool HasTitle(ulong id) => id == 1 || id == 2 && StoryCleared(0, 1) || id == 3 && Player.Records.GetValueOrDefault("arena_win") > 0;
-		object TitleInfo() => Obj("title_id", Player.TitleId, "title_name", "", "title_rank", 0);
+		/// <summary>Title names and ranks, as the game's title table (degree_title_message) has them; 0 is none.</summary>
+		static readonly string[] TitleNames = { "", "Newcomer", "Storyteller", "Brawler" };
+		static readonly int[] TitleRanks = { 0, 1, 2, 2 };
+		object TitleInfo() => Obj("title_id", Player.TitleId, "title_name", TitleNames[Player.TitleId], "title_rank", TitleRanks[Player.TitleId]);
 		List<object> TitleList() => new ulong[] { 1, 2, 3 }.Select(id => (object)Obj("title_id", id, "state", HasTitle(id) ? 1 : 0,
 			"new_flag", HasTitle(id) && !Player.TitlesSeen.Contains(id), "valid_time", 0, "valid_date", "")).ToList();
 
 		/// <summary>Home notices (STitleNotice) for titles won and not yet noticed (Missions/setTitleNoticeFlag).</summary>
 		List<object> TitleNotices() => new ulong[] { 2, 3 }.Where(id => HasTitle(id) && !Player.TitlesSeen.Contains(id))
-			.Select(id => (object)Obj("title_id", id, "title_name", "")).ToList();
+			.Select(id => (object)Obj("title_id", id, "title_name", TitleNames[id])).ToList();
 
 		ServerPlayer.Unit Leader()
 		{

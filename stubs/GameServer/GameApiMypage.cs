@@ -93,7 +93,7 @@ namespace GameServer
 				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
 				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
 				"arenaRefData", ArenaRef(), "arenaScoreData", Obj("win", Rec("arena_win"), "lose", Rec("arena_lose")), "raidRefData", RaidRef(),
-				"arena_event_data", null, "raid_event_data", RaidEvent(), "limitedTimeLoginList", Empty));
+				"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent(), "limitedTimeLoginList", Empty));
 
 			On("mypages/getAsyncMypageData", req => Obj(
 				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveEnable", true,
@@ -102,13 +102,13 @@ namespace GameServer
 				"questProgress", QuestProgress(), "eventQuestProgress", EventQuestProgress(), "questKeyList", QuestKeys(), "questBonusRateList", Empty,
 				"raid_bonus_data", null, "eventScriptFlags", Player.EventFlags, "supporterList", Supporters(), "friendList", FriendList(),
 				"friendApplyList", Waiting(Player.Applied), "friendReceiveList", Waiting(Player.Received), "gacha_info", GachaInfo(), "shop_item_list", ShopItems(),
-				"arenaNextReward", null, "combinationList", Empty, "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
+				"arenaNextReward", Obj("uid", 0, "attribute", 0, "image_no", 0, "rarity", 0, "need_point", 0), "combinationList", Empty, "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
 
 			On("Homes/getHomeData", req => Obj(
-				"present_num", Player.Presents.Count, "bg_image_no", 0, "effect_type", 0, "mission_flag", false,
+				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,
 				"mission_list", Empty, "title_list", TitleNotices(), "arena_event_rank", null, "raid_rank", null, "habitBonus", HabitBonus(), "limitedBonus", null,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
-				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", null, "raid_event_data", RaidEvent()));
+				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()));
 
 			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", null));
 			On("mypages/endLoginBonus", req =>

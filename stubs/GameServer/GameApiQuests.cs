@@ -24,8 +24,9 @@ namespace GameServer
 
 		public sealed class QuestDef { public ulong Id, StoryId; public int Type, Story, No, Cost, Exp; public uint Key; }
 
-		/// <summary>Quest id: story type (bits 48-55), story number (bits 24-47), quest number (low 24 bits), as GlobalWork reads it.</summary>
-		public static ulong QuestId(int type, int story, int quest) => ((ulong)type << 48) | ((ulong)story << 24) | (uint)quest;
+		/// <summary>Quest id: the unique-id type Story (10, bits 56-63), story type (bits 48-55), story number (bits 24-47),
+		/// quest number (low 24 bits), as GlobalWork reads it and the quest and story masters are keyed.</summary>
+		public static ulong QuestId(int type, int story, int quest) => (10UL << 56) | ((ulong)type << 48) | ((ulong)story << 24) | (uint)quest;
 
 		public static readonly List<QuestDef> QuestList = MakeQuests();
 

@@ -35,7 +35,8 @@ namespace GameServer
 		{
 			m_stamina = StaminaMax; m_ticket = ArenaTicketMax;
 			foreach (ulong id in new ulong[] { 1, 2, 3 }) Units.Add(NewUnit(id));
-			for (int d = 0; d < 3; d++)
+			// ten decks: the arena's party choice always shows ten (objectArenaMenuConfirm.NUM_PARTY)
+			for (int d = 0; d < 10; d++)
 			{
 				var deck = new Deck { deck_no = d, leader_location = 0, partyList = new List<Party>() };
 				// Only filled places are listed; an empty equipment place is -1 (objectUnitEquipmentSelect.NO_EQUIP).

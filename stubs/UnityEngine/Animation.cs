@@ -100,7 +100,9 @@ namespace UnityEngine
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
 
-		public AnimationClip clip { get; set; }
+		AnimationClip m_clip;
+		/// <summary>The default clip; on a placeholder one is made up like the named states (the scene's is unknown).</summary>
+		public AnimationClip clip { get => m_clip ??= m_gameObject != null && m_gameObject.isPlaceholder ? State(m_gameObject.name)?.clip : null; set => m_clip = value; }
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		AnimationState m_playing;

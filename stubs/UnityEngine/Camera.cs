@@ -87,10 +87,12 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 	}
 
-	/// <summary>There is no physics: rays hit nothing.</summary>
+	/// <summary>There is no physics (scenes carry no geometry): a ray hits only the collider that the device reports under the
+	/// finger while it touches (deviceHit, as the device stands in for a button), else nothing.</summary>
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = default; return false; }
+		public static Collider deviceHit;
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit { collider = deviceHit }; return deviceHit != null; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) => Raycast(ray, out hitInfo);
 	}
 }

@@ -22,6 +22,9 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public string tag { get; set; } = "Untagged";
 
+		/// <summary>Names of objects that a plug-in makes while it runs (never scene data): Find makes none of them up.</summary>
+		internal static readonly System.Collections.Generic.HashSet<string> s_runtimeNames = new System.Collections.Generic.HashSet<string> { "WebView" };
+
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 
@@ -224,7 +227,7 @@ namespace UnityEngine
 				var r = FindFrom(root, parts, rootOnly, ref seen);
 				if (r != null) return r;
 			}
-			if (seen || !PlayerLoop.placeholderFind) return null;
+			if (seen || !PlayerLoop.placeholderFind || s_runtimeNames.Contains(parts[0])) return null;
 			var ph = CreatePlaceholder(parts[0], null, false);
 			return parts.Length == 1 ? ph : ph.m_transform.Find(string.Join("/", parts, 1, parts.Length - 1))?.gameObject;
 		}

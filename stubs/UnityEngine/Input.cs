@@ -49,7 +49,13 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) => s_keysDown.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => s_keysUp.Contains(key);
 
-		public static float GetAxis(string axisName) { lock (s_pending) return s_axes.TryGetValue(axisName, out var v) ? v : 0f; }
+		/// <summary>The device's axes. "Fire1" is also held while mouse button 0 or a finger is down, as with the engine's
+		/// default axes (mouse 0) and touches simulating the mouse.</summary>
+		public static float GetAxis(string axisName)
+		{
+			lock (s_pending) if (s_axes.TryGetValue(axisName, out var v)) return v;
+			return axisName == "Fire1" && (s_mouse[0] || s_touches.Exists(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)) ? 1f : 0f;
+		}
 
 		internal static void Post(DeviceEvent e) { lock (s_pending) s_pending.Add(e); }
 

@@ -1,21 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using static Game.Tests.MenuTests;
 
 namespace Game.Tests
 {
+	/// <summary>The arena: the festival button (no raid running) → an opponent → the fight → the result.</summary>
 	public class ArenaTests
 	{
+		const int Entry = 2, Board = 7, Start = 16, Next = 1;	// objectArenaMenuTop, objectArenaMenuEnemyList, objectArenaMenuConfirm, objectArenaResultBattle
+
+		/// <summary>From home to the arena's party choice against the first opponent, then Start.</summary>
+		static void ToStart(GameRun run)
+		{
+			FromHome(run, 7, () => At<objectArenaMenuTop>("Wait", "m_Step"), "the arena menu");
+			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Entry);
+			Wait(run, () => At<objectArenaMenuEnemyList>("Wait", "m_Step"), "the opponents");
+			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Board, 0);
+			Wait(run, () => At<objectArenaMenuConfirm>("Wait", "m_Step"), "the party choice");
+			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Start);
+		}
+
 		[Fact]
-		public void Explore()
+		public void FightsAnOpponentAndShowsTheResult()
 		{
 			using (GameRun run = new GameRun(server => server.Api.Player.RaidEventOn = false)) {
-				try {
-					FromHome(run, 7, () => run.Alive<screenArenaMenu>(), "the arena menu");
-					run.Host.Frames(300);
-				} finally { Save(run); }
+				GameServer.ServerPlayer player = run.Server.Api.Player;
+				ToStart(run);
+				Wait(run, () => run.Alive<GameScreen>(), "the arena fight");
+				Wait(run, () => At<objectArenaResultBattle>("Wait", "m_Step"), "the arena result");
+				Assert.True(run.Called("Kenkas/getBattleData") && run.Called("Battles/usePower") && run.Called("Kenkas/calcKenkaResult"));
+				Assert.Equal(player.ArenaTicketMax - 1, player.ArenaTicket);
+				Assert.Equal(1, new[] { "arena_win", "arena_lose", "arena_draw" }.Sum(k => player.Records.GetValueOrDefault(k)));
+				Assert.True(player.ArenaPoint > 0);
+				Assert.Contains("enemy_name_text = Player2", Player.PlayerHost.Dump());
+				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.ArenaResult, Next); return At<objectArenaMenuTop>("Wait", "m_Step"); }, "back to the arena menu");
 				Assert.Empty(run.Exceptions);
 			}
 		}
-		internal static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", QuestTests.States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Server.Requests) + "\n----\n" + string.Join("\n", run.Log));
+
+		[Fact]
+		public void WithoutATicketNoFightStarts()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.RaidEventOn = false; server.Api.Player.ArenaTicket = 0; })) {
+				ToStart(run);
+				Wait(run, () => Obj<objectFightTicketDialog>() != null, "the ticket dialog");
+				run.Host.Frames(60);
+				Assert.False(run.Called("Kenkas/getBattleData"));
+				Assert.False(run.Alive<GameScreen>());
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }

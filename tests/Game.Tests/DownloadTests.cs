@@ -11,6 +11,7 @@ namespace Game.Tests
 	public class DownloadTests
 	{
 		const string List = "AssetList_Android.txt";
+		const int ScreenTouch = 5;	// screenTitle.eButtonLocalId.ScreenTouch
 
 		static byte[] Cpk()
 		{
@@ -51,7 +52,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => { ServeOneCpk(server, cpk); server.Api.Player.TutorialFlags = new Dictionary<uint, long>(); })) {
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => {
-					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, ScreenTouch);
 					return run.Alive<screenBackgroundDownload>();
 				}, 3000, "the background download");
 				run.Until(() => !run.Alive<screenBackgroundDownload>(), 3000, "the background download's end");
@@ -69,7 +70,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => ServeOneCpk(server, cpk, false))) {
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => {
-					if (DialogButton(1) == null) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					if (DialogButton(1) == null) run.Host.Click((int)eButtonUniqueId.Title, ScreenTouch);
 					return DialogButton(1) != null;
 				}, 3000, "the download error dialog");
 				Assert.True(run.Called("GET /DownloadData/Android/v13010/data/pack.cpk"));
@@ -82,8 +83,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The common dialog's button of that index (its value carries the dialog's id), or null.</summary>
-		static UIButtonMessage DialogButton(int index)
+		/// <summary>The open common dialog's button of that index (its value carries the dialog's id), or null.</summary>
+		internal static UIButtonMessage DialogButton(int index)
 		{
 			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
 				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();

@@ -1,0 +1,95 @@
+using System.Linq;
+using GameServer;
+using Player;
+using Xunit;
+using static Game.Tests.UnitTests;
+
+namespace Game.Tests
+{
+	/// <summary>Friends: home → the friend screen (footer) → accept a received application; search a player by id and apply.</summary>
+	public class FriendTests
+	{
+		// objectFriendTop / objectFriendApply / objectFriendSearch local ids (unique id Friend); objectFriendDetail's (unique id FriendDetail)
+		const int ApplyMenu = 3, SearchMenu = 4, ApplyBack = 10, Consent = 13, SearchBack = 16, Submit = 21, Request = 1;
+
+		const string FriendBadge = "UI_03_mypage_shortcuts/nodisplay_06/label";	// the footer's count of received applications
+
+		static void ToFriendTop(GameRun run)
+		{
+			run.Until(() => {
+				if (!run.Alive<screenFriend>()) run.Host.Click((int)eButtonUniqueId.MyPage, 6);
+				return Step<objectFriendTop>("step_", "Wait");
+			}, 900, "the friend top");
+		}
+
+		/// <summary>Types the id into the search field and sends it.</summary>
+		static void Search(GameRun run, string id)
+		{
+			run.Host.Click((int)eButtonUniqueId.Friend, SearchMenu);
+			run.Until(() => Step<objectFriendSearch>("step_", "Wait"), 600, "the search");
+			((UIInput)Get(Obj<objectFriendSearch>(), "input_")).value = id;
+			run.Host.Frames(1);
+			run.Host.Click((int)eButtonUniqueId.Friend, Submit);
+		}
+
+		[Fact]
+		public void AcceptAnApplicationThenFindAPlayerAndApply()
+		{
+			using (GameRun run = new GameRun()) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				ToFriendTop(run);
+
+				// Applications: the one received from player 100003 (the only row) is accepted.
+				Assert.Equal("1", Label(FriendBadge));
+				run.Host.Click((int)eButtonUniqueId.Friend, ApplyMenu);
+				run.Until(() => Step<objectFriendApply>("step_", "Wait"), 600, "the applications");
+				run.Host.Click((int)eButtonUniqueId.Friend, Consent, 0);
+				TapDialog(run, 1, "the accept question");
+				run.Until(() => run.Called("Friends/accept") && Step<objectFriendApply>("step_", "Wait"), 600, "the accept");
+				Assert.Equal(new ulong[] { 100002, 100003 }, player.Friends);
+				Assert.Empty(player.Received);
+				Assert.Null(Label(FriendBadge));	// no application left to show on the footer
+				run.Host.Click((int)eButtonUniqueId.Friend, ApplyBack);
+				ToFriendTop(run);
+
+				// Search: player 100004 is found, its card shows, and the application is sent.
+				Search(run, "100004");
+				run.Until(() => Step<objectFriendDetail>("step_", "Wait"), 600, "the player's card");
+				Assert.Equal("Player4", Label("friend_shinsei_player_mame_text"));
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, Request);
+				run.Until(() => run.Called("Friends/sendRequest") && Step<objectFriendSearch>("step_", "Wait"), 600, "the application");
+				Assert.Equal(new ulong[] { 100004 }, player.Applied);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Searching one's own id is refused without asking the server; accepting with a full friend list is refused by the
+		/// server and the game says so, the lists staying as they were.</summary>
+		[Fact]
+		public void OwnIdAndAFullFriendListAreRefused()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.FriendMax = 1)) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				ToFriendTop(run);
+				Search(run, player.PlayerId.ToString());
+				run.Until(() => PlayerHost.Dump().Contains("FRIEND_SENDREQ_NG_MINE"), 600, "the own-id refusal");
+				TapDialog(run, 0, "the own-id dialog");
+				run.Until(() => Step<objectFriendSearch>("step_", "Wait"), 600, "the search again");
+				Assert.False(run.Called("Friends/find"));
+				run.Host.Click((int)eButtonUniqueId.Friend, SearchBack);
+				ToFriendTop(run);
+
+				run.Host.Click((int)eButtonUniqueId.Friend, ApplyMenu);
+				run.Until(() => Step<objectFriendApply>("step_", "Wait"), 600, "the applications");
+				run.Host.Click((int)eButtonUniqueId.Friend, Consent, 0);
+				TapDialog(run, 1, "the accept question");
+				run.Until(() => PlayerHost.Dump().Contains("FRIEND_ACCEPT_NG_FULL_MINE"), 600, "the full-list refusal");
+				Assert.Equal(new ulong[] { 100002 }, player.Friends);
+				Assert.Equal(new ulong[] { 100003 }, player.Received);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+	}
+}

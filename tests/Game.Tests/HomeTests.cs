@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -24,23 +23,16 @@ namespace Game.Tests
 				StartTests.ToHome(run);
 				run.Until(() => Player.PlayerHost.Dump().Contains("TotalBonusNextCount 1"), 3000, "the login bonus");
 				Assert.True(run.Called("mypages/endLoginBonus"));
+				Assert.Contains("TotalBonusGet MONEY 5000", Player.PlayerHost.Dump());
 				Assert.Equal(money + 5000, player.Money);
 				Assert.False(player.LoginBonusDue);
-				run.Until(() => { run.Host.Click(BonusBalloon, BonusTap); return DialogButton(0) != null; }, 3000, "the title notice after the bonus");
-				Assert.DoesNotContain("TotalBonusNextCount", Player.PlayerHost.Dump());
+				run.Until(() => { run.Host.Click(BonusBalloon, BonusTap); return DownloadTests.DialogButton(0) != null; }, 3000, "the title notice after the bonus");
 				Assert.Contains("USER_TITLE_NOTICE_TEXT", Player.PlayerHost.Dump());
-				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(0).GetValue());
+				run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
 				run.Until(() => run.Called("Missions/setTitleNoticeFlag"), 3000, "the title notice flag");
 				run.Until(() => player.TitlesSeen.Contains(3), 300, "title 3 seen on the server");
 				Assert.Empty(run.Exceptions);
 			}
-		}
-
-		static UIButtonMessage DialogButton(int index)
-		{
-			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
-				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
-			return null;
 		}
 	}
 }

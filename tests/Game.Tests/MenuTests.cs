@@ -32,7 +32,7 @@ namespace Game.Tests
 		internal static bool At<T>(string step, string field = "step_") where T : BaseObject => Obj<T>() is T o && Get(o, field)?.ToString() == step;
 
 		/// <summary>Runs frames until the condition holds; frames run faster than the server answers, so the limit is wide.</summary>
-		internal static void Wait(GameRun run, Func<bool> condition, string what) => run.Until(condition, 30000, what);
+		internal static void Wait(GameRun run, Func<bool> condition, string what) => run.Until(condition, 3000, what);
 
 		/// <summary>From the title to my page's home, then a tap on the home's button of that local id (closing a notice web view).</summary>
 		internal static void FromHome(GameRun run, int homeButton, Func<bool> reached, string what)

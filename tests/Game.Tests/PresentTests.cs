@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -27,17 +26,10 @@ namespace Game.Tests
 		static void Answer(GameRun run, int index, string what)
 		{
 			UIButtonMessage button = null;
-			run.Until(() => (button = DialogButton(index)) != null, 3000, what);
+			run.Until(() => (button = DownloadTests.DialogButton(index)) != null, 3000, what);
 			int value = button.GetValue();
 			run.Host.Click((int)eButtonUniqueId.Common, 1, value);
-			run.Until(() => DialogButton(index)?.GetValue() != value, 300, what + " closing");
-		}
-
-		static UIButtonMessage DialogButton(int index)
-		{
-			foreach (GameObject go in Player.PlayerHost.ActiveObjects())
-				if (go.name.StartsWith("button_" + index + "_") && go.GetComponents<UIButtonMessage>().Length > 0) return go.GetComponent<UIButtonMessage>();
-			return null;
+			run.Until(() => DownloadTests.DialogButton(index)?.GetValue() != value, 300, what + " closing");
 		}
 
 		/// <summary>Receiving the first present (1000 money), then all the rest (5 stones): the server's player gets them.</summary>
@@ -53,7 +45,7 @@ namespace Game.Tests
 				Answer(run, 0, "the received dialog");
 				Assert.Equal(money + 1000, player.Money);
 				Assert.Single(player.Presents);
-				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DialogButton(1) != null; }, 3000, "the receive-all question");
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DownloadTests.DialogButton(1) != null; }, 3000, "the receive-all question");
 				Answer(run, 1, "the receive-all question");
 				run.Until(() => run.Called("Gifts/getGiftAllType"), 3000, "the receive-all request");
 				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received-all message");

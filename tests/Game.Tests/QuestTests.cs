@@ -1,87 +1,92 @@
-using System.Collections;
-using System.Linq;
-using System.Reflection;
-using System.Text;
 using Xunit;
+using static Game.Tests.MenuTests;
 
 namespace Game.Tests
 {
-	/// <summary>Quest select: home → quest list → the main story's first quest → confirm → the battle starts.</summary>
+	/// <summary>Quest select: from home to the main story's first quest, its supporter and the confirm; the battle starts.</summary>
 	public class QuestTests
 	{
-		public static string States()
+		internal const ulong FirstQuest = 720575940396056577;	// main story 1, quest 1 (10<<56 | 1<<24 | 1)
+		const int Adventure = 6;	// objectHome's quest button
+		// eButtonUniqueId.Quest local ids: objectQuestSelect's panel, objectQuestMain's story, objectQuestMission's quest,
+		// objectQuestSupporter's row, objectQuestConfirm's start
+		const int Panel = 47, Story = 4, Quest = 12, Supporter = 18, QuestStart = 24;
+
+		/// <summary>Debugging aid (ArenaTests uses it): each screen and its objects, with their step and category fields.</summary>
+		internal static string States()
 		{
-			var sb = new StringBuilder();
-			var bf = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static;
-			var screens = (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", bf).GetValue(null);
-			foreach (object sp in screens) {
-				object s = sp.GetType().GetField("pScreen_", bf).GetValue(sp);
-				sb.Append(Fields(s)).Append('\n');
-				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(s);
-				if (objs != null) foreach (object op in objs) { object o = op.GetType().GetField("pObj_", bf).GetValue(op); if (o != null) sb.Append("   ").Append(Fields(o)).Append('\n'); }
+			var all = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;
+			var sb = new System.Text.StringBuilder();
+			void Line(object o, string indent)
+			{
+				sb.Append(indent).Append(o.GetType().Name);
+				for (System.Type t = o.GetType(); t != null; t = t.BaseType)
+					foreach (var f in t.GetFields(all & ~System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly))
+						if (f.FieldType.IsEnum && (f.Name.ToLower().Contains("step") || f.Name.ToLower().Contains("categ"))) sb.Append(' ').Append(f.Name).Append('=').Append(f.GetValue(o));
+				sb.Append('\n');
+			}
+			foreach (object sp in (System.Collections.IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", all).GetValue(null)) {
+				object s = sp.GetType().GetField("pScreen_", all).GetValue(sp);
+				Line(s, "");
+				if (typeof(BaseScreen).GetField("listObjectParam_", all).GetValue(s) is System.Collections.IEnumerable objs)
+					foreach (object op in objs) if (op.GetType().GetField("pObj_", all).GetValue(op) is object o) Line(o, "   ");
 			}
 			return sb.ToString();
 		}
-		/// <summary>The first object of type T under any screen.</summary>
-		public static T Find<T>() where T : BaseObject
+
+		static void Tap(GameRun run, int local) => run.Host.Click((int)eButtonUniqueId.Quest, local);
+
+		/// <summary>Home → the quest screen → the main story → its first quest (the list's first rows).</summary>
+		static void ToFirstQuest(GameRun run)
 		{
-			var screens = (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-			foreach (object sp in screens) { T t = Obj<T>((BaseScreen)sp.GetType().GetField("pScreen_").GetValue(sp)); if (t != null) return t; }
-			return null;
+			FromHome(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
+			Tap(run, Panel);
+			Wait(run, () => At<objectQuestMain>("Wait"), "the main story list");
+			Tap(run, Story);
+			Wait(run, () => At<objectQuestMission>("Wait"), "the story's quests");
+			Tap(run, Quest);
 		}
-		/// <summary>Waits until object T takes input (its step field reads ready), then clicks.</summary>
-		static void ClickOn<T>(GameRun run, string field, string ready, int uid, int lid, int value = 0) where T : BaseObject
+
+		/// <summary>The first quest with the first supporter, started from the confirm: the battle screen stands.</summary>
+		internal static void ToBattle(GameRun run)
 		{
-			run.Until(() => Find<T>() != null && Get(Find<T>(), field).ToString() == ready, 1200, typeof(T).Name + " ready");
-			run.Host.Click(uid, lid, value);
-		}
-		public static object Get(object o, string name) => o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
-		public static T Obj<T>(BaseScreen s) where T : BaseObject
-		{
-			var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s);
-			foreach (object op in objs) if (op.GetType().GetField("pObj_").GetValue(op) is T t) return t;
-			return null;
-		}
-		static string Fields(object o)
-		{
-			var sb = new StringBuilder(o.GetType().Name);
-			for (System.Type t = o.GetType(); t != null && t != typeof(object); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-					if (f.FieldType.IsEnum && (f.Name.ToLower().Contains("step") || f.Name.ToLower().Contains("categ"))) sb.Append(' ').Append(f.Name).Append('=').Append(f.GetValue(o));
-			return sb.ToString();
+			ToFirstQuest(run);
+			Wait(run, () => At<objectQuestSupporter>("Wait"), "the supporter list");
+			Tap(run, Supporter);
+			Wait(run, () => At<objectQuestConfirm>("Run", "m_Phase"), "the quest confirm");
+			Tap(run, QuestStart);
+			Wait(run, () => run.Alive<GameScreen>(), "the battle screen");
 		}
 
 		[Fact]
-		public void ExploreQuest()
+		public void FirstMainQuestIsDecidedAndTheBattleStarts()
 		{
-			using (GameRun run = new GameRun()) try {
-				StartTests.ToHome(run);
-				run.Until(() => { if (WebView.isVisible()) WebView.Navigate("/close"); return Get(run.Screen<screenHome>(), "iStep").ToString() == "Idle" && Get(run.Screen<screenMyPage>(), "iStep").ToString() == "Idle" && Get(Obj<objectHome>(run.Screen<screenHome>()), "step_").ToString() == "Wait"; }, 6000, "home input");
-				System.IO.File.WriteAllText("/tmp/jobB/states.txt", "");
-				run.Host.Click((int)eButtonUniqueId.Home, 6);
-				for (int i = 0; i < 8; i++) { run.Host.Frames(10); System.IO.File.AppendAllText("/tmp/jobB/states.txt", "---\n" + States()); }
-				run.Until(() => run.Alive<screenQuest>(), 600, "the quest screen");
-				ClickOn<objectQuestSelect>(run, "mStep", "Wait", 13, 47, 0);
-				ClickOn<objectQuestMain>(run, "step_", "Wait", 13, 4, 0);
-				ClickOn<objectQuestMission>(run, "step_", "Wait", 13, 12, 0);
-				ClickOn<objectQuestSupporter>(run, "step_", "Wait", 13, 18, 0);
-				ClickOn<objectQuestConfirm>(run, "m_Phase", "Run", 13, 24, 0);
-				run.Until(() => run.Alive<GameScreen>(), 1200, "the battle");
-				var trace = new StringBuilder();
-				string last = "";
-				for (int f = 0; f < 3000 && run.Exceptions.Count == 0 && run.Alive<GameScreen>(); f++) {
-					run.Host.Frames(1);
-					object proc = run.Screen<GameScreen>() == null ? null : Get(run.Screen<GameScreen>(), "m_gameProcessBase");
-					string st = proc == null ? "-" : Get(proc, "m_step").ToString();
-					if (st != last) { trace.Append(f).Append(' ').Append(st).Append('\n'); last = st; }
-					if (st == "PlayerTurn" && !(bool)Get(proc, "m_battleAutoFlag")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Auto);
-					if (st == "StageClear" && f % 10 == 0) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
-				}
-				for (int f = 0; f < 20; f++) { run.Host.Frames(30); trace.Append(States()).Append("--\n"); if (run.Exceptions.Count > 0) break; }
-				System.IO.File.WriteAllText("/tmp/jobB/trace.txt", trace.ToString());
-				System.IO.File.WriteAllText("/tmp/jobB/dump.txt", Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Log));
+			using (GameRun run = new GameRun()) {
+				ToBattle(run);
+				var battle = run.Server.Api.Player.Battle;
+				Assert.True(run.Called("Quests/decideQuest"));
+				Assert.Equal(FirstQuest, battle.QuestId);
+				Assert.NotEqual(0UL, battle.Opponent);	// the supporter's player
+				Assert.Equal(FirstQuest, GameManager.GetDecideQuest().stageData.quest_id);
+				Assert.Equal(Game.Utility.PlayMode.Normal, Game.Utility.s_gamePlayMode);
+				Wait(run, () => !run.Alive<screenMyPage>(), "my page's end");
 				Assert.Empty(run.Exceptions);
-			} finally { System.IO.File.WriteAllText("/tmp/jobB/log.txt", string.Join("\n", run.Log.Distinct().Take(12)) + "\n" + string.Join("\n", run.Server.Requests) + "\n" + States()); }
+			}
+		}
+
+		/// <summary>A quest costing more stamina than the player holds (3 against 1): the stamina dialog opens, nothing is decided.</summary>
+		[Fact]
+		public void QuestBeyondTheStaminaHeldOpensTheStaminaDialog()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Stamina = 1)) {
+				ToFirstQuest(run);
+				Wait(run, () => Obj<objectStaminaDialog>() != null && Player.PlayerHost.Dump().Contains("STAMINA_SHORTAGE_TEXT"), "the stamina dialog");
+				run.Host.Frames(60);
+				Assert.False(run.Called("Quests/decideQuest"));
+				Assert.Null(Obj<objectQuestSupporter>());
+				Assert.Equal(1, run.Server.Api.Player.Stamina);
+				Assert.Empty(run.Exceptions);
+			}
 		}
 	}
 }

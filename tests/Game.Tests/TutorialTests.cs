@@ -14,7 +14,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => server.Api.Player.TutorialFlags = new Dictionary<uint, long>())) {
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => {
-					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
 					return run.Alive<screenEvent>();
 				}, 6000, "the opening event");
 				Assert.True(run.Alive<screenTutorial>() && run.Alive<screenStartWait>() && run.Alive<screenFirstPlay>());

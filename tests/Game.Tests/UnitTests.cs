@@ -12,7 +12,7 @@ namespace Game.Tests
 	public class UnitTests
 	{
 		// objectUnitTop / objectUnitSale / objectUnitPartyEdit local ids
-		const int Summary = 1, PartyEdit = 2, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23;
+		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23;
 		const int Member0 = 1, UnitNext = 13, Remove = 14, Decide = 16;
 		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
 
@@ -45,7 +45,7 @@ namespace Game.Tests
 
 		static string UpperText(GameObject plate) => plate.transform.parent.Find("UI_unit_text/unit_text").GetComponent<UILabel>().text;
 
-		static string Label(string pathEnd) => PlayerHost.ActiveObjects().Where(o => PlayerHost.PathOf(o).EndsWith(pathEnd))
+		internal static string Label(string pathEnd) => PlayerHost.ActiveObjects().Where(o => PlayerHost.PathOf(o).EndsWith(pathEnd))
 			.Select(o => o.GetComponent<UILabel>()?.text).FirstOrDefault();
 
 		internal static void Tap(GameRun run, GameObject go)
@@ -54,13 +54,21 @@ namespace Game.Tests
 			run.Host.Frames(1);
 		}
 
-		/// <summary>Waits for the open common dialog's button and clicks it (its value carries the dialog's id).</summary>
+		/// <summary>Waits for the open common dialog, clicks its button (the button's value carries the dialog's id), and waits until it is gone.</summary>
 		internal static void TapDialog(GameRun run, int index, string what)
 		{
 			UIButtonMessage button = null;
-			run.Until(() => (button = PlayerHost.ActiveObjects().Where(o => o.name.StartsWith("button_" + index + "_"))
-				.Select(o => o.GetComponents<UIButtonMessage>().FirstOrDefault()).FirstOrDefault(b => b != null)) != null, 300, what);
+			CommonDialog dialog = null;
+			run.Until(() => {
+				dialog = Obj<CommonDialog>();
+				if (Get(dialog, "phase_")?.ToString() != "Wait") return false;
+				uint id = (uint)Get(dialog, "iObjectId_") & 0xffff;
+				button = PlayerHost.ActiveObjects().Where(o => o.name.StartsWith("button_" + index + "_")).Select(o => o.GetComponents<UIButtonMessage>().FirstOrDefault())
+					.FirstOrDefault(b => b != null && (uint)b.GetValue() >> 16 == id);
+				return button != null;
+			}, 300, what);
 			run.Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
+			run.Until(() => Obj<CommonDialog>() != dialog, 300, what + " closing");
 		}
 
 		static void ToUnitTop(GameRun run)
@@ -110,6 +118,7 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Unit, SaleRun);
 				ServerPlayer.Unit sold = player.Units.Single(u => u.unit_seq_id != favourite && u.unit_id > 3);
 				TapDialog(run, 1, "the sale confirmation");
+				run.Until(() => Step<objectUnitSale>("step_", "SaleComplete"), 300, "the sale");
 				TapDialog(run, 0, "the sale completion");
 				Assert.DoesNotContain(sold, player.Units);
 				Assert.Equal(10000 + sold.sell_price, player.Money);
@@ -126,6 +135,26 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Unit, Decide);
 				run.Until(() => Step<objectUnitTop>("m_Phase", "RunWait"), 600, "the unit top after saving");
 				Assert.Contains(player.Decks[0].partyList, p => p.location == 3 && p.unit_seq_id == favourite);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void StrengtheningWithoutEnoughMoneyCannotRun()
+		{
+			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); p.Money = 0; })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
+				// A base (price 100 per material) and one material, with no money: the warning says so and the run button is off.
+				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
+				run.Host.Frames(5);
+				Tap(run, Icons("kyouka_tanren_scroll_view")[1]);
+				Assert.Equal("UNIT_STRENGTH_WARNING_MONEY", Label("kyouka_tanren/kyouka_tanren_text"));
+				GameObject runButton = PlayerHost.ActiveObjects().Single(o => o.name == "kyouka_gosei_button");
+				Assert.False(runButton.GetComponent<UIButton>().isEnabled);
+				Assert.False(UICamera.Click(runButton));
+				run.Host.Frames(30);
+				Assert.False(run.Called("Units/sacrifice"));
 				Assert.Empty(run.Exceptions);
 			}
 		}

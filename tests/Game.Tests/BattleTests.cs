@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static Game.Tests.MenuTests;
+
+namespace Game.Tests
+{
+	/// <summary>The quest battle: won on auto, its result shown and recorded by the server; given up from the pause menu.</summary>
+	public class BattleTests
+	{
+		static void Tap(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
+
+		/// <summary>The first quest, fought on auto (tapped at the first player turn, and the clear screen tapped): endBattle,
+		/// then the result, tapped through (the new unit's info closed) back to the quest list. The server holds the clear.</summary>
+		[Fact]
+		public void AutoBattleIsWonAndTheServerRecordsTheClear()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				int stamina = player.Stamina, money = player.Money, units = player.Units.Count;
+				QuestTests.ToBattle(run);
+				Wait(run, () => {
+					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return run.Alive<screenResult>();
+				}, "the result screen");
+				Assert.Equal(stamina - 3, player.Stamina);
+				Assert.Equal(1, player.QuestClears[QuestTests.FirstQuest]);
+				Assert.True(player.Money > money);
+				Assert.Equal(units + 1, player.Units.Count);	// the last wave's dropped unit
+				Assert.Null(player.Battle);
+				Wait(run, () => At<objectResultTop>("Wait"), "the result's first page");
+				Assert.Contains("result_window_01_count_text = " + (player.Money - money), Player.PlayerHost.Dump());	// the money won
+				Wait(run, () => {
+					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);	// its close button
+					else run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
+					return !run.Alive<screenResult>() && At<objectQuestMission>("Wait");
+				}, "the quest list after the result");
+				List<string> calls = run.Server.Requests;
+				int decide = calls.IndexOf("Quests/decideQuest");
+				Assert.True(decide < calls.IndexOf("Battles/useStamina") && calls.IndexOf("Battles/useStamina") < calls.IndexOf("Battles/endBattle")
+					&& calls.IndexOf("Battles/endBattle") < calls.IndexOf("Battles/calcQuestResult"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Pause, give up, yes: endBattle reports an escape, the quest is not cleared and the retire screen leads
+		/// back to the quest list; the stamina stays spent.</summary>
+		[Fact]
+		public void GivingUpFromThePauseMenuRetires()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				int stamina = player.Stamina;
+				QuestTests.ToBattle(run);
+				Wait(run, () => {
+					if (Obj<objectBattleMenu>() is objectBattleMenu menu && !menu.isActive()) Tap(run, GameScreen.ButtonLocalId.Pause);
+					return At<objectBattleMenuTop>("Wait");
+				}, "the pause menu");
+				Tap(run, GameScreen.ButtonLocalId.GiveUp);
+				Wait(run, () => At<objectBattleMenuGiveUp>("Wait"), "the give-up question");
+				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
+				Wait(run, () => run.Alive<screenQuestRetire>(), "the retire screen");
+				Assert.True(run.Called("Battles/endBattle"));
+				Assert.Equal(1, player.Records["battle_lose"]);
+				Assert.Null(player.Battle);
+				Assert.False(player.QuestClears.ContainsKey(QuestTests.FirstQuest));
+				Assert.Equal(stamina - 3, player.Stamina);
+				Wait(run, () => At<objectQuestMission>("Wait"), "the quest list after the retire");
+				Assert.False(run.Called("Battles/calcQuestResult"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+	}
+}
