@@ -971,7 +971,7 @@ public class GameScreen : BaseScreen
 	 */
 	protected override object messageCallback(object message, object[] args)
 	{
-		if (message is objectBattleMenu.eReceiveMessage) {
+		if (message is objectBattleMenu.eReceiveMessage || message is int) {	// objectBattleMenuGiveUp sends its messages as int
 			return sendMessageObject (m_battleMenuObjectId, message, args);
 		}
 

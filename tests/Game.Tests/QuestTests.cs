@@ -12,7 +12,7 @@ namespace Game.Tests
 		// objectQuestSupporter's row, objectQuestConfirm's start
 		const int Panel = 47, Story = 4, Quest = 12, Supporter = 18, QuestStart = 24;
 
-		/// <summary>Debugging aid (ArenaTests uses it): each screen and its objects, with their step and category fields.</summary>
+		/// <summary>Debugging aid (RaidTests uses it): each screen and its objects, with their step and category fields.</summary>
 		internal static string States()
 		{
 			var all = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static;

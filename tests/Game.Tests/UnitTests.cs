@@ -13,7 +13,7 @@ namespace Game.Tests
 	{
 		// objectUnitTop / objectUnitSale / objectUnitPartyEdit local ids
 		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23;
-		const int Member0 = 1, UnitNext = 13, Remove = 14, Decide = 16;
+		const int Member0 = 1, UnitNext = 13, Decide = 16;
 		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
 
 		/// <summary>A live object of that type in any screen, or null.</summary>
@@ -139,13 +139,14 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Strengthening costs money: with none, a base and a material give the money warning and the run button stays off.</summary>
 		[Fact]
 		public void StrengtheningWithoutEnoughMoneyCannotRun()
 		{
-			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); p.Money = 0; })) {
+			using (GameRun run = TwoSpareUnits()) {
+				run.Server.Api.Player.Money = 0;
 				StartTests.ToHome(run);
 				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
-				// A base (price 100 per material) and one material, with no money: the warning says so and the run button is off.
 				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
 				run.Host.Frames(5);
 				Tap(run, Icons("kyouka_tanren_scroll_view")[1]);

@@ -1,0 +1,160 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static Common.GlobalWork;
+using AttackId = Game.Utility.AttackId;
+using static Game.Tests.MenuTests;
+
+namespace Game.Tests
+{
+	/// <summary>The quest battle lost, and the rules the battle rests on: targeting, attack history, damage with attribute and guard.</summary>
+	public class BattleRuleTests
+	{
+		static void Tap(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
+
+		/// <summary>A party of 1 HP and no attack (the player's units and the supporters, set up on the server) falls on auto:
+		/// the continue question, no, give up, yes, the tips' OK: endBattle reports a loss (0), the retire screen, no clear.</summary>
+		[Fact]
+		public void FallenPartyGivesUpAtTheContinueAndRetires()
+		{
+			string result = null;
+			using (GameRun run = new GameRun(server => {
+				var endBattle = server.Api.On("Battles/endBattle", null);
+				server.Api.On("Battles/endBattle", req => { result = req["result"].ToString(); return endBattle(req); });
+				foreach (var u in server.Api.Player.Units.Concat(server.Api.Player.Others.Select(o => o.Leader)).Where(u => u != null)) { u.hp = 1; u.attack = 0; }
+			})) {
+				var player = run.Server.Api.Player;
+				int stone = player.Stone;
+				QuestTests.ToBattle(run);
+				Wait(run, () => {
+					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "Continue";
+				}, "the continue question");
+				Tap(run, GameScreen.ButtonLocalId.StarPurchaseNo);
+				Wait(run, () => At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "ContinueGiveUp", "the give-up question");
+				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
+				Wait(run, () => Get(Obj<objectBattleMenuGiveUp>(), "iCategory_")?.ToString() == "GiveUpTips", "the tips");
+				Tap(run, GameScreen.ButtonLocalId.GiveUpTipsOk);
+				Wait(run, () => run.Alive<screenQuestRetire>(), "the retire screen");
+				Assert.Equal("0", result);	// 0 lost (1 won, 2 left)
+				Assert.False(run.Called("Shops/recoverBattle"));
+				Assert.Equal(1, player.Records["battle_lose"]);
+				Assert.False(player.Records.ContainsKey("battle_win"));
+				Assert.Null(player.Battle);
+				Assert.False(player.QuestClears.ContainsKey(QuestTests.FirstQuest));
+				Assert.Equal(stone, player.Stone);
+				Wait(run, () => At<objectQuestMission>("Wait"), "the quest list after the retire");
+				Assert.False(run.Called("Battles/calcQuestResult"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+			/// <summary>The first quest's battle at the party's first turn; answers its character manager.</summary>
+		static GameCharaManager AtFirstTurn(GameRun run)
+		{
+			QuestTests.ToBattle(run);
+			Wait(run, () => run.Screen<GameScreen>() is GameScreen game && Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
+			return (GameCharaManager)run.Screen<GameScreen>().GetGameManager(GameManagerType.Chara);
+		}
+
+		/// <summary>Targeting: the party's own target order puts the enemy of least (virtual) HP first and leaves out the fallen;
+		/// an enemy's AI (number 1, weighted by HP rank) never picks a fallen or absent member, and picks the healthier more often.</summary>
+		[Fact]
+		public void TargetsFollowHpAndSkipTheFallen()
+		{
+			using (GameRun run = new GameRun()) {
+				GameCharaManager chara = AtFirstTurn(run);
+				GameCharaStatus.ParamData e1 = chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), e2 = chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2);
+				e1.virtualHp = 50; e2.virtualHp = 10;
+				Assert.Equal(new[] { PartyCharaID.Member2, PartyCharaID.Member1 }, chara.GetTargetList(PartySideType.Player));
+				e2.dead = true;
+				Assert.Equal(new[] { PartyCharaID.Member1 }, chara.GetTargetList(PartySideType.Player));
+
+				// the party: members 1-3 and the supporter (member 5); member 4 is absent. Member 1 falls.
+				var live = new[] { PartyCharaID.Member2, PartyCharaID.Member3, PartyCharaID.Member5 };
+				for (int i = 0; i < live.Length; i++) chara.GetCharaParam(PartySideType.Player, live[i]).hpNow.val = 10 * (i + 1);
+				chara.GetCharaParam(PartySideType.Player, PartyCharaID.Member1).dead = true;
+				GameCharaBase enemy = chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1);
+				enemy.SetAiData();	// as the enemy turn starts: the server's AI number takes over
+				GameCharaAIBase ai = enemy.GetAiData();
+				Assert.IsType<GameCharaAIType001>(ai);
+				ai.NewTurnStart();
+				UnityEngine.Random.seed = 1;
+				var picked = new Dictionary<PartyCharaID, int>();
+				for (int n = 0; n < 300; n++) {
+					AttackId id = AttackId.Max; List<PartyCharaID> targets = null;
+					ai.AttackAction(ref id, ref targets);
+					Assert.Equal(AttackId.Normal, id);
+					picked[targets[0]] = picked.GetValueOrDefault(targets[0]) + 1;
+				}
+				Assert.Equal(live.OrderBy(x => x), picked.Keys.OrderBy(x => x));	// only the live members
+				Assert.True(picked[PartyCharaID.Member2] < picked[PartyCharaID.Member3] && picked[PartyCharaID.Member3] < picked[PartyCharaID.Member5]);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Attack history: an AI switched in (16000: a ranged skill on turn 1, unless it used it this turn) reads the
+		/// turn's attacks; a new turn forgets them; five turns are kept; an AI that records before any turn start (10056) has its turn made.</summary>
+		[Fact]
+		public void AttackHistoryRulesTheNextAttack()
+		{
+			using (GameRun run = new GameRun()) {
+				GameCharaManager chara = AtFirstTurn(run);
+				GameCharaBase enemy = chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1);
+				Assert.Equal(1, run.Screen<GameScreen>().GetTurnNow());
+				enemy.GetCharaParam().ChangeAiNo(16000);
+				Assert.True(enemy.SetAiData());
+				GameCharaAIBase ai = enemy.GetAiData();
+				Assert.IsType<GameCharaAIType16000>(ai);
+				AttackId Act() { AttackId id = AttackId.Normal; List<PartyCharaID> targets = null; ai.AttackAction(ref id, ref targets); return id; }
+				ai.NewTurnStart();
+				Assert.Equal(AttackId.Skill_1, Act());
+				Assert.Equal(AttackId.Normal, Act());	// used this turn
+				ai.NewTurnStart();
+				Assert.Equal(AttackId.Skill_1, Act());
+				for (int i = 0; i < 7; i++) ai.NewTurnStart();
+				Assert.Equal(5, ai.GetGameCharaAITurnHistory().Count);
+
+				enemy.GetCharaParam().ChangeAiNo(10056);
+				enemy.SetAiData();
+				ai = enemy.GetAiData();
+				Assert.IsType<GameCharaAIType10056>(ai);
+				ai.SetGameCharaAITurnHistory(new List<GameCharaAIBase.TurnHistory>());
+				int attacks = 0;
+				ai.AttackStart(ref attacks);
+				AttackId used = Act();
+				Assert.Equal(new[] { used }, ai.GetGameCharaAITurnHistory().Single().attackId);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Damage: the same hit (same random draws) on an enemy deals 1.5 times as much at an attribute advantage,
+		/// half at a disadvantage, and half on a guarding target.</summary>
+		[Fact]
+		public void AttributeRaisesAndGuardLowersDamage()
+		{
+			using (GameRun run = new GameRun()) {
+				GameCharaManager chara = AtFirstTurn(run);
+				var damage = (GameDamageManager)run.Screen<GameScreen>().GetGameManager(GameManagerType.Damage);
+				GameCharaStatus.ParamData attacker = chara.GetCharaParam(PartySideType.Player, PartyCharaID.Member1);
+				GameCharaStatus.ParamData target = chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1);
+				float Hit(CharaAttr attack, CharaAttr defend, bool guard)
+				{
+					attacker.GetResponceUnit().attribute = (int)attack;
+					target.GetResponceUnit().attribute = (int)defend;
+					target.guardNow = guard;
+					UnityEngine.Random.seed = 7;
+					damage.SetAttackDamage(PartySideType.Player, PartyCharaID.Member1, attacker.GetResponceUnit().attack.effects, new List<PartyCharaID> { PartyCharaID.Member1 });
+					return attacker.attackData.damageDataList.Single().damageList[(int)PartyCharaID.Member1].Sum(h => h.damageValF);
+				}
+				float even = Hit(CharaAttr.Red, CharaAttr.Yellow, false);
+				Assert.True(even > 1);
+				Assert.Equal(even * 1.5f, Hit(CharaAttr.Red, CharaAttr.Green, false), 2);
+				Assert.Equal(even * 0.5f, Hit(CharaAttr.Red, CharaAttr.Blue, false), 2);
+				Assert.Equal(even * 1.5f, Hit(CharaAttr.Yellow, CharaAttr.Purple, false), 2);
+				Assert.Equal(even * 0.5f, Hit(CharaAttr.Red, CharaAttr.Yellow, true), 2);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+	}
+}
