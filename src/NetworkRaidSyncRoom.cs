@@ -149,7 +149,7 @@ public class NetworkRaidSyncRoom : UnityEngine.MonoBehaviour
 			this.m_threadMethod = this.threadResponce;
 			// JSON parsing runs on a worker thread; threadEnd clears m_threadMethod when it
 			// completes, which ends the wait loop below.
-			this.m_threadMethod.BeginInvoke( dataText, new System.AsyncCallback(this.threadEnd), null);
+			System.Threading.Tasks.Task.Run(() => this.m_threadMethod( dataText )).ContinueWith(task => this.threadEnd(task));
 
 			// スレッドが終わるまで待つ.
 			while ( this.m_threadMethod != null )
@@ -184,7 +184,7 @@ public class NetworkRaidSyncRoom : UnityEngine.MonoBehaviour
 	private void threadEnd( System.IAsyncResult result )
 	{
 		if( this.m_threadMethod != null ) {
-			INetReqRaids_updateRoom.SResponce responce = this.m_threadMethod.EndInvoke( result );
+			INetReqRaids_updateRoom.SResponce responce = ((System.Threading.Tasks.Task<INetReqRaids_updateRoom.SResponce>)result).Result;
 			if( responce != null ) {
 				this.m_responce = responce;
 				this.m_isUpdate = true;

@@ -90,7 +90,7 @@ namespace GameServer
 			"growthType", 0, "playerId", Player.PlayerId));
 
 		/// <summary>The room as INetReqRaids_updateRoom.SResponce.</summary>
-		Dictionary<string, object> RoomState(Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", Empty, "lastLogId", r.Logs.Count, "logList", r.Logs,
+		Dictionary<string, object> RoomState(Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", new[] { Obj("list", Empty) }, "lastLogId", r.Logs.Count, "logList", r.Logs,
 			"netxSyncSec", 10, "rankList", Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "damage", (int)d.damage)).ToList(),
 			"entryNum", r.Damage.Count, "remainSec", (int)Math.Max(0, r.Limit - Now), "uc", (long)Player.Uc, "entrantList", r.Damage.Keys.Select(id => (object)Obj("playerId", id, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0))).ToList());
 

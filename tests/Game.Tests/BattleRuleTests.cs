@@ -49,7 +49,8 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
-			/// <summary>The first quest's battle at the party's first turn; answers its character manager.</summary>
+
+		/// <summary>The first quest's battle at the party's first turn; answers its character manager.</summary>
 		static GameCharaManager AtFirstTurn(GameRun run)
 		{
 			QuestTests.ToBattle(run);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using static Game.Tests.MenuTests;
 
@@ -23,12 +24,19 @@ namespace Game.Tests
 					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 52, 0);
 					Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the raid party choice");
 					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 50);
-					Wait(run, () => run.Alive<GameScreen>(), "the raid battle");
-					run.Host.Frames(1500);
+					Wait(run, () => { Trace(run); return run.Alive<GameScreen>(); }, "the raid battle");
+					Wait(run, () => {
+						Trace(run);
+						if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Auto);
+						run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
+						return run.Alive<screenRaidResult>() || run.Alive<screenRaidRetire>();
+					}, "the raid's end");
+					run.Host.Frames(300);
 				} finally { Save(run); var ev = Get(run.Screen<screenMyPage>(), "raidEvent_") as INetReqHomes_getHomeData.SRaidEvent; System.IO.File.WriteAllText("/tmp/jobE/ev.txt", ev == null ? "null" : LitJson.JsonMapper.ToJson(ev)); }
 				Assert.Empty(run.Exceptions);
 			}
 		}
+		static void Trace(GameRun run) { if (UnityEngine.Time.frameCount % 30 == 0) System.IO.File.WriteAllText("/tmp/jobE/trace.txt", UnityEngine.Time.frameCount + "\n" + QuestTests.States() + "\n" + string.Join("\n", run.Server.Requests) + "\n" + string.Join("\n", run.Log.Skip(System.Math.Max(0, run.Log.Count - 60)))); }
 		internal static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", QuestTests.States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Server.Requests) + "\n----\n" + string.Join("\n", run.Log));
 	}
 }
