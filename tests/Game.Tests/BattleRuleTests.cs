@@ -58,6 +58,23 @@ namespace Game.Tests
 			return (GameCharaManager)run.Screen<GameScreen>().GetGameManager(GameManagerType.Chara);
 		}
 
+		/// <summary>A typed tap on an enemy's model (the game gives it a UIButtonMessage: battle group, slot + 1, on press)
+		/// reaches ButtonMessageThread and locks the party's target on that enemy.</summary>
+		[Fact]
+		public void TappingAnEnemyModelLocksTheTargetOnIt()
+		{
+			using (GameRun run = new GameRun()) {
+				GameCharaManager chara = AtFirstTurn(run);
+				UIButtonMessage enemy = Player.PlayerHost.ActiveObjects().SelectMany(go => go.GetComponents<UIButtonMessage>())
+					.Where(m => m.uniqueId == (int)eButtonUniqueId.Battle && m.localId >= 1).OrderByDescending(m => m.localId).FirstOrDefault();
+				Assert.NotNull(enemy);
+				Common.GlobalWork.PartyCharaID slot = (Common.GlobalWork.PartyCharaID)(enemy.localId - 1);
+				Assert.True(run.Host.Tap(enemy.gameObject.name));
+				Wait(run, () => chara.isTarget, "the target lock");
+				Assert.Equal(slot, chara.cockpitTargetChara);
+			}
+		}
+
 		/// <summary>Targeting: the party's own target order puts the enemy of least (virtual) HP first and leaves out the fallen;
 		/// an enemy's AI (number 1, weighted by HP rank) never picks a fallen or absent member, and picks the healthier more often.</summary>
 		[Fact]

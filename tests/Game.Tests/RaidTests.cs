@@ -28,7 +28,9 @@ namespace Game.Tests
 					Wait(run, () => {
 						Trace(run);
 						if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Auto);
-						run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
+						if (At<objectBattleMenuRaidContinue>("ContinueSelect", "m_step")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOn);
+						else if (At<objectBattleMenuRaidContinue>("GiveUpSelect", "m_step")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.RaidRetireYes);
+						else run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
 						return run.Alive<screenRaidResult>() || run.Alive<screenRaidRetire>();
 					}, "the raid's end");
 					run.Host.Frames(300);
