@@ -180,7 +180,7 @@ public static partial class GameManager
 
 	public static MessageData.UnitMaster getUnitMaster(ulong unitId)
 	{
-		return getMasterCache(unitMasterCache_, EResourceMessage.UNIT_DATA_MASTERS, unitId, MessageData.UnitMaster.SET_PARAM_TABLE);
+		return getMasterCache(unitMasterCache_, EResourceMessage.UNIT_DATA_MASTERS, unitId & UNIQUE_ID_MASK, MessageData.UnitMaster.SET_PARAM_TABLE);
 	}
 
 	public static MessageData.UnitMaster getUnitMaster(long unitId)

@@ -24,8 +24,8 @@ public class StageBG
 	{
 		string stageName	= GameManager.getDownLoadResourceName( GameManager.eDownLoadResourceType.StagePrefab, stageNo );
 		string skyName		= GameManager.getDownLoadResourceName( GameManager.eDownLoadResourceType.StageSkyPrefab, stageNo );
-		m_stageId			= ResourceManager.requestLoad( stageName, EResourceDataType.PREFAB, EResourceLocation.ASSET_LIST, false );
-		m_skyId				= ResourceManager.requestLoad( skyName, EResourceDataType.PREFAB, EResourceLocation.ASSET_LIST, false );
+		m_stageId			= ResourceManager.requestLoad( stageName, EResourceDataType.PREFAB, EResourceLocation.OVER_RIDE, false );
+		m_skyId				= ResourceManager.requestLoad( skyName, EResourceDataType.PREFAB, EResourceLocation.OVER_RIDE, false );
 		m_request			= true;
 	}
 

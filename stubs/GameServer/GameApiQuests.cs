@@ -169,7 +169,7 @@ namespace GameServer
 					foreach (string k in flags.Keys)
 						if (int.TryParse(k, out int index) && int.TryParse(flags[k].ToString(), out int step))
 							Player.EventFlags[index] = Math.Max(step, Player.EventFlags.GetValueOrDefault(index));	// a step only rises
-				return Obj("flags", Player.EventFlags, "reward", Empty);
+				return Obj("flags", Player.EventFlags, "reward", null);	// no reward: null (screenEvent shows a reward notice for any list)
 			});
 		}
 	}

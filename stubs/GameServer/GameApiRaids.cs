@@ -189,9 +189,10 @@ namespace GameServer
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					// ticket_num sent at start: that much stamina; 0: one raid ticket.
-					if (f.Cost > 0 ? Player.Stamina < f.Cost : Player.RaidTicket < 1) return Short();
-					if (f.Cost > 0) Player.Stamina -= f.Cost; else Player.RaidTicket--;
+					// ticket_num sent at start: that many raid tickets; 0: the room's stamina cost (objectRaidMenuConfirm).
+					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1);
+					if (f.Cost > 0 ? Player.RaidTicket < f.Cost : Player.Stamina < stamina) return Short();
+					if (f.Cost > 0) Player.RaidTicket -= f.Cost; else Player.Stamina -= stamina;
 					f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "uc", (long)++Player.Uc);

@@ -10,6 +10,14 @@ namespace Game.Tests
 	{
 		const int Entry = 2, Board = 7, Start = 16, Next = 1;	// objectArenaMenuTop, objectArenaMenuEnemyList, objectArenaMenuConfirm, objectArenaResultBattle
 
+		/// <summary>No raid running (the festival button leads to the arena), and the arena's introduction (check_arena) seen.</summary>
+		static GameServer.ServerPlayer Arena(GameServer.GameServerHost server)
+		{
+			server.Api.Player.RaidEventOn = false;
+			server.Api.Player.EventFlags[7 * 1000 + 1] = 2;
+			return server.Api.Player;
+		}
+
 		/// <summary>From home to the arena's party choice against the first opponent, then Start.</summary>
 		static void ToStart(GameRun run)
 		{
@@ -24,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void FightsAnOpponentAndShowsTheResult()
 		{
-			using (GameRun run = new GameRun(server => server.Api.Player.RaidEventOn = false)) {
+			using (GameRun run = new GameRun(server => Arena(server))) {
 				GameServer.ServerPlayer player = run.Server.Api.Player;
 				ToStart(run);
 				Wait(run, () => run.Alive<GameScreen>(), "the arena fight");
@@ -42,7 +50,7 @@ namespace Game.Tests
 		[Fact]
 		public void WithoutATicketNoFightStarts()
 		{
-			using (GameRun run = new GameRun(server => { server.Api.Player.RaidEventOn = false; server.Api.Player.ArenaTicket = 0; })) {
+			using (GameRun run = new GameRun(server => Arena(server).ArenaTicket = 0)) {
 				ToStart(run);
 				Wait(run, () => Obj<objectFightTicketDialog>() != null, "the ticket dialog");
 				run.Host.Frames(60);

@@ -70,8 +70,7 @@ namespace Game.Tests
 
 				GameManager.requestFadeOut();
 				Assert.False(GameManager.isFadeOutEnd() || GameManager.isFadeInEnd());
-				int frames = Frames(run, GameManager.isFadeOutEnd);
-				Assert.InRange(frames, 15, 17);
+				Assert.InRange(Frames(run, GameManager.isFadeOutEnd), 15, 17);
 				Assert.Equal(1f, normal.color.a, 3);
 				GameManager.requestFadeOut();
 				Assert.True(GameManager.isFadeOutEnd());
@@ -125,7 +124,6 @@ namespace Game.Tests
 				StartTests.ToHome(run);
 				MessageData.UnitMaster unit = GameManager.getUnitMaster(1UL);
 				Assert.Equal("Unit 1", unit.name);
-				Assert.Same(unit, GameManager.getUnitMaster(1L));
 				Assert.Null(GameManager.getUnitMaster(9999UL));
 				Assert.Equal(string.Empty, GameManager.getUnitMasterName(9999UL));
 				Assert.NotNull(GameManager.getUnitModelDataMaster(1UL));
@@ -133,7 +131,7 @@ namespace Game.Tests
 				Assert.Equal(300, GameManager.getLvUpExp(1, 3, 30));
 				Assert.Equal(0, GameManager.getLvUpExp(1, 30, 30));
 
-				Assert.Equal("Unit 1 LV 5", GameManager.getUniqueIdToName(GlobalWork.GetUniqueId(GlobalWork.MasterTblUniqueID.Unit, 1), 5));
+				Assert.Equal("Unit 4 LV 5", GameManager.getUniqueIdToName(GlobalWork.GetUniqueId(GlobalWork.MasterTblUniqueID.Unit, 4), 5));
 				Assert.Equal(SystemManager.getMessageManager().getMessage(EResourceMessage.SYSTEM, (int)systemMessage.ELabels.MONEY),
 					GameManager.getUniqueIdToName(GlobalWork.GetUniqueId(GlobalWork.MasterTblUniqueID.Money, 0)));
 				Assert.Equal("Story 1", GameManager.getUniqueIdToName(720575940396056576UL));

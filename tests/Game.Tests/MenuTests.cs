@@ -38,6 +38,12 @@ namespace Game.Tests
 		internal static void FromHome(GameRun run, int homeButton, Func<bool> reached, string what)
 		{
 			StartTests.ToHome(run);
+			HomeTap(run, homeButton, reached, what);
+		}
+
+		/// <summary>On my page's home, a tap on the home's button of that local id until the condition holds (closing a notice web view).</summary>
+		internal static void HomeTap(GameRun run, int homeButton, Func<bool> reached, string what)
+		{
 			Wait(run, () => {
 				if (WebView.isVisible()) WebView.Navigate("/close");
 				if (!reached()) run.Host.Click((int)eButtonUniqueId.Home, homeButton);

@@ -4,41 +4,86 @@ using static Game.Tests.MenuTests;
 
 namespace Game.Tests
 {
+	/// <summary>The raid: the festival button (raid running) → a boss → supporter → party → the battle on auto → result or retreat.</summary>
 	public class RaidTests
 	{
-		[Fact]
-		public void Explore()
+		const int Entry = 23, Banner = 56, EntryStamina = 39, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info, supporters, party choice
+		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
+
+		static void Tap(GameRun run, int local, int value = 0) => run.Host.Click((int)eButtonUniqueId.ArenaMenu, local, value);
+
+		/// <summary>A boss of the first raid quest, found by the player and worn down to 300 HP by others.</summary>
+		static void WornBoss(GameServer.GameServerHost server)
 		{
-			using (GameRun run = new GameRun()) {
-				try {
-					FromHome(run, 7, () => run.Alive<screenRaidMenu>(), "the raid menu");
-					Wait(run, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid top");
-					Wait(run, () => { if (WebView.isVisible()) WebView.release(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid top after the event info");
-					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 23);
-					Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
-					var banners = (System.Collections.IList)Get(Obj<objectRaidMenuBossSearch>(), "mBannerInfoList");
-					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 56, (int)Get(banners[0], "id"));
-					Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the boss info");
-					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 39);
-					Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
-					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 52, 0);
-					Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the raid party choice");
-					run.Host.Click((int)eButtonUniqueId.ArenaMenu, 50);
-					Wait(run, () => { Trace(run); return run.Alive<GameScreen>(); }, "the raid battle");
-					Wait(run, () => {
-						Trace(run);
-						if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Auto);
-						if (At<objectBattleMenuRaidContinue>("ContinueSelect", "m_step")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOn);
-						else if (At<objectBattleMenuRaidContinue>("GiveUpSelect", "m_step")) run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.RaidRetireYes);
-						else run.Host.Click((int)eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.Screen_Touch);
-						return run.Alive<screenRaidResult>() || run.Alive<screenRaidRetire>();
-					}, "the raid's end");
-					run.Host.Frames(300);
-				} finally { Save(run); var ev = Get(run.Screen<screenMyPage>(), "raidEvent_") as INetReqHomes_getHomeData.SRaidEvent; System.IO.File.WriteAllText("/tmp/jobE/ev.txt", ev == null ? "null" : LitJson.JsonMapper.ToJson(ev)); }
+			var p = server.Api.Player;
+			p.Rooms.Add(new GameServer.ServerPlayer.Room { Uid = p.NextRoom++, QuestId = GameServer.GameApi.QuestId(4, 1, 1), BossId = 10, Owner = p.PlayerId,
+				No = 1, Lv = 20, MaxHp = 5000, Hp = 300, Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 });
+		}
+
+		/// <summary>From home to the raid battle against the first quest's boss, paid with stamina, with the first supporter.</summary>
+		static void ToBattle(GameRun run)
+		{
+			FromHome(run, 7, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid menu");
+			// the event's help page opens on the first visit; the device's back key closes it
+			Wait(run, () => { if (WebView.isVisible()) WebView.release(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
+			Tap(run, Entry);
+			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
+			var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossSearch>(), "mBannerInfoList")).Cast<object>();
+			Tap(run, Banner, (int)Get(banners.First(b => ((INetReqHomes_getHomeData.SRaidQuest)Get(b, "raidQuest")).room_data.quest_no == 1), "id"));
+			Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the boss info");
+			Tap(run, EntryStamina);
+			Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
+			Tap(run, Supporter, 0);
+			Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the party choice");
+			Tap(run, QuestStart);
+			Wait(run, () => run.Alive<GameScreen>(), "the raid battle");
+		}
+
+		static void Battle(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
+
+		/// <summary>Fights on auto until the battle ends; when the party falls, retreats.</summary>
+		static void FightOnAuto(GameRun run) => Wait(run, () => {
+			if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Battle(run, GameScreen.ButtonLocalId.Auto);
+			if (At<objectBattleMenuRaidContinue>("ContinueSelect", "m_step")) Battle(run, GameScreen.ButtonLocalId.FootPrintOn);	// retreat
+			else if (At<objectBattleMenuRaidContinue>("GiveUpSelect", "m_step")) Battle(run, GameScreen.ButtonLocalId.RaidRetireYes);
+			else Battle(run, GameScreen.ButtonLocalId.Screen_Touch);
+			return run.Alive<screenRaidResult>() || run.Alive<screenRaidRetire>();
+		}, "the raid battle's end");
+
+		[Fact]
+		public void BossDefeatedOnAutoGivesTheResultAndPoints()
+		{
+			using (GameRun run = new GameRun(WornBoss)) {
+				var player = run.Server.Api.Player;
+				int stamina = player.Stamina;
+				ToBattle(run);
+				FightOnAuto(run);
+				Assert.True(run.Alive<screenRaidResult>());
+				Assert.True(player.Rooms[0].Defeated);
+				Assert.Equal(1, player.RaidDefeats);
+				Assert.Equal(stamina - 5, player.Stamina);
+				Assert.True(player.RaidPoint > 0);
+				Assert.True(run.Called("Raids/updateRoom") && run.Called("Raids/battleResult"));
+				Wait(run, () => { run.Host.Click(19, ResultTap); run.Host.Click(RewardUi, 10); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
 				Assert.Empty(run.Exceptions);
 			}
 		}
-		static void Trace(GameRun run) { if (UnityEngine.Time.frameCount % 30 == 0) System.IO.File.WriteAllText("/tmp/jobE/trace.txt", UnityEngine.Time.frameCount + "\n" + QuestTests.States() + "\n" + string.Join("\n", run.Server.Requests) + "\n" + string.Join("\n", run.Log.Skip(System.Math.Max(0, run.Log.Count - 60)))); }
-		internal static void Save(GameRun run) => System.IO.File.WriteAllText("/tmp/jobE/dump.txt", QuestTests.States() + "\n----\n" + Player.PlayerHost.Dump() + "\n----\n" + string.Join("\n", run.Server.Requests) + "\n----\n" + string.Join("\n", run.Log));
+
+		[Fact]
+		public void RetreatWhenThePartyFallsRetires()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				ToBattle(run);
+				FightOnAuto(run);
+				Assert.True(run.Alive<screenRaidRetire>());
+				Assert.True(run.Called("Raids/battleRetire"));
+				Assert.False(run.Called("Raids/battleResult"));
+				Assert.Equal(0, player.RaidPoint);
+				Assert.Null(player.Battle);
+				Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "back to the raid menu");
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
