@@ -53,7 +53,7 @@ namespace Game.Tests
 				using (GameRun run = new GameRun(server => { NoRaid(server); UnityEngine.PlayerLoop.resourcesFolder = data; })) {
 					FromHome(run, 7, () => run.Alive<screenEvent>(), "the arena's script");
 					Wait(run, () => UnityEngine.Application.isQuitRequested, "the game's quit");
-					Assert.Contains(run.Log, l => l.Contains("Lua error")); File.WriteAllText("/tmp/jobE/lua.txt", string.Join("\n", run.Log.Where(l => l.Contains("Lua") || l.StartsWith("Error"))));
+					Assert.Contains(run.Log, l => l.Contains("Lua error"));
 					run.Host.Frames(30);
 					Assert.False(run.Called("EventScripts/setEventFlags"));
 				}
