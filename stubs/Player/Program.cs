@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's executable: boots the game, runs frames at the target frame rate, and reads typed
-// device commands from standard input between frames (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `screens`,
+// device commands from standard input between frames (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `webview [PATH]`, `screens`,
 // `dump`, `quit`); Debug.Log output goes to standard output. It stops at `quit` or at the end of its input.
 using System;
 using System.Collections.Concurrent;
@@ -55,6 +55,11 @@ namespace Player
 					host.Click(unique, local, ids.Length > 2 && int.TryParse(ids[2], out int value) ? value : 0);
 				else Console.WriteLine("click UNIQUE LOCAL [VALUE]");
 				break;
+			case "webview":
+				// the open web page follows a link back to the game, such as /close
+				WebView.Navigate(words.Length > 1 ? words[1] : "/close");
+				host.Frames(1);
+				break;
 			case "screens":
 				for (int i = 0; i < SystemManager.getScreenCount(); i++) Console.WriteLine("screen " + SystemManager.getScreenName(i));
 				break;
@@ -64,7 +69,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | screens | dump | quit");
+				Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | webview [PATH] | screens | dump | quit");
 				break;
 			}
 			return true;
