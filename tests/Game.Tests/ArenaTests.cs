@@ -42,7 +42,12 @@ namespace Game.Tests
 				Assert.Equal(1, new[] { "arena_win", "arena_lose", "arena_draw" }.Sum(k => player.Records.GetValueOrDefault(k)));
 				Assert.True(player.ArenaPoint > 0);
 				Assert.Contains("enemy_name_text = Player2", Player.PlayerHost.Dump());
-				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.ArenaResult, Next); return At<objectArenaMenuTop>("Wait", "m_Step"); }, "back to the arena menu");
+				Wait(run, () => {
+					UIButtonMessage dialog = DownloadTests.DialogButton(0);	// a notice the result may raise
+					if (dialog != null) run.Host.Click((int)eButtonUniqueId.Common, 1, dialog.GetValue());
+					else run.Host.Click((int)eButtonUniqueId.ArenaResult, Next);
+					return At<objectArenaMenuTop>("Wait", "m_Step");
+				}, "back to the arena menu");
 				Assert.Empty(run.Exceptions);
 			}
 		}

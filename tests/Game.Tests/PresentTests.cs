@@ -76,5 +76,20 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>An empty box: the tab's "no presents" notice, and receive-all asks nothing of the server.</summary>
+		[Fact]
+		public void EmptyBoxShowsItsNoticeAndReceiveAllSendsNothing()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Presents.Clear())) {
+				OpenBox(run);
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT_NO_ALL"), 300, "the empty box notice");
+				run.Host.Click((int)eButtonUniqueId.Home, AllGet);
+				run.Host.Frames(60);
+				Assert.False(run.Called("Gifts/getGiftAllType"));
+				Assert.Null(DownloadTests.DialogButton(1));
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }

@@ -32,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void TitleLogsInAndReachesHome()
 		{
-			using (GameRun run = new GameRun(server => { server.Api.Player.Nickname = "Hanako"; server.Api.Player.Money = 12345; })) {
+			using (GameRun run = new GameRun(server => { server.Api.Player.Nickname = "Hanako"; server.Api.Player.Money = 12345; server.Api.Player.StaminaMax = 27; })) {
 				ToHome(run);
 				Assert.True(run.Called("logins/getTemporary"));
 				Assert.True(run.Called("Logins/createPlayer"));
@@ -45,6 +45,7 @@ namespace Game.Tests
 				string shown = Player.PlayerHost.Dump();
 				Assert.Contains("Hanako", shown);
 				Assert.Contains("12345", shown);
+				Assert.Contains("stm-counter_max = MYPAGE_STAMINA_MAX 27", shown);	// the stamina
 			}
 		}
 	}
