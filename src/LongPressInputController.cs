@@ -91,6 +91,9 @@ public class LongPressInputController : BaseObject
 	{
 		receiver_ = Utility.getOrAddComponent<Receiver>(pUsedObject_);
 		receiver_.owner = this;
+		// 判定を切ってある雛形(UnitFrameManageObject)の複製でも押せるように、判定を有効にして大きさを合わせる
+		Collider col = pUsedObject_.GetComponent<Collider>();
+		if (col != null) { col.enabled = true; pUsedObject_.GetComponent<UIWidget>()?.ResizeCollider(); }
 		setupButtonMessage();
 	}
 

@@ -833,7 +833,7 @@ public class objectUnitSynthetic : Base2DObject
 		case eProductPhase.Attack:
 			if(material_move() == false)
 			{
-				if(sofdec2Manager.GetStatus(MovieObj_) == CriManaPlayer.Status.Error)
+				if(MovieObj_ == null || sofdec2Manager.GetStatus(MovieObj_) == CriManaPlayer.Status.Error)
 				{
 					DebugLog.Print("Effect Movie Error.\n");
 					GameManager.playSe(GameManager.eSeType.SeType_Spatter);

@@ -38,25 +38,70 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The main story's first prologue flagged to start (event type 0, number 1): opening the main story list
+		/// runs story_001, each line waits for a tap, and the prologue's end reaches the server.</summary>
+		[Fact]
+		public void StoryPrologueRunsFromTheQuestScreenAndItsEndReachesTheServer()
+		{
+			using (GameRun run = new GameRun(server => { NoRaid(server); server.Api.Player.EventFlags[1] = 1; })) {
+				FromHome(run, 6, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
+				run.Host.Click((int)eButtonUniqueId.Quest, 47);	// objectQuestSelect's main story panel
+				Wait(run, () => Player.PlayerHost.Dump().Contains("story_001_Message01"), "the prologue's first line");
+				run.Host.Frames(30);
+				Assert.DoesNotContain("story_001_Message02", Player.PlayerHost.Dump());
+				run.Host.Click((int)eButtonUniqueId.Event, Touch);
+				Wait(run, () => Player.PlayerHost.Dump().Contains("story_001_Message02"), "the prologue's second line");
+				Assert.True(run.Alive<screenEvent>());
+				Assert.False(run.Called("EventScripts/setEventFlags"));
+				run.Host.Click((int)eButtonUniqueId.Event, Touch);
+				Wait(run, () => !run.Alive<screenEvent>() && run.Server.Api.Player.EventFlags.GetValueOrDefault(1) == 2, "the prologue's end on the server");
+				Wait(run, () => At<objectQuestMain>("Wait"), "the main story list");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>WaitFrame(40) between two lines of check_arena: the second line comes 40 frames after the first.</summary>
+		[Fact]
+		public void WaitFrameHoldsTheScriptForItsFrames()
+		{
+			WithScript("check_arena", "function Main()\n\tlocal msg = this:MessageRequest(\"Message/Japanese/arena_001\")\n\twhile this:MessageWait() do WaitFrame(1) end\n"
+				+ "\tthis:SetTextWaitTime(0)\n\tthis:CreateText(0, msg, 0, 0)\n\tWaitFrame(40)\n\tthis:ClearTextAll()\n\tthis:CreateText(0, msg, 1, 0)\n"
+				+ "\twhile this:TouchWait() do WaitFrame(1) end\nend\n", run => {
+				FromHome(run, 7, () => run.Alive<screenEvent>(), "the arena's script");
+				Wait(run, () => Player.PlayerHost.Dump().Contains("arena_001_Message01"), "the first line");
+				int frames = 0;
+				for (; frames < 200 && !Player.PlayerHost.Dump().Contains("arena_001_Message02"); frames++) run.Host.Frames(1);
+				Assert.Equal(40, frames);
+				Assert.Empty(run.Exceptions);
+			});
+		}
+
 		/// <summary>A check_arena whose Main fails at run time: the game logs the Lua error and quits, and sends no flag.</summary>
 		[Fact]
 		public void ALuaErrorInTheScriptQuitsTheGame()
 		{
+			WithScript("check_arena", "function Main()\n\tthis:NoSuchCall()\nend\n", run => {
+				FromHome(run, 7, () => run.Alive<screenEvent>(), "the arena's script");
+				Wait(run, () => UnityEngine.Application.isQuitRequested, "the game's quit");
+				Assert.Contains(run.Log, l => l.Contains("Lua error"));
+				run.Host.Frames(30);
+				Assert.False(run.Called("EventScripts/setEventFlags"));
+			});
+		}
+
+		/// <summary>Runs the game on a copy of the data whose script <paramref name="name"/> is <paramref name="code"/>.</summary>
+		static void WithScript(string name, string code, Action<GameRun> body)
+		{
+			string from = Path.Combine(AppContext.BaseDirectory, "data", "Resources");
 			string data = Path.Combine(Path.GetTempPath(), "game-tests-data-" + Guid.NewGuid().ToString("N"));
-			foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data", "Resources"), "*", SearchOption.AllDirectories)) {
-				string to = Path.Combine(data, Path.GetRelativePath(Path.Combine(AppContext.BaseDirectory, "data", "Resources"), file));
+			foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories)) {
+				string to = Path.Combine(data, Path.GetRelativePath(from, file));
 				Directory.CreateDirectory(Path.GetDirectoryName(to));
 				File.Copy(file, to);
 			}
-			File.WriteAllText(Path.Combine(data, "Lua", "check_arena.bytes"), "function Main()\n\tthis:NoSuchCall()\nend\n");
+			File.WriteAllText(Path.Combine(data, "Lua", name + ".bytes"), code);
 			try {
-				using (GameRun run = new GameRun(server => { NoRaid(server); UnityEngine.PlayerLoop.resourcesFolder = data; })) {
-					FromHome(run, 7, () => run.Alive<screenEvent>(), "the arena's script");
-					Wait(run, () => UnityEngine.Application.isQuitRequested, "the game's quit");
-					Assert.Contains(run.Log, l => l.Contains("Lua error"));
-					run.Host.Frames(30);
-					Assert.False(run.Called("EventScripts/setEventFlags"));
-				}
+				using (GameRun run = new GameRun(server => { NoRaid(server); UnityEngine.PlayerLoop.resourcesFolder = data; })) body(run);
 			} finally { Directory.Delete(data, true); }
 		}
 	}

@@ -15,6 +15,7 @@ namespace Game.Tests
 		const int CraftEquipMake = 20;	// objectPubCraftmanBase.eButtonLocalId.Button2: equipment make
 		const int MakeSelectBack = 24, MakeSelectItem = 38;	// objectPubEquipmentMakeSelect.eButtonLocalId; Item's value is the recipe index
 		const int MakeBack = 25, Make = 26;	// objectPubEquipmentMake.eButtonLocalId
+		const int CraftEquipSell = 22, Sell = 30;	// objectPubCraftman Button4: equipment sale; objectPubEquipCell.eButtonLocalId.Sell
 
 		[Fact]
 		public void PubCollectsTheTablesAndTheSmithyMakesEquipmentFromIt()
@@ -49,6 +50,37 @@ namespace Game.Tests
 				Assert.Single(player.Equips);
 				Assert.True(player.Hawk < 100);
 				Assert.DoesNotContain(material, player.Items);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The craftsman's sale (Bases/saleEquipments): a spare piece picked from the list is sold and its price paid.</summary>
+		[Fact]
+		public void SellingEquipmentInThePubGivesItsPrice()
+		{
+			using (GameRun run = new GameRun(server => {
+				ServerPlayer p = server.Api.Player;
+				p.Equips[9000] = new ServerPlayer.Equip { equip_seq_id = 9000, equipment_id = GameApi.Uid(GameApi.GlobalType.Equip, 1), category = 1, icon_type = 1, image_no = 1, rarity = 1, sell_price = 100 };
+			})) {
+				ServerPlayer player = run.Server.Api.Player;
+				int money = player.Money;
+				StartTests.ToHome(run);
+				run.Until(() => {
+					if (!run.Alive<screenPub>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterPub);
+					return UnitTests.Obj<objectPubTop>() != null && !run.Alive<screenEvent>();
+				}, 600, "the pub");
+				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipSell, () => UnitTests.Get(UnitTests.Obj<objectPubEquipCell>(), "step_")?.ToString() == "Wait", "the equipment sale list");
+				GameObject plate = Player.PlayerHost.ActiveObjects().Single(o => o.name == "UI_unit_plate_01_bg" && Player.PlayerHost.PathOf(o).Contains("/scroll_view_cra_sellmain/"));
+				UnitTests.Tap(run, plate);
+				Click(run, Sell, () => UnitTests.Obj<CommonDialog>() != null, "the sale confirmation");
+				// the confirmation's second (red) button sells; the result's only button closes it
+				UnitTests.TapDialog(run, 1, "the sale confirmation");
+				UnitTests.TapDialog(run, 0, "the sale result");
+				Assert.True(run.Called("Bases/saleEquipments"));
+				Assert.Empty(player.Equips);
+				Assert.Equal(money + 100, player.Money);
+				run.Until(() => Label("mon-counter") == player.Money.ToString(), 300, "the money shown after the sale");
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -12,7 +12,7 @@ namespace Game.Tests
 	public class UnitTests
 	{
 		// objectUnitTop / objectUnitSale / objectUnitPartyEdit local ids
-		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23;
+		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23, StrengthRun = 49, EffectSkip = 41;
 		const int Member0 = 1, UnitNext = 13, Decide = 16;
 		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
 
@@ -135,6 +135,32 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Unit, Decide);
 				run.Until(() => Step<objectUnitTop>("m_Phase", "RunWait"), 600, "the unit top after saving");
 				Assert.Contains(player.Decks[0].partyList, p => p.location == 3 && p.unit_seq_id == favourite);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Strengthening: a base and a spare material fuse (Units/sacrifice); the money is spent, the material is gone and the base levels up.</summary>
+		[Fact]
+		public void StrengtheningFusesAMaterialIntoTheBase()
+		{
+			using (GameRun run = TwoSpareUnits()) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
+				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
+				run.Host.Frames(5);
+				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				Assert.True(PlayerHost.ActiveObjects().Single(o => o.name == "kyouka_gosei_button").GetComponent<UIButton>().isEnabled);
+				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
+				// the fusion's effect waits on the result until a tap skips it
+				run.Until(() => {
+					if (Step<objectUnitStrengthening>("step_", "RunEffect")) run.Host.Click((int)eButtonUniqueId.Unit, EffectSkip);
+					return Step<objectUnitStrengthening>("step_", "Select");
+				}, 900, "the fusion and its effect");
+				Assert.True(run.Called("Units/sacrifice"));
+				Assert.Equal(4, player.Units.Count);
+				ServerPlayer.Unit fused = player.Units.Single(u => u.lv > 1);
+				Assert.Equal(10000 - fused.power_up_base_price, player.Money);
 				Assert.Empty(run.Exceptions);
 			}
 		}
