@@ -76,6 +76,32 @@ namespace Game.Tests
 			});
 		}
 
+		/// <summary>A check_arena whose Initialize is suspended in a wait: Main starts only once it resumes and returns; then a side
+		/// coroutine resumes on its own wait while Main stays suspended until a tap.</summary>
+		[Fact]
+		public void SuspendedScriptsResumeOnTheirOwnWaits()
+		{
+			WithScript("check_arena", "local msg\nfunction Initialize()\n\tmsg = this:MessageRequest(\"Message/Japanese/arena_001\")\n"
+				+ "\twhile this:MessageWait() do WaitFrame(1) end\n\tthis:SetTextWaitTime(0)\n\tthis:CreateText(0, msg, 0, 0)\n\tWaitFrame(30)\nend\n"
+				+ "function Side()\n\tWaitFrame(10)\n\tthis:CreateText(0, msg, 1, 0)\nend\n"
+				+ "function Main()\n\tthis:CreateCoroutine(\"Side\")\n\twhile this:TouchWait() do WaitFrame(1) end\nend\n", run => {
+				FromHome(run, 7, () => run.Alive<screenEvent>(), "the arena's script");
+				Wait(run, () => Player.PlayerHost.Dump().Contains("arena_001_Message01"), "Initialize's line");
+				KopiLuaController lua = KopiLuaController.currentLua;
+				Assert.Equal(KopiLuaController.LUA_STATE.RESUME, Get(lua, "m_state"));
+				run.Host.Frames(25);
+				Assert.Equal(KopiLuaController.LUA_STATE.RESUME, Get(lua, "m_state"));
+				Assert.Null(lua.GetCoroutineController("Side"));
+				Wait(run, () => Player.PlayerHost.Dump().Contains("arena_001_Message02"), "the side coroutine's line");
+				run.Host.Frames(30);
+				Assert.Equal(KopiLuaController.LUA_STATE.INITIALIZED, Get(lua, "m_state"));
+				Assert.True(run.Alive<screenEvent>());	// Main waits for a tap
+				run.Host.Click((int)eButtonUniqueId.Event, Touch);
+				Wait(run, () => !run.Alive<screenEvent>(), "the script's end");
+				Assert.Empty(run.Exceptions);
+			});
+		}
+
 		/// <summary>A check_arena whose Main fails at run time: the game logs the Lua error and quits, and sends no flag.</summary>
 		[Fact]
 		public void ALuaErrorInTheScriptQuitsTheGame()
