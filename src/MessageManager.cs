@@ -78,13 +78,14 @@ public class MessageManager
 		SResourceMessageData sResourceMessageData = ResourceMessagePath.Get(msgId);
 		// SYSTEM loads only from local resources, and every other table loads from the override
 		// location.
+		// Tables are resident: the release after a battle (releaseAllNoResident) keeps them.
 		if (msgId == EResourceMessage.SYSTEM)
 		{
-			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.LOCAL);
+			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.LOCAL, true);
 		}
 		else
 		{
-			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.OVER_RIDE);
+			m_messageResourceId[(int)msgId] = ResourceManager.requestLoad(sResourceMessageData.path, EResourceDataType.TEXT_NORMAL, EResourceLocation.OVER_RIDE, true);
 		}
 	}
 

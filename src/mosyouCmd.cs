@@ -8,8 +8,8 @@ public static class mosyouCmd
 		// ルームの状態 (INetReqRaids_getRoomList.SRoomList.state)
 		public enum BOSS_STATE
 		{
-			BOSS_FIGHT = 0,		// 出現(会戦中)
-			REWARD = 2,			// 討伐(報酬受け取り)
+			BOSS_FIGHT = 2,		// 討伐(報酬あり: 一覧のプレートから報酬画面へ)
+			REWARD = 3,			// 報酬受け取り済み
 		}
 
 		// レイドクエストの序列 (SRoomList.quest_no)

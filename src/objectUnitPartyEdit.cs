@@ -197,9 +197,20 @@ public class objectUnitPartyEdit : Base2DObject
 			if (!IsPlayAnim())
 			{
 				m_Phase = ePhase.RunWait;
+				// 初回プレイではパーティ編成のチュートリアルを始める
+				if (GameManager.getScreenTutorial() != null && !GameManager.isFirstPlayClear())
+				{
+					GameManager.getScreenTutorial().SetCategory(screenTutorial.eCategory.UnitFormation);
+					GameManager.getScreenTutorial().AddStep();
+				}
 			}
 			break;
 		case ePhase.RunWait:
+			// チュートリアルの編成終了タッチは決定と同じ
+			if (GameManager.getScreenTutorial() != null && !GameManager.isFirstPlayClear() && GameManager.getScreenTutorial().IsTouchPartyEditEnd())
+			{
+				m_SelectButton = eButtonLocalId.Decide;
+			}
 			if (m_bForceClose || m_SelectButton == eButtonLocalId.Back)
 			{
 				m_Phase = ePhase.OutInit;

@@ -164,7 +164,7 @@ namespace GameServer
 			On("Bases/setWaiter", req =>
 			{
 				long seq = Num(req, "waiterUnitSeqId");
-				if (seq != 0 && !Player.Units.Exists(u => u.unit_seq_id == seq)) return BadParams();
+				if (seq > 0 && !Player.Units.Exists(u => u.unit_seq_id == seq)) return BadParams();	// -1 (or 0): no assistant
 				Player.Waiter = seq;
 				foreach (ServerPlayer.Unit u in Player.Units) u.is_pig_base = u.unit_seq_id == seq;
 				return Obj();

@@ -58,6 +58,7 @@ namespace GameServer
 		bool BoxEmpty => Box.Sum() == 0;
 		bool StepupEnable => Box[BestTier()] == 0 && Player.BoxStep < BoxSteps;
 
+		/// <summary>The box's state; a consume entry's min_rare..max_rare are rare_list positions (tier - 1).</summary>
 		object BoxData(long id)
 		{
 			int[] max = BoxMax(Player.BoxStep);
@@ -67,8 +68,9 @@ namespace GameServer
 					"remain_num", Box[t], "max_num", max[t])).ToList(),
 				"stone_list", BoxButtons.Select((b, i) => (object)Obj("button_id", i, "count", b.count, "cost", b.cost, "sale_state", 0)).ToList(),
 				"medal_list", Player.Medals.Select(m => (object)Obj("id", m.Key, "uid", 1000 + m.Key, "amount", m.Value)).ToList(),
-				"consume_list", Player.Medals.Select(m => (object)Obj("uid", 1000 + m.Key, "min_rare", 1, "max_rare", 3, "cost", MedalCost, "howk_msg_id", -1,
-					"enable", m.Value >= MedalCost)).ToList(),
+				"consume_list", Player.Medals.Select(m => (object)Obj("uid", 1000 + m.Key, "min_rare", 0, "max_rare", 2, "cost", MedalCost, "howk_msg_id", -1,
+					"enable", m.Value >= MedalCost)).Append(Obj("uid", (long)Uid(GlobalType.Diamond, 0), "min_rare", 0, "max_rare", 5,
+					"cost", BoxButtons[0].cost, "howk_msg_id", -1, "enable", !BoxEmpty)).ToList(),	// the stone draws, under the stone's global uid
 				"box_gacha_data", Obj("howk_msg_id", -1, "sale_msg_id", -1, "is_stepup_enable", StepupEnable, "start_at", now - 86400, "end_at", now + 7 * 86400));
 		}
 

@@ -22,6 +22,9 @@ namespace GameServer
 		uint ArenaRank() => (uint)(1 + Player.Others.Count(o => OtherPoint(o) > Player.ArenaPoint));
 		object ArenaRef() => Obj("battle_point", Player.ArenaPoint, "win", Rec("arena_win"), "lose", Rec("arena_lose"),
 			"battle_num", Rec("arena_win") + Rec("arena_lose") + Rec("arena_draw"), "ticket_num", Player.ArenaTicket);
+		/// <summary>The home's ranking notice (SArenaNotice) of the last arena event (none runs now) for a player who fought in it
+		/// (has points), until Kenkas/setArenaNoticeFlag.</summary>
+		object ArenaNotice() => Player.ArenaPoint > 0 && !Player.NoticesSeen.Contains("arena") ? Obj("rank_notice", (int)ArenaRank()) : null;
 
 		/// <summary>The arena ranking event (SArenaEvent): none is running, which the game reads from arena_flag.</summary>
 		static object ArenaEvent() => Obj("arena_flag", false, "arena_result_flag", false, "event_start_flag", 0, "effect_type", 0, "image_no", 0, "bg_image_no", 0,

@@ -15,6 +15,8 @@ namespace GameServer
 		public ulong TitleId;
 		public HashSet<ulong> TitlesSeen = new HashSet<ulong>();
 		public HashSet<string> NoticesSeen = new HashSet<string>();
+		/// <summary>Missions achieved ("type:id"), their rewards put in the present box.</summary>
+		public HashSet<string> MissionsDone = new HashSet<string>();
 		public int FootPrintFlag, SupportFlag;
 		/// <summary>Footprint boards: owner player id → comments, newest last.</summary>
 		public Dictionary<ulong, List<Foot>> Boards = new Dictionary<ulong, List<Foot>>();
@@ -39,6 +41,21 @@ namespace GameServer
 		/// <summary>Home notices (STitleNotice) for titles won and not yet noticed (Missions/setTitleNoticeFlag).</summary>
 		List<object> TitleNotices() => new ulong[] { 2, 3 }.Where(id => HasTitle(id) && !Player.TitlesSeen.Contains(id))
 			.Select(id => (object)Obj("title_id", id, "title_name", TitleNames[id])).ToList();
+
+		/// <summary>Missions (mission_title / limited_mission_title): type 0 daily, 1 limited; achieved when the player's record
+		/// reaches the count (the stand-in counts all-time records for both kinds); the reward is money.</summary>
+		static readonly (int type, ulong id, string record, long need, int money)[] MissionDefs = { (0, 1, "quest_clear", 5, 3000), (1, 1, "gacha", 10, 5000) };
+		/// <summary>Home notices (SMissionNotice) for missions achieved and not yet noticed (Missions/setNoticeFlag); a newly
+		/// achieved mission's reward goes to the present box.</summary>
+		List<object> MissionNotices()
+		{
+			foreach (var m in MissionDefs)
+				if (Rec(m.record) >= m.need && Player.MissionsDone.Add(m.type + ":" + m.id))
+					Player.Presents.Add(new ServerPlayer.Present { id = (ulong)Player.NextSeq++, uid = Uid(GlobalType.Money, 0), amount = m.money, category_no = 1,
+						msg = "Mission", valid_date = "2099/12/31", Kind = "money" });
+			return MissionDefs.Where(m => Player.MissionsDone.Contains(m.type + ":" + m.id) && !Player.NoticesSeen.Contains(m.type + ":" + m.id))
+				.Select(m => (object)Obj("mission_id", m.id, "mission_type", m.type, "reward_uid", Uid(GlobalType.Money, 0), "reward_amount", m.money)).ToList();
+		}
 
 		ServerPlayer.Unit Leader()
 		{

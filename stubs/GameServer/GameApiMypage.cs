@@ -104,11 +104,11 @@ namespace GameServer
 				"friendApplyList", Waiting(Player.Applied), "friendReceiveList", Waiting(Player.Received), "gacha_info", GachaInfo(), "shop_item_list", ShopItems(),
 				"arenaNextReward", Obj("uid", 0, "attribute", 0, "image_no", 0, "rarity", 0, "need_point", 0), "combinationList", Empty, "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
 
-			On("Homes/getHomeData", req => Obj(
+			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); return Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,
-				"mission_list", Empty, "title_list", TitleNotices(), "arena_event_rank", null, "raid_rank", null, "habitBonus", HabitBonus(), "limitedBonus", null,
+				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", null,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
-				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()));
+				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()); });
 
 			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", null));
 			On("mypages/endLoginBonus", req =>

@@ -20,7 +20,7 @@ namespace GameServer
 
 	public sealed partial class GameApi
 	{
-		const int KeyOpenSec = 3600;
+		const int KeyOpenSec = 3600, EventSec = 7 * 86400;	// a key opens its story for an hour; the event runs a week
 
 		public sealed class QuestDef { public ulong Id, StoryId; public int Type, Story, No, Cost, Exp; public uint Key; }
 
@@ -59,7 +59,7 @@ namespace GameServer
 					"conditions_id", 0, "stamina_cost", d.Cost, "is_play", Player.QuestPlayed.Contains(d.Id) ? 1 : 0, "clear_count", Player.QuestClears.GetValueOrDefault(d.Id), "countdown_try", 0)).ToList();
 				stories.Add(Obj("story_id", first.StoryId, "subId", first.Story, "eventId", type == 3 ? 1 : 0, "chapter_no", first.Story, "sort", first.Story,
 					"banner_no", first.Story, "unit_image_no", first.Story, "quest_cnt", quests.Count, "is_new", !g.Any(d => Player.QuestPlayed.Contains(d.Id)),
-					"is_clear", StoryCleared(type, first.Story), "key_type", first.Key, "valid_time", KeySeconds(first.StoryId), "end_time", 0,
+					"is_clear", StoryCleared(type, first.Story), "key_type", first.Key, "valid_time", type == 3 ? EventSec : 0, "key_open_time", KeySeconds(first.StoryId), "end_time", 0,
 					"quest_data", quests, "bonus_data", Empty));
 			}
 			return stories;
@@ -69,7 +69,7 @@ namespace GameServer
 		object QuestProgress() => Obj("valid_time", 3600, "quests", Empty, "questsList", new object[] { Obj("list", Stories(0)) },
 			"storyTypeList", new object[] { Obj("story_type", 0, "story_group", 0, "banner_no", 0) });
 		object EventQuestProgress() => Obj("quests", Stories(3));
-		object QuestKeys() => Player.Keys.Select(k => (object)Obj("key_id", k.Key, "amount", k.Value, "valid_time", 0)).ToList();
+		object QuestKeys() => Player.Keys.Select(k => (object)Obj("key_id", k.Key, "amount", k.Value, "valid_time", KeyOpenSec)).ToList();
 
 		/// <summary>The stage of a quest: two or three waves of one to three enemies, growing with the story and quest number.
 		/// The first enemy drops a material, the last wave's first enemy drops itself.</summary>
@@ -110,6 +110,9 @@ namespace GameServer
 			int clears = p.QuestClears.GetValueOrDefault(d.Id) + 1;
 			p.QuestClears[d.Id] = clears;
 			p.Count("quest_clear");
+			// The client sets the tutorial battles' flags (2 and 6) itself and sends none: the server marks them at the clear.
+			int tutorial = p.TutorialQuestIds.IndexOf(d.Id);
+			if (tutorial >= 0) p.TutorialFlags[0] = p.TutorialFlags.GetValueOrDefault(0u) | 1L << (2 + 4 * tutorial);
 			var materials = new List<object>();
 			foreach (ulong uid in f.DropItems) { ServerPlayer.Item it = AddItem(uid, 1); materials.Add(Obj("id", uid, "amount", 1, "image_no", it.image_no)); }
 			var units = new List<object>();
@@ -137,7 +140,8 @@ namespace GameServer
 				if (d == null || !QuestOpen(d)) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_CONDITION);
 				if (Player.Stamina < d.Cost) return Short();
 				ServerPlayer.Deck deck = TakeDeck(req);
-				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id"));
+				// The tutorial battles (asked without a supporter) get the first other player's leader as their helper.
+				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id")) ?? (Player.TutorialQuestIds.Contains(d.Id) ? Player.Others[0] : null);
 				var f = new ServerPlayer.Fight { Mode = "quest", Key = NewKey(), QuestId = d.Id, Cost = d.Cost, Opponent = helper?.player_id ?? 0 };
 				if (helper != null) f.Fp = Player.Friends.Contains(helper.player_id) ? 10 : 5;
 				BuildStage(f, d);

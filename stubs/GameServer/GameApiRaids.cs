@@ -66,7 +66,7 @@ namespace GameServer
 		object RoomList(Room r) => Obj("room_uid", r.Uid, "quest_id", r.QuestId, "quest_no", r.No, "boss_uid", r.Owner, "boss_id", r.BossId,
 			"boss_start_lv", (uint)r.Lv, "boss_end_lv", (uint)r.Lv, "boss_max_hp", r.MaxHp, "boss_hp", r.Hp, "entry_num", (uint)r.Damage.Count,
 			"limit_time", r.Limit, "entry_flag", r.Damage.ContainsKey(Player.PlayerId), "own_boss_flag", r.Owner == Player.PlayerId, "stamina_cost", 5 * r.No,
-			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : 1, "support_flag", r.Support ? 1u : 0u,
+			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : Open(r) ? 0 : 1, "empty_flag", 1, "support_flag", r.Support ? 1u : 0u,
 			"player_name", NameOf(r.Owner) ?? "", "friend_flag", Player.Friends.Contains(r.Owner) ? 1 : 0,
 			"rank_data", Ranking(r).Take(3).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "player_lv", (uint)LvOf(d.id),
 				"damage", (int)d.damage, "leader", LeaderOf(d.id), "equip", null, "equip_2", null)).ToList());
@@ -83,6 +83,8 @@ namespace GameServer
 			"event_end_at", new DateTimeOffset(RaidEventEnd).ToUnixTimeSeconds(), "raid_quest_data", RaidQuests());
 
 		int RaidRank() => 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint);
+		/// <summary>The home's rank notice (SRaidNotice) once the raid event is over, for a player who scored in it, until Raids/setRaidNoticeFlag.</summary>
+		object RaidNotice() => !Player.RaidEventOn && Player.RaidPoint > 0 && !Player.NoticesSeen.Contains("raid") ? Obj("rank_notice", RaidRank()) : null;
 		object RaidRef() => Obj("raid_point", Player.RaidPoint, "raid_rank", RaidRank(), "defeat_num", Player.RaidDefeats, "ticket_num", Player.RaidTicket);
 
 		void Log(Room r, int entryType, long damage, int attackType) => r.Logs.Add(Obj("logId", r.Logs.Count + 1, "name", Player.Nickname, "rank", RankIn(r),
@@ -113,11 +115,12 @@ namespace GameServer
 			On("Raids/getRoomList", req =>
 			{
 				SeedRooms();
-				return Obj("room_data", Player.Rooms.Where(r => Open(r) && (r.Owner == Player.PlayerId || r.Support || r.Damage.ContainsKey(Player.PlayerId))).Select(RoomList).ToList(),
+				// open rooms the player found, joined or was asked to help with, and defeated ones whose reward waits (state 2)
+				return Obj("room_data", Player.Rooms.Where(r => Open(r) && (r.Owner == Player.PlayerId || r.Support || r.Damage.ContainsKey(Player.PlayerId))
+					|| r.Defeated && r.Damage.ContainsKey(Player.PlayerId) && !r.Rewarded.Contains(Player.PlayerId)).Select(RoomList).ToList(),
 					"update_data", Obj("raid_quest_data", RaidQuests(), "defeat_num", Player.RaidDefeats));
 			});
-			On("Raids/getCloseRoomList", req => Obj("close_room_data", Player.Rooms.Where(r => !Open(r) && r.Damage.ContainsKey(Player.PlayerId)
-				&& !r.Rewarded.Contains(Player.PlayerId)).Select(RoomList).ToList()));
+			On("Raids/getCloseRoomList", req => Obj("close_room_data", Player.Rooms.Where(r => !Open(r) && r.Damage.ContainsKey(Player.PlayerId)).Select(RoomList).ToList()));
 			On("Raids/sendSupportRequest", req =>
 			{
 				Room r = RoomOf(Num(req, "roomUid"));

@@ -107,8 +107,8 @@ namespace UnityEngine
 		public WrapMode wrapMode { get; set; }
 		AnimationState m_playing;
 		float m_playStart;
-		/// <summary>A play lasts its clip's length in game time (a looping one until stopped); a blank clip ends at once.</summary>
-		public bool isPlaying => m_playing != null && (m_playing.wrapMode == WrapMode.Loop || (Time.time - m_playStart) * m_playing.speed < (m_playing.clip != null ? m_playing.clip.length : 0f));
+		/// <summary>A play lasts its clip's length in game time, forwards or backwards (a looping one until stopped); a blank clip ends at once.</summary>
+		public bool isPlaying => m_playing != null && (m_playing.wrapMode == WrapMode.Loop || (Time.time - m_playStart) * Math.Abs(m_playing.speed) < (m_playing.clip != null ? m_playing.clip.length : 0f));
 
 		AnimationState State(string name)
 		{

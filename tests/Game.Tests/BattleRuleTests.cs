@@ -21,16 +21,11 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => {
 				var endBattle = server.Api.On("Battles/endBattle", null);
 				server.Api.On("Battles/endBattle", req => { result = req["result"].ToString(); return endBattle(req); });
-				foreach (var u in server.Api.Player.Units.Concat(server.Api.Player.Others.Select(o => o.Leader)).Where(u => u != null)) { u.hp = 1; u.attack = 0; }
+				Fallen(server);
 			})) {
 				var player = run.Server.Api.Player;
 				int stone = player.Stone;
-				QuestTests.ToBattle(run);
-				Wait(run, () => {
-					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
-					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
-					return At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "Continue";
-				}, "the continue question");
+				ToContinueQuestion(run);
 				Tap(run, GameScreen.ButtonLocalId.StarPurchaseNo);
 				Wait(run, () => At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "ContinueGiveUp", "the give-up question");
 				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
@@ -48,6 +43,58 @@ namespace Game.Tests
 				Assert.False(run.Called("Battles/calcQuestResult"));
 				Assert.Empty(run.Exceptions);
 			}
+		}
+
+		/// <summary>The fallen party (as above) with stones continues: yes, the confirm's OK: recoverBattle spends a stone on the
+		/// server, the party stands again and its next turn comes. Without stones, yes opens the purchase question instead.</summary>
+		[Fact]
+		public void FallenPartyContinuesWithStonesAndIsOfferedThePurchaseWithout()
+		{
+			foreach (int stones in new[] { 5, 0 })
+			using (GameRun run = new GameRun(server => {
+				server.Api.Player.Stone = stones;
+				Fallen(server);
+			})) {
+				ToContinueQuestion(run);
+				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
+				if (stones == 0) {
+					Wait(run, () => Get(Obj<objectBattleMenuGiveUp>(), "iCategory_")?.ToString() == "PurchaseConfirmation" && At<CommonDialog>("Wait", "phase_"), "the purchase question");
+					run.Host.Frames(30);
+					Assert.False(run.Called("Shops/recoverBattle"));
+					Assert.Equal(0, run.Server.Api.Player.Stone);
+					Assert.Empty(run.Exceptions);
+					continue;
+				}
+				Wait(run, () => At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "ContinueConfirm", "the continue confirm");
+				Tap(run, GameScreen.ButtonLocalId.GiveupYes);
+				GameScreen screen = run.Screen<GameScreen>();
+				string Step() => Get(Get(screen, "m_gameProcessBase"), "m_step")?.ToString();
+				Wait(run, () => Step() == "EnemyTurnEndDamage", "the battle after the continue");
+				Assert.Equal(stones - 1, run.Server.Api.Player.Stone);
+				Assert.Equal(stones - 1, GameManager.GetDiaCount());
+				var chara = (GameCharaManager)screen.GetGameManager(GameManagerType.Chara);
+				Assert.False(chara.IsDeadAll_DeadFlag(PartySideType.Player));
+				Wait(run, () => Step() == "PlayerTurn" || Step() == "PlayerTurnStart", "the party's next turn");
+				Assert.False(run.Called("Battles/endBattle"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The player's units and the supporters, on the server: 1 HP and no attack.</summary>
+		static void Fallen(GameServer.GameServerHost server)
+		{
+			foreach (var u in server.Api.Player.Units.Concat(server.Api.Player.Others.Select(o => o.Leader)).Where(u => u != null)) { u.hp = 1; u.attack = 0; }
+		}
+
+		/// <summary>The first quest's battle on auto until the fallen party's continue question.</summary>
+		static void ToContinueQuestion(GameRun run)
+		{
+			QuestTests.ToBattle(run);
+			Wait(run, () => {
+				if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+				Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+				return At<objectBattleMenuGiveUp>("Wait") && Get(Obj<objectBattleMenuGiveUp>(), "iCategory_").ToString() == "Continue";
+			}, "the continue question");
 		}
 
 		/// <summary>The first quest's battle at the party's first turn; answers its character manager.</summary>

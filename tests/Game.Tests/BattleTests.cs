@@ -44,6 +44,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A won quest with a supporter who is no friend: the result offers the friend request on the supporter's card;
+		/// its request button sends Friends/sendRequest and the server holds the application.</summary>
+		[Fact]
+		public void ResultSendsAFriendRequestToTheSupporter()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Friends.Clear())) {
+				var player = run.Server.Api.Player;
+				QuestTests.ToBattle(run);
+				ulong supporter = player.Battle.Opponent;
+				Wait(run, () => {
+					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return run.Alive<screenResult>();
+				}, "the result screen");
+				Wait(run, () => {
+					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);	// its close button
+					else if (Obj<objectResultFriendRequest>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
+					return Obj<objectResultFriendRequest>() != null && At<objectFriendDetail>("Wait");
+				}, "the supporter's card");
+				Assert.DoesNotContain(supporter, player.Applied);
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, 1);	// objectFriendDetail's request
+				Wait(run, () => !run.Alive<screenResult>() && At<objectQuestMission>("Wait"), "the quest list after the result");
+				Assert.True(run.Called("Friends/sendRequest"));
+				Assert.Contains(supporter, player.Applied);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Pause, give up, yes: endBattle reports an escape, the quest is not cleared and the retire screen leads
 		/// back to the quest list; the stamina stays spent.</summary>
 		[Fact]

@@ -11,6 +11,7 @@ namespace Game.Tests
 	{
 		// objectFriendTop / objectFriendApply / objectFriendSearch local ids (unique id Friend); objectFriendDetail's (unique id FriendDetail)
 		const int ApplyMenu = 3, SearchMenu = 4, ApplyBack = 10, Consent = 13, SearchBack = 16, Submit = 21, Request = 1;
+		const int ListMenu = 2, Item = 17, DetailBack = 3, Dissolve = 4, FavoriteOn = 5, FavoriteOff = 6;	// objectFriendList's; objectFriendDetail's
 
 		const string FriendBadge = "UI_03_mypage_shortcuts/nodisplay_06/label";	// the footer's count of received applications
 
@@ -60,6 +61,44 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.FriendDetail, Request);
 				run.Until(() => run.Called("Friends/sendRequest") && Step<objectFriendSearch>("step_", "Wait"), 600, "the application");
 				Assert.Equal(new ulong[] { 100004 }, player.Applied);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Opens the friend of that id from the friend list (its row's value is its place in the sorted list).</summary>
+		static void OpenFriend(GameRun run, ulong id)
+		{
+			run.Until(() => Step<objectFriendList>("step_", "Wait"), 600, "the friend list");
+			var friends = (System.Collections.Generic.List<INetReqMypages_getAsyncMypageData.CFriend>)Get(Obj<objectFriendList>(), "friendList_");
+			run.Host.Click((int)eButtonUniqueId.Friend, Item, friends.FindIndex(f => f.friend.player_id == id));
+			run.Until(() => Step<objectFriendDetail>("step_", "Wait"), 600, "the friend's card");
+		}
+
+		/// <summary>A friend opened from the list is marked favourite (sent when the card closes) and comes first in the list;
+		/// opened again, unmarked and removed.</summary>
+		[Fact]
+		public void FavouriteThenRemoveAFriendFromTheList()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Friends.Add(100004))) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				ToFriendTop(run);
+				run.Host.Click((int)eButtonUniqueId.Friend, ListMenu);
+				OpenFriend(run, 100004);
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, FavoriteOn);
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, DetailBack);
+				run.Until(() => run.Called("Friends/setFavorite") && Step<objectFriendList>("step_", "Wait"), 600, "the favourite");
+				Assert.Equal(new ulong[] { 100004 }, player.Favorites);
+				Assert.Equal(100004UL, ((System.Collections.Generic.List<INetReqMypages_getAsyncMypageData.CFriend>)Get(Obj<objectFriendList>(), "friendList_"))[0].friend.player_id);
+
+				OpenFriend(run, 100004);
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, FavoriteOff);
+				run.Host.Click((int)eButtonUniqueId.FriendDetail, Dissolve);
+				TapDialog(run, 1, "the removal question");
+				run.Until(() => run.Called("Friends/unLink") && Step<objectFriendList>("step_", "Wait"), 600, "the removal");
+				Assert.Equal(new ulong[] { 100002 }, player.Friends);
+				Assert.Empty(player.Favorites);
+				Assert.Single((System.Collections.IList)Get(Obj<objectFriendList>(), "friendList_"));
 				Assert.Empty(run.Exceptions);
 			}
 		}

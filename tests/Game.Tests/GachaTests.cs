@@ -90,6 +90,38 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The box gacha's stone draw: the box's top, its stone side, one draw confirmed; the unit comes out of the box.</summary>
+		[Fact]
+		public void BoxGachaStoneDrawTakesAUnitOutOfTheBox()
+		{
+			const int BoxStone = 30, BoxStoneDraw = 34;	// objectGachaConfirmBox.eButtonLocalId.BtnRare, BtnRareL1 (value: the stone_list position)
+			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 5)) {
+				var player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				MenuTests.Wait(run, () => {
+					if (WebView.isVisible()) WebView.release();	// the box's contents page opens by itself the first time; the player closes it
+					if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
+					else if (MenuTests.Obj<objectGachaConfirmBox>() == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, 3);
+					return MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase");
+				}, "the box gacha");
+				int units = player.Units.Count, left = player.Box.Sum();
+				MenuTests.Wait(run, () => {
+					if (MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, BoxStone);
+					if (MenuTests.At<objectGachaConfirmBox>("RareGachaWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, BoxStoneDraw, 0);
+					return DialogButton(1) != null;
+				}, "the draw's confirmation");
+				UnitTests.TapDialog(run, 1, "the draw's confirmation");
+				run.Until(() => !string.IsNullOrEmpty(Label("chara_shoukai_fukidasi_text")), 900, "the result screen");
+				Assert.Equal(0, player.Stone);
+				Assert.Equal(units + 1, player.Units.Count);
+				Assert.Equal(left - 1, player.Box.Sum());
+				var list = (System.Collections.Generic.List<INetReqMypages_getAsyncMypageData.SUnit>)BaseScreen.sendMessage(
+					SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetUnitList);
+				Assert.Contains(list, u => u.unit_seq_id == player.Units.Last().unit_seq_id);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>The common dialog's button of that index, or null.</summary>
 		static UIButtonMessage DialogButton(int index)
 		{

@@ -34,5 +34,32 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>After a raid event and an arena event that the player topped, and two missions achieved (five quest
+		/// clears, ten gacha draws), home shows the raid, arena and mission notices in turn; closing each sends its flag, and the
+		/// server lists none again (the mission rewards wait in the present box).</summary>
+		[Fact]
+		public void RaidArenaAndMissionNotices()
+		{
+			using (GameRun run = new GameRun(server => {
+				var p = server.Api.Player;
+				p.RaidEventOn = false; p.RaidPoint = 100000; p.ArenaPoint = 100000;	// top of both rankings
+				p.Records["quest_clear"] = 5; p.Records["gacha"] = 10;
+			})) {
+				var player = run.Server.Api.Player;
+				int presents = player.Presents.Count;
+				StartTests.ToHome(run);
+				foreach (string text in new[] { "RAID_NOTICE_TEXT 1", "RANKING_NOTICE_TEXT 1", "MISSION_NOTICE_TEXT Clear five quests. MONEY3000", "MISSION_NOTICE_TEXT_LIMITED Draw ten gachas. MONEY5000" }) {
+					run.Until(() => DownloadTests.DialogButton(0) != null && Player.PlayerHost.Dump().Contains(text), 3000, text);
+					run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
+				}
+				run.Until(() => run.Called("Missions/setNoticeFlag") && player.NoticesSeen.Contains("1:1"), 3000, "the mission notice flag");
+				Assert.True(run.Called("Raids/setRaidNoticeFlag") && run.Called("Kenkas/setArenaNoticeFlag"));
+				Assert.Equal(presents + 2, player.Presents.Count);
+				var again = NetJsonMapper.ToObject<INetReqHomes_getHomeData.SResponce>(run.Server.Api.Call("Homes/getHomeData", null).Body);
+				Assert.True(again.mission_list.Count == 0 && again.arena_event_rank == null && again.raid_rank == null);
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }

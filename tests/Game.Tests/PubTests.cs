@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>The pub (screenPub): its check_pub script, what guests left on the tables (Bases/addItems), and the smithy making
-	/// equipment from it (Bases/makeEquipments).</summary>
+	/// equipment from it (Bases/makeEquipments), and the other jobs of its craftsman, chemist, strengthening and assistant.</summary>
 	public class PubTests
 	{
 		const int FooterPub = 3;		// screenMyPage's footer (eButtonUniqueId.MyPage), local id 3
@@ -15,7 +15,11 @@ namespace Game.Tests
 		const int CraftEquipMake = 20;	// objectPubCraftmanBase.eButtonLocalId.Button2: equipment make
 		const int MakeSelectBack = 24, MakeSelectItem = 38;	// objectPubEquipmentMakeSelect.eButtonLocalId; Item's value is the recipe index
 		const int MakeBack = 25, Make = 26;	// objectPubEquipmentMake.eButtonLocalId
-		const int CraftEquipSell = 22, Sell = 30;	// objectPubCraftman Button4: equipment sale; objectPubEquipCell.eButtonLocalId.Sell
+		const int CraftEquipCompose = 21, CraftEquipSell = 22, CraftEquipEvolve = 41, Sell = 30;	// objectPubCraftman Button3-5: compose, sale, evolution; objectPubEquipCell.eButtonLocalId.Sell
+		const int TopStrengthening = 2, StrengthBack = 14, Strength = 17;	// objectPubTop; objectPubStrengthening.eButtonLocalId
+		const int TopAssistant = 3;	// objectPubTop.eButtonLocalId.Assistant
+		const int TopCock = 5, ItemMake = 20, ItemForm = 21, ItemSell = 22;	// objectPubTop.eButtonLocalId.Cock; objectPubCock Button2-4 (the lists share the smithy's ids)
+		const int FormBack = 31, FormSlot1 = 32, FormListItem = 20000;	// objectPubItemFormation.eButtonLocalId; ScrollItem's value is the list index
 
 		[Fact]
 		public void PubCollectsTheTablesAndTheSmithyMakesEquipmentFromIt()
@@ -64,15 +68,10 @@ namespace Game.Tests
 			})) {
 				ServerPlayer player = run.Server.Api.Player;
 				int money = player.Money;
-				StartTests.ToHome(run);
-				run.Until(() => {
-					if (!run.Alive<screenPub>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterPub);
-					return UnitTests.Obj<objectPubTop>() != null && !run.Alive<screenEvent>();
-				}, 600, "the pub");
+				ToPub(run);
 				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
 				Click(run, CraftEquipSell, () => UnitTests.Get(UnitTests.Obj<objectPubEquipCell>(), "step_")?.ToString() == "Wait", "the equipment sale list");
-				GameObject plate = Player.PlayerHost.ActiveObjects().Single(o => o.name == "UI_unit_plate_01_bg" && Player.PlayerHost.PathOf(o).Contains("/scroll_view_cra_sellmain/"));
-				UnitTests.Tap(run, plate);
+				UnitTests.Tap(run, Plate());
 				Click(run, Sell, () => UnitTests.Obj<CommonDialog>() != null, "the sale confirmation");
 				// the confirmation's second (red) button sells; the result's only button closes it
 				UnitTests.TapDialog(run, 1, "the sale confirmation");
@@ -83,6 +82,174 @@ namespace Game.Tests
 				run.Until(() => Label("mon-counter") == player.Money.ToString(), 300, "the money shown after the sale");
 				Assert.Empty(run.Exceptions);
 			}
+		}
+
+		/// <summary>The chemist (Bases/makeItems): a recipe made once from the materials held.</summary>
+		[Fact]
+		public void TheChemistMakesAnItemFromMaterials()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Hold(server, 1, 4); })) {
+				ServerPlayer player = run.Server.Api.Player;
+				ToChemist(run, ItemMake, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_SELECT_GUIDE), "the item make list");
+				Click(run, MakeSelectItem, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_GUIDE), "the first recipe", 0);
+				Click(run, Make, () => Label("txt_cra_mmA02") == "× 1", "one item made");
+				Click(run, MakeBack, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_SELECT_GUIDE), "the recipe closed");
+				Click(run, MakeSelectBack, () => run.Called("Bases/makeItems"), "the make request");
+				run.Until(() => Label("hork-counter") == player.Hawk.ToString(), 300, "the hawk souls shown after making");
+				Assert.Equal(90, player.Hawk);
+				Assert.Equal(2, player.Items.Single(i => i.item_id == GameApi.Uid(GameApi.GlobalType.Item, 1)).amount);
+				Assert.Equal(1, player.Items.Single(i => i.item_id == GameApi.Uid(GameApi.GlobalType.Item, 11)).amount);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The chemist's sale (Bases/saleItems): a stack picked from the list is sold whole and paid.</summary>
+		[Fact]
+		public void SellingItemsInThePubGivesTheirPrice()
+		{
+			using (GameRun run = new GameRun(server => Hold(server, 11, 3))) {
+				ServerPlayer player = run.Server.Api.Player;
+				int money = player.Money;
+				ToChemist(run, ItemSell, () => UnitTests.Get(UnitTests.Obj<objectPubItemCell>(), "step_")?.ToString() == "Wait", "the item sale list");
+				run.Until(() => Plate() != null, 300, "the item's icon");
+				UnitTests.Tap(run, Plate());
+				Click(run, Sell, () => UnitTests.Obj<CommonDialog>() != null, "the sale confirmation");
+				UnitTests.TapDialog(run, 1, "the sale confirmation");
+				UnitTests.TapDialog(run, 0, "the sale result");
+				Assert.True(run.Called("Bases/saleItems"));
+				Assert.Empty(player.Items);
+				Assert.Equal(money + 30, player.Money);
+				run.Until(() => Label("mon-counter") == player.Money.ToString(), 300, "the money shown after the sale");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The smithy's compose (Bases/plusEquipments): a base and a like piece picked, the piece is used up and the base gains a step.</summary>
+		[Fact]
+		public void ComposingEquipmentRaisesTheBase()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Forge(server, 1); Forge(server, 1); })) {
+				ServerPlayer player = run.Server.Api.Player;
+				ToPub(run);
+				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipCompose, () => UnitTests.Get(UnitTests.Obj<objectPubEquipCompose>(), "step_")?.ToString() == "Wait", "the compose list");
+				run.Until(() => Plates("scroll_view_cra_commain").Length == 2, 300, "the pieces' icons");
+				UnitTests.Tap(run, Plates("scroll_view_cra_commain")[0]);
+				run.Host.Frames(5);	// the list draws its icons anew after the pick
+				UnitTests.Tap(run, Plates("scroll_view_cra_commain")[1]);
+				UnitTests.TapDialog(run, 1, "the compose confirmation");
+				run.Until(() => run.Called("Bases/plusEquipments") && Label("hork-counter") == "90", 300, "the compose and the hawk souls shown");
+				Assert.Equal(1, player.Equips.Values.Single().plus);
+				Assert.Equal(90, player.Hawk);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The pub's strengthening (Bases/powerUp with investedMoney): the held button fills the pub's gauge with all the
+		/// hawk souls, and leaving sends what was spent.</summary>
+		[Fact]
+		public void StrengtheningSpendsHawkSoulsOnThePub()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Hawk = 50)) {
+				ServerPlayer player = run.Server.Api.Player;
+				ToPub(run);
+				Func<string> step = () => UnitTests.Get(UnitTests.Obj<objectPubStrengthening>(), "step_")?.ToString();
+				Click(run, TopStrengthening, () => step() == "Select", "the strengthening");
+				Click(run, Strength, () => step() != "Select", "the gauge filling");
+				run.Until(() => step() == "Select", 300, "the hawk souls used up");
+				Assert.Equal("0", Label("hork-counter"));
+				Click(run, StrengthBack, () => player.PubExp[0] == 50, "Bases/powerUp with the spent souls");
+				Assert.Equal(0, player.Hawk);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The assistant (Bases/setWaiter): a unit picked from the list waits on the pub.</summary>
+		[Fact]
+		public void AUnitPickedAsTheAssistantWaitsOnThePub()
+		{
+			// a spare unit: the party's units are not listed
+			using (GameRun run = new GameRun(server => server.Api.Player.Units.Add(server.Api.Player.NewUnit(4)))) {
+				ServerPlayer player = run.Server.Api.Player;
+				ToPub(run);
+				Click(run, TopAssistant, () => UnitTests.Get(UnitTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list");
+				run.Until(() => Plates("chara_ichiran_scroll_view").Length > 1, 300, "the units' icons");
+				UnitTests.Tap(run, Plates("chara_ichiran_scroll_view")[1]);	// the first is the icon that removes the assistant
+				run.Until(() => UnitTests.Obj<objectPubTop>() != null && run.Called("Bases/setWaiter"), 600, "the pub's top after the pick");
+				Assert.Equal(player.Units.Last().unit_seq_id, player.Waiter);
+				Assert.True(player.Units.Last().is_pig_base);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The chemist's formation (Bases/setItemForm): an item set in the first slot is kept for quests.</summary>
+		[Fact]
+		public void AnItemSetInTheFormationIsSaved()
+		{
+			using (GameRun run = new GameRun(server => Hold(server, 11, 3))) {
+				ServerPlayer player = run.Server.Api.Player;
+				Func<string> phase = () => UnitTests.Get(UnitTests.Obj<objectPubItemFormation>(), "phase_")?.ToString();
+				ToChemist(run, ItemForm, () => UnitTests.Get(UnitTests.Obj<objectPubItemFormation>(), "step_")?.ToString() == "Wait", "the item formation");
+				Click(run, FormSlot1, () => phase() == "SelectItem", "the first slot");
+				Click(run, FormListItem, () => phase() == "SelectFormation", "the item set in the slot", 0);
+				Click(run, FormBack, () => run.Called("Bases/setItemForm") && UnitTests.Obj<objectPubCock>() != null, "the formation saved");
+				ServerPlayer.Slot slot = player.ItemFormation.Single(x => x.slot_no == 0);
+				Assert.Equal(GameApi.Uid(GameApi.GlobalType.Item, 11), slot.item_id);
+				Assert.Equal(3, slot.amount);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The smithy's evolution (Bases/evolveEquipments): a piece picked from the list becomes its evolved kind.</summary>
+		[Fact]
+		public void EvolvingEquipmentMakesTheNextKind()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Forge(server, 1); })) {
+				ServerPlayer player = run.Server.Api.Player;
+				ToPub(run);
+				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipEvolve, () => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select", "the evolution list");
+				run.Until(() => Plates("scroll_view_cra_listmain").Length == 1, 300, "the piece's icon");
+				UnitTests.Tap(run, Plates("scroll_view_cra_listmain")[0]);
+				run.Until(() => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionConfirm>(), "step_")?.ToString() == "Select", 300, "the evolution's confirmation");
+				Click(run, Make, () => run.Called("Bases/evolveEquipments"), "the evolve request");
+				run.Until(() => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select" && Label("hork-counter") == "0", 600, "the list again, the hawk souls shown");
+				Assert.Equal(3UL, player.Equips.Values.Single().equipment_id & 0xffff);
+				Assert.Equal(0, player.Hawk);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A new piece of equipment (catalogue number id) for the server's player.</summary>
+		static void Forge(GameServerHost server, int id)
+		{
+			ServerPlayer p = server.Api.Player;
+			p.Equips[p.NextSeq] = new ServerPlayer.Equip { equip_seq_id = p.NextSeq++, equipment_id = GameApi.Uid(GameApi.GlobalType.Equip, (ulong)id), category = 1, icon_type = 1, image_no = id, rarity = 1, sell_price = 100 };
+		}
+
+		/// <summary>The icons of a list (scroll view of that name), and the first icon of a sale list.</summary>
+		static GameObject[] Plates(string scroll) => Player.PlayerHost.ActiveObjects().Where(o => o.name == "UI_unit_plate_01_bg" && Player.PlayerHost.PathOf(o).Contains("/" + scroll + "/")).ToArray();
+		static GameObject Plate() => Plates("scroll_view_cra_sellmain").FirstOrDefault();
+
+		/// <summary>Gives the server's player n of the item (catalogue number id).</summary>
+		static void Hold(GameServerHost server, int id, int n) => server.Api.Player.Items.Add(new ServerPlayer.Item { item_id = GameApi.Uid(GameApi.GlobalType.Item, (ulong)id), image_no = id, amount = n, sell_price = 10 });
+
+		/// <summary>From home to the pub's top (past its script).</summary>
+		static void ToPub(GameRun run)
+		{
+			StartTests.ToHome(run);
+			run.Until(() => {
+				if (!run.Alive<screenPub>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterPub);
+				return UnitTests.Obj<objectPubTop>() != null && !run.Alive<screenEvent>();
+			}, 600, "the pub");
+		}
+
+		/// <summary>From home to the chemist's menu, then its button.</summary>
+		static void ToChemist(GameRun run, int button, Func<bool> done, string what)
+		{
+			ToPub(run);
+			Click(run, TopCock, () => UnitTests.Obj<objectPubCock>() != null, "the chemist");
+			Click(run, button, done, what);
 		}
 
 		/// <summary>Clicks the pub's button until the condition holds.</summary>

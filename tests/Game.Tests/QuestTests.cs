@@ -74,6 +74,32 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The quest select's event tab: the key-locked event story, tapped, asks to use a key; yes sends Quests/useKey,
+		/// the server spends the key and opens the story, and the story's quests follow on the next tap.</summary>
+		[Fact]
+		public void EventStoryIsOpenedWithAKey()
+		{
+			const int EventTab = 51, EventStory = 43;	// objectQuestSelect's event button, objectQuestEvent's story
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				ulong story = GameServer.GameApi.QuestId(3, 1, 0);
+				FromHome(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
+				Tap(run, EventTab);
+				Wait(run, () => At<objectQuestEvent>("Wait"), "the event quests");
+				run.Host.Click((int)eButtonUniqueId.Quest, EventStory, 0);
+				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the key question");
+				Assert.False(run.Called("Quests/useKey"));
+				run.ClickDialogButton(1);
+				Wait(run, () => run.Called("Quests/useKey") && At<objectQuestEvent>("Wait"), "the key used");
+				Assert.Equal(0, player.Keys[1]);
+				Assert.True(player.OpenStories.ContainsKey(story));
+				run.Host.Click((int)eButtonUniqueId.Quest, EventStory, 0);
+				Wait(run, () => At<objectQuestLimitedMission>("Select", "m_Step"), "the event story's quests");
+				Assert.Equal(0, player.Keys[1]);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>A quest costing more stamina than the player holds (3 against 1): the stamina dialog opens, nothing is decided.</summary>
 		[Fact]
 		public void QuestBeyondTheStaminaHeldOpensTheStaminaDialog()
@@ -85,6 +111,26 @@ namespace Game.Tests
 				Assert.False(run.Called("Quests/decideQuest"));
 				Assert.Null(Obj<objectQuestSupporter>());
 				Assert.Equal(1, run.Server.Api.Player.Stamina);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>More units than the box holds (3 in 2): the home's quest button opens the unit space dialog instead of the
+		/// quest select; extending the box there (one stone, +5) lets the same button go on to the quest select.</summary>
+		[Fact]
+		public void QuestWithTheUnitBoxOverOpensTheUnitSpaceDialog()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.UnitMax = 2)) {
+				FromHome(run, Adventure, () => Obj<objectUnitSpaceDialog>() != null, "the unit space dialog");
+				Wait(run, () => Player.PlayerHost.Dump().Contains("UNIT_SPACE_OVER_TEXT"), "the box-over text");
+				run.Host.Frames(60);
+				Assert.Null(Obj<objectQuestSelect>());
+				UnitTests.TapDialog(run, 1, "the extension offer");
+				UnitTests.TapDialog(run, 1, "the extension confirm");
+				UnitTests.TapDialog(run, 0, "the extension done");
+				Assert.Equal(7, run.Server.Api.Player.UnitMax);
+				Assert.Equal(49, run.Server.Api.Player.Stone);
+				HomeTap(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
 				Assert.Empty(run.Exceptions);
 			}
 		}

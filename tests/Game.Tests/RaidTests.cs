@@ -9,6 +9,7 @@ namespace Game.Tests
 	{
 		const int Entry = 23, Banner = 56, EntryStamina = 39, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info, supporters, party choice
 		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
+		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
 		static void Tap(GameRun run, int local, int value = 0) => run.Host.Click((int)eButtonUniqueId.ArenaMenu, local, value);
 
@@ -20,14 +21,20 @@ namespace Game.Tests
 				No = 1, Lv = 20, MaxHp = 5000, Hp = 300, Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 });
 		}
 
-		/// <summary>From home to the raid battle against the first quest's boss, paid with stamina, with the first supporter.</summary>
-		static void ToBattle(GameRun run)
+		/// <summary>From home through the raid menu (and its help page) to the boss search.</summary>
+		static void ToBossSearch(GameRun run)
 		{
 			FromHome(run, 7, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid menu");
 			// the event's help page opens on the first visit; the device's back key closes it
 			Wait(run, () => { if (WebView.isVisible()) WebView.release(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
 			Tap(run, Entry);
 			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
+		}
+
+		/// <summary>From home to the raid battle against the first quest's boss, paid with stamina, with the first supporter.</summary>
+		static void ToBattle(GameRun run)
+		{
+			ToBossSearch(run);
 			var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossSearch>(), "mBannerInfoList")).Cast<object>();
 			Tap(run, Banner, (int)Get(banners.First(b => ((INetReqHomes_getHomeData.SRaidQuest)Get(b, "raidQuest")).room_data.quest_no == 1), "id"));
 			Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the boss info");
@@ -65,6 +72,64 @@ namespace Game.Tests
 				Assert.True(player.RaidPoint > 0);
 				Assert.True(run.Called("Raids/updateRoom") && run.Called("Raids/battleResult"));
 				Wait(run, () => { run.Host.Click(19, ResultTap); run.Host.Click(RewardUi, 10); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The boss list shows the player's own room first, then the friend's asking for support; a request for all
+		/// goes out for the own room; the friend's plate leads to its boss info.</summary>
+		[Fact]
+		public void BossListShowsTheRoomsAndSendsASupportRequest()
+		{
+			using (GameRun run = new GameRun(WornBoss)) {
+				var player = run.Server.Api.Player;
+				ToBossSearch(run);
+				Tap(run, BattleList);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
+				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>().ToList();
+				Assert.Equal(player.Rooms.Select(r => r.Uid), banners.Select(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.room_uid));
+				Assert.False(player.Rooms[0].Support);
+				Tap(run, AllRequest, (int)Get(banners[0], "id"));
+				UnitTests.TapDialog(run, 0, "the request's answer");
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list again");
+				Assert.True(player.Rooms[0].Support);
+				Assert.Equal(1, player.SupportRequests);
+				Tap(run, Plate, (int)Get(banners[1], "id"));	// the friend's boss, still fighting: its info, not a reward
+				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the friend's boss info");
+				Assert.False(run.Called("Raids/getRoomReward"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A friend's boss the player helped defeat: its plate in the boss list gives the room's reward; in the finished
+		/// battles its plate shows the room's ranking.</summary>
+		[Fact]
+		public void DefeatedBossGivesItsRewardThenItsRankingFromTheList()
+		{
+			using (GameRun run = new GameRun(server => {
+				var p = server.Api.Player;
+				var r = new GameServer.ServerPlayer.Room { Uid = p.NextRoom++, QuestId = GameServer.GameApi.QuestId(4, 1, 1), BossId = 10, Owner = 100002, No = 1, Lv = 20,
+					MaxHp = 5000, Hp = 0, Defeated = true, Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 };
+				r.Damage[100002] = 4000; r.Damage[p.PlayerId] = 1000;
+				p.Rooms.Add(r);
+			})) {
+				var player = run.Server.Api.Player;
+				long money = player.Money;
+				ToBossSearch(run);
+				Tap(run, BattleList);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
+				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>().ToList();
+				object defeated = banners.First(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.room_uid == player.Rooms[0].Uid);
+				Tap(run, Plate, (int)Get(defeated, "id"));
+				UnitTests.TapDialog(run, 0, "the reward's notice");
+				Wait(run, () => { run.Host.Click(19, ResultTap); return At<objectRaidMenuBossList>("Run", "mStep"); }, "the boss list after the reward");
+				Assert.Equal(money + 1000, player.Money);
+				Assert.Contains(player.PlayerId, player.Rooms[0].Rewarded);
+
+				Tap(run, ClosedTab);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep") && ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mEndBattleBannerInfoList")).Count == 1, "the finished battles");
+				Tap(run, ClosedPlate, 0);
+				Wait(run, () => { run.Host.Click(19, ResultTap); return run.Called("Raids/getRoomRanking") && At<objectRaidMenuBossList>("Run", "mStep"); }, "the ranking");
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -11,10 +11,11 @@ namespace Game.Tests
 	/// <summary>Units: home → the unit screen (footer) → summary and a unit's info (favourite), sale, party edit.</summary>
 	public class UnitTests
 	{
-		// objectUnitTop / objectUnitSale / objectUnitPartyEdit local ids
-		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23, StrengthRun = 49, EffectSkip = 41;
+		// objectUnitTop / objectUnitSale / objectUnitPartyEdit / objectUnitEvolution local ids
+		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23, StrengthRun = 49, EffectSkip = 41, Evolution = 4, EvolutionRun = 53;
 		const int Member0 = 1, UnitNext = 13, Decide = 16;
 		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
+		const int TouchScreen = 3;	// objectResultRewardCharaInfo, eButtonUniqueId.Result
 
 		/// <summary>A live object of that type in any screen, or null.</summary>
 		internal static T Obj<T>() where T : BaseObject
@@ -161,6 +162,35 @@ namespace Game.Tests
 				Assert.Equal(4, player.Units.Count);
 				ServerPlayer.Unit fused = player.Units.Single(u => u.lv > 1);
 				Assert.Equal(10000 - fused.power_up_base_price, player.Money);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Evolution: unit 1 at its base level cap, in its evolve window, evolves (Units/evolve, no materials) into unit 101
+		/// (evolve_unit_masters) for the price shown; the server's unit keeps its sequence id, and the list comes back after the production.</summary>
+		[Fact]
+		public void EvolutionTurnsTheBaseIntoItsEvolvedForm()
+		{
+			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+				ServerPlayer player = run.Server.Api.Player;
+				long seq = player.Units[0].unit_seq_id;
+				StartTests.ToHome(run);
+				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
+				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
+				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				Assert.Equal("1000", Label("shinka_youin_count_text"));	// the price of unit 1's reference row
+				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
+				TapDialog(run, 1, "the evolution confirmation");
+				run.Until(() => {
+					// the production (skipped), the evolved unit's artwork (a touch) and its info (closed)
+					if (Step<objectResultRewardCharaInfo>("step_", "Wait")) run.Host.Click((int)eButtonUniqueId.Result, TouchScreen);
+					else if (Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle") run.Host.Click((int)eButtonUniqueId.Common, InfoClose);
+					else if (Obj<objectUnitSynthetic>() != null) run.Host.Click((int)eButtonUniqueId.Unit, EffectSkip);
+					return run.Called("Units/evolve") && Step<objectUnitEvolutionSummary>("m_ActionType", "BaseSelect") && Step<objectUnitEvolutionSummary>("m_Phase", "RunWait");
+				}, 1800, "the evolution and its production");
+				Assert.Equal(101UL, player.Units.Single(u => u.unit_seq_id == seq).unit_id);
+				Assert.Equal(10000 - 1000, player.Money);
+				Assert.Empty(Icons("chara_ichiran_scroll_view"));	// the list holds the evolved form now, which evolves no further
 				Assert.Empty(run.Exceptions);
 			}
 		}
