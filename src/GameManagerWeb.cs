@@ -71,7 +71,7 @@ public static partial class GameManager
 	/// web-view のページから届いたパスを読んで必要な処理をする.
 	///  /jump/{マイページのカテゴリ番号}[/{ページ番号}] : マイページの画面を移動する
 	///  /gacha/{ガチャの種類}                            : ガチャ画面を開く
-	///  /sns                                              : SNS投稿
+	///  /sns/{line|twitter|facebook|mail}                 : SNS投稿
 	///  /invite                                           : Mobageの招待
 	/// </summary>
 	public static WebViewMessageResult setWebViewMessageJump(WebMediatorMessage message)
@@ -82,8 +82,17 @@ public static partial class GameManager
 		string[] path = message.path.Trim('/').Split('/');
 		switch (path[0]) {
 		case "sns":
+			// 招待コード入りの投稿を始める(objectFriendInvite が終わりを待つ)
+			switch (path.Length > 1 ? path[1] : string.Empty) {
+			case "line":		invitationSNS.instance.PostMessage2LINE(null); break;
+			case "twitter":		invitationSNS.instance.PostMessage2Twitter(null); break;
+			case "facebook":	invitationSNS.instance.PostMessage2Facebook(null, null); break;
+			case "mail":		invitationSNS.instance.PostMessage2Mail(null, null); break;
+			}
 			return WebViewMessageResult.SNS;
 		case "invite":
+			// Mobageの招待画面を開く(objectFriendInvite が選ばれた相手を送る)
+			invitationMobage.instance.OpenPlayerInviter();
 			return WebViewMessageResult.MobageInvite;
 		case "jump":
 			{

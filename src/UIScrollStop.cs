@@ -129,14 +129,22 @@ public class UIScrollStop : MonoBehaviour
 		{
 			return m_NumScrollObject;
 		}
-		UIGrid grid = GetComponentInChildren<UIGrid>();
+		UIGrid grid = getGrid();
 		return (grid != null && grid.transform.childCount > 0) ? grid.transform.childCount : 1;
+	}
+
+	// ページを並べるグリッド. 子になければ同じ親の下から探す
+	private UIGrid getGrid()
+	{
+		UIGrid[] grids = GetComponentsInChildren<UIGrid>(true);
+		if (grids.Length == 0 && transform.parent != null) grids = transform.parent.GetComponentsInChildren<UIGrid>(true);
+		return (grids.Length > 0) ? grids[0] : null;
 	}
 
 	// ページ幅. ページを並べるグリッドがあればその間隔、なければパネルのクリップ幅
 	private float getPageWidth()
 	{
-		UIGrid grid = GetComponentInChildren<UIGrid>();
+		UIGrid grid = getGrid();
 		if (grid != null && grid.cellWidth > 0.0f)
 		{
 			return grid.cellWidth;

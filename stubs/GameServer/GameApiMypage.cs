@@ -1,5 +1,5 @@
 // Stand-in for the game server: the my-page and home endpoints (mypages/getSyncMypageData, mypages/getAsyncMypageData,
-// Homes/getHomeData, the daily login bonus, footprint), built from the in-memory player.
+// Homes/getHomeData, the daily login bonus, footprint, Homes/reqMobageInvite), built from the in-memory player.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,8 @@ namespace GameServer
 		public DateTime LastLogin = DateTime.Today;
 		public int LoginDays = 1;
 		public bool LoginBonusDue;
+		/// <summary>The players invited through the platform's inviter (Homes/reqMobageInvite).</summary>
+		public List<ulong> Invited = new List<ulong>();
 	}
 
 	public sealed partial class GameApi
@@ -110,6 +112,12 @@ namespace GameServer
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()); });
 
+			On("Homes/reqMobageInvite", req =>
+			{
+				JsonData ids = req != null && req.Keys.Contains("playerIds") ? req["playerIds"] : null;
+				if (ids != null && ids.IsArray) for (int i = 0; i < ids.Count; i++) Player.Invited.Add(ulong.Parse(ids[i].ToString()));
+				return Obj("result", true);
+			});
 			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", null));
 			On("mypages/endLoginBonus", req =>
 			{

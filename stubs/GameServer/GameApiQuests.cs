@@ -1,4 +1,5 @@
-// Stand-in for the game server: the quest catalogue (three main stories of three quests, one key-locked event story),
+// Stand-in for the game server: the quest catalogue (three main stories of three quests, a sub and a side story of two,
+// one key-locked event story),
 // the quest progress lists of mypages/getAsyncMypageData, and Quests/decideQuest, useKey, restartQuest and
 // EventScripts/setEventFlags.
 using System;
@@ -37,6 +38,7 @@ namespace GameServer
 				Story = story, No = no, Key = key, Cost = 2 + story, Exp = 10 * story + 5 * no });
 			for (int s = 1; s <= 3; s++) for (int q = 1; q <= 3; q++) Add(0, s, q, 0);
 			for (int q = 1; q <= 2; q++) Add(3, 1, q, 1);
+			for (int t = 1; t <= 2; t++) for (int q = 1; q <= 2; q++) Add(t, 1, q, 0);	// the sub (1) and side (2) story
 			return list;
 		}
 
@@ -60,14 +62,15 @@ namespace GameServer
 				stories.Add(Obj("story_id", first.StoryId, "subId", first.Story, "eventId", type == 3 ? 1 : 0, "chapter_no", first.Story, "sort", first.Story,
 					"banner_no", first.Story, "unit_image_no", first.Story, "quest_cnt", quests.Count, "is_new", !g.Any(d => Player.QuestPlayed.Contains(d.Id)),
 					"is_clear", StoryCleared(type, first.Story), "key_type", first.Key, "valid_time", type == 3 ? EventSec : 0, "key_open_time", KeySeconds(first.StoryId), "end_time", 0,
+					"countdown_end", type == 2 ? EventSec : 0,	// a side story is open (no start countdown) for a week
 					"quest_data", quests, "bonus_data", Empty));
 			}
 			return stories;
 		}
 
-		/// <summary>SQuestProgress: one story type (main, story_group 0), its stories in order.</summary>
-		object QuestProgress() => Obj("valid_time", 3600, "quests", Empty, "questsList", new object[] { Obj("list", Stories(0)) },
-			"storyTypeList", new object[] { Obj("story_type", 0, "story_group", 0, "banner_no", 0) });
+		/// <summary>SQuestProgress: the story types main, sub and side (story_group 0, 1, 2), each with its stories in order.</summary>
+		object QuestProgress() => Obj("valid_time", 3600, "quests", Empty, "questsList", Enumerable.Range(0, 3).Select(t => (object)Obj("list", Stories(t))).ToList(),
+			"storyTypeList", Enumerable.Range(0, 3).Select(t => (object)Obj("story_type", t, "story_group", t, "banner_no", 0)).ToList());
 		object EventQuestProgress() => Obj("quests", Stories(3));
 		object QuestKeys() => Player.Keys.Select(k => (object)Obj("key_id", k.Key, "amount", k.Value, "valid_time", KeyOpenSec)).ToList();
 

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's legacy Animation and its clips, states and curves. Clips and states keep what
-// is set on them and curves evaluate, but nothing is drawn: a play only lasts its clip's length in game time.
+// is set on them and curves evaluate, but nothing is drawn: a play only lasts its clip's length in game time, and the
+// playing state's time runs with it.
 // On a placeholder object a state asked for by name is made up (blank clip, playing 0.1 s) so the scripts' settings stick.
 using System;
 using System.Collections;
@@ -16,7 +17,15 @@ namespace UnityEngine
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
 		public bool enabled { get; set; }
-		public float time { get; set; }
+		float m_time;
+		/// <summary>Game time this state was played from (NaN when not playing): its time then runs on at its speed, held within the clip unless it loops.</summary>
+		internal float m_from = float.NaN;
+		public float time
+		{
+			get { if (float.IsNaN(m_from)) return m_time; float t = m_time + (Time.time - m_from) * speed; return wrapMode == WrapMode.Loop ? t : Math.Clamp(t, 0f, length); }
+			set { m_time = value; if (!float.IsNaN(m_from)) m_from = Time.time; }
+		}
+		internal void Hold(float at) { m_time = at; m_from = float.NaN; }
 		public float speed { get; set; } = 1f;
 		public float weight { get; set; }
 		public int layer { get; set; }
@@ -136,6 +145,7 @@ namespace UnityEngine
 		bool Start(AnimationState state)
 		{
 			if (state == null) return false;
+			if (m_playing != state || !isPlaying) { m_playing?.Hold(m_playing.time); if (state.speed >= 0f && state.time >= state.length) state.Hold(0f); state.m_from = Time.time; }	// a play that ended starts over
 			m_playing = state;
 			m_playStart = Time.time;
 			return true;
@@ -143,8 +153,8 @@ namespace UnityEngine
 		public void CrossFade(string animation, float fadeLength) => Play(animation);
 		public AnimationState PlayQueued(string animation) => State(animation);
 		public bool IsPlaying(string name) => isPlaying && m_playing.name == name;
-		public void Stop() { m_playing = null; }
-		public void Stop(string name) { if (m_playing != null && m_playing.name == name) m_playing = null; }
+		public void Stop() { m_playing?.Hold(0f); m_playing = null; }	// stopping rewinds
+		public void Stop(string name) { if (m_playing != null && m_playing.name == name) Stop(); }
 		public void Sample() { }
 
 		public IEnumerator GetEnumerator() => m_states.ToArray().GetEnumerator();

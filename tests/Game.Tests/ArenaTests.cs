@@ -8,7 +8,7 @@ namespace Game.Tests
 	/// <summary>The arena: the festival button (no raid running) → an opponent → the fight → the result.</summary>
 	public class ArenaTests
 	{
-		const int Entry = 2, Board = 7, Start = 16, Next = 1;	// objectArenaMenuTop, objectArenaMenuEnemyList, objectArenaMenuConfirm, objectArenaResultBattle
+		const int Entry = 2, Board = 7, ArrowRight = 10, Start = 16, Next = 1;	// objectArenaMenuTop, objectArenaMenuEnemyList, objectArenaMenuConfirm, objectArenaResultBattle
 
 		/// <summary>No raid running (the festival button leads to the arena), and the arena's introduction (check_arena) seen.</summary>
 		static GameServer.ServerPlayer Arena(GameServer.GameServerHost server)
@@ -18,14 +18,15 @@ namespace Game.Tests
 			return server.Api.Player;
 		}
 
-		/// <summary>From home to the arena's party choice against the first opponent, then Start.</summary>
-		static void ToStart(GameRun run)
+		/// <summary>From home to the arena's party choice against the first opponent, then (after choose) Start.</summary>
+		static void ToStart(GameRun run, System.Action choose = null)
 		{
 			FromHome(run, 7, () => At<objectArenaMenuTop>("Wait", "m_Step"), "the arena menu");
 			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Entry);
 			Wait(run, () => At<objectArenaMenuEnemyList>("Wait", "m_Step"), "the opponents");
 			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Board, 0);
 			Wait(run, () => At<objectArenaMenuConfirm>("Wait", "m_Step"), "the party choice");
+			choose?.Invoke();
 			run.Host.Click((int)eButtonUniqueId.ArenaMenu, Start);
 		}
 
@@ -48,6 +49,27 @@ namespace Game.Tests
 					else run.Host.Click((int)eButtonUniqueId.ArenaResult, Next);
 					return At<objectArenaMenuTop>("Wait", "m_Step");
 				}, "back to the arena menu");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void TheNextDeckButtonChoosesTheSecondParty()
+		{
+			using (GameRun run = new GameRun(server => {
+				GameServer.ServerPlayer p = Arena(server);
+				p.Decks[1].partyList.RemoveRange(0, 2);	// deck 2: the third unit alone, as leader
+				p.Decks[1].leader_location = 2;
+			})) {
+				GameServer.ServerPlayer player = run.Server.Api.Player;
+				ToStart(run, () => {	// the next-deck arrow pages to deck 2
+					run.Host.Click((int)eButtonUniqueId.ArenaMenu, ArrowRight);
+					UIScrollStop scroll = (UIScrollStop)Get(Get(Obj<objectArenaMenuConfirm>(), "m_UseUi"), "ScrollStop");
+					Wait(run, () => scroll.GetNowObjectIdCalc() == 1 && !scroll.isInterpolation(), "the second deck");
+				});
+				Wait(run, () => run.Alive<GameScreen>(), "the arena fight");
+				Assert.Equal(1, player.DeckNo);
+				Assert.Equal(new[] { player.Units[2].unit_id }, GameManager.GetDecideArena().party.party.unitForms.Select(u => u.unit.unit_id));
 				Assert.Empty(run.Exceptions);
 			}
 		}

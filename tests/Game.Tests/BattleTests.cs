@@ -10,7 +10,14 @@ namespace Game.Tests
 	{
 		static void Tap(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
 
-		/// <summary>The first quest, fought on auto (tapped at the first player turn, and the clear screen tapped): endBattle,
+		/// <summary>The battle fought on auto (tapped at the first player turn, and the clear screen tapped) until the result screen.</summary>
+		static void WinOnAuto(GameRun run) => Wait(run, () => {
+			if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+			Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+			return run.Alive<screenResult>();
+		}, "the result screen");
+
+		/// <summary>The first quest, won on auto: endBattle,
 		/// then the result, tapped through (the new unit's info closed) back to the quest list. The server holds the clear.</summary>
 		[Fact]
 		public void AutoBattleIsWonAndTheServerRecordsTheClear()
@@ -19,11 +26,7 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				int stamina = player.Stamina, money = player.Money, units = player.Units.Count;
 				QuestTests.ToBattle(run);
-				Wait(run, () => {
-					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
-					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
-					return run.Alive<screenResult>();
-				}, "the result screen");
+				WinOnAuto(run);
 				Assert.Equal(stamina - 3, player.Stamina);
 				Assert.Equal(1, player.QuestClears[QuestTests.FirstQuest]);
 				Assert.True(player.Money > money);
@@ -53,11 +56,7 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				QuestTests.ToBattle(run);
 				ulong supporter = player.Battle.Opponent;
-				Wait(run, () => {
-					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
-					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
-					return run.Alive<screenResult>();
-				}, "the result screen");
+				WinOnAuto(run);
 				Wait(run, () => {
 					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);	// its close button
 					else if (Obj<objectResultFriendRequest>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
@@ -68,6 +67,29 @@ namespace Game.Tests
 				Wait(run, () => !run.Alive<screenResult>() && At<objectQuestMission>("Wait"), "the quest list after the result");
 				Assert.True(run.Called("Friends/sendRequest"));
 				Assert.Contains(supporter, player.Applied);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The server asks for a review with the third quest cleared (is_review): the result's last page is the review
+		/// window; its review button sends Battles/sendReviewResult, the page the server answers opens, and the server asks no more.</summary>
+		[Fact]
+		public void ThirdClearOffersTheReviewAndTheAnswerReachesTheServer()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.Records["quest_clear"] = 2; server.Api.ReviewUrl = "http://review.example/app"; })) {
+				var player = run.Server.Api.Player;
+				QuestTests.ToBattle(run);
+				WinOnAuto(run);
+				Wait(run, () => {
+					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);	// its close button
+					else if (Obj<objectResultReview>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
+					return At<objectResultReview>("Wait");
+				}, "the review window");
+				Assert.False(player.ReviewAnswered);
+				run.Host.Click((int)eButtonUniqueId.Result, 5);	// objectResultReview's review (Right)
+				Wait(run, () => !run.Alive<screenResult>() && At<objectQuestMission>("Wait"), "the quest list after the review");
+				Assert.True(run.Called("Battles/sendReviewResult") && player.ReviewAnswered);
+				Assert.Contains("http://review.example/app", UnityEngine.Application.openedUrls);
 				Assert.Empty(run.Exceptions);
 			}
 		}

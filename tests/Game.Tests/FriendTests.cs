@@ -103,6 +103,24 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Home's notice page links to the invite: the platform's inviter opens with the player's invite code, the two
+		/// players picked there reach the server (Homes/reqMobageInvite) and the game says the invitation went out.</summary>
+		[Fact]
+		public void InviteFromTheHomePageSendsThePickedPlayers()
+		{
+			using (GameRun run = new GameRun()) {
+				MobageService.TestSetInvitees("100005", "100006");
+				MenuTests.FromHome(run, 3, () => Step<objectHome>("step_", "WebViewWait"), "the notice page");	// objectHome's Info
+				WebView.Navigate("/invite");
+				run.Until(() => PlayerHost.Dump().Contains("FRIEND_MOBAGE_INVITE"), 600, "the invitation dialog");
+				Assert.Equal(new ulong[] { 100005, 100006 }, run.Server.Api.Player.Invited);
+				Assert.Contains(run.Log, l => l.Contains("OpenPlayerInviter: FRIEND_MOBAGE_MESSAGE " + run.Server.Api.Player.InviteCode));
+				run.ClickDialogButton(0);
+				run.Until(() => Step<objectHome>("step_", "Wait"), 600, "home after the dialog");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Searching one's own id is refused without asking the server; accepting with a full friend list is refused by the
 		/// server and the game says so, the lists staying as they were.</summary>
 		[Fact]

@@ -72,6 +72,34 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The rare ×10 gacha: one request for ten draws and the bonus, the stones spent, every drawn unit on the continuity result.</summary>
+		[Fact]
+		public void RareTenDrawShowsEveryUnitOnTheContinuityResult()
+		{
+			const int Rare10 = 2, TouchScreen = 3, InfoClose = 1;	// the banner's list position; objectResultRewardCharaInfo's (eButtonUniqueId.Result), screenInfoCharacter's (Common)
+			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 50)) {
+				var player = run.Server.Api.Player;
+				int units = player.Units.Count;
+				ToConfirm(run, Rare10, "label_amount");
+				ClickUntilCalled(run, RareStart, "Gachaes/rareGacha");
+				MenuTests.Wait(run, () => {
+					// a new unit's introduction (a touch), then its info (closed)
+					if (MenuTests.At<objectResultRewardCharaInfo>("Wait")) run.Host.Click((int)eButtonUniqueId.Result, TouchScreen);
+					else if (MenuTests.Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle") run.Host.Click((int)eButtonUniqueId.Common, InfoClose);
+					return MenuTests.At<objectGachaResultContinuity>("Wait", "mStep");
+				}, "every unit revealed");
+				var drawn = player.Units.Skip(units).ToList();
+				Assert.Equal(0, player.Stone);
+				Assert.Equal(11, drawn.Count);	// ten draws and one bonus (continue_count + bonus_count)
+				var icons = ((System.Collections.IEnumerable)MenuTests.Get(MenuTests.Obj<objectGachaResultContinuity>(), "mBaseIconList")).Cast<object>()
+					.Select(i => (UnitIcon)MenuTests.Get(i, "unitIcon")).ToList();
+				// each icon shows its drawn unit's picture, in the order drawn
+				Assert.Equal(drawn.Select(u => System.IO.Path.GetFileName(GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaUnitPng, (int)u.image_no))),
+					icons.Select(i => ((UITexture)MenuTests.Get(i, "uiTexture_")).mainTexture?.name));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Too few stones: the game's shortage dialog (buy stones or not), and no draw is asked for.</summary>
 		[Fact]
 		public void RareGachaWithoutStonesShowsTheShortageDialogAndAsksNothing()
@@ -121,6 +149,40 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>The box gacha's step-up: once the box's best unit is drawn, the "found" sign shows; the step-up, confirmed,
+		/// refills the box with a rarer tier and the screen shows the new box.</summary>
+		[Fact]
+		public void BoxGachaStepupRefillsTheBoxWithARarerTier()
+		{
+			const int Stepup = 29;	// objectGachaConfirmBox.eButtonLocalId.BtnStepup
+			using (GameRun run = new GameRun(server => server.Api.Player.Box = new[] { 20, 10, 5, 2, 0, 0 })) {	// the step's best unit (tier 5) drawn
+				var player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				MenuTests.Wait(run, () => {
+					if (WebView.isVisible()) WebView.release();
+					if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
+					else if (MenuTests.Obj<objectGachaConfirmBox>() == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, 3);
+					return MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase");
+				}, "the box gacha");
+				Assert.True(Active("button_found"));
+				Assert.Equal("0", BoxCount("Box_01"));	// the tier 6 box: none at step 1
+				MenuTests.Wait(run, () => {
+					if (MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, Stepup);
+					return DialogButton(1) != null;
+				}, "the step-up's confirmation");
+				UnitTests.TapDialog(run, 1, "the step-up's confirmation");
+				MenuTests.Wait(run, () => run.Called("Gachaes/boxGachaStepup") && MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase"), "the refilled box");
+				Assert.Equal(2, player.BoxStep);
+				Assert.Equal(new[] { 20, 10, 5, 2, 1, 1 }, player.Box);
+				Assert.Equal("1", BoxCount("Box_01"));
+				Assert.False(Active("button_found"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		static bool Active(string name) => Player.PlayerHost.ActiveObjects().Any(go => go.name == name);
+		static string BoxCount(string box) => UnitTests.Label(box + "/Label_count_01");
 
 		/// <summary>The common dialog's button of that index, or null.</summary>
 		static UIButtonMessage DialogButton(int index)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Reflection;
 using Xunit;
 
@@ -97,6 +98,89 @@ namespace Game.Tests
 				run.Reboot();
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
 				Assert.False(Common.GlobalWork.GetBattleEffectFlag());
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The player info's comment goes through the dialog's text box to the server and onto the page.</summary>
+		[Fact]
+		public void CommentFromThePlayerInfo()
+		{
+			using (GameRun run = new GameRun()) {
+				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.PlayerInfo);
+				Wait(run, () => At<objectProfileTop>("Wait"), "the player info");
+				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.EditComment);
+				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the comment dialog");
+				((BaseObject)Get(Obj<CommonDialog>(), "textBoxObject_")).getGameObject().GetComponent<UIInput>().value = "Hello all";
+				run.Host.Frames(1);
+				run.ClickDialogButton(1);
+				Wait(run, () => Obj<objectMenuEditComment>() == null && At<objectProfileTop>("Wait"), "Menus/setComment");
+				Assert.Equal("Hello all", run.Server.Api.Player.Comment);
+				Assert.Equal("PROFILE_TOP_PLAYER_COMMENT Hello all", ((UILabel)Get(Obj<objectProfileTop>(), "commentLabel_")).text);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The unit book's plate of that number ("001").</summary>
+		static UnityEngine.GameObject BookPlate(string no) => Player.PlayerHost.ActiveObjects().Single(o => o.name == "UI_unit_plate_01_bg"
+			&& o.transform.parent.Find("UI_lv_text/lv_text").GetComponent<UILabel>().text == "NUMBER " + no);
+
+		/// <summary>An owned unit's entry (Collections/getUnit) opens its info; a unit only met opens nothing.</summary>
+		[Fact]
+		public void UnitBookEntryOpensTheOwnedUnit()
+		{
+			using (GameRun run = new GameRun()) {
+				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.CharaBook);
+				Wait(run, () => At<objectMenuCharaBook>("Wait") && run.Called("Collections/getUnit"), "the unit book's first page");
+				Assert.Equal("3", UnitTests.Label("pictorial_chara/group_count_text"));	// owned; the other players' leaders are met
+				Assert.Equal("8", UnitTests.Label("pictorial_chara/find_count_text"));
+				UnitTests.Tap(run, BookPlate("004"));
+				run.Host.Frames(10);
+				Assert.False(run.Alive<screenInfoCharacter>());
+				UnitTests.Tap(run, BookPlate("001"));
+				Wait(run, () => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", "the unit's info");
+				Assert.Equal(1UL, ((INetReqMypages_getAsyncMypageData.SUnit)Get(run.Screen<screenInfoCharacter>(), "unit_")).unit_id);
+				run.Host.Click((int)eButtonUniqueId.Common, 1);	// the info's close
+				Wait(run, () => !run.Alive<screenInfoCharacter>() && At<objectMenuCharaBook>("Wait"), "the book after the info");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The books mark what the collected flags (Collections/getFlags) hold: equipment 2 shows by name and opens its
+		/// detail, the item book counts item 3; help opens its web view until the page closes, support the FAQ document.</summary>
+		[Fact]
+		public void BooksMarkTheCollectedAndHelpAndSupportReturn()
+		{
+			using (GameRun run = new GameRun(server => { var got = server.Api.Player.Collected;
+				got.Add(GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Equip, 2)); got.Add(GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Item, 3)); })) {
+				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.EquipBook);
+				Wait(run, () => At<objectMenuEquipBook>("Wait"), "the equipment book");
+				Assert.Equal("1", UnitTests.Label("pictorial_equip/get_equip_count_text"));
+				UnityEngine.GameObject owned = Player.PlayerHost.ActiveObjects().Single(o => o.name == "item_text_01" && o.GetComponent<UILabel>().text == "Equip 2");
+				UnitTests.Tap(run, owned.transform.parent.parent.Find("UI_unit_plate_01_bg").gameObject);
+				Wait(run, () => At<objectMenuEquipBook>("Detail"), "the equipment's detail");
+				Assert.Equal("Equipment 2", UnitTests.Label("pictorial_equip/equip_name_text"));
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.EquipWindowBack);
+				Wait(run, () => At<objectMenuEquipBook>("Wait"), "the equipment book after the detail");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.EquipBookBack);
+				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the equipment book");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.ItemBook);
+				Wait(run, () => At<objectMenuItemBook>("Wait"), "the item book");
+				Assert.Equal("1", UnitTests.Label("pictorial_item/get_item_count_text"));
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.ItemBookBack);
+				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the item book");
+
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Help);
+				Assert.EndsWith("/Webviews/help", WebView.url);
+				run.Host.Frames(5);
+				Assert.True(At<objectMenuTop>("WebViewWait"));
+				WebView.Navigate("/close");
+				Wait(run, () => At<objectMenuTop>("Wait") && !WebView.isVisible(), "the menu top after help");
+				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Support);
+				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the FAQ document");
 				Assert.Empty(run.Exceptions);
 			}
 		}

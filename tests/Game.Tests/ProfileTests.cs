@@ -13,7 +13,7 @@ namespace Game.Tests
 	{
 		const int CommentTelop = 21;	// objectHome
 		// UIProfile.ButtonId (unique id Profile)
-		const int Ok = 11, FootBack = 13, OpenUserTitleList = 16, UserTitlePlate = 17, UserTitleClose = 18;
+		const int Ok = 11, FootBack = 13, Delete = 14, OpenUserTitleList = 16, UserTitlePlate = 17, UserTitleClose = 18;
 
 		/// <summary>A footprint left by player 100003 makes home's telop open the own profile at its footprints page.</summary>
 		static GameRun WithFootprint() => new GameRun(server => server.Api.Player.Boards[100001] = new List<ServerPlayer.Foot> {
@@ -96,6 +96,21 @@ namespace Game.Tests
 				Assert.False(run.Called("Menus/setFootPrintData"));
 				Assert.False(run.Called("Menus/changeTitle"));
 				Assert.Equal(0UL, player.TitleId);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A footprint on one's own board is deleted after the confirmation (Menus/deleteComment) and leaves the board.</summary>
+		[Fact]
+		public void FootprintDeleteReachesTheServer()
+		{
+			using (GameRun run = WithFootprint()) {
+				ToFootprints(run);
+				run.Host.Click((int)eButtonUniqueId.Profile, Delete, 0);
+				TapDialog(run, 1, "the delete confirmation");
+				run.Until(() => run.Called("Menus/deleteComment") && Step<objectProfileFootprints>("step_", "Wait"), 600, "the footprint deleted");
+				Assert.Empty(run.Server.Api.Player.Boards[100001]);
+				Assert.Null(Label("obj_0/comment_text"));
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Xunit;
 using static Game.Tests.MenuTests;
 
@@ -51,6 +52,12 @@ namespace Game.Tests
 		internal static void ToBattle(GameRun run)
 		{
 			ToFirstQuest(run);
+			ToBattleFromSupporters(run);
+		}
+
+		/// <summary>From a quest tapped in its list: the first supporter, then the confirm's start; the battle screen stands.</summary>
+		static void ToBattleFromSupporters(GameRun run)
+		{
 			Wait(run, () => At<objectQuestSupporter>("Wait"), "the supporter list");
 			Tap(run, Supporter);
 			Wait(run, () => At<objectQuestConfirm>("Run", "m_Phase"), "the quest confirm");
@@ -96,6 +103,51 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Quest, EventStory, 0);
 				Wait(run, () => At<objectQuestLimitedMission>("Select", "m_Step"), "the event story's quests");
 				Assert.Equal(0, player.Keys[1]);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The quest select's side story tab (its third panel): the side story list, its story's quest list (objectQuestMission
+		/// in side form) whose flagged prologue (event type 8, number 1) runs first and ends on the server, then its first quest,
+		/// decided with its own id; the battle starts.</summary>
+		[Fact]
+		public void SideStoryPrologueRunsAndItsQuestIsDecided()
+		{
+			const int SideStory = 50, Prologue = 8 * 1000 + 1;	// objectQuestSide's story; another_story_001's flag
+			ulong quest = GameServer.GameApi.QuestId(2, 1, 1);
+			using (GameRun run = new GameRun(server => server.Api.Player.EventFlags[Prologue] = 1)) {
+				FromHome(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
+				run.Host.Click((int)eButtonUniqueId.Quest, Panel, 2);
+				Wait(run, () => At<objectQuestSide>("Wait"), "the side story list");
+				Assert.Contains("Side story", Player.PlayerHost.Dump());
+				run.Host.Click((int)eButtonUniqueId.Quest, SideStory, 0);
+				Assert.Equal(1, run.Server.Api.Player.EventFlags[Prologue]);
+				Wait(run, () => At<objectQuestMission>("Wait") && run.Server.Api.Player.EventFlags.GetValueOrDefault(Prologue) == 2, "the prologue's end on the server (screenEvent)");
+				Tap(run, Quest);
+				ToBattleFromSupporters(run);
+				Assert.Equal(quest, run.Server.Api.Player.Battle.QuestId);
+				Assert.Equal(quest, GameManager.GetDecideQuest().stageData.quest_id);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>An event story a key has opened: the first quest of its limited mission list is decided with its own id; the battle starts.</summary>
+		[Fact]
+		public void EventStoryQuestIsDecidedFromTheLimitedMissionList()
+		{
+			const int EventTab = 51, EventStory = 43, LimitedQuest = 39;	// objectQuestSelect's event button, objectQuestEvent's story, objectQuestLimitedMission's quest
+			ulong story = GameServer.GameApi.QuestId(3, 1, 0);
+			using (GameRun run = new GameRun(server => server.Api.Player.OpenStories[story] = System.DateTime.UtcNow.AddHours(1))) {
+				FromHome(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
+				Tap(run, EventTab);
+				Wait(run, () => At<objectQuestEvent>("Wait"), "the event quests");
+				run.Host.Click((int)eButtonUniqueId.Quest, EventStory, 0);
+				Wait(run, () => At<objectQuestLimitedMission>("Select", "m_Step"), "the event story's quests");
+				run.Host.Click((int)eButtonUniqueId.Quest, LimitedQuest, 0);
+				ToBattleFromSupporters(run);
+				Assert.Equal(story + 1, run.Server.Api.Player.Battle.QuestId);
+				Assert.Equal(story + 1, GameManager.GetDecideQuest().stageData.quest_id);
+				Assert.Equal(1, run.Server.Api.Player.Keys[1]);	// no key spent
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -9,7 +9,7 @@ namespace Game.Tests
 	{
 		const int FooterShop = 4;		// screenMyPage's footer (eButtonUniqueId.MyPage), local id 4
 		// objectShopTop.eButtonLocalId
-		const int DiamondPurchase = 2, StaminaRecover = 3, CharacterExtension = 4;
+		const int DiamondPurchase = 2, StaminaRecover = 3, CharacterExtension = 4, ItemExtension = 5, EquipmentExtension = 6, FightTicketRecover = 7;
 		const int BuyFirstPack = 10;	// objectShopDiamondPurchase.eButtonLocalId.Buy_001 (the first stone pack)
 
 		/// <summary>Home, then the footer's shop button until the shop screen stands.</summary>
@@ -55,6 +55,29 @@ namespace Game.Tests
 				run.Until(() => Label("star-counter") == (stones - 2).ToString(), 300, "the stone count after the extension");
 				Assert.Equal(unitMax + 5, player.UnitMax);
 				Assert.Equal(stones - 2, player.Stone);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Fight-ticket recovery, item and equipment capacity: each from the shop top, confirmed, a stone each;
+		/// tickets full, five more places each.</summary>
+		[Fact]
+		public void TicketRecoveryAndItemEquipCapacitySpendStones()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.ArenaTicket = 1)) {
+				ToShop(run);
+				var player = run.Server.Api.Player;
+				int stones = player.Stone, itemMax = player.ItemMax, equipMax = player.EquipMax;
+				foreach (int button in new[] { FightTicketRecover, ItemExtension, EquipmentExtension }) {
+					run.Host.Click((int)eButtonUniqueId.Common, 1, ClickUntilDialog(run, button, 1, "the confirmation of " + button).GetValue());
+					run.Until(() => DialogButton(1) == null && DialogButton(0) != null, 300, "the completion dialog of " + button);
+					run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(0).GetValue());
+				}
+				Assert.Equal(player.ArenaTicketMax, player.ArenaTicket);
+				Assert.Equal(itemMax + 5, player.ItemMax);
+				Assert.Equal(equipMax + 5, player.EquipMax);
+				Assert.Equal(stones - 3, player.Stone);
+				run.Until(() => Label("star-counter") == (stones - 3).ToString(), 300, "the stone count after the three");
 				Assert.Empty(run.Exceptions);
 			}
 		}
