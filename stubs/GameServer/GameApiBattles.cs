@@ -131,9 +131,11 @@ namespace GameServer
 			if (used == null || !used.IsArray) return;
 			for (int i = 0; i < used.Count; i++)
 			{
-				ulong id = (ulong)Num(used[i], "item_id"); int n = (int)Num(used[i], "amount");
-				ServerPlayer.Slot s = Player.ItemFormation.Find(x => x.slot_no == (int)Num(used[i], "slot_no") && x.item_id == id);
-				if (s != null) s.amount = Math.Max(0, s.amount - n);
+				// the game fills only slot_no and amount (GameScreen.CreateUseItemList): the slot names the item
+				ServerPlayer.Slot s = Player.ItemFormation.Find(x => x.slot_no == (int)Num(used[i], "slot_no"));
+				if (s == null) continue;
+				ulong id = s.item_id; int n = (int)Num(used[i], "amount");
+				s.amount = Math.Max(0, s.amount - n);
 				ServerPlayer.Item item = Player.Items.Find(x => x.item_id == id);
 				if (item != null) item.amount = Math.Max(0, item.amount - n);
 			}

@@ -46,7 +46,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>The fallen party (as above) with stones continues: yes, the confirm's OK: recoverBattle spends a stone on the
-		/// server, the party stands again and its next turn comes. Without stones, yes opens the purchase question instead.</summary>
+		/// server, the party stands again and its next turn comes. Without stones, yes opens the purchase question instead, and its
+		/// buy the stone purchase window with the packs the server lists.</summary>
 		[Fact]
 		public void FallenPartyContinuesWithStonesAndIsOfferedThePurchaseWithout()
 		{
@@ -59,7 +60,8 @@ namespace Game.Tests
 				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
 				if (stones == 0) {
 					Wait(run, () => Get(Obj<objectBattleMenuGiveUp>(), "iCategory_")?.ToString() == "PurchaseConfirmation" && At<CommonDialog>("Wait", "phase_"), "the purchase question");
-					run.Host.Frames(30);
+					run.ClickDialogButton(1);	// buy: the stone packs (Shops/getItemList) in the purchase window
+					Wait(run, () => At<objectShopDiamondPurchase>("Wait") && run.Called("Shops/getItemList"), "the stone purchase");
 					Assert.False(run.Called("Shops/recoverBattle"));
 					Assert.Equal(0, run.Server.Api.Player.Stone);
 					Assert.Empty(run.Exceptions);
@@ -103,6 +105,31 @@ namespace Game.Tests
 			QuestTests.ToBattle(run);
 			Wait(run, () => run.Screen<GameScreen>() is GameScreen game && Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
 			return (GameCharaManager)run.Screen<GameScreen>().GetGameManager(GameManagerType.Chara);
+		}
+
+		/// <summary>A healing item in the item formation's first slot (three of five held, set up on the server) used at the first
+		/// turn: the item button, its slot, the hurt member's card: the member's HP rises and one use is counted; the battle won
+		/// on auto, endBattle reports the use and the server takes one from the slot and from the held items.</summary>
+		[Fact]
+		public void ItemUsedInBattleHealsAndTheServerTakesIt()
+		{
+			ulong potion = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Item, 1);
+			using (GameRun run = new GameRun(server => {
+				server.Api.Player.Items.Add(new GameServer.ServerPlayer.Item { item_id = potion, image_no = 1, amount = 5 });
+				server.Api.Player.ItemFormation[0] = new GameServer.ServerPlayer.Slot { slot_no = 0, item_id = potion, image_no = 1, amount = 3, amount_max = 3 };
+			})) {
+				GameCharaStatus.ParamData member = AtFirstTurn(run).GetCharaParam(PartySideType.Player, PartyCharaID.Member1);
+				member.hpNow.val = 1;
+				Tap(run, GameScreen.ButtonLocalId.Item);
+				Tap(run, GameScreen.ButtonLocalId.Item_1);
+				Tap(run, GameScreen.ButtonLocalId.Cockpit_Item_1);
+				Assert.True(member.hpNow.val > 1);
+				Assert.Equal(1, s_gameSaveData.GetUseItemNum(0));
+				BattleTests.WinOnAuto(run);
+				Assert.Equal(2, run.Server.Api.Player.ItemFormation[0].amount);
+				Assert.Equal(4, run.Server.Api.Player.Items.Single(i => i.item_id == potion).amount);
+				Assert.Empty(run.Exceptions);
+			}
 		}
 
 		/// <summary>A typed tap on an enemy's model (the game gives it a UIButtonMessage: battle group, slot + 1, on press)

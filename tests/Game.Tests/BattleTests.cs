@@ -11,7 +11,7 @@ namespace Game.Tests
 		static void Tap(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
 
 		/// <summary>The battle fought on auto (tapped at the first player turn, and the clear screen tapped) until the result screen.</summary>
-		static void WinOnAuto(GameRun run) => Wait(run, () => {
+		internal static void WinOnAuto(GameRun run) => Wait(run, () => {
 			if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
 			Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
 			return run.Alive<screenResult>();
@@ -118,6 +118,34 @@ namespace Game.Tests
 				Assert.Equal(stamina - 3, player.Stamina);
 				Wait(run, () => At<objectQuestMission>("Wait"), "the quest list after the retire");
 				Assert.False(run.Called("Battles/calcQuestResult"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The app closed during the quest battle: the next start's title finds the battle flag and the saved battle,
+		/// asks Quests/restartQuest with the saved return key, and its restart button (the red one) brings the same quest's battle back
+		/// to the party's turn without spending stamina again.</summary>
+		[Fact]
+		public void InterruptedQuestBattleIsRestartedFromTheTitle()
+		{
+			using (GameRun run = new GameRun()) {
+				int stamina = run.Server.Api.Player.Stamina;
+				QuestTests.ToBattle(run);
+				string Step() => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
+				Wait(run, () => Step() == "PlayerTurn", "the party's first turn (the battle saved)");
+				run.Reboot();
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
+				Assert.False(run.Alive<GameScreen>());
+				run.Until(() => {
+					if (At<CommonDialog>("Wait", "phase_")) run.ClickDialogButton(1);
+					else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
+					return run.Alive<GameScreen>();
+				}, 3000, "the battle screen again");
+				Assert.True(run.Called("Quests/restartQuest"));
+				Assert.Equal(QuestTests.FirstQuest, GameManager.GetDecideQuest().stageData.quest_id);
+				Wait(run, () => Step() == "PlayerTurn", "the party's turn again");
+				Assert.Single(run.Server.Requests, r => r == "Battles/useStamina");	// the resumed battle costs no stamina again
+				Assert.Equal(stamina - 3, run.Server.Api.Player.Stamina);
 				Assert.Empty(run.Exceptions);
 			}
 		}

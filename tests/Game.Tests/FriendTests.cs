@@ -10,7 +10,7 @@ namespace Game.Tests
 	public class FriendTests
 	{
 		// objectFriendTop / objectFriendApply / objectFriendSearch local ids (unique id Friend); objectFriendDetail's (unique id FriendDetail)
-		const int ApplyMenu = 3, SearchMenu = 4, ApplyBack = 10, Consent = 13, SearchBack = 16, Submit = 21, Request = 1;
+		const int ApplyMenu = 3, SearchMenu = 4, ApplyBack = 10, Consent = 13, Refuse = 14, Withdraw = 15, SearchBack = 16, Submit = 21, Request = 1;
 		const int ListMenu = 2, Item = 17, DetailBack = 3, Dissolve = 4, FavoriteOn = 5, FavoriteOff = 6;	// objectFriendList's; objectFriendDetail's
 
 		const string FriendBadge = "UI_03_mypage_shortcuts/nodisplay_06/label";	// the footer's count of received applications
@@ -61,6 +61,32 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.FriendDetail, Request);
 				run.Until(() => run.Called("Friends/sendRequest") && Step<objectFriendSearch>("step_", "Wait"), 600, "the application");
 				Assert.Equal(new ulong[] { 100004 }, player.Applied);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Applications: the received one (first row: same date, received rows go first) is refused and the sent one
+		/// withdrawn (Friends/rmRequest, received then sent); neither player becomes a friend.</summary>
+		[Fact]
+		public void RefuseAReceivedApplicationAndWithdrawASentOne()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Applied.Add(100004))) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				ToFriendTop(run);
+				run.Host.Click((int)eButtonUniqueId.Friend, ApplyMenu);
+				run.Until(() => Step<objectFriendApply>("step_", "Wait"), 600, "the applications");
+				run.Host.Click((int)eButtonUniqueId.Friend, Refuse, 0);
+				TapDialog(run, 1, "the refusal question");
+				run.Until(() => run.Called("Friends/rmRequest") && Step<objectFriendApply>("step_", "Wait"), 600, "the refusal");
+				Assert.Empty(player.Received);
+				Assert.Equal(new ulong[] { 100004 }, player.Applied);
+				Assert.Null(Label(FriendBadge));
+
+				run.Host.Click((int)eButtonUniqueId.Friend, Withdraw, 0);
+				TapDialog(run, 1, "the withdrawal question");
+				run.Until(() => player.Applied.Count == 0 && Step<objectFriendApply>("step_", "Wait"), 600, "the withdrawal");
+				Assert.Equal(new ulong[] { 100002 }, player.Friends);
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -61,14 +61,16 @@ namespace Game.Tests
 				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
 				Assert.True(Common.GlobalWork.GetBattleEffectFlag());
 
-				// options: effects off, footprints off, back to the menu top (the options are saved as they close)
+				// options: effects off, footprints off, raid cheers from friends only, back to the menu top (the options are saved as they close)
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Option);
 				Wait(run, () => At<objectBattleMenuSetUp>("Wait"), "the options");
 				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.EffectOff);
 				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOff);
+				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.CheerFriend);
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Back);
 				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the options");
 				Assert.Equal(1, run.Server.Api.Player.FootPrintFlag);
+				Assert.Equal(1, run.Server.Api.Player.SupportFlag);
 
 				// player info: the name changes through the dialog's text box
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.PlayerInfo);

@@ -81,6 +81,30 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The confirm's next-deck arrow picks deck 1; Back returns to the supporter list and sends nothing; leaving the quest
+		/// screen (the footer's home) saves the changed loadout (Quests/setPlayerBattleData), the server keeping deck 1.</summary>
+		[Fact]
+		public void DeckChangedOnTheConfirmIsSavedWhenTheQuestScreenCloses()
+		{
+			const int ConfirmBack = 19, NextDeck = 22;	// objectQuestConfirm's
+			using (GameRun run = new GameRun()) {
+				ToFirstQuest(run);
+				Wait(run, () => At<objectQuestSupporter>("Wait"), "the supporter list");
+				Tap(run, Supporter);
+				Wait(run, () => At<objectQuestConfirm>("Run", "m_Phase"), "the quest confirm");
+				Tap(run, NextDeck);
+				Wait(run, () => (Get(Obj<objectQuestConfirm>(), "playerDataCache_") as INetReqMypages_getSyncMypageData.SPlayerData)?.deck_no == 1, "the next deck");
+				Tap(run, ConfirmBack);
+				Wait(run, () => At<objectQuestSupporter>("Wait"), "the supporter list again");
+				Assert.False(run.Called("Quests/setPlayerBattleData"));
+				run.Host.Click((int)eButtonUniqueId.MyPage, 1);
+				Wait(run, () => run.Called("Quests/setPlayerBattleData") && At<objectHome>("Wait"), "home, the loadout saved");
+				Assert.Equal(1, run.Server.Api.Player.DeckNo);
+				Assert.False(run.Called("Quests/decideQuest"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>The quest select's event tab: the key-locked event story, tapped, asks to use a key; yes sends Quests/useKey,
 		/// the server spends the key and opens the story, and the story's quests follow on the next tap.</summary>
 		[Fact]

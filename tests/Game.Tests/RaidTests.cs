@@ -150,5 +150,68 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>The party falls, the player revives it for a stone (spent on the server) and the battle goes on to its end.</summary>
+		[Fact]
+		public void ContinueWhenThePartyFallsSpendsAStoneAndFightsOn()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				int stones = player.Stone;
+				ToBattle(run);
+				Wait(run, () => {
+					if (run.Screen<GameScreen>() is GameScreen game && !game.IsBattleAuto()) Battle(run, GameScreen.ButtonLocalId.Auto);
+					if (At<objectBattleMenuRaidContinue>("ContinueSelect", "m_step")) Battle(run, GameScreen.ButtonLocalId.FootPrintOff);	// revive
+					else if (At<objectBattleMenuRaidContinue>("ContinueConfirm", "m_step")) Battle(run, GameScreen.ButtonLocalId.RaidRetryOK);
+					else Battle(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return run.Called("Raids/continueBattle") && GameManager.GetDiaCount() == stones - 1 && Obj<objectBattleMenuRaidContinue>() == null;
+				}, "the continue");
+				Assert.Equal(stones - 1, player.Stone);
+				Assert.Equal(1, player.Battle.Continues);
+				FightOnAuto(run);	// the battle goes on to its end (the next fall retreats)
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The app closed during the raid battle: the next start's title finds the raid's battle flag and asks
+		/// Raids/restartBattle; the room still open, the raid battle comes back at once (no question) with the same boss. Closed
+		/// again after the boss fell to others, the next start shows a notice and drops the battle for my page.</summary>
+		[Fact]
+		public void InterruptedRaidBattleIsRestartedFromTheTitle()
+		{
+			using (GameRun run = new GameRun(WornBoss)) {
+				ToBattle(run);
+				string Step() => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
+				Wait(run, () => Step() == "PlayerTurn", "the party's first turn (the battle saved)");
+				run.Reboot();
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
+				run.Until(() => {
+					if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
+					return run.Alive<GameScreen>();
+				}, 3000, "the raid battle again");
+				Assert.True(run.Called("Raids/restartBattle"));
+				Assert.Equal(Game.Utility.PlayMode.Raid, Game.Utility.s_gamePlayMode);
+				Assert.Equal(run.Server.Api.Player.Rooms[0].Uid, GameManager.GetDecideQuest().room_uid);
+				Wait(run, () => Step() == "PlayerTurn", "the party's turn again");
+				Assert.Single(run.Server.Requests, r => r == "Raids/consumeCost");
+				Assert.Empty(run.Exceptions);
+
+				// closed again and the boss defeated by others meanwhile: a notice, the battle dropped, my page's home
+				run.Server.Api.Player.Rooms[0].Defeated = true;
+				run.Reboot();
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the second reboot");
+				bool notice = false;
+				run.Until(() => {
+					if (At<CommonDialog>("Wait", "phase_")) { notice = true; run.ClickDialogButton(0); }
+					else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);
+					return run.Alive<screenHome>();
+				}, 3000, "the home screen after the notice");
+				Assert.Equal(2, run.Server.Requests.Count(r => r == "Raids/restartBattle"));
+				Assert.True(notice);
+				Assert.False(run.Alive<GameScreen>());
+				Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("BattleNowFlag", -1));
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
