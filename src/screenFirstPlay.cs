@@ -270,7 +270,7 @@ public class screenFirstPlay : BaseScreen
                 // the basic unit-select description; with no tutorial screen only the battle
                 // itself starts.
                 screenTutorial.SetCategory(screenTutorial.eCategory.BattleBasic);
-                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.None, true);
+                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.PlayerTurnAddStep, true);
             }
 
             // Step 2 has no case, so this stage stays parked here; leaving it is left to code
@@ -414,7 +414,7 @@ public class screenFirstPlay : BaseScreen
             if(screenTutorial != null)
             {
                 screenTutorial.SetCategory(screenTutorial.eCategory.BattlePractical);
-                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.None, true);
+                screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.PlayerTurnAddStep, true);
             }
 
             iStep++;
