@@ -18,6 +18,8 @@ namespace GameServer
 		public string LastKey; public object LastReply;
 		/// <summary>Counters shown by Menus/getBattleRecord.</summary>
 		public Dictionary<string, long> Records = new Dictionary<string, long>();
+		/// <summary>The AI number (battle_ai) of the quests' enemies: from 10000000 a script AI (the game's data/Resources/Lua/AI).</summary>
+		public int EnemyAi = 1;
 
 		public void Count(string key, long add = 1) { Records.TryGetValue(key, out long v); Records[key] = v + add; }
 
@@ -42,7 +44,7 @@ namespace GameServer
 		public string ReviewUrl { get; set; } = "";
 
 		public static ulong Uid(GlobalType type, ulong id) => ((ulong)type << 56) | id;
-		public enum GlobalType { Unit = 1, Money, Hawk, Friend, Key, Item, Equip, Diamond }
+		public enum GlobalType { Unit = 1, Money, Hawk, Friend, Key, Item, Equip, Diamond, Crystal, Story, Exp }
 
 		static ulong NewKey() => (ulong)Random.Shared.NextInt64(1, long.MaxValue);
 		static readonly object[] OneHit = { Obj("timing", 0.3, "rate", 1.0) };
@@ -115,11 +117,11 @@ namespace GameServer
 			return list;
 		}
 
-		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0)
+		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0, int ai = 1)
 		{
 			int r = UnitRarity(unitId);
 			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, hp > 0 ? hp : 60 + 20 * lv, 15 + 5 * lv, 10 + 3 * lv, 0),
-				"battle_ai", 1, "lv", lv, "drop_unit_rarity", dropRarity, "drop_money", money, "disp_drop_money", money, "drop_hawk_soul", hawk,
+				"battle_ai", ai, "lv", lv, "drop_unit_rarity", dropRarity, "drop_money", money, "disp_drop_money", money, "drop_hawk_soul", hawk,
 				"disp_drop_hawk_soul", hawk, "treasure_box_items", Empty, "drop_materials", drops ?? Empty, "skills", new[] { Skill((uint)unitId, 1, 6, 15000) },
 				"leader_skill", LeaderSkill(0), "weakness", Empty);
 		}

@@ -31,6 +31,7 @@ namespace GameServer
 				case "money": p.Money += present.amount; break;
 				case "stone": p.Stone += present.amount; break;
 				case "fp": p.Fp += present.amount; break;
+				case "exp": GainExp(present.amount); break;
 				case "unit":
 					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Unit u = p.NewUnit(present.uid); p.Units.Add(u); units.Add(u); }
 					break;
@@ -44,12 +45,15 @@ namespace GameServer
 			p.Presents.Remove(present);
 		}
 
-		object GiftResult(int result, List<object> units, List<object> items)
+		/// <summary>The receive answer; after experience (EXP) it carries the player's level values (SPresentExpData).</summary>
+		object GiftResult(int result, List<object> units, List<object> items, bool exp = false)
 		{
 			ServerPlayer p = Player;
+			object expData = !exp ? null : Obj("lv", p.Lv, "exp", p.Exp, "level_up_exp", p.LevelUpExp, "stamina", p.Stamina, "stamina_max_time", p.StaminaMaxTime,
+				"arena_ticket", p.ArenaTicket, "arena_ticket_max_time", p.ArenaTicketMaxTime, "lv_param", Obj("friend_max", p.FriendMax, "cost_max", p.Cost, "stamina_max", p.StaminaMax));
 			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", null, "itemList", items.Count > 0 ? items : null,
 				"keyList", null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
-				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", null);
+				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", expData);
 		}
 
 		void AddItems()
@@ -63,16 +67,16 @@ namespace GameServer
 				var units = new List<object>(); var items = new List<object>();
 				if (present == null) return GiftResult(1, units, items);	// NG_TIME_IS_OVER: gone
 				Claim(present, units, items);
-				return GiftResult(0, units, items);
+				return GiftResult(0, units, items, present.Kind == "exp");
 			});
 			On("Gifts/getGiftAllType", req =>
 			{
 				int tab = (int)Num(req, "type");
 				var units = new List<object>(); var items = new List<object>();
-				int amount = 0;
+				int amount = 0; bool exp = false;
 				foreach (ServerPlayer.Present present in Player.Presents.ToArray())
-					if (InTab(present, tab)) { Claim(present, units, items); amount++; }
-				var body = (Dictionary<string, object>)GiftResult(0, units, items);
+					if (InTab(present, tab)) { Claim(present, units, items); amount++; exp |= present.Kind == "exp"; }
+				var body = (Dictionary<string, object>)GiftResult(0, units, items, exp);
 				body["amount"] = amount;
 				body["presentList"] = Player.Presents;
 				return body;

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the my-page and home endpoints (mypages/getSyncMypageData, mypages/getAsyncMypageData,
-// Homes/getHomeData, the daily login bonus, footprint, Homes/reqMobageInvite), built from the in-memory player.
+// Homes/getHomeData, the daily login bonus and the limited login campaign, footprint, Homes/reqMobageInvite), built from the in-memory player.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,11 @@ namespace GameServer
 		public DateTime LastLogin = DateTime.Today;
 		public int LoginDays = 1;
 		public bool LoginBonusDue;
+		/// <summary>The limited login campaign (running from LimitedStart to LimitedEnd; none by default): the days logged
+		/// in during it count toward its day rewards, LimitedGot of them given (mypages/endLoginBonus, into the present box).</summary>
+		public string LimitedTitle = "Login campaign";
+		public DateTime LimitedStart, LimitedEnd;
+		public int LimitedDays, LimitedGot;
 		/// <summary>The players invited through the platform's inviter (Homes/reqMobageInvite).</summary>
 		public List<ulong> Invited = new List<ulong>();
 	}
@@ -32,7 +37,28 @@ namespace GameServer
 			Player.LastLogin = DateTime.Today;
 			Player.LoginDays++;
 			Player.LoginBonusDue = true;
+			if (LimitedOn && Player.LimitedDays < LimitedDayCount) Player.LimitedDays++;
 		}
+
+		const int LimitedDayCount = 5;
+		bool LimitedOn => Player.LimitedStart <= DateTime.Now && DateTime.Now <= Player.LimitedEnd;
+		/// <summary>The campaign's reward for its n-th day: money on odd days (1000 a day), stones on even days.</summary>
+		static (GlobalType type, string kind, int count) LimitedReward(int day) => day % 2 == 1 ? (GlobalType.Money, "money", 1000 * day) : (GlobalType.Diamond, "stone", day);
+
+		/// <summary>The running campaign (CLimitedBonus): each day's reward, got (0), due today (1) or not yet earned (2); null when none runs.</summary>
+		object LimitedBonus()
+		{
+			if (!LimitedOn) return null;
+			ServerPlayer p = Player;
+			return Obj("day_count", p.LimitedDays, "start_date", p.LimitedStart.ToString("s"), "end_date", p.LimitedEnd.ToString("s"),
+				"title", p.LimitedTitle, "voiceNo", -1, "bonus_list", Enumerable.Range(1, LimitedDayCount).Select(d => (object)Obj("get_state", d <= p.LimitedGot ? 0 : d <= p.LimitedDays ? 1 : 2,
+					"bonus", Obj("day_count", d, "image_no", 0, "id", Uid(LimitedReward(d).type, 0), "attribute", 0, "count", LimitedReward(d).count, "rarity", 1))).ToList());
+		}
+
+		/// <summary>The campaign's notice (SLimitedTimeLoginData) on a login day that earned one of its rewards.</summary>
+		object LimitedNotice() => LimitedOn && Player.LimitedGot < Player.LimitedDays ? new[] { Obj("dialog_title", Player.LimitedTitle,
+			"dialog_msg", "Day " + Player.LimitedDays + " of the campaign: your reward waits in the present box.", "img_type", 4, "img_no", 0, "layout_type", 1,
+			"link_type", 0, "banner_link", null, "voice_id", -1) } : Empty;
 
 		/// <summary>The due login bonus (CHabitBonus): today's money, the next day's, told by the leader; null when none is due.</summary>
 		object HabitBonus()
@@ -95,7 +121,7 @@ namespace GameServer
 				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
 				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
 				"arenaRefData", ArenaRef(), "arenaScoreData", Obj("win", Rec("arena_win"), "lose", Rec("arena_lose")), "raidRefData", RaidRef(),
-				"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent(), "limitedTimeLoginList", Empty));
+				"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent(), "limitedTimeLoginList", LimitedNotice()));
 
 			On("mypages/getAsyncMypageData", req => Obj(
 				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveEnable", true,
@@ -108,7 +134,7 @@ namespace GameServer
 
 			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); return Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,
-				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", null,
+				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", LimitedBonus(),
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()); });
 
@@ -118,10 +144,15 @@ namespace GameServer
 				if (ids != null && ids.IsArray) for (int i = 0; i < ids.Count; i++) Player.Invited.Add(ulong.Parse(ids[i].ToString()));
 				return Obj("result", true);
 			});
-			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", null));
+			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", LimitedBonus()));
 			On("mypages/endLoginBonus", req =>
 			{
 				if (Player.LoginBonusDue) { Player.Money += LoginBonusMoney(Player.LoginDays); Player.LoginBonusDue = false; }
+				for (ServerPlayer p = Player; p.LimitedGot < p.LimitedDays; p.LimitedGot++)
+				{
+					var (type, kind, count) = LimitedReward(p.LimitedGot + 1);
+					p.Presents.Add(new ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = Uid(type, 0), amount = count, category_no = 1, msg = p.LimitedTitle, valid_date = "2099/12/31", Kind = kind });
+				}
 				return Obj();
 			});
 		}

@@ -97,7 +97,7 @@ namespace GameServer
 					if (w == waves - 1 && i == 0) { dropRarity = UnitRarity(unitId); f.DropUnits.Add(unitId); }
 					f.Money += 10 * lv; f.Hawk += 2 * lv;
 					locations[i] = enemies.Count;
-					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv));
+					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv, ai: Player.EnemyAi));
 				}
 				battles.Add(Obj("enemyParty", enemies, "locations", locations));
 			}

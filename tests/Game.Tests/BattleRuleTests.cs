@@ -248,5 +248,62 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>A skill by the player's gesture: member 1's gauge full at the first turn, a finger on its card flicked up
+		/// fires its skill (the server's: damage on one enemy) at once and spends the gauge; it hits one enemy only, the other
+		/// keeps its HP, and the use is counted for endBattle.</summary>
+		[Fact]
+		public void FlickedCardWithAFullGaugeFiresTheSkill()
+		{
+			using (GameRun run = new GameRun()) {
+				GameCharaManager chara = AtFirstTurn(run);
+				GameCharaStatus.ParamData member = chara.GetCharaParam(PartySideType.Player, PartyCharaID.Member1);
+				member.AddSp(member.GetSpMax());
+				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
+				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
+				UnityEngine.GameObject card = Player.PlayerHost.ActiveObjects().First(g => g.name == "chara_0");
+				UICamera.Press(card, true);	// the finger lands on the card
+				UnityEngine.PlayerLoop.TouchDown(0, 100); run.Host.Frames(2);
+				UnityEngine.PlayerLoop.TouchMove(0, 400); run.Host.Frames(1);
+				UnityEngine.PlayerLoop.TouchUp(0, 400); run.Host.Frames(2);
+				UICamera.Press(card, false);
+				Assert.Equal(AttackId.Skill_1, member.attackData.attackId);
+				Assert.Equal(member.GetResponcePartyUnit().skill.skill_id, member.attackData.spAttackId);
+				Assert.Equal(0, member.spNow);
+				Wait(run, () => member.attackData.attackEnd, "the skill's hits");
+				GameCharaStatus.ParamDamageData hit = member.attackData.damageDataList.Single();
+				int target = enemies[0].hpNow.val < hp[0] ? 0 : 1;
+				Assert.True(hit.GetTotalDamage((PartyCharaID)target) > 0 && enemies[target].hpNow.val < hp[target]);
+				Assert.Equal(hp[1 - target], enemies[1 - target].hpNow.val);
+				Assert.Equal(0f, hit.GetTotalDamage((PartyCharaID)(1 - target)));
+				Assert.Equal(1, run.Screen<GameScreen>().GetRecordDataSaveBaseData().skill_count_list.Sum(d => d.Values.Sum()));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A script AI (the quests' enemies carry AI number 10000000, set on the server; the party's attack is 0): the game runs
+		/// Lua/AI/Ai10000000 for each enemy, and at the enemy turn every enemy uses its first skill on the party's first member alone.</summary>
+		[Fact]
+		public void ScriptAiEnemiesActAsTheirScriptDecides()
+		{
+			using (GameRun run = new GameRun(server => {
+				server.Api.Player.EnemyAi = 10000000;
+				foreach (var u in server.Api.Player.Units.Concat(server.Api.Player.Others.Select(o => o.Leader)).Where(u => u != null)) u.attack = 0;
+			})) {
+				GameCharaManager chara = AtFirstTurn(run);
+				var party = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).Where(p => p.enable).ToList();
+				var enemies = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Enemy, (PartyCharaID)i)).Where(p => p.enable).ToList();
+				int[] hp = party.Select(p => p.hpNow.val).ToArray();
+				Wait(run, () => {
+					if (!run.Screen<GameScreen>().IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return enemies.All(e => e.attackData.attackEnd) && party[0].hpNow.val < hp[0];
+				}, "the enemy turn");
+				Assert.IsType<GameCharaAIScript>(chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1).GetAiData());
+				Assert.All(enemies, e => Assert.Equal(AttackId.Skill_1, e.attackData.attackId));
+				Assert.Equal(hp.Skip(1), party.Skip(1).Select(p => p.hpNow.val));
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }

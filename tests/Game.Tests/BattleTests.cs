@@ -47,6 +47,32 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A won quest that takes the player past the next level: the server raises the level and the stamina's
+		/// maximum and refills the stamina; the result's level-up page shows the level and the stamina's maximum before and after.</summary>
+		[Fact]
+		public void WinningPastTheNextLevelShowsTheLevelUp()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Exp = server.Api.Player.LevelUpExp - 1)) {
+				var player = run.Server.Api.Player;
+				int lv = player.Lv, staminaMax = player.StaminaMax;
+				QuestTests.ToBattle(run);
+				WinOnAuto(run);
+				Wait(run, () => {
+					if (Obj<objectResultLevelUp>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
+					return At<objectResultLevelUp>("Wait");
+				}, "the level-up page");
+				Assert.Equal(lv + 1, player.Lv);
+				Assert.Equal(staminaMax + 1, player.StaminaMax);
+				Assert.Equal(player.StaminaMax, player.Stamina);	// refilled to the new maximum
+				string shown = Player.PlayerHost.Dump();
+				Assert.Contains("lv_up_count_text_l = " + lv, shown);
+				Assert.Contains("lv_up_count_text_r = " + (lv + 1), shown);
+				Assert.Contains("stamina_count_text_r = " + (staminaMax + 1), shown);
+				Assert.Contains("stm-counter_num = MYPAGE_STAMINA_NOW " + player.Stamina, shown);	// my page's header, refilled
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>A won quest with a supporter who is no friend: the result offers the friend request on the supporter's card;
 		/// its request button sends Friends/sendRequest and the server holds the application.</summary>
 		[Fact]
@@ -122,6 +148,25 @@ namespace Game.Tests
 			}
 		}
 
+		static string Step(GameRun run) => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
+
+		/// <summary>The app closed at the first quest battle's party turn and started again: the title's resume question
+		/// (after Quests/restartQuest with the saved return key) answered with that dialog button until the condition holds.</summary>
+		static void ResumeAnswered(GameRun run, int button, System.Func<bool> reached, string what)
+		{
+			QuestTests.ToBattle(run);
+			Wait(run, () => Step(run) == "PlayerTurn", "the party's first turn (the battle saved)");
+			run.Reboot();
+			run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
+			Assert.False(run.Alive<GameScreen>());
+			run.Until(() => {
+				if (At<CommonDialog>("Wait", "phase_")) run.ClickDialogButton(button);
+				else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
+				return reached();
+			}, 3000, what);
+			Assert.True(run.Called("Quests/restartQuest"));
+		}
+
 		/// <summary>The app closed during the quest battle: the next start's title finds the battle flag and the saved battle,
 		/// asks Quests/restartQuest with the saved return key, and its restart button (the red one) brings the same quest's battle back
 		/// to the party's turn without spending stamina again.</summary>
@@ -130,22 +175,29 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun()) {
 				int stamina = run.Server.Api.Player.Stamina;
-				QuestTests.ToBattle(run);
-				string Step() => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
-				Wait(run, () => Step() == "PlayerTurn", "the party's first turn (the battle saved)");
-				run.Reboot();
-				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
-				Assert.False(run.Alive<GameScreen>());
-				run.Until(() => {
-					if (At<CommonDialog>("Wait", "phase_")) run.ClickDialogButton(1);
-					else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
-					return run.Alive<GameScreen>();
-				}, 3000, "the battle screen again");
-				Assert.True(run.Called("Quests/restartQuest"));
+				ResumeAnswered(run, 1, () => run.Alive<GameScreen>(), "the battle screen again");
 				Assert.Equal(QuestTests.FirstQuest, GameManager.GetDecideQuest().stageData.quest_id);
-				Wait(run, () => Step() == "PlayerTurn", "the party's turn again");
+				Wait(run, () => Step(run) == "PlayerTurn", "the party's turn again");
 				Assert.Single(run.Server.Requests, r => r == "Battles/useStamina");	// the resumed battle costs no stamina again
 				Assert.Equal(stamina - 3, run.Server.Api.Player.Stamina);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The resume question's other answer (button 0, give up): the game sends nothing more for the battle, clears
+		/// the saved battle flag and goes to my page's home; the quest stays uncleared and its stamina spent.</summary>
+		[Fact]
+		public void InterruptedQuestBattleGivenUpAtTheTitleGoesHome()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				int stamina = player.Stamina;
+				ResumeAnswered(run, 0, () => run.Alive<screenHome>(), "my page's home");
+				Assert.False(run.Alive<GameScreen>());
+				Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("BattleNowFlag", -1));
+				Assert.DoesNotContain(run.Server.Requests.SkipWhile(r => r != "Quests/restartQuest").Skip(1), r => r.StartsWith("Battles/") || r.StartsWith("Quests/"));
+				Assert.False(player.QuestClears.ContainsKey(QuestTests.FirstQuest));
+				Assert.Equal(stamina - 3, player.Stamina);
 				Assert.Empty(run.Exceptions);
 			}
 		}

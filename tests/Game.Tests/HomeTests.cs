@@ -35,6 +35,40 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A login on the second day of a limited login campaign: after the daily bonus, the campaign's stamp card shows
+		/// today's reward (2 stones) and its notice follows; both close by clicks, the reward waits in the present box and the
+		/// home data lists the day as got.</summary>
+		[Fact]
+		public void LimitedLoginBonusAndNotice()
+		{
+			using (GameRun run = new GameRun(server => {
+				var p = server.Api.Player;
+				p.LastLogin = DateTime.Today.AddDays(-1);
+				p.LimitedStart = DateTime.Today.AddDays(-1); p.LimitedEnd = DateTime.Today.AddDays(4); p.LimitedDays = p.LimitedGot = 1;
+			})) {
+				var player = run.Server.Api.Player;
+				int presents = player.Presents.Count;
+				StartTests.ToHome(run);
+				run.Until(() => { run.Host.Click(BonusBalloon, BonusTap); return MenuTests.At<objectLoginBonus>("Wait"); }, 3000, "the campaign's stamp card");
+				Assert.Contains("LoginBonusGet DIAMOND 2", Player.PlayerHost.Dump());
+				Assert.Equal(2, player.LimitedGot);
+				run.Until(() => {
+					if (WebView.isVisible()) WebView.Navigate("/close");	// the start-up notice page
+					run.Host.Click(BonusBalloon, BonusTap);
+					return DownloadTests.DialogButton(0) != null;
+				}, 3000, "the campaign's notice");
+				Assert.Null(MenuTests.Obj<objectLoginBonus>());
+				Assert.Contains("Day 2 of the campaign", Player.PlayerHost.Dump());
+				run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
+				run.Until(() => !run.Alive<screenLimitedTimeLoginNotice>(), 300, "the notice closing");
+				Assert.Contains(player.Presents, x => x.Kind == "stone" && x.amount == 2 && x.msg == player.LimitedTitle);
+				Assert.Equal(presents + 1, player.Presents.Count);
+				var again = NetJsonMapper.ToObject<INetReqHomes_getHomeData.SResponce>(run.Server.Api.Call("Homes/getHomeData", null).Body);
+				Assert.Equal(INetReqMypages_getLoginBonus.EGetState.Already, again.limitedBonus.bonus_list[1].get_state);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>After a raid event and an arena event that the player topped, and two missions achieved (five quest
 		/// clears, ten gacha draws), home shows the raid, arena and mission notices in turn; closing each sends its flag, and the
 		/// server lists none again (the mission rewards wait in the present box).</summary>

@@ -56,6 +56,28 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Receiving 150 experience at level 1 (100 to the next): the server's player reaches level 2, and after the
+		/// received message the level-up screen shows and closes by a click, back to the box.</summary>
+		[Fact]
+		public void ExpPresentLevelsUp()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
+				uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Exp, 0), amount = 150, category_no = 1, msg = "Exp", valid_date = "2099/12/31", Kind = "exp" }))) {
+				var player = run.Server.Api.Player;
+				OpenBox(run);
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
+				Assert.True(player.Lv == 2 && player.Exp == 50);
+				Answer(run, 0, "the received dialog");
+				run.Until(() => MenuTests.At<objectResultLevelUp>("Wait"), 3000, "the level-up screen");
+				string dump = Player.PlayerHost.Dump();
+				Assert.True(dump.Contains("lv_up_count_text_l = 1") && dump.Contains("lv_up_count_text_r = 2") && dump.Contains("lv-counter = 2"), dump);
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Result, 3); return MenuTests.Obj<objectResultLevelUp>() == null; }, 3000, "the level-up closing");
+				run.Until(() => MenuTests.At<objectPresentBox>("Select"), 3000, "back to the box");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>A present gone from the server by the time it is received (expired): the expiry message, nothing given.</summary>
 		[Fact]
 		public void ExpiredPresentGivesNothing()

@@ -213,5 +213,60 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>In the raid battle (not on auto) the request button's dialog asks everyone for support: the room is marked on
+		/// the server, the battle keeps the permission the server answered and goes on; on auto the button does nothing.</summary>
+		[Fact]
+		public void SupportRequestFromTheBattleMarksTheRoom()
+		{
+			using (GameRun run = new GameRun(WornBoss)) {
+				var player = run.Server.Api.Player;
+				ToBattle(run);
+				GameScreen game = run.Screen<GameScreen>();
+				string Mode() => Get(Get(game, "m_cockpitManager"), "m_cockpitMode").ToString();
+				Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
+				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);
+				Wait(run, () => Mode() == "SUPPORT_GIVEUP" && At<CommonDialog>("Wait", "phase_"), "the request dialog");
+				Assert.True(Player.PlayerHost.ActiveObjects().Single(o => o.name.StartsWith("button_0_")).GetComponent<UIButton>().isEnabled);
+				UnitTests.TapDialog(run, 0, "the request to everyone");
+				Wait(run, () => Mode() == "SUPPORT_GIVEUP_WAIT", "the request's answer");
+				Assert.True(player.Rooms[0].Support);
+				Assert.Equal(1, player.SupportRequests);
+				Assert.Equal((int)GameScreen.SUPPORT_REQUEST_FLAG.PERMISSION_ALWAYS, game.GetSupportRequestFlag());
+				UnitTests.TapDialog(run, 0, "the answer's notice");
+				Assert.Equal("NORMAL", Mode());
+				Battle(run, GameScreen.ButtonLocalId.Auto);
+				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);	// on auto: ignored
+				run.Host.Frames(5);
+				Assert.Equal("NORMAL", Mode());
+				Assert.Equal(1, run.Server.Requests.Count(r => r == "Raids/sendSupportRequest"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Another player hits the boss on the server mid-battle: the turn's Raids/updateRoom answer brings the room's HP
+		/// down in battle and the cockpit's ranking plate shows that player first.</summary>
+		[Fact]
+		public void OthersDamageOnTheServerIsShownInBattle()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				ToBattle(run);
+				GameScreen game = run.Screen<GameScreen>();
+				Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
+				var room = player.Rooms.Single(r => r.Uid == player.Battle.RoomUid);
+				int updates = run.Server.Requests.Count(r => r == "Raids/updateRoom");
+				room.Damage[100002] = room.MaxHp - 1500; room.Hp -= room.MaxHp - 1500;	// the friend's blows
+				var boss = (game.GetGameManager(GameManagerType.Chara) as GameCharaManager).GetCharaParam(Common.GlobalWork.PartySideType.Enemy, Common.GlobalWork.PartyCharaID.Member1);
+				Wait(run, () => {
+					if (!game.IsBattleAuto()) Battle(run, GameScreen.ButtonLocalId.Auto);
+					return boss.hpNow.val <= 1500;
+				}, "the room's HP in battle");
+				Assert.True(run.Server.Requests.Count(r => r == "Raids/updateRoom") > updates);
+				Assert.Equal(room.Hp, boss.hpNow.val);
+				Wait(run, () => UnitTests.Label("user_plate_bg/user_name") == player.Others.First(o => o.player_id == 100002).nickname, "the friend's name on the ranking plate");
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
