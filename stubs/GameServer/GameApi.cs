@@ -40,6 +40,10 @@ namespace GameServer
 				return new ApiReply { Status = NETWORK_RESPONSE_ID.SRC_MAINTENANCE, Body = JsonMapper.ToJson(new Dictionary<string, object> { { "msg", Maintenance } }) };
 			JsonData req = null;
 			if (!string.IsNullOrEmpty(json)) { try { req = JsonMapper.ToObject(json); } catch (JsonException) { } }
+			// A session other than the last one logins/getToken gave has expired (logins/* carry the temporary one).
+			string session = Str(req, "sessionId");
+			if (session != null && Player.SessionId != null && session != Player.SessionId && !action.StartsWith("logins/", StringComparison.OrdinalIgnoreCase))
+				return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SESSION);
 			if (!m_actions.TryGetValue(action, out Func<JsonData, object> f))
 			{
 				Unhandled.Add(action);

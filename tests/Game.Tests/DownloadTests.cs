@@ -13,19 +13,19 @@ namespace Game.Tests
 		const string List = "AssetList_Android.txt";
 		const int ScreenTouch = 5;	// screenTitle.eButtonLocalId.ScreenTouch
 
-		static byte[] Cpk()
+		static byte[] Cpk(string entry = "readme.txt", string text = "hello")
 		{
 			using (var m = new MemoryStream()) {
 				using (var zip = new ZipArchive(m, ZipArchiveMode.Create, true))
-				using (var w = new StreamWriter(zip.CreateEntry("readme.txt").Open())) w.Write("hello");
+				using (var w = new StreamWriter(zip.CreateEntry(entry).Open())) w.Write(text);
 				return m.ToArray();
 			}
 		}
 
-		/// <summary>An asset list with one CPK (id BINDER, type CPK, check id 7), served with the file.</summary>
-		static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true)
+		/// <summary>An asset list with one CPK (id BINDER, type CPK, check id 7, the file's size unless given), served with the file.</summary>
+		static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true, int checkId = 7, long size = -1)
 		{
-			server.Assets[List] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + ",7," + cpk.Length + "\n");
+			server.Assets[List] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + "," + checkId + "," + (size < 0 ? cpk.Length : size) + "\n");
 			if (withFile) server.Assets["data/pack.cpk"] = cpk;
 		}
 
@@ -79,6 +79,74 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(1).GetValue());
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the retry");
 				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		static int Gets(GameRun run, string file) => run.Server.Requests.FindAll(r => r.StartsWith("GET") && r.EndsWith(file)).Count;
+
+		/// <summary>The next start keeps an installed pack whose .v matches the list's check id; a new check id on the
+		/// server fetches it again and binds the new content.</summary>
+		[Fact]
+		public void InstalledPackIsKeptWhileItsVersionMatchesAndFetchedAgainWhenItChanges()
+		{
+			byte[] cpk = Cpk();
+			using (GameRun run = new GameRun(server => ServeOneCpk(server, cpk))) {
+				StartTests.ToHome(run);
+				run.Reboot();
+				StartTests.ToHome(run);
+				Assert.Equal(1, Gets(run, "data/pack.cpk"));
+				ServeOneCpk(run.Server, Cpk("news.txt", "new"), checkId: 8);
+				run.Reboot();
+				StartTests.ToHome(run);
+				Assert.Equal(2, Gets(run, "data/pack.cpk"));
+				Assert.Equal("8", File.ReadAllText(Path.Combine(Application.persistentDataPath, "data", "pack.v")));
+				Assert.Equal(3, ResourceManager.binder.GetFileSize("news.txt"));
+				Assert.Equal(-1, ResourceManager.binder.GetFileSize("readme.txt"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A list whose size (plus the 100 MB margin) exceeds the free storage: the storage dialog names the size
+		/// needed in MB, nothing is fetched, and closing it quits the app.</summary>
+		[Fact]
+		public void ShortStorageShowsTheStorageDialogAndQuitsWithoutDownloading()
+		{
+			long size = 1L << 50;	// 1 PB
+			using (GameRun run = new GameRun(server => ServeOneCpk(server, Cpk(), size: size))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => {
+					if (DialogButton(0) == null) run.Host.Click((int)eButtonUniqueId.Title, ScreenTouch);
+					return DialogButton(0) != null;
+				}, 3000, "the storage dialog");
+				Assert.Contains(ResourceManager.getUseMegaByteDownloadSize(size).ToString(), Player.PlayerHost.Dump());
+				run.ClickDialogButton(0);
+				run.Until(() => Application.isQuitRequested, 120, "the quit");
+				Assert.Equal(0, Gets(run, "data/pack.cpk"));
+				Assert.False(run.Alive<screenMyPage>());
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A pack that arrives broken (not an archive) fails to bind: the pack and its .v are deleted and the
+		/// resource error dialog returns to the title; the next tap fetches it again.</summary>
+		[Fact]
+		public void BrokenPackIsDeletedAndFetchedAgainAfterTheErrorDialog()
+		{
+			byte[] cpk = Cpk();
+			using (GameRun run = new GameRun(server => ServeOneCpk(server, new byte[] { 1, 2, 3, 4, 5 }))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => {
+					if (DialogButton(0) == null) run.Host.Click((int)eButtonUniqueId.Title, ScreenTouch);
+					return DialogButton(0) != null;
+				}, 3000, "the resource error dialog");
+				Assert.Contains("RESOURCE_ERROR_UNKNOWN_00", Player.PlayerHost.Dump());
+				Assert.Empty(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "data")));
+				ServeOneCpk(run.Server, cpk);
+				run.ClickDialogButton(0);
+				StartTests.ToHome(run);
+				Assert.Equal(2, Gets(run, "data/pack.cpk"));
+				Assert.Equal(5, ResourceManager.binder.GetFileSize("readme.txt"));
 				Assert.Empty(run.Exceptions);
 			}
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using GameServer;
 using LitJson;
 using Player;
@@ -65,6 +66,57 @@ namespace Game.Tests
 				}
 			} finally {
 				GameProtocol.SignatureKey = null;
+			}
+		}
+
+		[Fact]
+		public void AnExpiredSessionFetchesANewTokenAndResendsTheRequest()
+		{
+			using (GameRun run = new GameRun(server => {
+				Func<JsonData, object> sync = null;
+				bool expired = false;	// the session expires once, while my page loads
+				sync = server.Api.On("mypages/getSyncMypageData", req => { if (!expired) server.Api.Player.SessionId = "ses-expired"; expired = true; return sync(req); });
+			})) {
+				StartTests.ToHome(run);
+				// the game asks for a token at most every 3 s (real time)
+				run.Until(() => { System.Threading.Thread.Sleep(5); return run.Called("getAsyncMypageData"); }, 1200, "the resent home data, then the async my page data");
+				Assert.Equal(2, run.Server.Requests.FindAll(r => r == "Homes/getHomeData").Count);
+				Assert.Equal(2, run.Server.Requests.FindAll(r => r == "logins/getToken").Count);
+				Assert.DoesNotContain("NET_ERROR", PlayerHost.Dump());
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AnOldVersionOpensTheStoreAndQuits()
+		{
+			using (GameRun run = new GameRun(server => server.Api.On("Logins/createPlayer", req => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_VERSION)))) {
+				int opened = Application.openedUrls.Count;
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("NET_ERROR_VERSION_00"); }, 3000, "the version dialog");
+				run.ClickDialogButton(0);
+				run.Until(() => Application.openedUrls.Count > opened, 60, "the store");
+				Assert.Contains("play.google.com/store", Application.openedUrls[opened]);
+				Assert.False(Application.isQuitRequested);
+				run.Until(() => { if (PlayerHost.ActiveObjects().Any(go => go.name.StartsWith("button_0_"))) run.ClickDialogButton(0); return Application.isQuitRequested; }, 120, "the quit dialog, then the quit");
+				Assert.Single(run.Server.Requests.FindAll(r => r == "Logins/createPlayer"));
+			}
+		}
+
+		[Fact]
+		public void ACommonDialogShowsTheServersMessageAndDoesWhatItSays()
+		{
+			int calls = 0;
+			using (GameRun run = new GameRun(server => {
+				Func<JsonData, object> create = null;
+				create = server.Api.On("Logins/createPlayer", req => ++calls > 1 ? create(req) : new ApiReply { Status = NETWORK_RESPONSE_ID.SRC_ERROR_COMMON_DIALOG,
+					Body = JsonMapper.ToJson(new ErrorCommonDialogResponce { msg = "try once more", result = (int)NetworkErrorDialog.Result.Retry }) });
+			})) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("try once more"); }, 3000, "the server's dialog");
+				run.ClickDialogButton(0);
+				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the resend");
+				Assert.Equal(2, calls);
 			}
 		}
 	}

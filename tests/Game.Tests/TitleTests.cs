@@ -1,0 +1,95 @@
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Xunit;
+using static Game.Tests.MenuTests;
+
+namespace Game.Tests
+{
+	/// <summary>The title's own branches: its background from the server, its buttons (full re-download, the back key's quit).</summary>
+	public class TitleTests
+	{
+		/// <summary>The title stands and waits for a tap (eStateTitle.Normal).</summary>
+		static bool AtTitle(GameRun run) => run.Screen<screenTitle>() is screenTitle title && Get(title, "stateTitle_").ToString() == "Normal";
+
+		static int Gets(GameRun run, string file) => run.Server.Requests.Count(r => r.StartsWith("GET") && r.EndsWith(file));
+
+		static int Logins(GameRun run) => run.Server.Requests.Count(r => r == "Logins/createPlayer");
+
+		/// <summary>Clients/getTitleScreen names background 12: its CRC text and bundle are fetched and the bundle is kept
+		/// under the CRC's name; the next start reads it from there.</summary>
+		[Fact]
+		public void TheTitleBackgroundIsDownloadedOnceAndThenReadFromTheCache()
+		{
+			byte[] bundle = { 1, 2, 3, 4 };
+			using (GameRun run = new GameRun(server => {
+				server.Api.TitleBgId = 12;
+				server.Assets["TitleBg/UI_back_title_00012.txt"] = Encoding.ASCII.GetBytes("c0ffee\r\n");
+				server.Assets["TitleBg/UI_back_title_00012_c0ffee.assetbundle"] = bundle;
+			})) {
+				run.Until(() => AtTitle(run), 900, "the title");
+				Assert.Equal(bundle, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "TitleBg", "UI_back_title_00012_c0ffee")));
+				run.Reboot();
+				run.Until(() => AtTitle(run), 900, "the title after the restart");
+				Assert.Equal(2, Gets(run, "UI_back_title_00012.txt"));
+				Assert.Equal(1, Gets(run, "UI_back_title_00012_c0ffee.assetbundle"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The re-download button asks first; yes (button 1) deletes the downloaded data, so the installed CPK is
+		/// fetched again on the way home.</summary>
+		[Fact]
+		public void ReDownloadDeletesTheDownloadedDataAndFetchesItAgain()
+		{
+			byte[] cpk;
+			using (var m = new MemoryStream()) {
+				using (var zip = new ZipArchive(m, ZipArchiveMode.Create, true)) zip.CreateEntry("readme.txt");
+				cpk = m.ToArray();
+			}
+			using (GameRun run = new GameRun(server => {
+				server.Assets["AssetList_Android.txt"] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + ",7," + cpk.Length + "\n");
+				server.Assets["data/pack.cpk"] = cpk;
+			})) {
+				StartTests.ToHome(run);
+				Assert.Equal(1, Gets(run, "data/pack.cpk"));
+				run.Reboot();
+				run.Until(() => AtTitle(run), 900, "the title after the restart");
+				string stray = Path.Combine(Application.persistentDataPath, "data", "stray.bin");
+				File.WriteAllText(stray, "x");
+				int logins = Logins(run);
+				run.Host.Click((int)eButtonUniqueId.Title, 7);	// ReDownload
+				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the re-download dialog");
+				Assert.Equal(logins, Logins(run));	// no login before the answer
+				run.ClickDialogButton(1);
+				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the re-download");
+				Assert.False(File.Exists(stray));
+				Assert.Equal(2, Gets(run, "data/pack.cpk"));
+				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The back key on the title asks before quitting: cancel (button 0) stays, the red button 1 quits.</summary>
+		[Fact]
+		public void TheBackKeyAsksAndQuitsOnlyOnYes()
+		{
+			using (GameRun run = new GameRun()) {
+				run.Until(() => AtTitle(run), 900, "the title");
+				run.Host.Click((int)eButtonUniqueId.System, (int)eButtonSystemLocalId.Back);
+				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the quit dialog");
+				run.ClickDialogButton(0);
+				run.Until(() => AtTitle(run), 120, "the title after cancel");
+				Assert.False(Application.isQuitRequested);
+				run.Host.Click((int)eButtonUniqueId.System, (int)eButtonSystemLocalId.Back);
+				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the quit dialog again");
+				run.ClickDialogButton(1);
+				run.Until(() => Application.isQuitRequested, 120, "the quit");
+				Assert.False(run.Called("Logins/createPlayer"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+	}
+}
