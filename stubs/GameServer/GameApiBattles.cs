@@ -20,6 +20,11 @@ namespace GameServer
 		public Dictionary<string, long> Records = new Dictionary<string, long>();
 		/// <summary>The AI number (battle_ai) of the quests' enemies: from 10000000 a script AI (the game's data/Resources/Lua/AI).</summary>
 		public int EnemyAi = 1;
+		/// <summary>The combination skills opened: units unit_id_1 and unit_id_2 in one party make combination_id (its hit: all enemies).</summary>
+		public List<Combination> Combinations = new List<Combination>();
+		public class Combination { public ulong unit_id_1, unit_id_2; public uint combination_id; }
+		/// <summary>The hearts (heart crystals) in the treasure box each of the quests' enemies leaves; 0: an empty box.</summary>
+		public int EnemyHearts;
 
 		public void Count(string key, long add = 1) { Records.TryGetValue(key, out long v); Records[key] = v + add; }
 
@@ -92,7 +97,15 @@ namespace GameServer
 			}
 			int leader = deck.leader_location < 4 ? deck.leader_location : deck.leader_location + 1;
 			if (leader >= 7 || slots[leader] == null) leader = Array.FindIndex(slots, x => x != null);
-			return Obj("unitForms", forms, "locations", locations, "leader_location", Math.Max(0, leader), "is_bring_friend", supporter != null && friend, "combinationList", Empty);
+			var combis = new List<object>();	// combination_index_N: places in unitForms; the player's own parties only
+			foreach (ServerPlayer.Combination c in Player.Combinations)
+			{
+				if (units != Player.Units) break;
+				int a = Array.FindIndex(slots, x => x?.unit_id == c.unit_id_1), b = Array.FindIndex(slots, x => x?.unit_id == c.unit_id_2);
+				if (a >= 0 && b >= 0) combis.Add(Obj("combination_index_1", locations[a], "combination_index_2", locations[b], "combination_id", c.combination_id,
+					"combination_ref_id", c.combination_id, "effects", Effect(1, 7, 30000), "sp_flag", false));
+			}
+			return Obj("unitForms", forms, "locations", locations, "leader_location", Math.Max(0, leader), "is_bring_friend", supporter != null && friend, "combinationList", combis);
 		}
 
 		/// <summary>Stores a party sent with a battle start (deck_no, partyDeckList, itemFormation) and answers the deck used.</summary>
@@ -117,12 +130,12 @@ namespace GameServer
 			return list;
 		}
 
-		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0, int ai = 1)
+		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0, int ai = 1, object treasure = null)
 		{
 			int r = UnitRarity(unitId);
 			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, hp > 0 ? hp : 60 + 20 * lv, 15 + 5 * lv, 10 + 3 * lv, 0),
 				"battle_ai", ai, "lv", lv, "drop_unit_rarity", dropRarity, "drop_money", money, "disp_drop_money", money, "drop_hawk_soul", hawk,
-				"disp_drop_hawk_soul", hawk, "treasure_box_items", Empty, "drop_materials", drops ?? Empty, "skills", new[] { Skill((uint)unitId, 1, 6, 15000) },
+				"disp_drop_hawk_soul", hawk, "treasure_box_items", treasure ?? Empty, "drop_materials", drops ?? Empty, "skills", new[] { Skill((uint)unitId, 1, 6, 15000) },
 				"leader_skill", LeaderSkill(0), "weakness", Empty);
 		}
 

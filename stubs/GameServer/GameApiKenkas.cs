@@ -11,11 +11,14 @@ namespace GameServer
 	public sealed partial class ServerPlayer
 	{
 		public long ArenaPoint;
+		/// <summary>Whether an arena ranking event is running (its points are the arena points; the arena opens its event top).</summary>
+		public bool ArenaEventOn;
 	}
 
 	public sealed partial class GameApi
 	{
 		const int ArenaWinMoney = 500;
+		static readonly DateTime ArenaEventEnd = DateTime.UtcNow.AddDays(7);
 
 		long Rec(string key) => Player.Records.GetValueOrDefault(key);
 		static long OtherPoint(ServerPlayer.Other o) => 1000 + 100 * o.lv;
@@ -24,12 +27,14 @@ namespace GameServer
 			"battle_num", Rec("arena_win") + Rec("arena_lose") + Rec("arena_draw"), "ticket_num", Player.ArenaTicket);
 		/// <summary>The home's ranking notice (SArenaNotice) of the last arena event (none runs now) for a player who fought in it
 		/// (has points), until Kenkas/setArenaNoticeFlag.</summary>
-		object ArenaNotice() => Player.ArenaPoint > 0 && !Player.NoticesSeen.Contains("arena") ? Obj("rank_notice", (int)ArenaRank()) : null;
+		object ArenaNotice() => !Player.ArenaEventOn && Player.ArenaPoint > 0 && !Player.NoticesSeen.Contains("arena") ? Obj("rank_notice", (int)ArenaRank()) : null;
 
-		/// <summary>The arena ranking event (SArenaEvent): none is running, which the game reads from arena_flag.</summary>
-		static object ArenaEvent() => Obj("arena_flag", false, "arena_result_flag", false, "event_start_flag", 0, "effect_type", 0, "image_no", 0, "bg_image_no", 0,
-			"battle_rate", 1.0, "limited_bonus_rate", 1.0, "event_start_time", 0, "event_end_time", 0, "event_end_at", 0, "limited_bonus_start_time", 0,
-			"limited_bonus_end_time", 0, "battle_interval", 0);
+		/// <summary>The arena ranking event (SArenaEvent), read from arena_flag; while it runs the arena result shows its event page
+		/// (arena_result_flag), on stage 10 like the plain arena, until ArenaEventEnd. No bonus (rates 1).</summary>
+		object ArenaEvent() { bool on = Player.ArenaEventOn; return Obj("arena_flag", on, "arena_result_flag", on, "event_start_flag", on ? 1 : 0, "effect_type", 0,
+			"image_no", on ? 1 : 0, "bg_image_no", on ? 10 : 0, "battle_rate", 1.0, "limited_bonus_rate", 1.0, "event_start_time", 0,
+			"event_end_time", on ? Math.Max(0, (int)(ArenaEventEnd - DateTime.UtcNow).TotalSeconds) : 0, "event_end_at", on ? new DateTimeOffset(ArenaEventEnd).ToUnixTimeSeconds() : 0,
+			"limited_bonus_start_time", 0, "limited_bonus_end_time", 0, "battle_interval", 0); }
 
 		/// <summary>Another player's arena team: its leader and two more units of the catalogue at the same level.</summary>
 		(List<ServerPlayer.Unit> units, ServerPlayer.Deck deck) OtherTeam(ServerPlayer.Other o)

@@ -97,7 +97,8 @@ namespace GameServer
 					if (w == waves - 1 && i == 0) { dropRarity = UnitRarity(unitId); f.DropUnits.Add(unitId); }
 					f.Money += 10 * lv; f.Hawk += 2 * lv;
 					locations[i] = enemies.Count;
-					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv, ai: Player.EnemyAi));
+					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv, ai: Player.EnemyAi,
+						treasure: Player.EnemyHearts > 0 ? new[] { Obj("uid", Uid(GlobalType.Crystal, 2), "amount", Player.EnemyHearts, "disp_amount", Player.EnemyHearts, "image_no", 0) } : null));
 				}
 				battles.Add(Obj("enemyParty", enemies, "locations", locations));
 			}

@@ -54,6 +54,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DuringTheArenaEventItsTopShowsThePointsAndAFightAddsToThem()
+		{
+			using (GameRun run = new GameRun(server => { GameServer.ServerPlayer p = Arena(server); p.ArenaEventOn = true; p.ArenaPoint = 345; })) {
+				GameServer.ServerPlayer player = run.Server.Api.Player;
+				FromHome(run, 7, () => At<objectArenaMenuTopEvent>("Wait", "m_Step"), "the arena event's top");
+				object ui = Get(Obj<objectArenaMenuTopEvent>(), "m_UseUi");
+				Assert.Contains("345", ((UILabel)Get(ui, "RecordWin")).text);
+				run.Host.Click((int)eButtonUniqueId.ArenaMenu, Entry);
+				Wait(run, () => At<objectArenaMenuEnemyList>("Wait", "m_Step"), "the opponents");
+				run.Host.Click((int)eButtonUniqueId.ArenaMenu, Board, 0);
+				Wait(run, () => At<objectArenaMenuConfirm>("Wait", "m_Step"), "the party choice");
+				run.Host.Click((int)eButtonUniqueId.ArenaMenu, Start);
+				Wait(run, () => run.Alive<GameScreen>(), "the arena fight");
+				Wait(run, () => {
+					if (At<objectArenaResultBattle>("Wait", "m_Step")) run.Host.Click((int)eButtonUniqueId.ArenaResult, Next);
+					return At<objectArenaResultTopEvent>("Wait", "m_Step");
+				}, "the event's result");
+				Assert.True(player.ArenaPoint > 345);
+				Assert.Equal(player.ArenaPoint.ToString(), ((UILabel)Get(Get(Obj<objectArenaResultTopEvent>(), "m_UseUi"), "NowPointNum")).text);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		[Fact]
 		public void TheNextDeckButtonChoosesTheSecondParty()
 		{
 			using (GameRun run = new GameRun(server => {

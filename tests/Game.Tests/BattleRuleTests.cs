@@ -261,12 +261,7 @@ namespace Game.Tests
 				member.AddSp(member.GetSpMax());
 				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
 				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
-				UnityEngine.GameObject card = Player.PlayerHost.ActiveObjects().First(g => g.name == "chara_0");
-				UICamera.Press(card, true);	// the finger lands on the card
-				UnityEngine.PlayerLoop.TouchDown(0, 100); run.Host.Frames(2);
-				UnityEngine.PlayerLoop.TouchMove(0, 400); run.Host.Frames(1);
-				UnityEngine.PlayerLoop.TouchUp(0, 400); run.Host.Frames(2);
-				UICamera.Press(card, false);
+				Flick(run, "chara_0");
 				Assert.Equal(AttackId.Skill_1, member.attackData.attackId);
 				Assert.Equal(member.GetResponcePartyUnit().skill.skill_id, member.attackData.spAttackId);
 				Assert.Equal(0, member.spNow);
@@ -277,6 +272,49 @@ namespace Game.Tests
 				Assert.Equal(hp[1 - target], enemies[1 - target].hpNow.val);
 				Assert.Equal(0f, hit.GetTotalDamage((PartyCharaID)(1 - target)));
 				Assert.Equal(1, run.Screen<GameScreen>().GetRecordDataSaveBaseData().skill_count_list.Sum(d => d.Values.Sum()));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A flick up on a party card (chara_N: member N+1).</summary>
+		static void Flick(GameRun run, string name)
+		{
+			UnityEngine.GameObject card = Player.PlayerHost.ActiveObjects().First(g => g.name == name);
+			UICamera.Press(card, true);	// the finger lands on the card
+			UnityEngine.PlayerLoop.TouchDown(0, 100); run.Host.Frames(2);
+			UnityEngine.PlayerLoop.TouchMove(0, 400); run.Host.Frames(1);
+			UnityEngine.PlayerLoop.TouchUp(0, 400); run.Host.Frames(2);
+			UICamera.Press(card, false);
+		}
+
+		/// <summary>A combination of members 1 and 2 (their units' combination opened on the server, its hit on all enemies): member 1's
+		/// skill flicked, then member 2's during the cut-in: member 1 leads the combination, its process plays it, and its hit, put before
+		/// member 1's skill, lands on both enemies.</summary>
+		[Fact]
+		public void MembersFlickedInTurnFireTheirCombination()
+		{
+			using (GameRun run = new GameRun(server => {
+				var player = server.Api.Player;
+				player.Combinations.Add(new GameServer.ServerPlayer.Combination { unit_id_1 = player.Units[0].unit_id, unit_id_2 = player.Units[1].unit_id, combination_id = 7 });
+			})) {
+				GameCharaManager chara = AtFirstTurn(run);
+				GameCharaStatus.ParamData[] members = { chara.GetCharaParam(PartySideType.Player, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Player, PartyCharaID.Member2) };
+				foreach (GameCharaStatus.ParamData m in members) m.AddSp(m.GetSpMax());
+				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
+				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
+				Flick(run, "chara_0");
+				Flick(run, "chara_1");
+				var combi = (CombinationSkill)Get(members[0].GetCharaBaseObj(), "m_combinationSkill");
+				Assert.Equal(7u, combi.combination_id);
+				Assert.Equal(PartyCharaID.Member2, combi.GetOtherChara(PartyCharaID.Member1));
+				GameCharaStatus.ParamDamageData hit = members[0].attackData.damageDataList.First();
+				Assert.Equal(2, members[0].attackData.damageDataList.Count);
+				Assert.True(hit.GetTotalDamage(PartyCharaID.Member1) > 0 && hit.GetTotalDamage(PartyCharaID.Member2) > 0);
+				var process = (UnityEngine.Component)Get(run.Screen<GameScreen>(), "m_gameProcessBase");
+				Wait(run, () => enemies[0].hpNow.val < hp[0] && enemies[1].hpNow.val < hp[1], "the combination's hit");
+				Assert.NotNull(process.GetComponent<GameProcessCombiSkill>());	// still playing
+				Assert.Single(members[0].attackData.damageDataList);	// the skill's own hit is left
+				Wait(run, () => process.GetComponent<GameProcessCombiSkill>() == null && members[0].attackData.attackEnd, "the combination's end");
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -302,6 +340,30 @@ namespace Game.Tests
 				Assert.IsType<GameCharaAIScript>(chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1).GetAiData());
 				Assert.All(enemies, e => Assert.Equal(AttackId.Skill_1, e.attackData.attackId));
 				Assert.Equal(hp.Skip(1), party.Skip(1).Select(p => p.hpNow.val));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A stage gimmick: the quests' enemies leave treasure boxes of 3 hearts (set on the server). When the first wave falls
+		/// the boxes open at the wave's end and the hearts fly to the party and heal it; with empty boxes (none set) the party's HP stays.</summary>
+		[Fact]
+		public void TreasureHeartsAtTheWaveEndHealTheParty()
+		{
+			foreach (int hearts in new[] { 3, 0 })
+			using (GameRun run = new GameRun(server => server.Api.Player.EnemyHearts = hearts)) {
+				GameCharaManager chara = AtFirstTurn(run);
+				GameScreen screen = run.Screen<GameScreen>();
+				string Step() => Get(Get(screen, "m_gameProcessBase"), "m_step")?.ToString();
+				Wait(run, () => {
+					if (!screen.IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					return Step() == "TreasureOpen";
+				}, "the first wave's end");
+				var party = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).Where(p => p.enable && !p.dead).ToList();
+				party.ForEach(p => p.hpNow.val = 1);
+				Wait(run, () => Step() != "TreasureOpen" && Step() != "TreasureWait", "the boxes opened and collected");
+				Assert.Equal(hearts > 0, party.Sum(p => p.hpNow.val) > party.Count);
+				Assert.Equal(2, screen.GetEnemyBattleNo() + 1);	// the next wave
 				Assert.Empty(run.Exceptions);
 			}
 		}
