@@ -25,6 +25,8 @@ namespace GameServer
 		public class Combination { public ulong unit_id_1, unit_id_2; public uint combination_id; }
 		/// <summary>The hearts (heart crystals) in the treasure box each of the quests' enemies leaves; 0: an empty box.</summary>
 		public int EnemyHearts;
+		/// <summary>The special skill (skill number 5 of a chain) of the party's units; 0: the unit's own skill id.</summary>
+		public uint SpecialSkill;
 
 		public void Count(string key, long add = 1) { Records.TryGetValue(key, out long v); Records[key] = v + add; }
 
@@ -73,7 +75,7 @@ namespace GameServer
 			foreach (long seq in new[] { u.equip_seq_id, u.equip_2_seq_id })
 				if (Player.Equips.TryGetValue(seq, out ServerPlayer.Equip e)) bonus += 10 * (e.rarity + e.plus);
 			return Obj("unit", BattleUnit(u.unit_id, u.rarity, u.attribute, u.image_no, loc, u.hp, u.attack + bonus, u.defense, u.recover),
-				"skill", Skill(u.skill_id, u.skill_lv, 6, 20000), "special_skill", Skill(u.skill_id, u.skill_lv, 7, 15000), "leader_skill", LeaderSkill(u.leader_skill_id),
+				"skill", Skill(u.skill_id, u.skill_lv, 6, 20000), "special_skill", Skill(Player.SpecialSkill > 0 ? Player.SpecialSkill : u.skill_id, u.skill_lv, 7, 15000), "leader_skill", LeaderSkill(u.leader_skill_id),
 				"equip", EquipRef(u.equip_seq_id), "equip_2", EquipRef(u.equip_2_seq_id), "lv", u.lv, "lv_max", u.lv_max, "support_type", u.support_type,
 				"growth_type", u.growth_type, "battle_player_ai", 1, "battle_enemy_ai", 1);
 		}

@@ -130,7 +130,7 @@ namespace GameServer
 				"questProgress", QuestProgress(), "eventQuestProgress", EventQuestProgress(), "questKeyList", QuestKeys(), "questBonusRateList", Empty,
 				"raid_bonus_data", null, "eventScriptFlags", Player.EventFlags, "supporterList", Supporters(), "friendList", FriendList(),
 				"friendApplyList", Waiting(Player.Applied), "friendReceiveList", Waiting(Player.Received), "gacha_info", GachaInfo(), "shop_item_list", ShopItems(),
-				"arenaNextReward", Obj("uid", 0, "attribute", 0, "image_no", 0, "rarity", 0, "need_point", 0), "combinationList", Empty, "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
+				"arenaNextReward", Obj("uid", 0, "attribute", 0, "image_no", 0, "rarity", 0, "need_point", 0), "combinationList", Player.Combinations.Select(c => c.combination_id).ToList(), "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
 
 			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); return Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,

@@ -319,6 +319,41 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A special move: a fourth unit in the deck (five members with the supporter) and the party's special skill 150000 (a
+		/// Skill5Type100 move, its hit on all enemies), set on the server. Five full gauges flicked in one cut-in: the fifth skill of the chain
+		/// is the special, the close-up and its Type100 process run, and its hit lands on both enemies.</summary>
+		[Fact]
+		public void FifthSkillOfAChainFiresTheSpecialMove()
+		{
+			using (GameRun run = new GameRun(server => {
+				var player = server.Api.Player;
+				GameServer.ServerPlayer.Unit unit = player.NewUnit(4);
+				player.Units.Add(unit);
+				foreach (var deck in player.Decks) deck.partyList.Add(new GameServer.ServerPlayer.Party { location = 3, unit_seq_id = unit.unit_seq_id, equip_seq_id = new long[] { -1, -1 } });
+				player.SpecialSkill = 150000;
+			})) {
+				GameCharaManager chara = AtFirstTurn(run);
+				var members = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).ToList();
+				Assert.All(members, m => Assert.True(m.enable));
+				members.ForEach(m => m.AddSp(m.GetSpMax()));
+				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
+				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
+				for (int i = 0; i < 5; i++) Flick(run, "chara_" + i);
+				GameCharaStatus.ParamData fifth = members[4];
+				Assert.Equal(AttackId.Skill_1, members[3].attackData.attackId);
+				Assert.Equal(AttackId.Special, fifth.attackData.attackId);
+				Assert.Equal(150000u, fifth.attackData.spAttackId);
+				var process = (UnityEngine.Component)Get(run.Screen<GameScreen>(), "m_gameProcessBase");
+				Wait(run, () => process.GetComponent<GameProcessSkill5Type100>() != null, "the special move's process");
+				Assert.NotNull(process.GetComponent<GameProcessCharaZoom>());
+				Wait(run, () => process.GetComponent<GameProcessSkill5Type100>() == null && fifth.attackData.attackEnd, "the special move's end");
+				GameCharaStatus.ParamDamageData hit = fifth.attackData.damageDataList.Single();
+				Assert.True(hit.GetTotalDamage(PartyCharaID.Member1) > 0 && hit.GetTotalDamage(PartyCharaID.Member2) > 0);
+				Assert.True(enemies[0].hpNow.val < hp[0] && enemies[1].hpNow.val < hp[1]);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>A script AI (the quests' enemies carry AI number 10000000, set on the server; the party's attack is 0): the game runs
 		/// Lua/AI/Ai10000000 for each enemy, and at the enemy turn every enemy uses its first skill on the party's first member alone.</summary>
 		[Fact]

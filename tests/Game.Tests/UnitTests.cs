@@ -14,7 +14,8 @@ namespace Game.Tests
 		// objectUnitTop / objectUnitSale / objectUnitPartyEdit / objectUnitEvolution local ids
 		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23, StrengthRun = 49, EffectSkip = 41, Evolution = 4, EvolutionRun = 53;
 		const int Member0 = 1, UnitNext = 13, Decide = 16;
-		const int LockOn = 2, InfoClose = 1;	// screenInfoCharacter, eButtonUniqueId.Common
+		const int LockOn = 2, InfoClose = 1, Combination = 10;	// screenInfoCharacter, eButtonUniqueId.Common
+		const int CombinationClose = 78;	// combinationSkillList, eButtonUniqueId.MyPage
 		const int TouchScreen = 3;	// objectResultRewardCharaInfo, eButtonUniqueId.Result
 
 		/// <summary>A live object of that type in any screen, or null.</summary>
@@ -212,6 +213,27 @@ namespace Game.Tests
 				Assert.False(UICamera.Click(runButton));
 				run.Host.Frames(30);
 				Assert.False(run.Called("Units/sacrifice"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Combination list: units 1 and 2's combination opened on the server; unit 1's info → its combination list names the skill and the partner, and closes back.</summary>
+		[Fact]
+		public void UnitInfoListsItsOpenedCombination()
+		{
+			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player;
+				p.Combinations.Add(new ServerPlayer.Combination { unit_id_1 = p.Units[0].unit_id, unit_id_2 = p.Units[1].unit_id, combination_id = 1 }); })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, Summary, () => Step<objectUnitSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 3, "the unit summary");
+				Tap(run, Icons("chara_ichiran_scroll_view").First());
+				run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the unit's info");
+				Assert.Equal(1ul, ((INetReqMypages_getAsyncMypageData.SUnit)Get(run.Screen<screenInfoCharacter>(), "unit_")).unit_id);
+				run.Host.Click((int)eButtonUniqueId.Common, Combination);
+				run.Until(() => Step<combinationSkillList>("step_", "Wait"), 300, "the combination list");
+				Assert.Equal("Twin Strike", Label("unison_button_bg/unison_name_select"));
+				Assert.Equal("Unit 2", Label("unison_button_bg/unison_name_chara"));
+				run.Host.Click((int)eButtonUniqueId.MyPage, CombinationClose);
+				run.Until(() => Obj<combinationSkillList>() == null && Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the list's close");
 				Assert.Empty(run.Exceptions);
 			}
 		}
