@@ -448,8 +448,7 @@ public class DataList
 		{
 			return;
 		}
-		if (bForce)	ResourceManager.releaseForce(resId_[index]);
-		else		ResourceManager.release(resId_[index]);
+		ResourceManager.release(resId_[index]);	// by count even when forced: another (a screen's cache) may hold the same texture
 		resId_[index] = ResourceManager.INVALID_UID;
 	}
 

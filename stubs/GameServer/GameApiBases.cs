@@ -17,7 +17,7 @@ namespace GameServer
 		/// <summary>What guests left on the tables (money or materials), collected by Bases/addItems.</summary>
 		public List<Item> Table = new List<Item>();
 		public DateTime TableAt = DateTime.UtcNow;
-		public long Waiter;
+		public long Waiter = -1;	// the pub's assistant (unit_seq_id), -1 for none
 	}
 
 	public sealed partial class GameApi

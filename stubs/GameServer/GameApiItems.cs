@@ -33,7 +33,7 @@ namespace GameServer
 				case "fp": p.Fp += present.amount; break;
 				case "exp": GainExp(present.amount); break;
 				case "unit":
-					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Unit u = p.NewUnit(present.uid); p.Units.Add(u); units.Add(u); }
+					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Unit u = p.NewUnit(present.uid & ((1UL << 56) - 1)); p.Units.Add(u); units.Add(u); }
 					break;
 				case "item":
 					ServerPlayer.Item item = p.Items.Find(x => x.item_id == present.uid);
@@ -44,6 +44,9 @@ namespace GameServer
 			}
 			p.Presents.Remove(present);
 		}
+
+		/// <summary>Whether the present's units fit in the player's unit box (UnitMax).</summary>
+		bool Fits(ServerPlayer.Present present) => present.Kind != "unit" || Player.Units.Count + Math.Max(1, present.amount) <= Player.UnitMax;
 
 		/// <summary>The receive answer; after experience (EXP) it carries the player's level values (SPresentExpData).</summary>
 		object GiftResult(int result, List<object> units, List<object> items, bool exp = false)
@@ -66,6 +69,7 @@ namespace GameServer
 				ServerPlayer.Present present = Player.Presents.Find(x => x.id == id);
 				var units = new List<object>(); var items = new List<object>();
 				if (present == null) return GiftResult(1, units, items);	// NG_TIME_IS_OVER: gone
+				if (!Fits(present)) return GiftResult(3, units, items);	// NG_CHARA_IS_OVER: the unit box is full, the present stays
 				Claim(present, units, items);
 				return GiftResult(0, units, items, present.Kind == "exp");
 			});
@@ -73,10 +77,11 @@ namespace GameServer
 			{
 				int tab = (int)Num(req, "type");
 				var units = new List<object>(); var items = new List<object>();
-				int amount = 0; bool exp = false;
+				int amount = 0; bool exp = false, some = false;
 				foreach (ServerPlayer.Present present in Player.Presents.ToArray())
-					if (InTab(present, tab)) { Claim(present, units, items); amount++; exp |= present.Kind == "exp"; }
-				var body = (Dictionary<string, object>)GiftResult(0, units, items, exp);
+					if (InTab(present, tab) && Fits(present)) { Claim(present, units, items); amount++; exp |= present.Kind == "exp"; }
+					else some |= InTab(present, tab);
+				var body = (Dictionary<string, object>)GiftResult(some ? 2 : 0, units, items, exp);	// NG_SOME_IS_OVER: units past the box stay
 				body["amount"] = amount;
 				body["presentList"] = Player.Presents;
 				return body;

@@ -87,9 +87,12 @@ namespace GameServer
 		object RaidNotice() => !Player.RaidEventOn && Player.RaidPoint > 0 && !Player.NoticesSeen.Contains("raid") ? Obj("rank_notice", RaidRank()) : null;
 		object RaidRef() => Obj("raid_point", Player.RaidPoint, "raid_rank", RaidRank(), "defeat_num", Player.RaidDefeats, "ticket_num", Player.RaidTicket);
 
-		void Log(Room r, int entryType, long damage, int attackType) => r.Logs.Add(Obj("logId", r.Logs.Count + 1, "name", Player.Nickname, "rank", RankIn(r),
-			"damage", (int)damage, "conditionList", Empty, "unitId", (int)(Leader()?.unit_id ?? 0), "isOwn", true, "entryType", entryType, "attackType", attackType,
-			"growthType", 0, "playerId", Player.PlayerId));
+		/// <summary>A log entry of the room for the player, or for another entrant (id).</summary>
+		void Log(Room r, int entryType, long damage, int attackType, ulong id = 0) { id = id == 0 ? Player.PlayerId : id; r.Logs.Add(Obj("logId", r.Logs.Count + 1,
+			"name", NameOf(id) ?? "", "rank", Ranking(r).FindIndex(x => x.id == id) + 1, "damage", (int)damage, "conditionList", Empty, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0),
+			"isOwn", id == Player.PlayerId, "entryType", entryType, "attackType", attackType, "growthType", 0, "playerId", id)); }
+		/// <summary>Another entrant hits the boss: the room's HP, that player's damage and a log entry the others' sync shows.</summary>
+		public void Hit(Room r, ulong id, long damage) { r.Hp -= damage; r.Damage[id] = r.Damage.GetValueOrDefault(id) + damage; Log(r, 0, damage, 1, id); }
 
 		/// <summary>The room as INetReqRaids_updateRoom.SResponce.</summary>
 		Dictionary<string, object> RoomState(Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", new[] { Obj("list", Empty) }, "lastLogId", r.Logs.Count, "logList", r.Logs,

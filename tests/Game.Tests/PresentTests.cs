@@ -99,6 +99,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A unit present while the server's unit box is full: the server refuses (NG_CHARA_IS_OVER), the game shows
+		/// the unit-space message, and the present stays with no unit added.</summary>
+		[Fact]
+		public void UnitPresentWithFullBoxStays()
+		{
+			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count;
+				p.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Unit, 4), amount = 1, category_no = 1, msg = "Unit", valid_date = "2099/12/31", Kind = "unit" }); })) {
+				var player = run.Server.Api.Player;
+				int units = player.Units.Count, presents = player.Presents.Count;
+				OpenBox(run);
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
+				run.Until(() => Player.PlayerHost.Dump().Contains("UNIT_SPACE_OVER_TEXT"), 3000, "the unit-space message");
+				Answer(run, 0, "the unit-space dialog");
+				run.Until(() => MenuTests.At<objectPresentBox>("Select"), 3000, "back to the box");
+				Assert.Equal(units, player.Units.Count);
+				Assert.Equal(presents, player.Presents.Count);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>An empty box: the tab's "no presents" notice, and receive-all asks nothing of the server.</summary>
 		[Fact]
 		public void EmptyBoxShowsItsNoticeAndReceiveAllSendsNothing()

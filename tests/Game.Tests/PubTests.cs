@@ -164,7 +164,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The assistant (Bases/setWaiter): a unit picked from the list waits on the pub.</summary>
+		/// <summary>The assistant (Bases/setWaiter): a unit picked from the list waits on the pub (the top shows it); the list's remove icon clears it.</summary>
 		[Fact]
 		public void AUnitPickedAsTheAssistantWaitsOnThePub()
 		{
@@ -178,6 +178,17 @@ namespace Game.Tests
 				run.Until(() => UnitTests.Obj<objectPubTop>() != null && run.Called("Bases/setWaiter"), 600, "the pub's top after the pick");
 				Assert.Equal(player.Units.Last().unit_seq_id, player.Waiter);
 				Assert.True(player.Units.Last().is_pig_base);
+				// the top shows the assistant; then the list's first icon (lit now) removes it: Bases/setWaiter with -1
+				Func<object> icon = () => UnitTests.Obj<objectPubAssistant>() == null && UnitTests.Step<objectPubTop>("step_", "Wait") ?
+					UnitTests.Get(UnitTests.Get(UnitTests.Obj<objectPubTop>(), "AssistantIcon_"), "iconCategory_") : null;	// the new top's
+				run.Until(() => icon() != null, 300, "the assistant's icon");
+				Assert.NotEqual(DataList.eCategory.Empty, icon());
+				Click(run, TopAssistant, () => UnitTests.Get(UnitTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list again");
+				run.Until(() => Plates("chara_ichiran_scroll_view").Length > 0, 300, "the remove icon");
+				UnitTests.Tap(run, Plates("chara_ichiran_scroll_view")[0]);
+				run.Until(() => player.Waiter == -1 && icon() != null, 600, "the pub's top after the removal");
+				Assert.Equal(DataList.eCategory.Empty, icon());
+				Assert.DoesNotContain(player.Units, u => u.is_pig_base);
 				Assert.Empty(run.Exceptions);
 			}
 		}

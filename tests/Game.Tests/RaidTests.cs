@@ -244,6 +244,17 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The raid battle at the party's first turn: the battle, its room on the server, and the boss in battle.</summary>
+		static (GameScreen, GameServer.ServerPlayer.Room, GameCharaStatus.ParamData) AtFirstTurn(GameRun run)
+		{
+			var player = run.Server.Api.Player;
+			ToBattle(run);
+			GameScreen game = run.Screen<GameScreen>();
+			Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
+			return (game, player.Rooms.Single(r => r.Uid == player.Battle.RoomUid),
+				(game.GetGameManager(GameManagerType.Chara) as GameCharaManager).GetCharaParam(Common.GlobalWork.PartySideType.Enemy, Common.GlobalWork.PartyCharaID.Member1));
+		}
+
 		/// <summary>Another player hits the boss on the server mid-battle: the turn's Raids/updateRoom answer brings the room's HP
 		/// down in battle and the cockpit's ranking plate shows that player first.</summary>
 		[Fact]
@@ -251,13 +262,9 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun()) {
 				var player = run.Server.Api.Player;
-				ToBattle(run);
-				GameScreen game = run.Screen<GameScreen>();
-				Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
-				var room = player.Rooms.Single(r => r.Uid == player.Battle.RoomUid);
+				var (game, room, boss) = AtFirstTurn(run);
 				int updates = run.Server.Requests.Count(r => r == "Raids/updateRoom");
 				room.Damage[100002] = room.MaxHp - 1500; room.Hp -= room.MaxHp - 1500;	// the friend's blows
-				var boss = (game.GetGameManager(GameManagerType.Chara) as GameCharaManager).GetCharaParam(Common.GlobalWork.PartySideType.Enemy, Common.GlobalWork.PartyCharaID.Member1);
 				Wait(run, () => {
 					if (!game.IsBattleAuto()) Battle(run, GameScreen.ButtonLocalId.Auto);
 					return boss.hpNow.val <= 1500;
@@ -265,6 +272,40 @@ namespace Game.Tests
 				Assert.True(run.Server.Requests.Count(r => r == "Raids/updateRoom") > updates);
 				Assert.Equal(room.Hp, boss.hpNow.val);
 				Wait(run, () => UnitTests.Label("user_plate_bg/user_name") == player.Others.First(o => o.player_id == 100002).nickname, "the friend's name on the ranking plate");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>While the player waits in the raid battle, the room's sync poll (Raids/getSyncRoom, asked again as the app comes
+		/// back) with no new log entry sets only the timer; after another player's logged blow it brings the boss's HP, the ranking
+		/// and that blow's log line into the battle.</summary>
+		[Fact]
+		public void SyncPollShowsOthersLoggedBlowWhileWaiting()
+		{
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				var (game, room, boss) = AtFirstTurn(run);
+				var cockpit = (game.GetGameManager(GameManagerType.PlayMode) as GamePlayModeManagerRaid).m_raidCockpitRefData;
+				int hp = boss.hpNow.val, polls = run.Server.Requests.Count(r => r == "Raids/getSyncRoom");
+				var timer = (CountDownTimer)Get(Get(Get(game, "m_gameProcessBase"), "m_raidSyncNetData"), "m_reqTimer");	// the poll's next-ask countdown
+				Wait(run, () => !timer.isEnd, "the turn's first poll answered");
+				void Poll() { UnityEngine.PlayerLoop.SendApplicationPause(true); UnityEngine.PlayerLoop.SendApplicationPause(false); }
+
+				room.Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600; room.Hp -= 500;	// no log entry: only the timer comes in
+				Poll();
+				Wait(run, () => cockpit.timeLeftSecond <= 600, "the room's timer from the poll");
+				Assert.Equal(hp, boss.hpNow.val);
+				Assert.NotEqual(100002UL, cockpit.rankData[0].playerId);
+
+				run.Server.Api.Hit(room, 100002, 1500);	// the friend's blow, logged on the room
+				Poll();
+				Wait(run, () => boss.hpNow.val == room.Hp, "the room's HP from the poll");
+				string friend = player.Others.First(o => o.player_id == 100002).nickname;
+				Wait(run, () => UnitTests.Label("user_plate_bg/user_name") == friend, "the friend first on the ranking plate");
+				Wait(run, () => UnitTests.Label("player_plate1/player_plate_text")?.Contains(friend) == true, "the friend's blow in the log");
+				Assert.True(run.Server.Requests.Count(r => r == "Raids/getSyncRoom") >= polls + 2);
+				Assert.False(run.Called("Raids/updateRoom"));	// no turn end
+				Assert.Equal("PlayerTurn", Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString());
 				Assert.Empty(run.Exceptions);
 			}
 		}

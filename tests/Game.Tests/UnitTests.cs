@@ -141,6 +141,29 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Sale refuses the pub's assistant and a member of another deck (not the first): the list offers only the spare unit, and Units/sale goes without them.</summary>
+		[Fact]
+		public void SaleLeavesOutTheAssistantAndOtherDecksMembers()
+		{
+			ServerPlayer.Unit assistant = null, member = null, spare = null;
+			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player;
+				p.Units.AddRange(new[] { assistant = p.NewUnit(4), member = p.NewUnit(5), spare = p.NewUnit(6) });
+				assistant.is_pig_base = true; p.Waiter = assistant.unit_seq_id;
+				p.Decks[2].partyList.Add(new ServerPlayer.Party { location = 3, unit_seq_id = member.unit_seq_id, equip_seq_id = new long[] { -1, -1 } }); })) {
+				ServerPlayer player = run.Server.Api.Player;
+				StartTests.ToHome(run);
+				UnitMenu(run, SaleMenu, () => Step<objectUnitSale>("step_", "Select"), "the sale list");
+				Tap(run, Assert.Single(Icons("chara_sale_scroll_view")));
+				run.Host.Click((int)eButtonUniqueId.Unit, SaleRun);
+				TapDialog(run, 1, "the sale confirmation");
+				run.Until(() => Step<objectUnitSale>("step_", "SaleComplete"), 300, "the sale");
+				Assert.DoesNotContain(spare, player.Units);
+				Assert.Contains(assistant, player.Units);
+				Assert.Contains(member, player.Units);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Strengthening: a base and a spare material fuse (Units/sacrifice); the money is spent, the material is gone and the base levels up.</summary>
 		[Fact]
 		public void StrengtheningFusesAMaterialIntoTheBase()
