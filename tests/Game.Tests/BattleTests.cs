@@ -5,7 +5,7 @@ using static Game.Tests.MenuTests;
 
 namespace Game.Tests
 {
-	/// <summary>The quest battle: won on auto, its result shown and recorded by the server; given up from the pause menu.</summary>
+	/// <summary>The quest battle: won on auto, its result shown and recorded by the server; given up from the pause menu, whose options reach the running battle.</summary>
 	public class BattleTests
 	{
 		static void Tap(GameRun run, GameScreen.ButtonLocalId local) => run.Host.Click((int)eButtonUniqueId.Battle, (int)local);
@@ -129,10 +129,7 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				int stamina = player.Stamina;
 				QuestTests.ToBattle(run);
-				Wait(run, () => {
-					if (Obj<objectBattleMenu>() is objectBattleMenu menu && !menu.isActive()) Tap(run, GameScreen.ButtonLocalId.Pause);
-					return At<objectBattleMenuTop>("Wait");
-				}, "the pause menu");
+				ToPauseMenu(run);
 				Tap(run, GameScreen.ButtonLocalId.GiveUp);
 				Wait(run, () => At<objectBattleMenuGiveUp>("Wait"), "the give-up question");
 				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
@@ -144,6 +141,35 @@ namespace Game.Tests
 				Assert.Equal(stamina - 3, player.Stamina);
 				Wait(run, () => At<objectQuestMission>("Wait"), "the quest list after the retire");
 				Assert.False(run.Called("Battles/calcQuestResult"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>The battle's pause button until the pause menu's top stands.</summary>
+		static void ToPauseMenu(GameRun run) => Wait(run, () => {
+			if (Obj<objectBattleMenu>() is objectBattleMenu menu && !menu.isActive()) Tap(run, GameScreen.ButtonLocalId.Pause);
+			return At<objectBattleMenuTop>("Wait");
+		}, "the pause menu");
+
+		/// <summary>Effects turned off in the options opened from the pause menu, and the pause closed from there: the options
+		/// close themselves, the pause returns to the battle, and the running battle follows at once (its damage numbers bundled per character).</summary>
+		[Fact]
+		public void EffectsOffFromThePauseOptionsReachTheRunningBattle()
+		{
+			using (GameRun run = new GameRun()) {
+				QuestTests.ToBattle(run);
+				ToPauseMenu(run);
+				Tap(run, GameScreen.ButtonLocalId.Setting);
+				Wait(run, () => At<objectBattleMenuSetUp>("Wait"), "the options");
+				Tap(run, GameScreen.ButtonLocalId.EffectOff);
+				Tap(run, GameScreen.ButtonLocalId.Pause);
+				Wait(run, () => Obj<objectBattleMenuSetUp>() == null && Obj<objectBattleMenu>().isStandby(), "the battle after the pause");
+				Assert.False(Common.GlobalWork.GetBattleEffectFlag());
+				object cockpit = Game.Utility.s_gameScreen.GetGameManager(GameManagerType.Cockpit);
+				Wait(run, () => {
+					if (!run.Screen<GameScreen>().IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					return ((System.Array)Get(cockpit, "m_damageEnemyBundles")).Cast<object>().Any(b => Get(b, "damgeObj") != null);
+				}, "a bundled damage number");
 				Assert.Empty(run.Exceptions);
 			}
 		}

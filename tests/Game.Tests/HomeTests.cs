@@ -95,5 +95,26 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>Links of home's notice page into the game: /gacha/2 opens the gacha with the rare draw picked, and back home
+		/// /jump/4 opens my page's shop (screenMyPage.eCategory.Shop); each link closes the page.</summary>
+		[Fact]
+		public void NoticePageLinksOpenTheGachaAndTheShop()
+		{
+			const int Info = 3;	// objectHome.eButtonLocalId.Info: the notice page
+			using (GameRun run = new GameRun()) {
+				MenuTests.FromHome(run, Info, () => MenuTests.At<objectHome>("WebViewWait"), "the notice page");
+				WebView.Navigate("/gacha/2");	// GameManager.eGachaType.Rare
+				MenuTests.Wait(run, () => run.Alive<screenGacha>(), "the gacha");
+				Assert.Equal(GameManager.eGachaType.Rare, GameManager.getGachaType());
+				Assert.False(WebView.isVisible());
+				MenuTests.Wait(run, () => { run.Host.Click((int)eButtonUniqueId.MyPage, 1); return MenuTests.At<objectHome>("Wait"); }, "home again");
+				MenuTests.HomeTap(run, Info, () => MenuTests.At<objectHome>("WebViewWait"), "the notice page again");
+				WebView.Navigate("/jump/4");
+				MenuTests.Wait(run, () => run.Alive<screenShop>(), "the shop");
+				Assert.False(WebView.isVisible());
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }

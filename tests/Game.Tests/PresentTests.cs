@@ -119,6 +119,30 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Receive-all with room for one unit, two unit presents and the money: the server gives the money and one unit
+		/// and keeps the other unit present (NG_SOME_IS_OVER); the game shows PRESENT_OVER_GET with the 2 received, and lists the rest.</summary>
+		[Fact]
+		public void ReceiveAllKeepsUnitsPastTheBox()
+		{
+			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count + 1; p.Presents.RemoveAt(1);	// money only
+				for (int i = 0; i < 2; i++) p.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Unit, 4), amount = 1, category_no = 1, msg = "Unit", valid_date = "2099/12/31", Kind = "unit" }); })) {
+				var player = run.Server.Api.Player;
+				int money = player.Money, units = player.Units.Count;
+				OpenBox(run);
+				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DownloadTests.DialogButton(1) != null; }, 3000, "the receive-all question");
+				Answer(run, 1, "the receive-all question");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT_OVER_GET 2"), 3000, "the some-over message");
+				Answer(run, 0, "the some-over dialog");
+				Assert.Equal(money + 1000, player.Money);
+				Assert.Equal(units + 1, player.Units.Count);
+				var left = Assert.Single(player.Presents);
+				Assert.Equal("unit", left.Kind);
+				var list = (List<INetReqGifts_getGiftList.SPresent>)MenuTests.Get(MenuTests.Obj<objectPresentBox>(), "giftList_");
+				Assert.Equal(left.id, Assert.Single(list).id);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>An empty box: the tab's "no presents" notice, and receive-all asks nothing of the server.</summary>
 		[Fact]
 		public void EmptyBoxShowsItsNoticeAndReceiveAllSendsNothing()
