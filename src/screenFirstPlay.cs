@@ -266,8 +266,8 @@ public class screenFirstPlay : BaseScreen
             screenTutorial screenTutorial = GameManager.getScreenTutorial();
             if(screenTutorial != null)
             {
-                // Both battle stages switch the tutorial overlay to their own category and turn on
-                // the basic unit-select description; with no tutorial screen only the battle
+                // Both battle stages switch the tutorial overlay to their own category, whose steps
+                // start at the battle's first player turn; with no tutorial screen only the battle
                 // itself starts.
                 screenTutorial.SetCategory(screenTutorial.eCategory.BattleBasic);
                 screenTutorial.GetBattleFunctionBit().Set((int)screenTutorial.eBattleFunction.PlayerTurnAddStep, true);

@@ -100,6 +100,7 @@ namespace Game.Tests
 				Assert.False(Application.isQuitRequested);
 				run.Until(() => { if (PlayerHost.ActiveObjects().Any(go => go.name.StartsWith("button_0_"))) run.ClickDialogButton(0); return Application.isQuitRequested; }, 120, "the quit dialog, then the quit");
 				Assert.Single(run.Server.Requests.FindAll(r => r == "Logins/createPlayer"));
+				Assert.Empty(run.Exceptions);
 			}
 		}
 
@@ -117,6 +118,7 @@ namespace Game.Tests
 				run.ClickDialogButton(0);
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the resend");
 				Assert.Equal(2, calls);
+				Assert.Empty(run.Exceptions);
 			}
 		}
 	}

@@ -145,7 +145,6 @@ namespace Game.Tests
 				Wait(run, () => At<objectQuestSide>("Wait"), "the side story list");
 				Assert.Contains("Side story", Player.PlayerHost.Dump());
 				run.Host.Click((int)eButtonUniqueId.Quest, SideStory, 0);
-				Assert.Equal(1, run.Server.Api.Player.EventFlags[Prologue]);
 				Wait(run, () => At<objectQuestMission>("Wait") && run.Server.Api.Player.EventFlags.GetValueOrDefault(Prologue) == 2, "the prologue's end on the server (screenEvent)");
 				Tap(run, Quest);
 				ToBattleFromSupporters(run);

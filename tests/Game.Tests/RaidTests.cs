@@ -71,7 +71,7 @@ namespace Game.Tests
 				Assert.Equal(stamina - 5, player.Stamina);
 				Assert.True(player.RaidPoint > 0);
 				Assert.True(run.Called("Raids/updateRoom") && run.Called("Raids/battleResult"));
-				Wait(run, () => { run.Host.Click(19, ResultTap); run.Host.Click(RewardUi, 10); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
+				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); run.Host.Click(RewardUi, 10); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -122,14 +122,14 @@ namespace Game.Tests
 				object defeated = banners.First(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.room_uid == player.Rooms[0].Uid);
 				Tap(run, Plate, (int)Get(defeated, "id"));
 				UnitTests.TapDialog(run, 0, "the reward's notice");
-				Wait(run, () => { run.Host.Click(19, ResultTap); return At<objectRaidMenuBossList>("Run", "mStep"); }, "the boss list after the reward");
+				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return At<objectRaidMenuBossList>("Run", "mStep"); }, "the boss list after the reward");
 				Assert.Equal(money + 1000, player.Money);
 				Assert.Contains(player.PlayerId, player.Rooms[0].Rewarded);
 
 				Tap(run, ClosedTab);
 				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep") && ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mEndBattleBannerInfoList")).Count == 1, "the finished battles");
 				Tap(run, ClosedPlate, 0);
-				Wait(run, () => { run.Host.Click(19, ResultTap); return run.Called("Raids/getRoomRanking") && At<objectRaidMenuBossList>("Run", "mStep"); }, "the ranking");
+				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return run.Called("Raids/getRoomRanking") && At<objectRaidMenuBossList>("Run", "mStep"); }, "the ranking");
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -264,7 +264,7 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				var (game, room, boss) = AtFirstTurn(run);
 				int updates = run.Server.Requests.Count(r => r == "Raids/updateRoom");
-				room.Damage[100002] = room.MaxHp - 1500; room.Hp -= room.MaxHp - 1500;	// the friend's blows
+				run.Server.Api.Hit(room, 100002, room.MaxHp - 1500);	// the friend's blows
 				Wait(run, () => {
 					if (!game.IsBattleAuto()) Battle(run, GameScreen.ButtonLocalId.Auto);
 					return boss.hpNow.val <= 1500;
