@@ -9,6 +9,7 @@ namespace Game.Tests
 	public class ArenaTests
 	{
 		const int Entry = 2, Board = 7, ArrowRight = 10, Start = 16, Next = 1;	// objectArenaMenuTop, objectArenaMenuEnemyList, objectArenaMenuConfirm, objectArenaResultBattle
+		const int TopUnique = 19, TopNext = 2, BonusNext = 3;	// objectArenaResultTop (after a win) and its bonus panel take their Next under unique id 19
 
 		/// <summary>No raid running (the festival button leads to the arena), and the arena's introduction (check_arena) seen.</summary>
 		static GameServer.ServerPlayer Arena(GameServer.GameServerHost server)
@@ -44,9 +45,9 @@ namespace Game.Tests
 				Assert.True(player.ArenaPoint > 0);
 				Assert.Contains("enemy_name_text = Player2", Player.PlayerHost.Dump());
 				Wait(run, () => {
-					UIButtonMessage dialog = DownloadTests.DialogButton(0);	// a notice the result may raise
+					UIButtonMessage dialog = Obj<CommonDialog>() != null ? DownloadTests.DialogButton(0) : null;	// a notice the result may raise
 					if (dialog != null) run.Host.Click((int)eButtonUniqueId.Common, 1, dialog.GetValue());
-					else run.Host.Click((int)eButtonUniqueId.ArenaResult, Next);
+					else { run.Host.Click((int)eButtonUniqueId.ArenaResult, Next); run.Host.Click(TopUnique, TopNext); run.Host.Click(TopUnique, BonusNext); }
 					return At<objectArenaMenuTop>("Wait", "m_Step");
 				}, "back to the arena menu");
 				Assert.Empty(run.Exceptions);

@@ -13,7 +13,7 @@ namespace Game.Tests
 		const string List = "AssetList_Android.txt";
 		const int ScreenTouch = 5;	// screenTitle.eButtonLocalId.ScreenTouch
 
-		static byte[] Cpk(string entry = "readme.txt", string text = "hello")
+		internal static byte[] Cpk(string entry = "readme.txt", string text = "hello")
 		{
 			using (var m = new MemoryStream()) {
 				using (var zip = new ZipArchive(m, ZipArchiveMode.Create, true))
@@ -23,7 +23,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>An asset list with one CPK (id BINDER, type CPK, check id 7, the file's size unless given), served with the file.</summary>
-		static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true, int checkId = 7, long size = -1)
+		internal static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true, int checkId = 7, long size = -1)
 		{
 			server.Assets[List] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + "," + checkId + "," + (size < 0 ? cpk.Length : size) + "\n");
 			if (withFile) server.Assets["data/pack.cpk"] = cpk;
@@ -83,7 +83,7 @@ namespace Game.Tests
 			}
 		}
 
-		static int Gets(GameRun run, string file) => run.Server.Requests.FindAll(r => r.StartsWith("GET") && r.EndsWith(file)).Count;
+		internal static int Gets(GameRun run, string file) => run.Server.Requests.FindAll(r => r.StartsWith("GET") && r.EndsWith(file)).Count;
 
 		/// <summary>The next start keeps an installed pack whose .v matches the list's check id; a new check id on the
 		/// server fetches it again and binds the new content.</summary>

@@ -1,5 +1,4 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using UnityEngine;
@@ -13,8 +12,6 @@ namespace Game.Tests
 	{
 		/// <summary>The title stands and waits for a tap (eStateTitle.Normal).</summary>
 		static bool AtTitle(GameRun run) => run.Screen<screenTitle>() is screenTitle title && Get(title, "stateTitle_").ToString() == "Normal";
-
-		static int Gets(GameRun run, string file) => run.Server.Requests.Count(r => r.StartsWith("GET") && r.EndsWith(file));
 
 		static int Logins(GameRun run) => run.Server.Requests.Count(r => r == "Logins/createPlayer");
 
@@ -33,8 +30,8 @@ namespace Game.Tests
 				Assert.Equal(bundle, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "TitleBg", "UI_back_title_00012_c0ffee")));
 				run.Reboot();
 				run.Until(() => AtTitle(run), 900, "the title after the restart");
-				Assert.Equal(2, Gets(run, "UI_back_title_00012.txt"));
-				Assert.Equal(1, Gets(run, "UI_back_title_00012_c0ffee.assetbundle"));
+				Assert.Equal(2, DownloadTests.Gets(run, "UI_back_title_00012.txt"));
+				Assert.Equal(1, DownloadTests.Gets(run, "UI_back_title_00012_c0ffee.assetbundle"));
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -44,17 +41,10 @@ namespace Game.Tests
 		[Fact]
 		public void ReDownloadDeletesTheDownloadedDataAndFetchesItAgain()
 		{
-			byte[] cpk;
-			using (var m = new MemoryStream()) {
-				using (var zip = new ZipArchive(m, ZipArchiveMode.Create, true)) zip.CreateEntry("readme.txt");
-				cpk = m.ToArray();
-			}
-			using (GameRun run = new GameRun(server => {
-				server.Assets["AssetList_Android.txt"] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + ",7," + cpk.Length + "\n");
-				server.Assets["data/pack.cpk"] = cpk;
-			})) {
+			byte[] cpk = DownloadTests.Cpk();
+			using (GameRun run = new GameRun(server => DownloadTests.ServeOneCpk(server, cpk))) {
 				StartTests.ToHome(run);
-				Assert.Equal(1, Gets(run, "data/pack.cpk"));
+				Assert.Equal(1, DownloadTests.Gets(run, "data/pack.cpk"));
 				run.Reboot();
 				run.Until(() => AtTitle(run), 900, "the title after the restart");
 				string stray = Path.Combine(Application.persistentDataPath, "data", "stray.bin");
@@ -66,7 +56,7 @@ namespace Game.Tests
 				run.ClickDialogButton(1);
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the re-download");
 				Assert.False(File.Exists(stray));
-				Assert.Equal(2, Gets(run, "data/pack.cpk"));
+				Assert.Equal(2, DownloadTests.Gets(run, "data/pack.cpk"));
 				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
 				Assert.Empty(run.Exceptions);
 			}
