@@ -172,7 +172,7 @@ public class DataList
 	// データを入れ替える
 	public void SetDataList(DataListTemp[] data, int iconDepth)
 	{
-		ReleaseResources(false);
+		ReleaseResources();
 		data_ = (data != null) ? data : new DataListTemp[0];
 		resId_ = new uint[data_.Length];
 		posOverride_.Clear();
@@ -194,7 +194,7 @@ public class DataList
 		{
 			return;
 		}
-		ReleaseResource((uint)index, false);
+		ReleaseResource((uint)index);
 		data_[index] = data;
 		Refresh();
 	}
@@ -371,7 +371,7 @@ public class DataList
 	// 画像をすべて解放 ( データは残るので、見えれば読み直す )
 	public void AllRelease(bool bForce = false)
 	{
-		ReleaseResources(bForce);
+		ReleaseResources();
 	}
 
 	private void Refresh()
@@ -442,7 +442,7 @@ public class DataList
 		}
 	}
 
-	private void ReleaseResource(uint index, bool bForce)
+	private void ReleaseResource(uint index)
 	{
 		if (index >= resId_.Length || resId_[index] == ResourceManager.INVALID_UID)
 		{
@@ -452,11 +452,11 @@ public class DataList
 		resId_[index] = ResourceManager.INVALID_UID;
 	}
 
-	private void ReleaseResources(bool bForce)
+	private void ReleaseResources()
 	{
 		for (uint i = 0; i < resId_.Length; i++)
 		{
-			ReleaseResource(i, bForce);
+			ReleaseResource(i);
 		}
 	}
 

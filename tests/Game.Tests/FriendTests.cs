@@ -2,6 +2,7 @@ using System.Linq;
 using GameServer;
 using Player;
 using Xunit;
+using static Game.Tests.MenuTests;
 using static Game.Tests.UnitTests;
 
 namespace Game.Tests

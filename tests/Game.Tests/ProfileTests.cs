@@ -4,6 +4,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MenuTests;
 using static Game.Tests.UnitTests;
 
 namespace Game.Tests

@@ -69,10 +69,10 @@ namespace Game.Tests
 				ServerPlayer player = run.Server.Api.Player;
 				int money = player.Money;
 				ToPub(run);
-				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
-				Click(run, CraftEquipSell, () => UnitTests.Get(UnitTests.Obj<objectPubEquipCell>(), "step_")?.ToString() == "Wait", "the equipment sale list");
+				Click(run, TopCraftman, () => MenuTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipSell, () => MenuTests.Get(MenuTests.Obj<objectPubEquipCell>(), "step_")?.ToString() == "Wait", "the equipment sale list");
 				UnitTests.Tap(run, Plate());
-				Click(run, Sell, () => UnitTests.Obj<CommonDialog>() != null, "the sale confirmation");
+				Click(run, Sell, () => MenuTests.Obj<CommonDialog>() != null, "the sale confirmation");
 				// the confirmation's second (red) button sells; the result's only button closes it
 				UnitTests.TapDialog(run, 1, "the sale confirmation");
 				UnitTests.TapDialog(run, 0, "the sale result");
@@ -110,10 +110,10 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => Hold(server, 11, 3))) {
 				ServerPlayer player = run.Server.Api.Player;
 				int money = player.Money;
-				ToChemist(run, ItemSell, () => UnitTests.Get(UnitTests.Obj<objectPubItemCell>(), "step_")?.ToString() == "Wait", "the item sale list");
+				ToChemist(run, ItemSell, () => MenuTests.Get(MenuTests.Obj<objectPubItemCell>(), "step_")?.ToString() == "Wait", "the item sale list");
 				run.Until(() => Plate() != null, 300, "the item's icon");
 				UnitTests.Tap(run, Plate());
-				Click(run, Sell, () => UnitTests.Obj<CommonDialog>() != null, "the sale confirmation");
+				Click(run, Sell, () => MenuTests.Obj<CommonDialog>() != null, "the sale confirmation");
 				UnitTests.TapDialog(run, 1, "the sale confirmation");
 				UnitTests.TapDialog(run, 0, "the sale result");
 				Assert.True(run.Called("Bases/saleItems"));
@@ -131,8 +131,8 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Forge(server, 1); Forge(server, 1); })) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToPub(run);
-				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
-				Click(run, CraftEquipCompose, () => UnitTests.Get(UnitTests.Obj<objectPubEquipCompose>(), "step_")?.ToString() == "Wait", "the compose list");
+				Click(run, TopCraftman, () => MenuTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipCompose, () => MenuTests.Get(MenuTests.Obj<objectPubEquipCompose>(), "step_")?.ToString() == "Wait", "the compose list");
 				run.Until(() => Plates("scroll_view_cra_commain").Length == 2, 300, "the pieces' icons");
 				UnitTests.Tap(run, Plates("scroll_view_cra_commain")[0]);
 				run.Host.Frames(5);	// the list draws its icons anew after the pick
@@ -153,7 +153,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => server.Api.Player.Hawk = 50)) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToPub(run);
-				Func<string> step = () => UnitTests.Get(UnitTests.Obj<objectPubStrengthening>(), "step_")?.ToString();
+				Func<string> step = () => MenuTests.Get(MenuTests.Obj<objectPubStrengthening>(), "step_")?.ToString();
 				Click(run, TopStrengthening, () => step() == "Select", "the strengthening");
 				Click(run, Strength, () => step() != "Select", "the gauge filling");
 				run.Until(() => step() == "Select", 300, "the hawk souls used up");
@@ -172,18 +172,18 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => server.Api.Player.Units.Add(server.Api.Player.NewUnit(4)))) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToPub(run);
-				Click(run, TopAssistant, () => UnitTests.Get(UnitTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list");
+				Click(run, TopAssistant, () => MenuTests.Get(MenuTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list");
 				run.Until(() => Plates("chara_ichiran_scroll_view").Length > 1, 300, "the units' icons");
 				UnitTests.Tap(run, Plates("chara_ichiran_scroll_view")[1]);	// the first is the icon that removes the assistant
-				run.Until(() => UnitTests.Obj<objectPubTop>() != null && run.Called("Bases/setWaiter"), 600, "the pub's top after the pick");
+				run.Until(() => MenuTests.Obj<objectPubTop>() != null && run.Called("Bases/setWaiter"), 600, "the pub's top after the pick");
 				Assert.Equal(player.Units.Last().unit_seq_id, player.Waiter);
 				Assert.True(player.Units.Last().is_pig_base);
 				// the top shows the assistant; then the list's first icon (lit now) removes it: Bases/setWaiter with -1
-				Func<object> icon = () => UnitTests.Obj<objectPubAssistant>() == null && UnitTests.Step<objectPubTop>("step_", "Wait") ?
-					UnitTests.Get(UnitTests.Get(UnitTests.Obj<objectPubTop>(), "AssistantIcon_"), "iconCategory_") : null;	// the new top's
+				Func<object> icon = () => MenuTests.Obj<objectPubAssistant>() == null && UnitTests.Step<objectPubTop>("step_", "Wait") ?
+					MenuTests.Get(MenuTests.Get(MenuTests.Obj<objectPubTop>(), "AssistantIcon_"), "iconCategory_") : null;	// the new top's
 				run.Until(() => icon() != null, 300, "the assistant's icon");
 				Assert.NotEqual(DataList.eCategory.Empty, icon());
-				Click(run, TopAssistant, () => UnitTests.Get(UnitTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list again");
+				Click(run, TopAssistant, () => MenuTests.Get(MenuTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list again");
 				run.Until(() => Plates("chara_ichiran_scroll_view").Length > 0, 300, "the remove icon");
 				UnitTests.Tap(run, Plates("chara_ichiran_scroll_view")[0]);
 				run.Until(() => player.Waiter == -1 && icon() != null, 600, "the pub's top after the removal");
@@ -199,11 +199,11 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun(server => Hold(server, 11, 3))) {
 				ServerPlayer player = run.Server.Api.Player;
-				Func<string> phase = () => UnitTests.Get(UnitTests.Obj<objectPubItemFormation>(), "phase_")?.ToString();
-				ToChemist(run, ItemForm, () => UnitTests.Get(UnitTests.Obj<objectPubItemFormation>(), "step_")?.ToString() == "Wait", "the item formation");
+				Func<string> phase = () => MenuTests.Get(MenuTests.Obj<objectPubItemFormation>(), "phase_")?.ToString();
+				ToChemist(run, ItemForm, () => MenuTests.Get(MenuTests.Obj<objectPubItemFormation>(), "step_")?.ToString() == "Wait", "the item formation");
 				Click(run, FormSlot1, () => phase() == "SelectItem", "the first slot");
 				Click(run, FormListItem, () => phase() == "SelectFormation", "the item set in the slot", 0);
-				Click(run, FormBack, () => run.Called("Bases/setItemForm") && UnitTests.Obj<objectPubCock>() != null, "the formation saved");
+				Click(run, FormBack, () => run.Called("Bases/setItemForm") && MenuTests.Obj<objectPubCock>() != null, "the formation saved");
 				ServerPlayer.Slot slot = player.ItemFormation.Single(x => x.slot_no == 0);
 				Assert.Equal(GameApi.Uid(GameApi.GlobalType.Item, 11), slot.item_id);
 				Assert.Equal(3, slot.amount);
@@ -218,13 +218,13 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Forge(server, 1); })) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToPub(run);
-				Click(run, TopCraftman, () => UnitTests.Obj<objectPubCraftman>() != null, "the craftsman");
-				Click(run, CraftEquipEvolve, () => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select", "the evolution list");
+				Click(run, TopCraftman, () => MenuTests.Obj<objectPubCraftman>() != null, "the craftsman");
+				Click(run, CraftEquipEvolve, () => MenuTests.Get(MenuTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select", "the evolution list");
 				run.Until(() => Plates("scroll_view_cra_listmain").Length == 1, 300, "the piece's icon");
 				UnitTests.Tap(run, Plates("scroll_view_cra_listmain")[0]);
-				run.Until(() => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionConfirm>(), "step_")?.ToString() == "Select", 300, "the evolution's confirmation");
+				run.Until(() => MenuTests.Get(MenuTests.Obj<objectPubEquipmentEvolutionConfirm>(), "step_")?.ToString() == "Select", 300, "the evolution's confirmation");
 				Click(run, Make, () => run.Called("Bases/evolveEquipments"), "the evolve request");
-				run.Until(() => UnitTests.Get(UnitTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select" && Label("hork-counter") == "0", 600, "the list again, the hawk souls shown");
+				run.Until(() => MenuTests.Get(MenuTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select" && Label("hork-counter") == "0", 600, "the list again, the hawk souls shown");
 				Assert.Equal(3UL, player.Equips.Values.Single().equipment_id & 0xffff);
 				Assert.Equal(0, player.Hawk);
 				Assert.Empty(run.Exceptions);
@@ -251,7 +251,7 @@ namespace Game.Tests
 			StartTests.ToHome(run);
 			run.Until(() => {
 				if (!run.Alive<screenPub>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterPub);
-				return UnitTests.Obj<objectPubTop>() != null && !run.Alive<screenEvent>();
+				return MenuTests.Obj<objectPubTop>() != null && !run.Alive<screenEvent>();
 			}, 600, "the pub");
 		}
 
@@ -259,7 +259,7 @@ namespace Game.Tests
 		static void ToChemist(GameRun run, int button, Func<bool> done, string what)
 		{
 			ToPub(run);
-			Click(run, TopCock, () => UnitTests.Obj<objectPubCock>() != null, "the chemist");
+			Click(run, TopCock, () => MenuTests.Obj<objectPubCock>() != null, "the chemist");
 			Click(run, button, done, what);
 		}
 

@@ -5,6 +5,7 @@ using GameServer;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.MenuTests;
 
 namespace Game.Tests
 {
@@ -17,27 +18,6 @@ namespace Game.Tests
 		const int LockOn = 2, InfoClose = 1, Combination = 10;	// screenInfoCharacter, eButtonUniqueId.Common
 		const int CombinationClose = 78;	// combinationSkillList, eButtonUniqueId.MyPage
 		const int TouchScreen = 3;	// objectResultRewardCharaInfo, eButtonUniqueId.Result
-
-		/// <summary>A live object of that type in any screen, or null.</summary>
-		internal static T Obj<T>() where T : BaseObject
-		{
-			var bf = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
-			foreach (object sp in (IEnumerable)typeof(SystemManager).GetField("listScreenListParam_", bf).GetValue(null)) {
-				var objs = (IEnumerable)typeof(BaseScreen).GetField("listObjectParam_", bf).GetValue(sp.GetType().GetField("pScreen_", bf).GetValue(sp));
-				if (objs != null) foreach (object op in objs) if (op.GetType().GetField("pObj_", bf).GetValue(op) is T t) return t;
-			}
-			return null;
-		}
-
-		/// <summary>A private field of a screen or object (its step), which the device can't see.</summary>
-		internal static object Get(object o, string name)
-		{
-			for (System.Type t = o?.GetType(); t != null; t = t.BaseType) {
-				FieldInfo f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
-				if (f != null) return f.GetValue(o);
-			}
-			return null;
-		}
 
 		internal static bool Step<T>(string field, string value) where T : BaseObject => Get(Obj<T>(), field)?.ToString() == value;
 
