@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: builds the boot scene the engine would load (a `RootMain` object with the RootMain
 // component, and `/MobageCallback` with NetworkManager and NetBaseObject), runs frames, and is the device
-// (taps on button objects, reading back what the screens show).
+// (taps on button objects and on the common dialog's buttons, text typed into inputs, reading back what the screens show).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -65,22 +65,24 @@ namespace Player
 			}
 		}
 
-		/// <summary>The active button object of that name: one with a UIButtonMessage first, else any object so named.</summary>
-		public static GameObject FindButton(string name)
+		/// <summary>An object a touch can reach: one with a UIButtonMessage or an enabled collider (enemy models, list rows).</summary>
+		static bool Tappable(GameObject go) => go.GetComponents<UIButtonMessage>().Length > 0 || Array.Exists(go.GetComponents<Collider>(), c => c.enabled);
+
+		/// <summary>The active button object of that name, or of that path's end (PARENT/NAME), the Nth (from 1) of several:
+		/// among the tappable ones if any is, else among any objects so named.</summary>
+		public static GameObject FindButton(string name, int n = 1)
 		{
-			GameObject any = null;
-			foreach (GameObject go in ActiveObjects()) {
-				if (go.name != name) continue;
-				if (go.GetComponents<UIButtonMessage>().Length > 0) return go;
-				if (any == null) any = go;
-			}
-			return any;
+			List<GameObject> buttons = new List<GameObject>(), any = new List<GameObject>();
+			foreach (GameObject go in ActiveObjects())
+				if (PathOf(go).EndsWith("/" + name)) (Tappable(go) ? buttons : any).Add(go);
+			List<GameObject> found = buttons.Count > 0 ? buttons : any;
+			return n >= 1 && n <= found.Count ? found[n - 1] : null;
 		}
 
-		/// <summary>A click on the button object of that name, delivered as NGUI delivers it, then one frame.</summary>
-		public bool Tap(string name)
+		/// <summary>A click on the button object of that name (the Nth of several), delivered as NGUI delivers it, then one frame.</summary>
+		public bool Tap(string name, int n = 1)
 		{
-			GameObject go = FindButton(name);
+			GameObject go = FindButton(name, n);
 			if (go == null) return false;
 			UICamera.Click(go);
 			Frames(1);
@@ -101,11 +103,54 @@ namespace Player
 			Frames(1);
 		}
 
-		/// <summary>The active labels and sprites, one a line: path, then text or sprite name.</summary>
+		/// <summary>A click on button INDEX of the open (the newest) common dialog. Its UIButtonMessage carries the dialog's value
+		/// (dialog id << 16 | index); the prefab's ids, eButtonUniqueId.Common and local 1, are the device's. False when there is none.</summary>
+		public bool ClickDialogButton(int index)
+		{
+			UIButtonMessage button = null;
+			foreach (GameObject go in ActiveObjects())
+				if (go.name.StartsWith("button_" + index + "_"))
+					foreach (UIButtonMessage b in go.GetComponents<UIButtonMessage>()) if (button == null || (uint)b.GetValue() > (uint)button.GetValue()) button = b;
+			if (button == null) return false;
+			Click((int)eButtonUniqueId.Common, 1, button.GetValue());
+			return true;
+		}
+
+		/// <summary>TEXT typed into the enabled input on the active object of that name (or path's end), as the keyboard
+		/// would: the input's text becomes TEXT, each character through its onValidate (dropped when that answers '\0'),
+		/// cut to its characterLimit; then one frame. The game reads the value itself.</summary>
+		public bool Type(string name, string text)
+		{
+			foreach (GameObject go in ActiveObjects())
+				foreach (UIInput input in go.GetComponents<UIInput>()) {
+					if (!input.enabled || !PathOf(go).EndsWith("/" + name)) continue;
+					string typed = "";
+					foreach (char c in text) {
+						char ch = input.onValidate != null ? input.onValidate(typed, typed.Length, c) : c;
+						if (ch != '\0') typed += ch;
+					}
+					input.value = typed;
+					Frames(1);
+					return true;
+				}
+			return false;
+		}
+
+		/// <summary>The active labels, sprites, inputs and tappable objects, one a line: path, then text, sprite name or typed
+		/// text; a tappable object's path is followed by its number when several share its name (tap NAME N).</summary>
 		public static string Dump()
 		{
 			StringBuilder sb = new StringBuilder();
+			Dictionary<string, int> names = new Dictionary<string, int>(), seen = new Dictionary<string, int>();
+			foreach (GameObject go in ActiveObjects())
+				if (Tappable(go)) names[go.name] = names.GetValueOrDefault(go.name) + 1;
 			foreach (GameObject go in ActiveObjects()) {
+				if (Tappable(go)) {
+					seen[go.name] = seen.GetValueOrDefault(go.name) + 1;
+					sb.Append("button ").Append(PathOf(go)).AppendLine(names[go.name] > 1 ? " " + seen[go.name] : "");
+				}
+				foreach (UIInput input in go.GetComponents<UIInput>())
+					if (input.enabled) sb.Append("input ").Append(PathOf(go)).Append(" = ").AppendLine(input.value);
 				// GetComponents: a lookup that adds nothing to a placeholder
 				foreach (UILabel label in go.GetComponents<UILabel>())
 					if (label.enabled) sb.Append("label ").Append(PathOf(go)).Append(" = ").AppendLine(label.text);

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player's executable: boots the game, runs frames at the target frame rate, and reads typed
-// device commands from standard input between frames (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `webview [PATH]`, `screens`,
-// `dump`, `quit`); Debug.Log output goes to standard output. It stops at `quit` or at the end of its input.
+// device commands from standard input between frames (`frames N`, `tap NAME [N]`, `click UNIQUE LOCAL [VALUE]`, `dialog N`,
+// `type NAME TEXT`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log output goes to standard output. It stops at `quit`,
+// at the end of its input, or as the app does when the game calls Application.Quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -26,8 +27,13 @@ namespace Player
 			Stopwatch clock = Stopwatch.StartNew();
 			double next = 0;
 			while (true) {
-				while (commands.TryTake(out string line))
+				while (!Application.isQuitRequested && commands.TryTake(out string line))
 					if (!Run(host, line)) return 0;
+				if (Application.isQuitRequested) {
+					// the app quits as on a device: OnApplicationQuit to every script
+					PlayerLoop.SendApplicationQuit();
+					return 0;
+				}
 				if (commands.IsCompleted) return 0;
 				int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
 				host.Frames(1);
@@ -47,13 +53,23 @@ namespace Player
 				host.Frames(words.Length > 1 && int.TryParse(words[1], out int n) ? n : 1);
 				break;
 			case "tap":
-				if (words.Length < 2 || !host.Tap(words[1])) Console.WriteLine("no button " + (words.Length > 1 ? words[1] : ""));
+				// tap NAME N: the Nth of several objects so named (dump numbers them)
+				int last = words.Length > 1 ? words[1].LastIndexOf(' ') : -1;
+				bool tapped = last > 0 && int.TryParse(words[1].Substring(last + 1), out int nth) ? host.Tap(words[1].Substring(0, last).Trim(), nth) : words.Length > 1 && host.Tap(words[1]);
+				if (!tapped) Console.WriteLine("no button " + (words.Length > 1 ? words[1] : ""));
 				break;
 			case "click":
 				string[] ids = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
 				if (ids.Length >= 2 && int.TryParse(ids[0], out int unique) && int.TryParse(ids[1], out int local))
 					host.Click(unique, local, ids.Length > 2 && int.TryParse(ids[2], out int value) ? value : 0);
 				else Console.WriteLine("click UNIQUE LOCAL [VALUE]");
+				break;
+			case "dialog":
+				if (words.Length < 2 || !int.TryParse(words[1], out int button) || !host.ClickDialogButton(button)) Console.WriteLine("no dialog button " + (words.Length > 1 ? words[1] : ""));
+				break;
+			case "type":
+				string[] input = words.Length > 1 ? words[1].Split(' ', 2) : new string[0];
+				if (input.Length < 1 || !host.Type(input[0], input.Length > 1 ? input[1] : "")) Console.WriteLine("no input " + (input.Length > 0 ? input[0] : ""));
 				break;
 			case "webview":
 				// the open web page follows a link back to the game, such as /close
@@ -69,7 +85,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | webview [PATH] | screens | dump | quit");
+				Console.WriteLine("commands: frames N | tap NAME [N] | click UNIQUE LOCAL [VALUE] | dialog N | type NAME TEXT | webview [PATH] | screens | dump | quit");
 				break;
 			}
 			return true;

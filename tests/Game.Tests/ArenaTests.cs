@@ -46,7 +46,7 @@ namespace Game.Tests
 				Assert.Contains("enemy_name_text = Player2", Player.PlayerHost.Dump());
 				Wait(run, () => {
 					UIButtonMessage dialog = Obj<CommonDialog>() != null ? DownloadTests.DialogButton(0) : null;	// a notice the result may raise
-					if (dialog != null) run.Host.Click((int)eButtonUniqueId.Common, 1, dialog.GetValue());
+					if (dialog != null) Assert.True(run.Host.ClickDialogButton(0));
 					else { run.Host.Click((int)eButtonUniqueId.ArenaResult, Next); run.Host.Click(TopUnique, TopNext); run.Host.Click(TopUnique, BonusNext); }
 					return At<objectArenaMenuTop>("Wait", "m_Step");
 				}, "back to the arena menu");

@@ -60,7 +60,7 @@ namespace Game.Tests
 				Tap(run, GameScreen.ButtonLocalId.StarPurchaseYes);
 				if (stones == 0) {
 					Wait(run, () => Get(Obj<objectBattleMenuGiveUp>(), "iCategory_")?.ToString() == "PurchaseConfirmation" && At<CommonDialog>("Wait", "phase_"), "the purchase question");
-					run.ClickDialogButton(1);	// buy: the stone packs (Shops/getItemList) in the purchase window
+					Assert.True(run.Host.ClickDialogButton(1));	// buy: the stone packs (Shops/getItemList) in the purchase window
 					Wait(run, () => At<objectShopDiamondPurchase>("Wait") && run.Called("Shops/getItemList"), "the stone purchase");
 					Assert.False(run.Called("Shops/recoverBattle"));
 					Assert.Equal(0, run.Server.Api.Player.Stone);

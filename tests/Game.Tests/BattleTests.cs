@@ -186,7 +186,7 @@ namespace Game.Tests
 			run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
 			Assert.False(run.Alive<GameScreen>());
 			run.Until(() => {
-				if (At<CommonDialog>("Wait", "phase_")) run.ClickDialogButton(button);
+				if (At<CommonDialog>("Wait", "phase_")) Assert.True(run.Host.ClickDialogButton(button));
 				else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);	// ScreenTouch
 				return reached();
 			}, 3000, what);

@@ -76,7 +76,7 @@ namespace Game.Tests
 				Assert.True(run.Called("GET /DownloadData/Android/v13010/data/pack.cpk"));
 				Assert.False(run.Alive<screenMyPage>());
 				run.Server.Assets["data/pack.cpk"] = cpk;
-				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(1).GetValue());
+				Assert.True(run.Host.ClickDialogButton(1));
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the retry");
 				Assert.Equal(cpk, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "pack.cpk")));
 				Assert.Empty(run.Exceptions);
@@ -120,7 +120,7 @@ namespace Game.Tests
 					return DialogButton(0) != null;
 				}, 3000, "the storage dialog");
 				Assert.Contains(ResourceManager.getUseMegaByteDownloadSize(size).ToString(), Player.PlayerHost.Dump());
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => Application.isQuitRequested, 120, "the quit");
 				Assert.Equal(0, Gets(run, "data/pack.cpk"));
 				Assert.False(run.Alive<screenMyPage>());
@@ -143,7 +143,7 @@ namespace Game.Tests
 				Assert.Contains("RESOURCE_ERROR_UNKNOWN_00", Player.PlayerHost.Dump());
 				Assert.Empty(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "data")));
 				ServeOneCpk(run.Server, cpk);
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				StartTests.ToHome(run);
 				Assert.Equal(2, Gets(run, "data/pack.cpk"));
 				Assert.Equal(5, ResourceManager.binder.GetFileSize("readme.txt"));

@@ -29,8 +29,7 @@ namespace Game.Tests
 		{
 			run.Host.Click((int)eButtonUniqueId.Friend, SearchMenu);
 			run.Until(() => Step<objectFriendSearch>("step_", "Wait"), 600, "the search");
-			((UIInput)Get(Obj<objectFriendSearch>(), "input_")).value = id;
-			run.Host.Frames(1);
+			Assert.True(run.Host.Type("friend_id_win", id));
 			run.Host.Click((int)eButtonUniqueId.Friend, Submit);
 		}
 
@@ -142,7 +141,7 @@ namespace Game.Tests
 				run.Until(() => PlayerHost.Dump().Contains("FRIEND_MOBAGE_INVITE"), 600, "the invitation dialog");
 				Assert.Equal(new ulong[] { 100005, 100006 }, run.Server.Api.Player.Invited);
 				Assert.Contains(run.Log, l => l.Contains("OpenPlayerInviter: FRIEND_MOBAGE_MESSAGE " + run.Server.Api.Player.InviteCode));
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => Step<objectHome>("step_", "Wait"), 600, "home after the dialog");
 				Assert.Empty(run.Exceptions);
 			}

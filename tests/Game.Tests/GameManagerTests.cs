@@ -43,7 +43,7 @@ namespace Game.Tests
 			})) {
 				StartTests.ToHome(run);
 				run.Until(() => PlayerHost.Dump().Contains("NET_ERROR_APP_INTERNAL"), 900, "the error dialog");
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Alive<screenTitle>() && !run.Alive<screenMyPage>() && !run.Alive<screenHome>(), 900, "the return to the title");
 				run.Until(() => !GameManager.getReturnTitle(), 300, "the title taking the request");
 				Assert.True(GameManager.getReturnTitleSkipEndFlag());

@@ -72,16 +72,6 @@ namespace Game.Tests
 		/// <summary>Exceptions the scripts threw (the engine catches and logs them, as Unity does).</summary>
 		public List<string> Exceptions { get { lock (Log) return Log.Where(l => l.StartsWith("Exception")).ToList(); } }
 
-		/// <summary>Clicks button INDEX of the open common dialog (its UIButtonMessage carries the dialog's value; the
-		/// prefab's ids, eButtonUniqueId.Common and local 1, are the device's).</summary>
-		public void ClickDialogButton(int index)
-		{
-			UIButtonMessage button = PlayerHost.ActiveObjects().Where(go => go.name.StartsWith("button_" + index + "_"))
-				.SelectMany(go => go.GetComponents<UIButtonMessage>()).LastOrDefault();
-			Assert.NotNull(button);
-			Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
-		}
-
 		public bool Called(string action) => Server.Requests.Any(r => r.IndexOf(action, StringComparison.OrdinalIgnoreCase) >= 0);
 
 		/// <summary>Runs frames until the condition holds, failing the test with the log's tail when it doesn't.</summary>

@@ -28,7 +28,7 @@ namespace Game.Tests
 				Assert.False(player.LoginBonusDue);
 				run.Until(() => { run.Host.Click(BonusBalloon, BonusTap); return DownloadTests.DialogButton(0) != null; }, 3000, "the title notice after the bonus");
 				Assert.Contains("USER_TITLE_NOTICE_TEXT", Player.PlayerHost.Dump());
-				run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Called("Missions/setTitleNoticeFlag"), 3000, "the title notice flag");
 				run.Until(() => player.TitlesSeen.Contains(3), 300, "title 3 seen on the server");
 				Assert.Empty(run.Exceptions);
@@ -59,7 +59,7 @@ namespace Game.Tests
 				}, 3000, "the campaign's notice");
 				Assert.Null(MenuTests.Obj<objectLoginBonus>());
 				Assert.Contains("Day 2 of the campaign", Player.PlayerHost.Dump());
-				run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => !run.Alive<screenLimitedTimeLoginNotice>(), 300, "the notice closing");
 				Assert.Contains(player.Presents, x => x.Kind == "stone" && x.amount == 2 && x.msg == player.LimitedTitle);
 				Assert.Equal(presents + 1, player.Presents.Count);
@@ -85,7 +85,7 @@ namespace Game.Tests
 				StartTests.ToHome(run);
 				foreach (string text in new[] { "RAID_NOTICE_TEXT 1", "RANKING_NOTICE_TEXT 1", "MISSION_NOTICE_TEXT Clear five quests. MONEY3000", "MISSION_NOTICE_TEXT_LIMITED Draw ten gachas. MONEY5000" }) {
 					run.Until(() => DownloadTests.DialogButton(0) != null && Player.PlayerHost.Dump().Contains(text), 3000, text);
-					run.Host.Click((int)eButtonUniqueId.Common, 1, DownloadTests.DialogButton(0).GetValue());
+					Assert.True(run.Host.ClickDialogButton(0));
 				}
 				run.Until(() => run.Called("Missions/setNoticeFlag") && player.NoticesSeen.Contains("1:1"), 3000, "the mission notice flag");
 				Assert.True(run.Called("Raids/setRaidNoticeFlag") && run.Called("Kenkas/setArenaNoticeFlag"));

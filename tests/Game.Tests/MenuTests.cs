@@ -77,9 +77,8 @@ namespace Game.Tests
 				Wait(run, () => At<objectProfileTop>("Wait"), "the player info");
 				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.Change);
 				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the name dialog");
-				((BaseObject)Get(Obj<CommonDialog>(), "textBoxObject_")).getGameObject().GetComponent<UIInput>().value = "Renamed";
-				run.Host.Frames(1);
-				run.ClickDialogButton(1);
+				Assert.True(run.Host.Type("textBox_UI_00_text_bar", "Renamed"));
+				Assert.True(run.Host.ClickDialogButton(1));
 				Wait(run, () => run.Server.Api.Player.Nickname == "Renamed" && At<objectProfileTop>("Wait"), "Menus/setName");
 
 				// the battle record, back to the player info and the top, then the unit book
@@ -114,9 +113,8 @@ namespace Game.Tests
 				Wait(run, () => At<objectProfileTop>("Wait"), "the player info");
 				Click(run, eButtonUniqueId.Profile, (int)UIProfile.ButtonId.EditComment);
 				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the comment dialog");
-				((BaseObject)Get(Obj<CommonDialog>(), "textBoxObject_")).getGameObject().GetComponent<UIInput>().value = "Hello all";
-				run.Host.Frames(1);
-				run.ClickDialogButton(1);
+				Assert.True(run.Host.Type("textBox_UI_00_text_bar", "Hello all"));
+				Assert.True(run.Host.ClickDialogButton(1));
 				Wait(run, () => Obj<objectMenuEditComment>() == null && At<objectProfileTop>("Wait"), "Menus/setComment");
 				Assert.Equal("Hello all", run.Server.Api.Player.Comment);
 				Assert.Equal("PROFILE_TOP_PLAYER_COMMENT Hello all", ((UILabel)Get(Obj<objectProfileTop>(), "commentLabel_")).text);

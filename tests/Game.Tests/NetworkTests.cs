@@ -18,7 +18,7 @@ namespace Game.Tests
 				run.Until(() => PlayerHost.Dump().Contains("closed for works"), 900, "the maintenance dialog");
 				Assert.False(Application.isQuitRequested);
 				// every request in flight meets the maintenance: each dialog is closed in turn
-				run.Until(() => { if (PlayerHost.Dump().Contains("closed for works")) run.ClickDialogButton(0); return Application.isQuitRequested; }, 600, "the quit");
+				run.Until(() => { if (PlayerHost.Dump().Contains("closed for works")) Assert.True(run.Host.ClickDialogButton(0)); return Application.isQuitRequested; }, 600, "the quit");
 				Assert.False(run.Called("Logins/createPlayer"));
 			}
 		}
@@ -31,7 +31,7 @@ namespace Game.Tests
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return run.Alive<screenMyPage>(); }, 3000, "my page");
 				run.Until(() => PlayerHost.Dump().Contains("NET_ERROR_APP_INTERNAL"), 900, "the error dialog");
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Alive<screenTitle>() && !run.Alive<screenMyPage>(), 900, "the return to the title");
 				Assert.False(run.Alive<screenHome>());
 			}
@@ -47,7 +47,7 @@ namespace Game.Tests
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("NET_ERROR_CONNECT_SERVER_00"); }, 3000, "the retry dialog");
 				Assert.Equal(1, calls);
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the retry");
 				Assert.Equal(2, calls);
 			}
@@ -94,11 +94,11 @@ namespace Game.Tests
 				int opened = Application.openedUrls.Count;
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("NET_ERROR_VERSION_00"); }, 3000, "the version dialog");
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => Application.openedUrls.Count > opened, 60, "the store");
 				Assert.Contains("play.google.com/store", Application.openedUrls[opened]);
 				Assert.False(Application.isQuitRequested);
-				run.Until(() => { if (PlayerHost.ActiveObjects().Any(go => go.name.StartsWith("button_0_"))) run.ClickDialogButton(0); return Application.isQuitRequested; }, 120, "the quit dialog, then the quit");
+				run.Until(() => { if (PlayerHost.ActiveObjects().Any(go => go.name.StartsWith("button_0_"))) Assert.True(run.Host.ClickDialogButton(0)); return Application.isQuitRequested; }, 120, "the quit dialog, then the quit");
 				Assert.Single(run.Server.Requests.FindAll(r => r == "Logins/createPlayer"));
 				Assert.Empty(run.Exceptions);
 			}
@@ -115,7 +115,7 @@ namespace Game.Tests
 			})) {
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
 				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("try once more"); }, 3000, "the server's dialog");
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the resend");
 				Assert.Equal(2, calls);
 				Assert.Empty(run.Exceptions);

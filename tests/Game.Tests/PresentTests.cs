@@ -28,7 +28,7 @@ namespace Game.Tests
 			UIButtonMessage button = null;
 			run.Until(() => (button = DownloadTests.DialogButton(index)) != null, 3000, what);
 			int value = button.GetValue();
-			run.Host.Click((int)eButtonUniqueId.Common, 1, value);
+			Assert.True(run.Host.ClickDialogButton(index));
 			run.Until(() => DownloadTests.DialogButton(index)?.GetValue() != value, 300, what + " closing");
 		}
 

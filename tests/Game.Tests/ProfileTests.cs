@@ -30,8 +30,6 @@ namespace Game.Tests
 			}, 3000, "the own footprints");
 		}
 
-		static UIInput FootprintField() => (UIInput)Get(Obj<objectProfileFootprintInput>(), "inputFootprint_");
-
 		static void ToTitleList(GameRun run)
 		{
 			run.Host.Click((int)eButtonUniqueId.Profile, FootBack);
@@ -50,8 +48,7 @@ namespace Game.Tests
 				Assert.Equal("PROFILE_FOOT_COMMENT Hi there", Label("obj_0/comment_text"));
 
 				// A footprint is typed and sent: the board shows it under the player's name.
-				FootprintField().value = "Thanks!";
-				run.Host.Frames(1);
+				Assert.True(run.Host.Type("footprint_edit_button", "Thanks!"));
 				run.Host.Click((int)eButtonUniqueId.Profile, Ok);
 				TapDialog(run, 0, "the footprint sent");
 				run.Until(() => Label("obj_1/comment_text") == "PROFILE_FOOT_COMMENT Thanks!" && Step<objectProfileFootprints>("phase_", "Wait")
@@ -80,8 +77,8 @@ namespace Game.Tests
 			using (GameRun run = WithFootprint()) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToFootprints(run);
-				FootprintField().value = "   ";
-				run.Host.Frames(2);
+				Assert.True(run.Host.Type("footprint_edit_button", "   "));
+				run.Host.Frames(1);
 				GameObject ok = PlayerHost.ActiveObjects().Single(o => o.name == "OK_button");
 				Assert.False(ok.GetComponent<UIButton>().isEnabled);
 				Assert.False(UICamera.Click(ok));

@@ -120,7 +120,7 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Quest, EventStory, 0);
 				Wait(run, () => At<CommonDialog>("Wait", "phase_"), "the key question");
 				Assert.False(run.Called("Quests/useKey"));
-				run.ClickDialogButton(1);
+				Assert.True(run.Host.ClickDialogButton(1));
 				Wait(run, () => run.Called("Quests/useKey") && At<objectQuestEvent>("Wait"), "the key used");
 				Assert.Equal(0, player.Keys[1]);
 				Assert.True(player.OpenStories.ContainsKey(story));

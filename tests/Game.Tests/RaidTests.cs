@@ -202,7 +202,7 @@ namespace Game.Tests
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the second reboot");
 				bool notice = false;
 				run.Until(() => {
-					if (At<CommonDialog>("Wait", "phase_")) { notice = true; run.ClickDialogButton(0); }
+					if (At<CommonDialog>("Wait", "phase_")) { notice = true; Assert.True(run.Host.ClickDialogButton(0)); }
 					else if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5);
 					return run.Alive<screenHome>();
 				}, 3000, "the home screen after the notice");

@@ -22,14 +22,14 @@ namespace Game.Tests
 			}, 600, "the shop screen");
 		}
 
-		/// <summary>Clicks the shop button until the common dialog shows its button of that index.</summary>
-		static UIButtonMessage ClickUntilDialog(GameRun run, int localId, int button, string what)
+		/// <summary>Clicks the shop button until the common dialog shows its button of that index, then clicks that.</summary>
+		static void ClickUntilDialog(GameRun run, int localId, int button, string what)
 		{
 			run.Until(() => {
 				if (DialogButton(button) == null) run.Host.Click((int)eButtonUniqueId.Shop, localId);
 				return DialogButton(button) != null;
 			}, 600, what);
-			return DialogButton(button);
+			Assert.True(run.Host.ClickDialogButton(button));
 		}
 
 		/// <summary>The newest common dialog's button of that index (its value carries the dialog's id), or null.</summary>
@@ -45,13 +45,13 @@ namespace Game.Tests
 				ToShop(run);
 				var player = run.Server.Api.Player;
 				int stones = player.Stone, unitMax = player.UnitMax;
-				run.Host.Click((int)eButtonUniqueId.Common, 1, ClickUntilDialog(run, StaminaRecover, 1, "the recovery confirmation").GetValue());
+				ClickUntilDialog(run, StaminaRecover, 1, "the recovery confirmation");
 				run.Until(() => Label("star-counter") == (stones - 1).ToString(), 300, "the stone count after the recovery");
 				Assert.Equal(player.StaminaMax, player.Stamina);
 				run.Until(() => Label("stm-counter_num") == "MYPAGE_STAMINA_NOW " + player.StaminaMax, 300, "the stamina shown after the recovery");
 				run.Until(() => DialogButton(0) != null, 300, "the recovery's completion dialog");
-				run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(0).GetValue());
-				run.Host.Click((int)eButtonUniqueId.Common, 1, ClickUntilDialog(run, CharacterExtension, 1, "the extension confirmation").GetValue());
+				Assert.True(run.Host.ClickDialogButton(0));
+				ClickUntilDialog(run, CharacterExtension, 1, "the extension confirmation");
 				run.Until(() => Label("star-counter") == (stones - 2).ToString(), 300, "the stone count after the extension");
 				Assert.Equal(unitMax + 5, player.UnitMax);
 				Assert.Equal(stones - 2, player.Stone);
@@ -69,9 +69,9 @@ namespace Game.Tests
 				var player = run.Server.Api.Player;
 				int stones = player.Stone, itemMax = player.ItemMax, equipMax = player.EquipMax;
 				foreach (int button in new[] { FightTicketRecover, ItemExtension, EquipmentExtension }) {
-					run.Host.Click((int)eButtonUniqueId.Common, 1, ClickUntilDialog(run, button, 1, "the confirmation of " + button).GetValue());
+					ClickUntilDialog(run, button, 1, "the confirmation of " + button);
 					run.Until(() => DialogButton(1) == null && DialogButton(0) != null, 300, "the completion dialog of " + button);
-					run.Host.Click((int)eButtonUniqueId.Common, 1, DialogButton(0).GetValue());
+					Assert.True(run.Host.ClickDialogButton(0));
 				}
 				Assert.Equal(player.ArenaTicketMax, player.ArenaTicket);
 				Assert.Equal(itemMax + 5, player.ItemMax);

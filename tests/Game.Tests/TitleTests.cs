@@ -53,7 +53,7 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Title, 7);	// ReDownload
 				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the re-download dialog");
 				Assert.Equal(logins, Logins(run));	// no login before the answer
-				run.ClickDialogButton(1);
+				Assert.True(run.Host.ClickDialogButton(1));
 				run.Until(() => run.Alive<screenHome>(), 3000, "the home screen after the re-download");
 				Assert.False(File.Exists(stray));
 				Assert.Equal(2, DownloadTests.Gets(run, "data/pack.cpk"));
@@ -70,12 +70,12 @@ namespace Game.Tests
 				run.Until(() => AtTitle(run), 900, "the title");
 				run.Host.Click((int)eButtonUniqueId.System, (int)eButtonSystemLocalId.Back);
 				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the quit dialog");
-				run.ClickDialogButton(0);
+				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => AtTitle(run), 120, "the title after cancel");
 				Assert.False(Application.isQuitRequested);
 				run.Host.Click((int)eButtonUniqueId.System, (int)eButtonSystemLocalId.Back);
 				run.Until(() => DownloadTests.DialogButton(1) != null, 60, "the quit dialog again");
-				run.ClickDialogButton(1);
+				Assert.True(run.Host.ClickDialogButton(1));
 				run.Until(() => Application.isQuitRequested, 120, "the quit");
 				Assert.False(run.Called("Logins/createPlayer"));
 				Assert.Empty(run.Exceptions);

@@ -58,7 +58,7 @@ namespace Game.Tests
 			}
 			else if (At<objectGachaTop>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Tutorial, 5);
 			else if (run.Alive<screenInfoCharacter>() || At<objectUnitPartyEdit>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Tutorial, 1);
-			else if (At<CommonDialog>("Wait", "phase_")) run.ClickDialogButton(0);
+			else if (At<CommonDialog>("Wait", "phase_")) Assert.True(run.Host.ClickDialogButton(0));
 			return false;
 		}, 6000, what);
 

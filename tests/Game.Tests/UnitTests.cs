@@ -49,7 +49,7 @@ namespace Game.Tests
 					.FirstOrDefault(b => b != null && (uint)b.GetValue() >> 16 == id);
 				return button != null;
 			}, 300, what);
-			run.Host.Click((int)eButtonUniqueId.Common, 1, button.GetValue());
+			Assert.True(run.Host.ClickDialogButton(index));
 			run.Until(() => Obj<CommonDialog>() != dialog, 300, what + " closing");
 		}
 
