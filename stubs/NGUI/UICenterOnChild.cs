@@ -1,8 +1,8 @@
 // Stand-in for NGUI's UICenterOnChild and SpringPosition. CenterOn moves the scroll view (the panel
 // above this object) so the child sits at the panel's centre, springing there over Time.deltaTime at
 // springStrength (the panel's clip offset moves the other way), then calls onFinished. Recenter
-// centres on the child nearest the centre. SpringPosition springs its transform to target, then
-// switches itself off and calls onFinished.
+// centres on the child nearest the centre; it runs each time the component is enabled. SpringPosition
+// springs its transform to target, then switches itself off and calls onFinished.
 using UnityEngine;
 
 public class UICenterOnChild : MonoBehaviour
@@ -15,6 +15,8 @@ public class UICenterOnChild : MonoBehaviour
 	UIPanel mPanel;
 	Vector3 mTarget;
 	bool mMoving;
+
+	void OnEnable() { Recenter(); }
 
 	public void Recenter()
 	{

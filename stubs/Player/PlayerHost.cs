@@ -101,6 +101,17 @@ namespace Player
 			Frames(1);
 		}
 
+		/// <summary>The open web page's own close button: the page sends "/close" to the game, then one frame; a page the
+		/// game left open closes itself (its "WebView" object goes, as the screens that only wait for it expect), then one frame.</summary>
+		public void CloseWebView()
+		{
+			WebView.Navigate("/close");
+			Frames(1);
+			if (!WebView.isVisible()) return;
+			WebView.release();
+			Frames(1);
+		}
+
 		/// <summary>The active labels and sprites, one a line: path, then text or sprite name.</summary>
 		public static string Dump()
 		{

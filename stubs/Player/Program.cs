@@ -56,9 +56,9 @@ namespace Player
 				else Console.WriteLine("click UNIQUE LOCAL [VALUE]");
 				break;
 			case "webview":
-				// the open web page follows a link back to the game, such as /close
-				WebView.Navigate(words.Length > 1 ? words[1] : "/close");
-				host.Frames(1);
+				// the open web page follows a link back to the game, such as /jump/4; with none, its own close button
+				if (words.Length > 1) { WebView.Navigate(words[1]); host.Frames(1); }
+				else host.CloseWebView();
 				break;
 			case "screens":
 				for (int i = 0; i < SystemManager.getScreenCount(); i++) Console.WriteLine("screen " + SystemManager.getScreenName(i));

@@ -26,6 +26,18 @@ namespace Game.Tests
 			}, 600, "the confirmation of banner " + banner);
 		}
 
+		/// <summary>Home, the footer's gacha button, then the box gacha's banner until the box's top waits for a choice.</summary>
+		static void ToBox(GameRun run)
+		{
+			StartTests.ToHome(run);
+			MenuTests.Wait(run, () => {
+				if (WebView.isVisible()) run.Host.CloseWebView();	// the box's contents page opens by itself the first time; the player closes it
+				if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
+				else if (MenuTests.Obj<objectGachaConfirmBox>() == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, 3);
+				return MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase");
+			}, "the box gacha");
+		}
+
 		/// <summary>Clicks the button until the request went out.</summary>
 		static void ClickUntilCalled(GameRun run, int localId, string action)
 		{
@@ -125,13 +137,7 @@ namespace Game.Tests
 			const int BoxStone = 30, BoxStoneDraw = 34;	// objectGachaConfirmBox.eButtonLocalId.BtnRare, BtnRareL1 (value: the stone_list position)
 			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 5)) {
 				var player = run.Server.Api.Player;
-				StartTests.ToHome(run);
-				MenuTests.Wait(run, () => {
-					if (WebView.isVisible()) WebView.release();	// the box's contents page opens by itself the first time; the player closes it
-					if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
-					else if (MenuTests.Obj<objectGachaConfirmBox>() == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, 3);
-					return MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase");
-				}, "the box gacha");
+				ToBox(run);
 				int units = player.Units.Count, left = player.Box.Sum();
 				MenuTests.Wait(run, () => {
 					if (MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, BoxStone);
@@ -150,6 +156,31 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The box gacha's medal draw: the box's top, the medal's side (its panel centres on the medal's page), one
+		/// draw; the medals are spent and the unit comes out of the box.</summary>
+		[Fact]
+		public void BoxGachaMedalDrawSpendsMedalsForAUnitOfTheBox()
+		{
+			const int BoxMedal = 31, BoxMedalDraw = 39;	// objectGachaConfirmBox.eButtonLocalId.BtnNormal1 (value: the top button's id), BtnNmlL1
+			using (GameRun run = new GameRun()) {
+				var player = run.Server.Api.Player;
+				ToBox(run);
+				int units = player.Units.Count, medals = player.Medals[1], left = player.Box.Sum();
+				MenuTests.Wait(run, () => {
+					if (MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, BoxMedal, 1);	// the star's top button is 0
+					if (MenuTests.At<objectGachaConfirmBox>("NormalGachaWait", "m_Phase"))
+						run.Host.Click((int)eButtonUniqueId.Gacha, BoxMedalDraw, Player.PlayerHost.FindButton("wanted_button_medal_01").GetComponent<UIButtonMessage>().GetValue());
+					return run.Called("Gachaes/boxGachaMedal");
+				}, "the medal draw");
+				run.Until(() => !string.IsNullOrEmpty(Label("chara_shoukai_fukidasi_text")), 900, "the result screen");
+				Assert.Equal(medals - 10, player.Medals[1]);
+				Assert.Equal(units + 1, player.Units.Count);
+				Assert.Equal(left - 1, player.Box.Sum());
+				Assert.Equal(GameManager.getUnitMasterGetWord(player.Units.Last().unit_id), Label("chara_shoukai_fukidasi_text"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>The box gacha's step-up: once the box's best unit is drawn, the "found" sign shows; the step-up, confirmed,
 		/// refills the box with a rarer tier and the screen shows the new box.</summary>
 		[Fact]
@@ -158,13 +189,7 @@ namespace Game.Tests
 			const int Stepup = 29;	// objectGachaConfirmBox.eButtonLocalId.BtnStepup
 			using (GameRun run = new GameRun(server => server.Api.Player.Box = new[] { 20, 10, 5, 2, 0, 0 })) {	// the step's best unit (tier 5) drawn
 				var player = run.Server.Api.Player;
-				StartTests.ToHome(run);
-				MenuTests.Wait(run, () => {
-					if (WebView.isVisible()) WebView.release();
-					if (!run.Alive<screenGacha>()) run.Host.Click((int)eButtonUniqueId.MyPage, FooterGacha);
-					else if (MenuTests.Obj<objectGachaConfirmBox>() == null) run.Host.Click((int)eButtonUniqueId.Gacha, Banner, 3);
-					return MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase");
-				}, "the box gacha");
+				ToBox(run);
 				Assert.True(Active("button_found"));
 				Assert.Equal("0", BoxCount("Box_01"));	// the tier 6 box: none at step 1
 				MenuTests.Wait(run, () => {

@@ -25,8 +25,8 @@ namespace Game.Tests
 		static void ToBossSearch(GameRun run)
 		{
 			FromHome(run, 7, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid menu");
-			// the event's help page opens on the first visit; the device's back key closes it
-			Wait(run, () => { if (WebView.isVisible()) WebView.release(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
+			// the event's help page opens on the first visit; its own close button closes it
+			Wait(run, () => { if (WebView.isVisible()) run.Host.CloseWebView(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
 			Tap(run, Entry);
 			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
 		}
