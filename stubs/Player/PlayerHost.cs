@@ -136,6 +136,17 @@ namespace Player
 			return false;
 		}
 
+		/// <summary>The open web page's own close button: the page sends "/close" to the game, then one frame; a page the
+		/// game left open closes itself (its "WebView" object goes, as the screens that only wait for it expect), then one frame.</summary>
+		public void CloseWebView()
+		{
+			WebView.Navigate("/close");
+			Frames(1);
+			if (!WebView.isVisible()) return;
+			WebView.release();
+			Frames(1);
+		}
+
 		/// <summary>The active labels, sprites, inputs and tappable objects, one a line: path, then text, sprite name or typed
 		/// text; a tappable object's path is followed by its number when several share its name (tap NAME N).</summary>
 		public static string Dump()
