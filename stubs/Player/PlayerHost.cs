@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: builds the boot scene the engine would load (a `RootMain` object with the RootMain
 // component, and `/MobageCallback` with NetworkManager and NetBaseObject), runs frames, and is the device
-// (taps on button objects, reading back what the screens show).
+// (taps on button objects, flicks, slider drags and touches on 3D objects, reading back what the screens show).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -99,6 +99,49 @@ namespace Player
 			UICamera.Click(go);
 			UnityEngine.Object.Destroy(go);
 			Frames(1);
+		}
+
+		/// <summary>A flick up on the active object of that name (a battle's party card, chara_N): the finger lands on it, moves
+		/// up the screen and lifts, as NGUI and the engine's input deliver it.</summary>
+		public bool Flick(string name)
+		{
+			GameObject go = FindButton(name);
+			if (go == null) return false;
+			UICamera.Press(go, true);	// the finger lands on the card
+			PlayerLoop.TouchDown(0, 100); Frames(2);
+			PlayerLoop.TouchMove(0, 400); Frames(1);
+			PlayerLoop.TouchUp(0, 400); Frames(2);
+			UICamera.Press(go, false);
+			return true;
+		}
+
+		/// <summary>A drag on the active slider of that name to VALUE (0 to 1), as NGUI delivers it: the finger lands on the
+		/// slider, its value follows the finger, and the finger lifts (onDragFinished). Scenes carry no geometry, so the device
+		/// gives the value the finger reaches.</summary>
+		public bool Drag(string name, float value)
+		{
+			GameObject go = FindButton(name);
+			UISlider[] sliders = go != null ? go.GetComponents<UISlider>() : new UISlider[0];
+			if (sliders.Length == 0) return false;
+			UICamera.Press(go, true);
+			sliders[0].value = value;
+			Frames(1);
+			UICamera.Press(go, false);
+			Frames(1);
+			return true;
+		}
+
+		/// <summary>A finger down and up on the collider of the active 3D object of that name. Scenes carry no geometry, so the
+		/// device reports the collider under the finger to the engine's ray test, as it stands in for a clicked button.</summary>
+		public bool Touch(string name)
+		{
+			GameObject go = FindButton(name);
+			if (go == null) return false;
+			Physics.deviceHit = go.GetComponent<Collider>();
+			PlayerLoop.TouchDown(0, 0); Frames(2);
+			PlayerLoop.TouchUp(0, 0); Frames(2);
+			Physics.deviceHit = null;
+			return true;
 		}
 
 		/// <summary>The active labels and sprites, one a line: path, then text or sprite name.</summary>

@@ -1,9 +1,11 @@
 // Stand-in for the Unity player's executable: boots the game, runs frames at the target frame rate, and reads typed
-// device commands from standard input between frames (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `webview [PATH]`, `screens`,
-// `dump`, `quit`); Debug.Log output goes to standard output. It stops at `quit` or at the end of its input.
+// device commands from standard input between frames (`frames N`, `tap NAME`, `click UNIQUE LOCAL [VALUE]`, `flick NAME`,
+// `drag NAME VALUE`, `touch NAME`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log output goes to standard
+// output. It stops at `quit` or at the end of its input.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -55,6 +57,17 @@ namespace Player
 					host.Click(unique, local, ids.Length > 2 && int.TryParse(ids[2], out int value) ? value : 0);
 				else Console.WriteLine("click UNIQUE LOCAL [VALUE]");
 				break;
+			case "flick":
+				if (words.Length < 2 || !host.Flick(words[1])) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
+				break;
+			case "drag":
+				string[] drag = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+				if (drag.Length < 2 || !float.TryParse(drag[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float to)) Console.WriteLine("drag NAME VALUE");
+				else if (!host.Drag(drag[0], to)) Console.WriteLine("no slider " + drag[0]);
+				break;
+			case "touch":
+				if (words.Length < 2 || !host.Touch(words[1])) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
+				break;
 			case "webview":
 				// the open web page follows a link back to the game, such as /close
 				WebView.Navigate(words.Length > 1 ? words[1] : "/close");
@@ -69,7 +82,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | webview [PATH] | screens | dump | quit");
+				Console.WriteLine("commands: frames N | tap NAME | click UNIQUE LOCAL [VALUE] | flick NAME | drag NAME VALUE | touch NAME | webview [PATH] | screens | dump | quit");
 				break;
 			}
 			return true;

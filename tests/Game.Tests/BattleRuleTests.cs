@@ -261,7 +261,7 @@ namespace Game.Tests
 				member.AddSp(member.GetSpMax());
 				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
 				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
-				Flick(run, "chara_0");
+				Assert.True(run.Host.Flick("chara_0"));
 				Assert.Equal(AttackId.Skill_1, member.attackData.attackId);
 				Assert.Equal(member.GetResponcePartyUnit().skill.skill_id, member.attackData.spAttackId);
 				Assert.Equal(0, member.spNow);
@@ -274,17 +274,6 @@ namespace Game.Tests
 				Assert.Equal(1, run.Screen<GameScreen>().GetRecordDataSaveBaseData().skill_count_list.Sum(d => d.Values.Sum()));
 				Assert.Empty(run.Exceptions);
 			}
-		}
-
-		/// <summary>A flick up on a party card (chara_N: member N+1).</summary>
-		static void Flick(GameRun run, string name)
-		{
-			UnityEngine.GameObject card = Player.PlayerHost.ActiveObjects().First(g => g.name == name);
-			UICamera.Press(card, true);	// the finger lands on the card
-			UnityEngine.PlayerLoop.TouchDown(0, 100); run.Host.Frames(2);
-			UnityEngine.PlayerLoop.TouchMove(0, 400); run.Host.Frames(1);
-			UnityEngine.PlayerLoop.TouchUp(0, 400); run.Host.Frames(2);
-			UICamera.Press(card, false);
 		}
 
 		/// <summary>A combination of members 1 and 2 (their units' combination opened on the server, its hit on all enemies): member 1's
@@ -302,8 +291,8 @@ namespace Game.Tests
 				foreach (GameCharaStatus.ParamData m in members) m.AddSp(m.GetSpMax());
 				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
 				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
-				Flick(run, "chara_0");
-				Flick(run, "chara_1");
+				Assert.True(run.Host.Flick("chara_0"));
+				Assert.True(run.Host.Flick("chara_1"));
 				var combi = (CombinationSkill)Get(members[0].GetCharaBaseObj(), "m_combinationSkill");
 				Assert.Equal(7u, combi.combination_id);
 				Assert.Equal(PartyCharaID.Member2, combi.GetOtherChara(PartyCharaID.Member1));
@@ -338,7 +327,7 @@ namespace Game.Tests
 				members.ForEach(m => m.AddSp(m.GetSpMax()));
 				GameCharaStatus.ParamData[] enemies = { chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member1), chara.GetCharaParam(PartySideType.Enemy, PartyCharaID.Member2) };
 				int[] hp = enemies.Select(e => e.hpNow.val).ToArray();
-				for (int i = 0; i < 5; i++) Flick(run, "chara_" + i);
+				for (int i = 0; i < 5; i++) Assert.True(run.Host.Flick("chara_" + i));
 				GameCharaStatus.ParamData fifth = members[4];
 				Assert.Equal(AttackId.Skill_1, members[3].attackData.attackId);
 				Assert.Equal(AttackId.Special, fifth.attackData.attackId);

@@ -61,9 +61,11 @@ namespace Game.Tests
 				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
 				Assert.True(Common.GlobalWork.GetBattleEffectFlag());
 
-				// options: effects off, footprints off, raid cheers from friends only, back to the menu top (the options are saved as they close)
+				// options: the music's volume dragged to 40, effects off, footprints off, raid cheers from friends only, back to the menu
+				// top (the options are saved as they close)
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.Option);
 				Wait(run, () => At<objectBattleMenuSetUp>("Wait"), "the options");
+				Assert.True(run.Host.Drag("slider_bgm", 0.4f));
 				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.EffectOff);
 				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.FootPrintOff);
 				Click(run, eButtonUniqueId.Battle, (int)GameScreen.ButtonLocalId.CheerFriend);
@@ -100,6 +102,7 @@ namespace Game.Tests
 				run.Reboot();
 				run.Until(() => run.Alive<screenTitle>(), 300, "the title after the reboot");
 				Assert.False(Common.GlobalWork.GetBattleEffectFlag());
+				Assert.Equal(40, Common.GlobalWork.GetBgmVoluePercent());
 				Assert.Empty(run.Exceptions);
 			}
 		}

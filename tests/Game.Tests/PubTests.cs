@@ -38,7 +38,7 @@ namespace Game.Tests
 				Assert.True(script, "the pub's check_pub script ran");
 				// a touch on the first table until its pile is taken (the money shows at once)
 				string shown = Label("mon-counter");
-				run.Until(() => { TouchCollider(run, Coin(0)); return Label("mon-counter") != shown; }, 300, "the pile taken");
+				run.Until(() => { run.Host.Touch("touch_bh_coin00"); return Label("mon-counter") != shown; }, 300, "the pile taken");
 				Click(run, TopCraftman, () => run.Called("Bases/addItems"), "the collection of the tables");
 				run.Until(() => Label("mon-counter") == player.Money.ToString(), 300, "the money shown after the collection");
 				Assert.Empty(player.Table);
@@ -269,18 +269,6 @@ namespace Game.Tests
 
 		/// <summary>The touch area over a pile of the tables (objectPubTop's touch_bh_coin0N), or null.</summary>
 		static GameObject Coin(int pile) => Player.PlayerHost.ActiveObjects().FirstOrDefault(g => g.name == "touch_bh_coin0" + pile);
-
-		/// <summary>A finger down and up on the object's collider. Scenes carry no geometry, so the device reports the collider
-		/// under the finger to the engine's ray test, as it stands in for a clicked button.</summary>
-		static void TouchCollider(GameRun run, GameObject target)
-		{
-			Physics.deviceHit = target.GetComponent<Collider>();
-			PlayerLoop.TouchDown(0, 0);
-			run.Host.Frames(2);
-			PlayerLoop.TouchUp(0, 0);
-			run.Host.Frames(2);
-			Physics.deviceHit = null;
-		}
 
 		/// <summary>My page's help line, and the text of a my-page message label.</summary>
 		static string Help() => Label("UI_mypage_bar_text_00");
