@@ -1,10 +1,12 @@
 // Stand-in for the Unity player's executable: boots the game, runs frames at the target frame rate, and reads typed
 // device commands from standard input between frames (`frames N`, `tap NAME [N]`, `click UNIQUE LOCAL [VALUE]`, `dialog N`,
-// `type NAME TEXT`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log output goes to standard output. It stops at `quit`,
-// at the end of its input, or as the app does when the game calls Application.Quit.
+// `type NAME TEXT`, `flick NAME`, `drag NAME VALUE`, `touch NAME`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log
+// output goes to standard output. It stops at `quit`, at the end of its input, or as the app does when the game calls
+// Application.Quit.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -71,6 +73,17 @@ namespace Player
 				string[] input = words.Length > 1 ? words[1].Split(' ', 2) : new string[0];
 				if (input.Length < 1 || !host.Type(input[0], input.Length > 1 ? input[1] : "")) Console.WriteLine("no input " + (input.Length > 0 ? input[0] : ""));
 				break;
+			case "flick":
+				if (words.Length < 2 || !host.Flick(words[1])) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
+				break;
+			case "drag":
+				string[] drag = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+				if (drag.Length < 2 || !float.TryParse(drag[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float to)) Console.WriteLine("drag NAME VALUE");
+				else if (!host.Drag(drag[0], to)) Console.WriteLine("no slider " + drag[0]);
+				break;
+			case "touch":
+				if (words.Length < 2 || !host.Touch(words[1])) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
+				break;
 			case "webview":
 				// the open web page follows a link back to the game, such as /jump/4; with none, its own close button
 				if (words.Length > 1) { WebView.Navigate(words[1]); host.Frames(1); }
@@ -85,7 +98,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: frames N | tap NAME [N] | click UNIQUE LOCAL [VALUE] | dialog N | type NAME TEXT | webview [PATH] | screens | dump | quit");
+				Console.WriteLine("commands: frames N | tap NAME [N] | click UNIQUE LOCAL [VALUE] | dialog N | type NAME TEXT | flick NAME | drag NAME VALUE | touch NAME | webview [PATH] | screens | dump | quit");
 				break;
 			}
 			return true;
