@@ -1,7 +1,10 @@
 // Stand-in for the game server: the API endpoints, keyed by "Controller/action" (case-insensitive), each computing the
 // body its response class reads from the request and the one in-memory player. Unknown actions answer OK with "{}".
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using LitJson;
 
 namespace GameServer
@@ -51,6 +54,39 @@ namespace GameServer
 			}
 			object body = f(req);
 			return body as ApiReply ?? ApiReply.Ok(body);
+		}
+
+		/// <summary>Sets the state from a settings file (a JSON object): each key names a public field or property of the player
+		/// (ServerPlayer) or of this API, set to the key's value; "Units", "Items" and "Equips" list ids, each made as the server makes one.</summary>
+		public void Settings(string json)
+		{
+			JsonData s = JsonMapper.ToObject(json);
+			foreach (string key in s.Keys)
+			{
+				JsonData v = s[key];
+				if (key == "Units" || key == "Items" || key == "Equips")
+					for (int i = 0; i < v.Count; i++)
+					{
+						ulong id = ulong.Parse(v[i].ToString());
+						if (key == "Units") Player.Units.Add(Player.NewUnit(id));
+						else if (key == "Items") AddItem(Uid(GlobalType.Item, id), 1);
+						else NewEquip(Uid(GlobalType.Equip, id));
+					}
+				else if (typeof(ServerPlayer).GetField(key) is FieldInfo f) f.SetValue(Player, Value(v, f.FieldType));
+				else if ((typeof(ServerPlayer).GetProperty(key) ?? typeof(GameApi).GetProperty(key)) is PropertyInfo p)
+					p.SetValue(p.DeclaringType == typeof(GameApi) ? this : Player, Value(v, p.PropertyType));
+				else throw new ArgumentException("no such setting: " + key);
+			}
+		}
+		/// <summary>A setting's value: dictionaries key by key (LitJson keys them by strings only), plain values by conversion.</summary>
+		static object Value(JsonData v, Type t)
+		{
+			if (!v.IsObject || !typeof(IDictionary).IsAssignableFrom(t))
+				return v.IsObject || v.IsArray ? JsonMapper.ToObject(v.ToJson(), t) : Convert.ChangeType(v.ToString(), t, CultureInfo.InvariantCulture);
+			var d = (IDictionary)Activator.CreateInstance(t);
+			Type[] kv = t.GetInterface("IDictionary`2").GetGenericArguments();
+			foreach (string k in v.Keys) d[Convert.ChangeType(k, kv[0], CultureInfo.InvariantCulture)] = Value(v[k], kv[1]);
+			return d;
 		}
 
 		// ---- request helpers ----

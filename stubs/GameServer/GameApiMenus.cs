@@ -64,8 +64,9 @@ namespace GameServer
 			return Player.Units.Find(u => u.unit_seq_id == p?.unit_seq_id) ?? Player.Units.FirstOrDefault();
 		}
 
-		object BoardComment(ulong owner, string nickname) => Obj("nickname", nickname, "comment_msg", owner == Player.PlayerId ? Player.Comment : OtherOf(owner)?.comment,
-			"foot_print_flag", Player.Boards.GetValueOrDefault(owner)?.Count > 0, "raid_sos_flag", false);
+		/// <summary>The board's notice (SComment): who left the latest footprint and its words; with none, the owner and their comment.</summary>
+		object BoardComment(ulong owner, string nickname) { Foot last = Player.Boards.GetValueOrDefault(owner)?.LastOrDefault(); return Obj("nickname", last?.nickname ?? nickname,
+			"comment_msg", last?.comment ?? (owner == Player.PlayerId ? Player.Comment : OtherOf(owner)?.comment), "foot_print_flag", last != null, "raid_sos_flag", false); }
 
 		/// <summary>A board as SCommentList entries; delete_flag: the viewer may delete it (own board or own comment).</summary>
 		List<object> Board(ulong owner) => (Player.Boards.GetValueOrDefault(owner) ?? new List<Foot>()).Select(f => (object)Obj("nickname", f.nickname,

@@ -9,8 +9,8 @@ namespace GameServer
 {
 	public sealed partial class ServerPlayer
 	{
-		/// <summary>Daily login bonus: the day of the last login, days logged in, and today's bonus not yet given
-		/// (Logins/createPlayer on a new day makes it due; mypages/endLoginBonus gives it).</summary>
+		/// <summary>Daily login bonus: the day of the last login, days logged in, and today's bonus not yet shown
+		/// (Logins/createPlayer on a new day gives it and makes it due; mypages/endLoginBonus marks it shown).</summary>
 		public DateTime LastLogin = DateTime.Today;
 		public int LoginDays = 1;
 		public bool LoginBonusDue;
@@ -37,6 +37,7 @@ namespace GameServer
 			Player.LastLogin = DateTime.Today;
 			Player.LoginDays++;
 			Player.LoginBonusDue = true;
+			Player.Money += LoginBonusMoney(Player.LoginDays);	// credited now: the game reads the money before the bonus is shown
 			if (LimitedOn && Player.LimitedDays < LimitedDayCount) Player.LimitedDays++;
 		}
 
@@ -147,7 +148,7 @@ namespace GameServer
 			On("mypages/getLoginBonus", req => Obj("habitBonus", HabitBonus(), "limitedBonus", LimitedBonus()));
 			On("mypages/endLoginBonus", req =>
 			{
-				if (Player.LoginBonusDue) { Player.Money += LoginBonusMoney(Player.LoginDays); Player.LoginBonusDue = false; }
+				Player.LoginBonusDue = false;
 				for (ServerPlayer p = Player; p.LimitedGot < p.LimitedDays; p.LimitedGot++)
 				{
 					var (type, kind, count) = LimitedReward(p.LimitedGot + 1);

@@ -1,4 +1,5 @@
-// Stand-in for the game server and the asset server: the command line start. Prints the base URL on the first line,
+// Stand-in for the game server and the asset server: the command line start (--port N; --assets DIR, served under
+// /DownloadData/; --settings FILE, the player's state: GameApi.Settings). Prints the base URL on the first line,
 // then serves until "quit" is typed or the process is stopped (a closed standard input keeps it serving).
 using System;
 
@@ -9,15 +10,19 @@ namespace GameServer
 		public static int Main(string[] args)
 		{
 			int port = 0;
+			string assets = null, settings = null;
 			for (int i = 0; i < args.Length; i++)
 			{
 				string a = args[i];
 				if (a == "--port" && i + 1 < args.Length) port = int.Parse(args[++i]);
 				else if (a.StartsWith("--port=")) port = int.Parse(a.Substring(7));
+				else if (a == "--assets" && i + 1 < args.Length) assets = args[++i];
+				else if (a == "--settings" && i + 1 < args.Length) settings = args[++i];
 				else if (int.TryParse(a, out int p)) port = p;
 			}
-			using (var host = new GameServerHost())
+			using (var host = new GameServerHost { AssetFolder = assets })
 			{
+				if (settings != null) host.Api.Settings(System.IO.File.ReadAllText(settings));
 				host.Log = Console.Error.WriteLine;
 				host.Start(port);
 				Console.WriteLine(host.BaseUrl);

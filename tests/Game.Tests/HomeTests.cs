@@ -25,6 +25,7 @@ namespace Game.Tests
 				Assert.True(run.Called("mypages/endLoginBonus"));
 				Assert.Contains("TotalBonusGet MONEY 5000", Player.PlayerHost.Dump());
 				Assert.Equal(money + 5000, player.Money);
+				Assert.Equal(player.Money.ToString(), UnitTests.Label("mon-counter"));	// the plate's money holds the bonus
 				Assert.False(player.LoginBonusDue);
 				run.Until(() => { run.Host.Click(BonusBalloon, BonusTap); return DownloadTests.DialogButton(0) != null; }, 3000, "the title notice after the bonus");
 				Assert.Contains("USER_TITLE_NOTICE_TEXT", Player.PlayerHost.Dump());

@@ -23,6 +23,7 @@ namespace Game.Tests
 		static void ToFootprints(GameRun run)
 		{
 			StartTests.ToHome(run);
+			run.Until(() => Label("comment-telop_text") == "PROFILE_TOP_TELOP_FOOTPRINT Player3 Hi there", 3000, "home's footprint notice, naming who left it");
 			run.Until(() => {
 				if (WebView.isVisible()) WebView.Navigate("/close");	// the start-up notice page
 				if (Obj<objectProfile>() == null) run.Host.Click((int)eButtonUniqueId.Home, CommentTelop);
