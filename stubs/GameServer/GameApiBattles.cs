@@ -61,28 +61,29 @@ namespace GameServer
 			Obj("skill_id", id, "lv", lv, "effects", new[] { Effect(1, target, param) }, "atk_dmg_rate", OneHit);
 		static object LeaderSkill(uint id) => Obj("leader_skill_id", id, "effects", Empty);
 
-		static object BattleUnit(ulong unitId, int rarity, int attribute, int image, int loc, int hp, int atk, int def, int rec) =>
+		// A party member's plain hit on the other side drops crystals; each one picked up fills a member's skill gauge by skill_gauge_up_rate.
+		static object BattleUnit(ulong unitId, int rarity, int attribute, int image, int loc, int hp, int atk, int def, int rec, int crystals = 0) =>
 			Obj("location", loc, "unit_id", unitId, "model_unit_id", unitId, "rarity", rarity, "image_no", image, "attribute", attribute,
 				"move_speed", 10, "back_speed", 10, "critical_rate", 0.05, "skill_gauge_up_rate", 1.0, "skill_gauge_max", 100.0, "category", 0,
-				"attack", Obj("effects", new[] { Effect(1, 6, 10000) }, "atk_dmg_rate", OneHit), "hp", hp, "atk", atk, "def", def, "rec", rec);
+				"attack", Obj("effects", new[] { Effect(1, 6, 10000) }, "atk_dmg_rate", OneHit, "drop_crystal", crystals), "hp", hp, "atk", atk, "def", def, "rec", rec);
 
 		object EquipRef(long seq) => Player.Equips.TryGetValue(seq, out ServerPlayer.Equip e) ? Obj("equipment_id", e.equipment_id, "effects", Empty, "is_sacred", false) : null;
 
-		object PartyUnit(Unit u, int loc)
+		object PartyUnit(Unit u, int loc, int crystals)
 		{
 			// Equipment adds 10 attack per plus step and its rarity.
 			int bonus = 0;
 			foreach (long seq in new[] { u.equip_seq_id, u.equip_2_seq_id })
 				if (Player.Equips.TryGetValue(seq, out ServerPlayer.Equip e)) bonus += 10 * (e.rarity + e.plus);
-			return Obj("unit", BattleUnit(u.unit_id, u.rarity, u.attribute, u.image_no, loc, u.hp, u.attack + bonus, u.defense, u.recover),
+			return Obj("unit", BattleUnit(u.unit_id, u.rarity, u.attribute, u.image_no, loc, u.hp, u.attack + bonus, u.defense, u.recover, crystals),
 				"skill", Skill(u.skill_id, u.skill_lv, 6, 20000), "special_skill", Skill(Player.SpecialSkill > 0 ? Player.SpecialSkill : u.skill_id, u.skill_lv, 7, 15000), "leader_skill", LeaderSkill(u.leader_skill_id),
 				"equip", EquipRef(u.equip_seq_id), "equip_2", EquipRef(u.equip_2_seq_id), "lv", u.lv, "lv_max", u.lv_max, "support_type", u.support_type,
 				"growth_type", u.growth_type, "battle_player_ai", 1, "battle_enemy_ai", 1);
 		}
 
 		/// <summary>The party (SParty) of a deck: deck places 0-3 are members 1-4, places 4-5 the two subs (PartyCharaID 5, 6);
-		/// the supporter (if any) is member 5 (PartyCharaID 4).</summary>
-		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend)
+		/// the supporter (if any) is member 5 (PartyCharaID 4). Each plain hit drops that many crystals (none in the tutorial's battles, whose steps fill the gauges).</summary>
+		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend, int crystals = 50)
 		{
 			var slots = new Unit[7];
 			foreach (ServerPlayer.Party p in deck.partyList)
@@ -95,7 +96,7 @@ namespace GameServer
 			for (int i = 0; i < slots.Length; i++)
 			{
 				locations.Add(slots[i] == null ? -1 : forms.Count);
-				if (slots[i] != null) forms.Add(PartyUnit(slots[i], i));
+				if (slots[i] != null) forms.Add(PartyUnit(slots[i], i, crystals));
 			}
 			int leader = deck.leader_location < 4 ? deck.leader_location : deck.leader_location + 1;
 			if (leader >= 7 || slots[leader] == null) leader = Array.FindIndex(slots, x => x != null);
