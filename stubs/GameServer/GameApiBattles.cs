@@ -83,7 +83,7 @@ namespace GameServer
 
 		/// <summary>The party (SParty) of a deck: deck places 0-3 are members 1-4, places 4-5 the two subs (PartyCharaID 5, 6);
 		/// the supporter (if any) is member 5 (PartyCharaID 4). Each plain hit drops that many crystals (none in the tutorial's battles, whose steps fill the gauges).</summary>
-		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend, int crystals = 50)
+		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend, int crystals = 100)
 		{
 			var slots = new Unit[7];
 			foreach (ServerPlayer.Party p in deck.partyList)

@@ -149,7 +149,9 @@ namespace GameServer
 				var f = new ServerPlayer.Fight { Mode = "quest", Key = NewKey(), QuestId = d.Id, Cost = d.Cost, Opponent = helper?.player_id ?? 0 };
 				if (helper != null) f.Fp = Player.Friends.Contains(helper.player_id) ? 10 : 5;
 				BuildStage(f, d);
-				f.Party = BuildParty(Player.Units, deck, helper?.Leader, helper != null && Player.Friends.Contains(helper.player_id), Player.TutorialQuestIds.Contains(d.Id) ? 0 : 50);
+				int tutorial = Player.TutorialQuestIds.IndexOf(d.Id);	// a tutorial battle not yet cleared drops no crystals
+				f.Party = BuildParty(Player.Units, deck, helper?.Leader, helper != null && Player.Friends.Contains(helper.player_id),
+					tutorial >= 0 && (Player.TutorialFlags.GetValueOrDefault(0u) & 1L << (2 + 4 * tutorial)) == 0 ? 0 : 100);
 				f.ItemForms = ItemForms();
 				Player.Battle = f;
 				Player.QuestPlayed.Add(d.Id);

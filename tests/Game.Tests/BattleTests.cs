@@ -17,16 +17,20 @@ namespace Game.Tests
 			return run.Alive<screenResult>();
 		}, "the result screen");
 
-		/// <summary>The first quest, won on auto: endBattle,
-		/// then the result, tapped through (the new unit's info closed) back to the quest list. The server holds the clear.</summary>
+		/// <summary>The first quest, won on auto: the crystals the party's hits drop fill their gauges and auto fires their
+		/// skills, counted by endBattle; then the result, tapped through (the new unit's info closed) back to the quest list.
+		/// The server holds the clear.</summary>
 		[Fact]
 		public void AutoBattleIsWonAndTheServerRecordsTheClear()
 		{
-			using (GameRun run = new GameRun()) {
+			LitJson.JsonData ended = null;
+			using (GameRun run = new GameRun(server => { var endBattle = server.Api.On("Battles/endBattle", null); server.Api.On("Battles/endBattle", req => endBattle(ended = req)); })) {
 				var player = run.Server.Api.Player;
 				int stamina = player.Stamina, money = player.Money, units = player.Units.Count;
 				QuestTests.ToBattle(run);
 				WinOnAuto(run);
+				Assert.True((int)ended["crystal_cnt"] > 0);
+				Assert.Contains(":", ended["skill_cnt"].ToJson());	// skills counted by wave and member
 				Assert.Equal(stamina - 3, player.Stamina);
 				Assert.Equal(1, player.QuestClears[QuestTests.FirstQuest]);
 				Assert.True(player.Money > money);
