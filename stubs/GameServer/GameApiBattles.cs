@@ -62,6 +62,7 @@ namespace GameServer
 		static object LeaderSkill(uint id) => Obj("leader_skill_id", id, "effects", Empty);
 
 		// A party member's plain hit on the other side drops crystals; each one picked up fills a member's skill gauge by skill_gauge_up_rate.
+		const int HitCrystals = 100;
 		static object BattleUnit(ulong unitId, int rarity, int attribute, int image, int loc, int hp, int atk, int def, int rec, int crystals = 0) =>
 			Obj("location", loc, "unit_id", unitId, "model_unit_id", unitId, "rarity", rarity, "image_no", image, "attribute", attribute,
 				"move_speed", 10, "back_speed", 10, "critical_rate", 0.05, "skill_gauge_up_rate", 1.0, "skill_gauge_max", 100.0, "category", 0,
@@ -83,7 +84,7 @@ namespace GameServer
 
 		/// <summary>The party (SParty) of a deck: deck places 0-3 are members 1-4, places 4-5 the two subs (PartyCharaID 5, 6);
 		/// the supporter (if any) is member 5 (PartyCharaID 4). Each plain hit drops that many crystals (none in the tutorial's battles, whose steps fill the gauges).</summary>
-		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend, int crystals = 100)
+		object BuildParty(List<Unit> units, ServerPlayer.Deck deck, Unit supporter, bool friend, int crystals = HitCrystals)
 		{
 			var slots = new Unit[7];
 			foreach (ServerPlayer.Party p in deck.partyList)

@@ -115,8 +115,8 @@ namespace GameServer
 			p.QuestClears[d.Id] = clears;
 			p.Count("quest_clear");
 			// The client sets the tutorial battles' flags (2 and 6) itself and sends none: the server marks them at the clear.
-			int tutorial = p.TutorialQuestIds.IndexOf(d.Id);
-			if (tutorial >= 0) p.TutorialFlags[0] = p.TutorialFlags.GetValueOrDefault(0u) | 1L << (2 + 4 * tutorial);
+			long tutorial = TutorialBattleFlag(d.Id);
+			if (tutorial != 0) p.TutorialFlags[0] = p.TutorialFlags.GetValueOrDefault(0u) | tutorial;
 			var materials = new List<object>();
 			foreach (ulong uid in f.DropItems) { ServerPlayer.Item it = AddItem(uid, 1); materials.Add(Obj("id", uid, "amount", 1, "image_no", it.image_no)); }
 			var units = new List<object>();
@@ -136,6 +136,9 @@ namespace GameServer
 				"is_review", !p.ReviewAnswered && p.Records.GetValueOrDefault("quest_clear") == 3);
 		}
 
+		/// <summary>The tutorial flag (in word 0) that a tutorial battle's clear sets: 2 for the first, 6 for the second; 0 for any other quest.</summary>
+		long TutorialBattleFlag(ulong questId) { int i = Player.TutorialQuestIds.IndexOf(questId); return i < 0 ? 0 : 1L << (2 + 4 * i); }
+
 		void AddQuests()
 		{
 			On("Quests/decideQuest", req =>
@@ -149,9 +152,9 @@ namespace GameServer
 				var f = new ServerPlayer.Fight { Mode = "quest", Key = NewKey(), QuestId = d.Id, Cost = d.Cost, Opponent = helper?.player_id ?? 0 };
 				if (helper != null) f.Fp = Player.Friends.Contains(helper.player_id) ? 10 : 5;
 				BuildStage(f, d);
-				int tutorial = Player.TutorialQuestIds.IndexOf(d.Id);	// a tutorial battle not yet cleared drops no crystals
+				long tutorial = TutorialBattleFlag(d.Id);	// a tutorial battle not yet cleared drops no crystals
 				f.Party = BuildParty(Player.Units, deck, helper?.Leader, helper != null && Player.Friends.Contains(helper.player_id),
-					tutorial >= 0 && (Player.TutorialFlags.GetValueOrDefault(0u) & 1L << (2 + 4 * tutorial)) == 0 ? 0 : 100);
+					tutorial != 0 && (Player.TutorialFlags.GetValueOrDefault(0u) & tutorial) == 0 ? 0 : HitCrystals);
 				f.ItemForms = ItemForms();
 				Player.Battle = f;
 				Player.QuestPlayed.Add(d.Id);
