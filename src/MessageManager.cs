@@ -179,7 +179,7 @@ public class MessageManager
 
 	/// <summary>
 	/// The auto range is START_AUTO up to but not including END_AUTO. The tutorial range starts at
-	/// END_AUTO and stops before TUTORIAL_DATA_END.
+	/// END_AUTO and stops before TUTORIAL_END: the data tables, then the text tables.
 	/// </summary>
 	public void requestLoadMessageAuto()
 	{
@@ -241,7 +241,7 @@ public class MessageManager
 
 	public void requestLoadMessageTutorial()
 	{
-		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_DATA_END; eResourceMessage++)
+		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_END; eResourceMessage++)
 		{
 			requestLoadMessage(eResourceMessage);
 		}
@@ -249,7 +249,7 @@ public class MessageManager
 
 	public void releaseMessageTutorial()
 	{
-		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_DATA_END; eResourceMessage++)
+		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_END; eResourceMessage++)
 		{
 			releaseMessage(eResourceMessage);
 		}
@@ -257,7 +257,7 @@ public class MessageManager
 
 	public bool isWasReadyMessageTutorial()
 	{
-		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_DATA_END; eResourceMessage++)
+		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_END; eResourceMessage++)
 		{
 			if (!isWasReadyMessage(eResourceMessage))
 			{
@@ -270,7 +270,7 @@ public class MessageManager
 	public bool createDataTutorial()
 	{
 		bool result = true;
-		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_DATA_END; eResourceMessage++)
+		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_END; eResourceMessage++)
 		{
 			if (!createData(eResourceMessage))
 			{
@@ -283,7 +283,7 @@ public class MessageManager
 	public bool deleteDataTutorial()
 	{
 		bool result = true;
-		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_DATA_END; eResourceMessage++)
+		for (EResourceMessage eResourceMessage = EResourceMessage.END_AUTO; eResourceMessage < EResourceMessage.TUTORIAL_END; eResourceMessage++)
 		{
 			if (!deleteData(eResourceMessage))
 			{

@@ -111,6 +111,22 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The overlay's message plate shows each step's text (TUTORIAL_008_TEXT's row for the step's data id, loaded
+		/// with the data tables): home's first explanation at its first step, then at its second after a tap.</summary>
+		[Fact]
+		public void TutorialPlateShowsItsStepsText()
+		{
+			using (GameRun run = new GameRun(server => { server.Api.Player.TutorialFlags = new Dictionary<uint, long> { { 0, 0xFEL } }; server.Api.Player.Lv = 5; })) {
+				StartTests.ToHome(run);
+				screenTutorial tutorial = run.Screen<screenTutorial>();
+				run.Until(() => tutorial.GetCategory() == screenTutorial.eCategory.Home1 && tutorial.GetStep() == 1, 1200, "home's explanation");
+				Assert.Contains("tutorial_plate_text = tutorial_008_text_1", Player.PlayerHost.Dump());
+				run.Host.Click((int)eButtonUniqueId.Tutorial, 1);
+				run.Until(() => Player.PlayerHost.Dump().Contains("tutorial_plate_text = tutorial_008_text_2"), 30, "the second step's text");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Goes on (go) until the explanation shows at its first step, taps through its two steps, waits for its flag on the server.</summary>
 		static void Explain(GameRun run, screenTutorial.eCategory category, int flag, System.Action go)
 		{
