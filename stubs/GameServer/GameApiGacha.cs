@@ -56,6 +56,7 @@ namespace GameServer
 		int[] Box => Player.Box ??= BoxMax(Player.BoxStep);
 		int BestTier() { int[] max = BoxMax(Player.BoxStep); return Array.FindLastIndex(max, m => m > 0); }
 		bool BoxEmpty => Box.Sum() == 0;
+		bool BoxOver => BoxEmpty && Player.BoxStep >= BoxSteps;
 		bool StepupEnable => Box[BestTier()] == 0 && Player.BoxStep < BoxSteps;
 
 		/// <summary>The box's state; a consume entry's min_rare..max_rare are rare_list positions (tier - 1).</summary>
@@ -92,8 +93,9 @@ namespace GameServer
 			return results;
 		}
 
+		/// <summary>A box reply; is_end_gacha (no results) when the box is over: drawn empty at its last step, nothing drawn or paid.</summary>
 		Dictionary<string, object> BoxReply(long id, List<object> results) =>
-			Obj("is_end_gacha", BoxEmpty && Player.BoxStep >= BoxSteps, "ret_list", results, "box_gacha_data", BoxData(id), "gacha_info", GachaInfo(), "uc", (long)++Player.Uc);
+			Obj("is_end_gacha", results == null, "ret_list", results ?? new List<object>(), "box_gacha_data", BoxData(id), "gacha_info", GachaInfo(), "uc", (long)++Player.Uc);
 
 		void AddGacha()
 		{
@@ -129,6 +131,7 @@ namespace GameServer
 			{
 				int num = (int)Num(req, "num");
 				var b = BoxButtons.FirstOrDefault(x => x.count == num);
+				if (BoxOver) return BoxReply(Num(req, "id"), null);
 				if (b.count == 0 || BoxEmpty || !RoomFor(num)) return BadParams();
 				if (Player.Stone < b.cost) return Short();
 				Player.Stone -= b.cost;
@@ -140,6 +143,7 @@ namespace GameServer
 			{
 				int medal = (int)Num(req, "uid") - 1000, num = (int)Num(req, "num");
 				if (!Player.Medals.ContainsKey(medal) || num < 1 || !RoomFor(num)) return BadParams();
+				if (BoxOver) return BoxReply(Num(req, "id"), null);
 				if (Player.Medals[medal] < MedalCost * num) return Short();
 				List<object> results = DrawBox(num, 1, 3);
 				Player.Medals[medal] -= MedalCost * results.Count;	// only the draws the box could give are paid

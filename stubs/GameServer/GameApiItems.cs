@@ -2,6 +2,7 @@
 // the in-memory player.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -147,20 +148,23 @@ namespace GameServer
 				return Obj("result", result, "stone_total", Player.Stone, "open_type", 0, "shop_item_list", ShopItems(),
 					"player_data", Obj("stamina", Player.Stamina, "stamina_max_time", Player.StaminaMaxTime));
 			});
-			On("Shops/addUnitCapacity", req => Capacity(ref Player.UnitMax, "unit_max"));
-			On("Shops/addItemCapacity", req => Capacity(ref Player.ItemMax, "item_max"));
-			On("Shops/addEquipCapacity", req => Capacity(ref Player.EquipMax, "equip_max"));
+			On("Shops/addUnitCapacity", req => Capacity(req, 10001, ref Player.UnitMax, "unit_max"));
+			On("Shops/addItemCapacity", req => Capacity(req, 10002, ref Player.ItemMax, "item_max"));
+			On("Shops/addEquipCapacity", req => Capacity(req, 10003, ref Player.EquipMax, "equip_max"));
 
 			// profile
 			On("Menus/setName", req => { Player.Nickname = Str(req, "setText") ?? Player.Nickname; return Obj("result", true, "setText", Player.Nickname); });
 			On("Menus/setComment", req => { Player.Comment = Str(req, "setText") ?? Player.Comment; return Obj("result", true, "setText", Player.Comment); });
 		}
 
-		object Capacity(ref int max, string key)
+		/// <summary>A capacity item bought (si_uid, the shop's item si): the places grow by the item's listed amount.</summary>
+		object Capacity(JsonData req, uint si, ref int max, string key)
 		{
+			var item = ((List<object>)ShopItems()).Cast<Dictionary<string, object>>().FirstOrDefault(x => (uint)x["si_id"] == si && (uint)x["si_uid"] == Num(req, "si_uid"));
+			if (item == null) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHOP_ITEM_INVALID);
 			if (Player.Stone < 1) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_SHORTAGE);
 			Player.Stone -= 1;
-			max += 5;
+			max += (int)item["amount"];
 			return Obj(key, max, "stone_total", Player.Stone, "open_type", 0, "shop_item_list", ShopItems());
 		}
 	}

@@ -147,6 +147,31 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>A found player's card opens the profile: a stranger's offers a friend request, a friend's doesn't.</summary>
+		[Fact]
+		public void AStrangersProfileOffersAFriendRequestAndAFriendsDoesNot()
+		{
+			const int Profile = 7, TopBack = 1;	// objectFriendDetail's; UIProfile.ButtonId
+			using (GameRun run = new GameRun()) {
+				StartTests.ToHome(run);
+				ToFriendTop(run);
+				run.Host.Click((int)eButtonUniqueId.Friend, SearchMenu);
+				foreach (var (id, offered) in new[] { ("100004", true), ("100002", false) }) {
+					run.Until(() => Step<objectFriendSearch>("step_", "Wait"), 600, "the search");
+					Assert.True(run.Host.Type("friend_id_win", id));
+					run.Host.Click((int)eButtonUniqueId.Friend, Submit);
+					run.Until(() => Step<objectFriendDetail>("step_", "Wait"), 600, "the card of " + id);
+					run.Host.Click((int)eButtonUniqueId.FriendDetail, Profile);
+					run.Until(() => Step<objectProfileTop>("step_", "Wait"), 600, "the profile of " + id);
+					Assert.Equal(offered, PlayerHost.ActiveObjects().Any(o => o.name == "friend_application"));
+					run.Host.Click((int)eButtonUniqueId.Profile, TopBack);
+					run.Until(() => Step<objectFriendDetail>("step_", "Wait"), 600, "the card again");
+					run.Host.Click((int)eButtonUniqueId.FriendDetail, DetailBack);
+				}
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Searching one's own id is refused without asking the server; accepting with a full friend list is refused by the
 		/// server and the game says so, the lists staying as they were.</summary>
 		[Fact]

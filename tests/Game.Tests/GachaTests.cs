@@ -130,12 +130,13 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The box gacha's stone draw: the box's top, its stone side, one draw confirmed; the unit comes out of the box.</summary>
+		/// <summary>The box gacha's stone draw of the last step's last unit: the box's top, its stone side, one draw confirmed;
+		/// the unit comes out of the box and shows, and the stone count shows what is left.</summary>
 		[Fact]
-		public void BoxGachaStoneDrawTakesAUnitOutOfTheBox()
+		public void BoxGachaStoneDrawTakesTheLastUnitOutOfTheBox()
 		{
 			const int BoxStone = 30, BoxStoneDraw = 34;	// objectGachaConfirmBox.eButtonLocalId.BtnRare, BtnRareL1 (value: the stone_list position)
-			using (GameRun run = new GameRun(server => server.Api.Player.Stone = 5)) {
+			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.Stone = 5; p.BoxStep = 3; p.Box = new[] { 0, 0, 0, 0, 0, 1 }; })) {
 				var player = run.Server.Api.Player;
 				ToBox(run);
 				int units = player.Units.Count, left = player.Box.Sum();
@@ -147,8 +148,10 @@ namespace Game.Tests
 				UnitTests.TapDialog(run, 1, "the draw's confirmation");
 				run.Until(() => !string.IsNullOrEmpty(Label("chara_shoukai_fukidasi_text")), 900, "the result screen");
 				Assert.Equal(0, player.Stone);
+				Assert.Equal("0", Label("star-counter"));
 				Assert.Equal(units + 1, player.Units.Count);
 				Assert.Equal(left - 1, player.Box.Sum());
+				Assert.Equal(GameManager.getUnitMasterGetWord(player.Units.Last().unit_id), Label("chara_shoukai_fukidasi_text"));
 				var list = (System.Collections.Generic.List<INetReqMypages_getAsyncMypageData.SUnit>)BaseScreen.sendMessage(
 					SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetUnitList);
 				Assert.Contains(list, u => u.unit_seq_id == player.Units.Last().unit_seq_id);

@@ -191,7 +191,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>More units than the box holds (3 in 2): the home's quest button opens the unit space dialog instead of the
-		/// quest select; extending the box there (one stone, +5) lets the same button go on to the quest select.</summary>
+		/// quest select; extending the box there (one stone, +1: the shop item's amount) lets the same button go on to the quest select.</summary>
 		[Fact]
 		public void QuestWithTheUnitBoxOverOpensTheUnitSpaceDialog()
 		{
@@ -203,7 +203,7 @@ namespace Game.Tests
 				UnitTests.TapDialog(run, 1, "the extension offer");
 				UnitTests.TapDialog(run, 1, "the extension confirm");
 				UnitTests.TapDialog(run, 0, "the extension done");
-				Assert.Equal(7, run.Server.Api.Player.UnitMax);
+				Assert.Equal(3, run.Server.Api.Player.UnitMax);
 				Assert.Equal(49, run.Server.Api.Player.Stone);
 				HomeTap(run, Adventure, () => At<objectQuestSelect>("Wait", "mStep"), "the quest select");
 				Assert.Empty(run.Exceptions);

@@ -76,7 +76,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The boss list shows the player's own room first, then the friend's asking for support; a request for all
+		/// <summary>The boss list shows the player's own room first (its time left), then the friend's asking for support; a request for all
 		/// goes out for the own room; the friend's plate leads to its boss info.</summary>
 		[Fact]
 		public void BossListShowsTheRoomsAndSendsASupportRequest()
@@ -88,6 +88,8 @@ namespace Game.Tests
 				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
 				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>().ToList();
 				Assert.Equal(player.Rooms.Select(r => r.Uid), banners.Select(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.room_uid));
+				Assert.StartsWith("RAID_MENU_TOP_LIST_REMAIN_TIME 59 ", ((Base2DObject)Get(banners[0], "objBanner")).getGameObject()	// the own room's hour, counting down
+					.GetComponentsInChildren<UILabel>().Single(l => l.name == "time-top-num").text);
 				Assert.False(player.Rooms[0].Support);
 				Tap(run, AllRequest, (int)Get(banners[0], "id"));
 				UnitTests.TapDialog(run, 0, "the request's answer");

@@ -22,14 +22,16 @@ namespace Game.Tests
 			}, 600, "the shop screen");
 		}
 
-		/// <summary>Clicks the shop button until the common dialog shows its button of that index, then clicks that.</summary>
-		static void ClickUntilDialog(GameRun run, int localId, int button, string what)
+		/// <summary>Clicks the shop button until the common dialog shows its button of that index, then clicks that; what showed.</summary>
+		static string ClickUntilDialog(GameRun run, int localId, int button, string what)
 		{
 			run.Until(() => {
 				if (DialogButton(button) == null) run.Host.Click((int)eButtonUniqueId.Shop, localId);
 				return DialogButton(button) != null;
 			}, 600, what);
+			string shown = Player.PlayerHost.Dump();
 			Assert.True(run.Host.ClickDialogButton(button));
+			return shown;
 		}
 
 		/// <summary>The newest common dialog's button of that index (its value carries the dialog's id), or null.</summary>
@@ -37,7 +39,8 @@ namespace Game.Tests
 			Player.PlayerHost.ActiveObjects().Where(go => go.name.StartsWith("button_" + index + "_")).SelectMany(go => go.GetComponents<UIButtonMessage>())
 				.OrderByDescending(b => (uint)b.GetValue() >> 16).FirstOrDefault();
 
-		/// <summary>Stamina recovery (a stone, stamina full), then the unit capacity extension (a stone, five more places).</summary>
+		/// <summary>Stamina recovery (a stone, stamina full), then the unit capacity extension (a stone): the places the confirm
+		/// promises (the shop item's amount, one) are the places the completion names and the server adds.</summary>
 		[Fact]
 		public void StaminaRecoveryAndCapacityExtensionSpendStones()
 		{
@@ -51,16 +54,17 @@ namespace Game.Tests
 				run.Until(() => Label("stm-counter_num") == "MYPAGE_STAMINA_NOW " + player.StaminaMax, 300, "the stamina shown after the recovery");
 				run.Until(() => DialogButton(0) != null, 300, "the recovery's completion dialog");
 				Assert.True(run.Host.ClickDialogButton(0));
-				ClickUntilDialog(run, CharacterExtension, 1, "the extension confirmation");
+				Assert.Contains($"UNIT_SPACE_EXTENSION_CONFIRM_TEXT {unitMax} 1 1", ClickUntilDialog(run, CharacterExtension, 1, "the extension confirmation"));
 				run.Until(() => Label("star-counter") == (stones - 2).ToString(), 300, "the stone count after the extension");
-				Assert.Equal(unitMax + 5, player.UnitMax);
+				run.Until(() => Player.PlayerHost.Dump().Contains("UNIT_SPACE_EXTENSION_COMPLETED_TEXT 1 1"), 300, "the completion naming one place added");
+				Assert.Equal(unitMax + 1, player.UnitMax);
 				Assert.Equal(stones - 2, player.Stone);
 				Assert.Empty(run.Exceptions);
 			}
 		}
 
 		/// <summary>Fight-ticket recovery, item and equipment capacity: each from the shop top, confirmed, a stone each;
-		/// tickets full, five more places each.</summary>
+		/// tickets full, the shop item's amount (one) more places each.</summary>
 		[Fact]
 		public void TicketRecoveryAndItemEquipCapacitySpendStones()
 		{
@@ -74,8 +78,8 @@ namespace Game.Tests
 					Assert.True(run.Host.ClickDialogButton(0));
 				}
 				Assert.Equal(player.ArenaTicketMax, player.ArenaTicket);
-				Assert.Equal(itemMax + 5, player.ItemMax);
-				Assert.Equal(equipMax + 5, player.EquipMax);
+				Assert.Equal(itemMax + 1, player.ItemMax);
+				Assert.Equal(equipMax + 1, player.EquipMax);
 				Assert.Equal(stones - 3, player.Stone);
 				run.Until(() => Label("star-counter") == (stones - 3).ToString(), 300, "the stone count after the three");
 				Assert.Empty(run.Exceptions);
