@@ -58,7 +58,7 @@ public class objectResult : Base2DObject
             {
                 // Main and Sub stories use different format messages (149 and 152); any other
                 // story type shows no prefix.
-                switch (Common.GlobalWork.GetStoryIDType((int)pData.quest.quest_id))
+                switch (Common.GlobalWork.GetStoryIDType(pData.quest.quest_id))
                 {
                     case Common.GlobalWork.StoryIDType.Main:
                         {
@@ -80,7 +80,7 @@ public class objectResult : Base2DObject
 
             // ストーリー表記.
             UILabel shot_label = Utility.getGameObject(resultRoot, "result_sho_title_text").GetComponent<UILabel>();
-            shot_label.text = questNoStr + GameManager.getUniqueIdToName(Common.GlobalWork.ConvertQuestIdToStoryId((int)pData.quest.quest_id), 0);
+            shot_label.text = questNoStr + GameManager.getUniqueIdToName(Common.GlobalWork.ConvertQuestIdToStoryId(pData.quest.quest_id), 0);
 
             // クエスト名を入れる
             UILabel quest_label = Utility.getGameObject(resultRoot, "result_quest_text").GetComponent<UILabel>();

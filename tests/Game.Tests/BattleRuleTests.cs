@@ -343,27 +343,33 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A script AI (the quests' enemies carry AI number 10000000, set on the server; the party's attack is 0): the game runs
-		/// Lua/AI/Ai10000000 for each enemy, and at the enemy turn every enemy uses its first skill on the party's first member alone.</summary>
+		/// <summary>A script AI (the quests' enemies carry AI number 10000000; the party's attack is 0, its units' HP 1, the supporters'
+		/// 10000: set on the server): the game runs Lua/AI/Ai10000000 for each enemy, and no enemy strikes a member already fallen.</summary>
 		[Fact]
-		public void ScriptAiEnemiesActAsTheirScriptDecides()
+		public void ScriptAiEnemiesStrikeNoFallenMember()
 		{
 			using (GameRun run = new GameRun(server => {
 				server.Api.Player.EnemyAi = 10000000;
-				foreach (var u in server.Api.Player.Units.Concat(server.Api.Player.Others.Select(o => o.Leader)).Where(u => u != null)) u.attack = 0;
+				foreach (var u in server.Api.Player.Units) { u.hp = 1; u.attack = 0; }
+				foreach (var u in server.Api.Player.Others.Select(o => o.Leader).Where(u => u != null)) { u.hp = 10000; u.attack = 0; }
 			})) {
 				GameCharaManager chara = AtFirstTurn(run);
-				var party = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).Where(p => p.enable).ToList();
+				var party = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).ToList();
 				var enemies = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Enemy, (PartyCharaID)i)).Where(p => p.enable).ToList();
-				int[] hp = party.Select(p => p.hpNow.val).ToArray();
+				var seen = new HashSet<GameCharaStatus.ParamDamageData>();
+				int after = 0, struck = 0;	// enemy attacks begun after a fall, and the fallen they struck
 				Wait(run, () => {
 					if (!run.Screen<GameScreen>().IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
 					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
-					return enemies.All(e => e.attackData.attackEnd) && party[0].hpNow.val < hp[0];
-				}, "the enemy turn");
+					foreach (var d in enemies.SelectMany(e => e.attackData.damageDataList).ToList())
+						if (seen.Add(d) && party.Any(p => p.enable && p.dead)) {
+							after++;
+							struck += Enumerable.Range(0, 5).Count(i => party[i].enable && party[i].dead && d.GetTotalDamage((PartyCharaID)i) > 0);
+						}
+					return after >= 3;
+				}, "three enemy attacks after a member's fall");
 				Assert.IsType<GameCharaAIScript>(chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1).GetAiData());
-				Assert.All(enemies, e => Assert.Equal(AttackId.Skill_1, e.attackData.attackId));
-				Assert.Equal(hp.Skip(1), party.Skip(1).Select(p => p.hpNow.val));
+				Assert.Equal(0, struck);
 				Assert.Empty(run.Exceptions);
 			}
 		}
