@@ -1,9 +1,7 @@
 // Stand-in for the game server: the API endpoints, keyed by "Controller/action" (case-insensitive), each computing the
 // body its response class reads from the request and the one in-memory player. Unknown actions answer OK with "{}".
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using LitJson;
 
@@ -57,7 +55,8 @@ namespace GameServer
 		}
 
 		/// <summary>Sets the state from a settings file (a JSON object): each key names a public field or property of the player
-		/// (ServerPlayer) or of this API, set to the key's value; "Units", "Items" and "Equips" list ids, each made as the server makes one.</summary>
+		/// (ServerPlayer) or of this API, set to the key's value; "Units", "Items" and "Equips" list ids, each made as the server makes one
+		/// ("Units" also objects: a unit's fields, such as {"unit_id": 1, "lv": 30, "open_evolve_sec": 3600}, over the new unit's).</summary>
 		public void Settings(string json)
 		{
 			JsonData s = JsonMapper.ToObject(json);
@@ -67,10 +66,17 @@ namespace GameServer
 				if (key == "Units" || key == "Items" || key == "Equips")
 					for (int i = 0; i < v.Count; i++)
 					{
-						ulong id = ulong.Parse(v[i].ToString());
+						JsonData e = v[i];
+						ulong id = ulong.Parse((e.IsObject ? e["unit_id"] : e).ToString());
 						if (key == "Units") Player.Units.Add(Player.NewUnit(id));
 						else if (key == "Items") AddItem(Uid(GlobalType.Item, id), 1);
 						else NewEquip(Uid(GlobalType.Equip, id));
+						if (key == "Units" && e.IsObject)
+							foreach (string k in e.Keys)
+							{
+								FieldInfo uf = typeof(ServerPlayer.Unit).GetField(k) ?? throw new ArgumentException("no such unit field: " + k);
+								uf.SetValue(Player.Units[^1], Value(e[k], uf.FieldType));
+							}
 					}
 				else if (typeof(ServerPlayer).GetField(key) is FieldInfo f) f.SetValue(Player, Value(v, f.FieldType));
 				else if ((typeof(ServerPlayer).GetProperty(key) ?? typeof(GameApi).GetProperty(key)) is PropertyInfo p)
@@ -78,16 +84,11 @@ namespace GameServer
 				else throw new ArgumentException("no such setting: " + key);
 			}
 		}
-		/// <summary>A setting's value: dictionaries key by key (LitJson keys them by strings only), plain values by conversion.</summary>
-		static object Value(JsonData v, Type t)
-		{
-			if (!v.IsObject || !typeof(IDictionary).IsAssignableFrom(t))
-				return v.IsObject || v.IsArray ? JsonMapper.ToObject(v.ToJson(), t) : Convert.ChangeType(v.ToString(), t, CultureInfo.InvariantCulture);
-			var d = (IDictionary)Activator.CreateInstance(t);
-			Type[] kv = t.GetInterface("IDictionary`2").GetGenericArguments();
-			foreach (string k in v.Keys) d[Convert.ChangeType(k, kv[0], CultureInfo.InvariantCulture)] = Value(v[k], kv[1]);
-			return d;
-		}
+		/// <summary>A setting's value as the member's type, by .NET's own JSON reader: a number as any numeric type (a ulong id too), dictionaries
+		/// keyed by numbers, records by their public fields (LitJson's mapper keys by strings only and reads no long into a ulong).</summary>
+		static object Value(JsonData v, Type t) => System.Text.Json.JsonSerializer.Deserialize(v?.ToJson() ?? "null", t, SettingJson);
+		static readonly System.Text.Json.JsonSerializerOptions SettingJson = new System.Text.Json.JsonSerializerOptions { IncludeFields = true,
+			NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowReadingFromString };
 
 		// ---- request helpers ----
 		static string Str(JsonData req, string key) => req != null && req.IsObject && req.Keys.Contains(key) && req[key] != null ? req[key].ToString() : null;

@@ -19,6 +19,9 @@ namespace GameServer
 		public bool RoomsSeeded;
 		/// <summary>Whether the raid event is running (the home's festival button leads to the raid, else to the arena).</summary>
 		public bool RaidEventOn = true;
+		/// <summary>When above 0, the room's other entrants strike while the player fights: at each sync of the room in the player's raid battle
+		/// (Raids/getSyncRoom, updateRoom) each lands a blow of this much damage, as GameApi.Hit does.</summary>
+		public long OthersBlow;
 
 		public class Room
 		{
@@ -91,8 +94,19 @@ namespace GameServer
 		void Log(Room r, int entryType, long damage, int attackType, ulong id = 0) { id = id == 0 ? Player.PlayerId : id; r.Logs.Add(Obj("logId", r.Logs.Count + 1,
 			"name", NameOf(id) ?? "", "rank", Ranking(r).FindIndex(x => x.id == id) + 1, "damage", (int)damage, "conditionList", Empty, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0),
 			"isOwn", id == Player.PlayerId, "entryType", entryType, "attackType", attackType, "growthType", 0, "playerId", id)); }
-		/// <summary>Another entrant hits the boss: the room's HP, that player's damage and a log entry the others' sync shows.</summary>
-		public void Hit(Room r, ulong id, long damage) { r.Hp -= damage; r.Damage[id] = r.Damage.GetValueOrDefault(id) + damage; Log(r, 0, damage, 1, id); }
+		/// <summary>Another entrant hits the boss: the room's HP (down to 0, the boss defeated), that player's damage and a log entry the others' sync shows.</summary>
+		public void Hit(Room r, ulong id, long damage)
+		{
+			damage = Math.Min(damage, r.Hp); r.Hp -= damage; r.Damage[id] = r.Damage.GetValueOrDefault(id) + damage; Log(r, 0, damage, 1, id);
+			r.Defeated |= r.Hp == 0;
+		}
+		/// <summary>The room at a sync of the player's battle, after the other entrants' blows (OthersBlow).</summary>
+		Dictionary<string, object> Synced(Room r)
+		{
+			foreach (ulong id in r.Damage.Keys.Where(id => id != Player.PlayerId).ToList())
+				if (Player.OthersBlow > 0 && Open(r)) Hit(r, id, Player.OthersBlow);
+			return RoomState(r);
+		}
 
 		/// <summary>The room as INetReqRaids_updateRoom.SResponce.</summary>
 		Dictionary<string, object> RoomState(Room r) => Obj("hpList", new[] { r.Hp }, "conditionsList", new[] { Obj("list", Empty) }, "lastLogId", r.Logs.Count, "logList", r.Logs,
@@ -169,7 +183,7 @@ namespace GameServer
 			On("Raids/getSyncRoom", req =>
 			{
 				Room r = RoomOf((long)(Current("raid")?.RoomUid ?? 0));
-				return r == null ? (object)Invalid() : RoomState(r);
+				return r == null ? (object)Invalid() : Synced(r);
 			});
 			On("Raids/updateRoom", req =>
 			{
@@ -187,7 +201,7 @@ namespace GameServer
 					Log(r, 0, sum, (int)Num(req, "attackType", 1));
 					if (r.Hp == 0) { r.Defeated = true; Player.RaidDefeats++; Player.Count("raid_defeat"); }
 				}
-				return RoomState(r);
+				return Synced(r);
 			});
 			On("Raids/consumeCost", req =>
 			{
