@@ -429,7 +429,7 @@ namespace Game
             }
         }
 
-        // 子供から名前で探す ( 親がnullならシーン全体、"a/b" はパス指定 )
+        // 自身か子供から名前で探す ( 親がnullならシーン全体、"a/b" はパス指定 )
         public static GameObject getGameObject(GameObject parent, string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -440,7 +440,7 @@ namespace Game
             {
                 return GameObject.Find(name);
             }
-            Transform t = findChildRecursive(parent.transform, name);
+            Transform t = (parent.name == name) ? parent.transform : findChildRecursive(parent.transform, name);
             if (t == null)
             {
                 t = parent.transform.Find(name);
@@ -835,7 +835,7 @@ namespace Game
             }
             bool found = false;
             float xMin = 0f, yMin = 0f, xMax = 0f, yMax = 0f;
-            foreach (UIWidget w in obj.GetComponentsInChildren<UIWidget>())
+            foreach (UIWidget w in obj.GetComponentsInChildren<UIWidget>(true))
             {
                 foreach (Vector3 corner in w.localCorners)
                 {

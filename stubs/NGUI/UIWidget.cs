@@ -14,6 +14,13 @@ public class UIWidget : UIRect
 	int mHeight = 100;
 	Pivot mPivot = Pivot.Center;
 
+	// A bare widget made up for a placeholder stands for an area the scene sizes (a list's view, a hit area): it spans the
+	// screen, as an unclipped panel's view does, so what the game lays out on screen lies in it.
+	public UIWidget()
+	{
+		if (GetType() == typeof(UIWidget) && gameObject != null && gameObject.isPlaceholder) { mWidth = Screen.width; mHeight = Screen.height; }
+	}
+
 	public override float alpha { get { return color.a; } set { color.a = value; } }
 	public int depth { get { return mDepth; } set { mDepth = value; } }
 	public int width { get { return mWidth; } set { mWidth = value < 2 ? 2 : value; } }

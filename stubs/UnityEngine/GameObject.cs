@@ -164,6 +164,8 @@ namespace UnityEngine
 		{
 			var list = new List<T>();
 			if (includeInactive || activeInHierarchy) CollectInChildren(this, list, includeInactive);
+			// a blank placeholder (nothing on it or under it) holds what GetComponent makes up for it
+			if (list.Count == 0 && isPlaceholder && m_components.Count == 1 && m_transform.m_children.Count == 0 && (includeInactive || activeInHierarchy) && AutoAdd(typeof(T)) is T t) list.Add(t);
 			return list.ToArray();
 		}
 

@@ -19,6 +19,18 @@ namespace Game.Tests
 			}, 3000, "the present list request");
 		}
 
+		/// <summary>A run whose server also serves, as downloaded assets (the asset list's archive), the icon of each present
+		/// it starts with: the box loads a row's icon from there, and a missing one is a resource error.</summary>
+		static GameRun WithIcons(System.Action<GameServer.GameServerHost> setup = null) => new GameRun(server => {
+			setup?.Invoke(server);
+			using (var m = new System.IO.MemoryStream()) {
+				using (var zip = new System.IO.Compression.ZipArchive(m, System.IO.Compression.ZipArchiveMode.Create, true))
+					foreach (string icon in server.Api.Player.Presents.Select(p => GameManager.getUniqueIdToImage(p.uid, p.image_no) + ".assetbundle").Distinct())
+						zip.CreateEntry(icon);
+				DownloadTests.ServeOneCpk(server, m.ToArray());
+			}
+		});
+
 		/// <summary>How many times the game sent that action (Called matches parts of names: getGift in getGiftList).</summary>
 		static int Sent(GameRun run, string action) => run.Server.Requests.Count(r => r == action);
 
@@ -32,14 +44,16 @@ namespace Game.Tests
 			run.Until(() => DownloadTests.DialogButton(index)?.GetValue() != value, 300, what + " closing");
 		}
 
-		/// <summary>Receiving the first present (1000 money), then all the rest (5 stones): the server's player gets them.</summary>
+		/// <summary>The box lists both presents by name; receiving the first (1000 money), then all the rest (5 stones): the
+		/// server's player gets them.</summary>
 		[Fact]
 		public void ReceiveOneThenAll()
 		{
-			using (GameRun run = new GameRun()) {
+			using (GameRun run = WithIcons()) {
 				var player = run.Server.Api.Player;
 				int money = player.Money, stone = player.Stone;
 				OpenBox(run);
+				run.Until(() => Player.PlayerHost.Dump() is string d && d.Contains("gift_name = MONEYPOSSESSION_COUNT 1000") && d.Contains("gift_name = DIAMONDPOSSESSION_COUNT 5"), 300, "the two presents listed");
 				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
 				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
 				Answer(run, 0, "the received dialog");
@@ -61,7 +75,7 @@ namespace Game.Tests
 		[Fact]
 		public void ExpPresentLevelsUp()
 		{
-			using (GameRun run = new GameRun(server => server.Api.Player.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
+			using (GameRun run = WithIcons(server => server.Api.Player.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
 				uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Exp, 0), amount = 150, category_no = 1, msg = "Exp", valid_date = "2099/12/31", Kind = "exp" }))) {
 				var player = run.Server.Api.Player;
 				OpenBox(run);
@@ -82,7 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void ExpiredPresentGivesNothing()
 		{
-			using (GameRun run = new GameRun(server => server.Api.On("Gifts/getGiftList", req => {
+			using (GameRun run = WithIcons(server => server.Api.On("Gifts/getGiftList", req => {
 				var list = new Dictionary<string, object> { { "presentList", server.Api.Player.Presents.ToList() } };
 				server.Api.Player.Presents.RemoveAt(0);	// listed, then expired
 				return list;
@@ -104,7 +118,7 @@ namespace Game.Tests
 		[Fact]
 		public void UnitPresentWithFullBoxStays()
 		{
-			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count;
+			using (GameRun run = WithIcons(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count;
 				p.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Unit, 4), amount = 1, category_no = 1, msg = "Unit", valid_date = "2099/12/31", Kind = "unit" }); })) {
 				var player = run.Server.Api.Player;
 				int units = player.Units.Count, presents = player.Presents.Count;
@@ -124,7 +138,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReceiveAllKeepsUnitsPastTheBox()
 		{
-			using (GameRun run = new GameRun(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count + 1; p.Presents.RemoveAt(1);	// money only
+			using (GameRun run = WithIcons(server => { var p = server.Api.Player; p.UnitMax = p.Units.Count + 1; p.Presents.RemoveAt(1);	// money only
 				for (int i = 0; i < 2; i++) p.Presents.Insert(0, new GameServer.ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Unit, 4), amount = 1, category_no = 1, msg = "Unit", valid_date = "2099/12/31", Kind = "unit" }); })) {
 				var player = run.Server.Api.Player;
 				int money = player.Money, units = player.Units.Count;
