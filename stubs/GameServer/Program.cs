@@ -23,6 +23,7 @@ namespace GameServer
 			using (var host = new GameServerHost { AssetFolder = assets })
 			{
 				if (settings != null) host.Api.Settings(System.IO.File.ReadAllText(settings));
+				host.ServeBlankArt();
 				host.Log = Console.Error.WriteLine;
 				host.Start(port);
 				Console.WriteLine(host.BaseUrl);

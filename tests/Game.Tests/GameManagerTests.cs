@@ -136,7 +136,7 @@ namespace Game.Tests
 					GameManager.getUniqueIdToName(GlobalWork.GetUniqueId(GlobalWork.MasterTblUniqueID.Money, 0)));
 				Assert.Equal("Story 1", GameManager.getUniqueIdToName(720575940396056576UL));
 				Assert.Equal("Quest 1", GameManager.getUniqueIdToName(720575940396056577UL));
-				Assert.Equal("The first quest of story 1.", GameManager.getUniqueIdToDescription(720575940396056577UL));
+				Assert.Equal("Quest 1 of story 1.", GameManager.getUniqueIdToDescription(720575940396056577UL));
 				Assert.Empty(run.Exceptions);
 			}
 		}

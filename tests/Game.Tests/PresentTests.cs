@@ -19,17 +19,9 @@ namespace Game.Tests
 			}, 3000, "the present list request");
 		}
 
-		/// <summary>A run whose server also serves, as downloaded assets (the asset list's archive), the icon of each present
-		/// it starts with: the box loads a row's icon from there, and a missing one is a resource error.</summary>
-		static GameRun WithIcons(System.Action<GameServer.GameServerHost> setup = null) => new GameRun(server => {
-			setup?.Invoke(server);
-			using (var m = new System.IO.MemoryStream()) {
-				using (var zip = new System.IO.Compression.ZipArchive(m, System.IO.Compression.ZipArchiveMode.Create, true))
-					foreach (string icon in server.Api.Player.Presents.Select(p => GameManager.getUniqueIdToImage(p.uid, p.image_no) + ".assetbundle").Distinct())
-						zip.CreateEntry(icon);
-				DownloadTests.ServeOneCpk(server, m.ToArray());
-			}
-		});
+		/// <summary>A run whose server serves the blank art of the README's start (ServeBlankArt): the box loads a row's icon from
+		/// the downloaded assets alone, and a missing one is a resource error.</summary>
+		static GameRun WithIcons(System.Action<GameServer.GameServerHost> setup = null) => new GameRun(server => { setup?.Invoke(server); server.ServeBlankArt(); });
 
 		/// <summary>How many times the game sent that action (Called matches parts of names: getGift in getGiftList).</summary>
 		static int Sent(GameRun run, string action) => run.Server.Requests.Count(r => r == action);
