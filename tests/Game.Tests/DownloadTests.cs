@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -10,7 +9,6 @@ namespace Game.Tests
 	/// <summary>The title's asset download: the server's asset list names a CPK, the game installs it into the data folder.</summary>
 	public class DownloadTests
 	{
-		const string List = "AssetList_Android.txt";
 		const int ScreenTouch = 5;	// screenTitle.eButtonLocalId.ScreenTouch
 
 		internal static byte[] Cpk(string entry = "readme.txt", string text = "hello")
@@ -25,8 +23,8 @@ namespace Game.Tests
 		/// <summary>An asset list with one CPK (id BINDER, type CPK, check id 7, the file's size unless given), served with the file.</summary>
 		internal static void ServeOneCpk(GameServer.GameServerHost server, byte[] cpk, bool withFile = true, int checkId = 7, long size = -1)
 		{
-			server.Assets[List] = Encoding.ASCII.GetBytes("1,0\n" + (int)EResourceID.BINDER + ",data/pack.cpk," + (int)EResourceDataType.CPK + "," + checkId + "," + (size < 0 ? cpk.Length : size) + "\n");
-			if (withFile) server.Assets["data/pack.cpk"] = cpk;
+			server.ServePack("data/pack.cpk", cpk, checkId, size);
+			if (!withFile) server.Assets.Remove("data/pack.cpk");
 		}
 
 		[Fact]
