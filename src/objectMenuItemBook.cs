@@ -788,8 +788,8 @@ public class objectMenuItemBook : Base2DObject
             CollectionList coll = new CollectionList();
             //Json読み込み
             string Result = msgMan.getMessageCode(EResourceMessage.ITEM_COLLECTION, (ulong)(ind + 1));
-            // A missing entry becomes a zero record with id 0; its type int.MaxValue sorts it after
-            // every real entry.
+            // A missing entry becomes a zero record with type 0 and id 0, which the sort puts at
+            // the front.
             if (Result != string.Empty)
             {
                 coll.collectionData = JsonMapper.ToObject<CollectionData>(Result);
@@ -798,7 +798,7 @@ public class objectMenuItemBook : Base2DObject
             {
                 coll.collectionData = new CollectionData();
                 coll.collectionData.id = 0;
-                coll.collectionData.iTyp = int.MaxValue;
+                coll.collectionData.iTyp = 0;
                 coll.collectionData.image_no = 0;
             }
 

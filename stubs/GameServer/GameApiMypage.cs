@@ -93,9 +93,9 @@ namespace GameServer
 		{
 			ServerPlayer p = Player;
 			return Obj("stamina_rec_sec", p.StaminaRecSec, "arena_ticket_rec_sec", p.ArenaTicketRecSec, "player_lv_max", 99, "player_nickname_max", 10,
-				"player_comment_max", 40, "money_max", 999999999, "stone_max", 99999, "hawk_soul_max", 9999999, "party_deck_max", p.Decks.Count,
+				"player_comment_max", 40, "foot_print_comennt_max", 40, "money_max", 999999999, "stone_max", 99999, "hawk_soul_max", 9999999, "party_deck_max", p.Decks.Count,
 				"equip_max", 300, "purchase_unit_max", 300, "purchase_item_slot_max", 100, "unit_skill_lv_max", 10, "unit_coll_max", 100,
-				"unit_coll_page_capa", 20, "equip_coll_max", 100, "item_coll_max", 100, "tutorial_sub_party_lv", 5, "facebook_app_id", "",
+				"unit_coll_page_capa", 20, "equip_coll_max", 100, "item_coll_max", 13, "tutorial_sub_party_lv", 5, "facebook_app_id", "",
 				"sns_app_page_url", "", "stone_close_flag", false, "kenka_close_flag", false);
 		}
 
@@ -109,9 +109,13 @@ namespace GameServer
 		object ShopItems()
 		{
 			var list = new List<object>();
-			foreach (uint si in new uint[] { 1, 6, 10001, 10002, 10003, 10004, 10005 })
-				list.Add(Obj("si_id", si, "si_uid", si, "amount", si < 100 ? (int)si : 1, "price", si < 100 ? (si * 120).ToString() : "1", "old_price", "",
+			// the six stone packs in catalogue order (si stones at 120 each), then the items bought with a stone; none on campaign: old_price is the price
+			foreach (uint si in new uint[] { 1, 6, 13, 20, 50, 100, 10001, 10002, 10003, 10004, 10005 })
+			{
+				string price = si <= 100 ? (si * 120).ToString() : "1";
+				list.Add(Obj("si_id", si, "si_uid", si, "amount", si <= 100 ? (int)si : 1, "price", price, "old_price", price,
 					"is_campaign", false, "res_campaign_end_sec", 0, "campaign_end_view", 0, "campaign_type", 0));
+			}
 			return list;
 		}
 

@@ -152,7 +152,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>The books mark what the collected flags (Collections/getFlags) hold: equipment 2 shows by name and opens its
-		/// detail, the item book counts item 3; help opens its web view until the page closes, support the FAQ document.</summary>
+		/// detail, the item book counts item 3 and has an entry for each number; help opens its web view until the page closes,
+		/// support the FAQ document.</summary>
 		[Fact]
 		public void BooksMarkTheCollectedAndHelpAndSupportReturn()
 		{
@@ -173,6 +174,7 @@ namespace Game.Tests
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.ItemBook);
 				Wait(run, () => At<objectMenuItemBook>("Wait"), "the item book");
 				Assert.Equal("1", UnitTests.Label("pictorial_item/get_item_count_text"));
+				Assert.DoesNotContain((System.Collections.Generic.List<objectMenuItemBook.CollectionList>)Get(Obj<objectMenuItemBook>(), "collectionList_"), c => c.collectionData.id == 0);	// every book number has its entry
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.ItemBookBack);
 				Wait(run, () => At<objectMenuTop>("Wait"), "the menu top after the item book");
 

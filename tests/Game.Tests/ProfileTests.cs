@@ -47,6 +47,7 @@ namespace Game.Tests
 				ToFootprints(run);
 				Assert.True(run.Called("Menus/getProfileData"));
 				Assert.Equal("PROFILE_FOOT_COMMENT Hi there", Label("obj_0/comment_text"));
+				Assert.Equal("PROFILE_INPUT_COUNT 0 40", Label("text_count"));	// the footprint's maximum
 
 				// A footprint is typed and sent: the board shows it under the player's name.
 				Assert.True(run.Host.Type("footprint_edit_button", "Thanks!"));

@@ -102,6 +102,7 @@ namespace Game.Tests
 				}, 600, "the purchase request");
 				run.Host.Frames(120);
 				Assert.Single(player.Transactions);
+				Assert.Equal("12000", Label("5800_price"));	// the sixth pack, not on campaign: its price alone
 				Assert.False(run.Called("Shops/applyStone"));
 				Assert.Equal(stones, player.Stone);
 				Assert.Equal(stones.ToString(), Label("star-counter"));
