@@ -807,7 +807,7 @@ public static partial class GameManager
 		case Common.GlobalWork.MasterTblUniqueID.Exp:		return getSystemMessage(systemMessage.ELabels.EXP);
 		case Common.GlobalWork.MasterTblUniqueID.Key:
 			{
-				string name = getKeyName(uid, KeyNameType.Default);
+				string name = getKeyName(uid & UNIQUE_ID_MASK, KeyNameType.Default);
 				return (name.Length > 0) ? name : getSystemMessage(systemMessage.ELabels.KEY);
 			}
 		case Common.GlobalWork.MasterTblUniqueID.Story:

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -36,16 +37,22 @@ namespace Game.Tests
 			run.Until(() => DownloadTests.DialogButton(index)?.GetValue() != value, 300, what + " closing");
 		}
 
-		/// <summary>The box lists both presents by name; receiving the first (1000 money), then all the rest (5 stones): the
-		/// server's player gets them.</summary>
+		/// <summary>With --assets DIR holding its own main list and pack, the box lists both presents by name and DIR's pack is
+		/// bound; receiving the first (1000 money), then all the rest (5 stones): the server's player gets them.</summary>
 		[Fact]
 		public void ReceiveOneThenAll()
 		{
-			using (GameRun run = WithIcons()) {
+			byte[] cpk = DownloadTests.Cpk();
+			string dir = Directory.CreateTempSubdirectory("game-assets-").FullName;
+			Directory.CreateDirectory(Path.Combine(dir, "data"));
+			File.WriteAllBytes(Path.Combine(dir, "data", "pack.cpk"), cpk);
+			File.WriteAllText(Path.Combine(dir, "AssetList_Android.txt"), "1,0\n18,data/pack.cpk,9,7," + cpk.Length + "\n");
+			using (GameRun run = WithIcons(server => server.AssetFolder = dir)) {
 				var player = run.Server.Api.Player;
 				int money = player.Money, stone = player.Stone;
 				OpenBox(run);
 				run.Until(() => Player.PlayerHost.Dump() is string d && d.Contains("gift_name = MONEYPOSSESSION_COUNT 1000") && d.Contains("gift_name = DIAMONDPOSSESSION_COUNT 5"), 300, "the two presents listed");
+				Assert.Equal(5, ResourceManager.binder.GetFileSize("readme.txt"));
 				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, Get, 0); return Sent(run, "Gifts/getGift") == 1; }, 3000, "the receive request");
 				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
 				Answer(run, 0, "the received dialog");
@@ -60,6 +67,7 @@ namespace Game.Tests
 				Assert.Empty(player.Presents);
 				Assert.Empty(run.Exceptions);
 			}
+			Directory.Delete(dir, true);
 		}
 
 		/// <summary>Receiving 150 experience at level 1 (100 to the next): the server's player reaches level 2, and after the
