@@ -1,6 +1,6 @@
 // Stand-in for the Unity player: builds the boot scene the engine would load (a `RootMain` object with the RootMain
 // component, and `/MobageCallback` with NetworkManager and NetBaseObject), runs frames, and is the device
-// (taps on button objects and on the common dialog's buttons, text typed into inputs, flicks, slider drags and touches
+// (taps on button objects and on the common dialog's buttons, text typed into inputs, flicks, held fingers, slider drags and touches
 // on 3D objects, reading back what the screens show).
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,9 @@ namespace Player
 	public sealed class PlayerHost
 	{
 		public const float FrameSeconds = 1f / 30f;
+
+		GameObject held;	// the object a held finger rests on (Hold), and the frames before it lifts
+		int heldFrames;
 
 		/// <summary>Clears the engine, sets the data folder and builds the boot scene.</summary>
 		public static PlayerHost Boot(string dataFolder)
@@ -34,12 +37,14 @@ namespace Player
 		}
 
 		/// <summary>One frame. Game time runs ahead of real time, but not while the network is busy: then a frame takes
-		/// up to its real length, as on a device, so that replies come within the game's own waits.</summary>
-		static void Frame()
+		/// up to its real length, as on a device, so that replies come within the game's own waits. A held finger lifts
+		/// when its frames are run.</summary>
+		void Frame()
 		{
 			PlayerLoop.RunFrame(FrameSeconds);
 			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			while (PlayerLoop.networkInFlight > 0 && clock.Elapsed.TotalSeconds < FrameSeconds) System.Threading.Thread.Sleep(1);
+			if (held != null && --heldFrames <= 0) { Lift(held, 100); held = null; }
 		}
 
 		/// <summary>Runs frames until the condition holds; false when it still doesn't after maxFrames.</summary>
@@ -152,14 +157,38 @@ namespace Player
 		/// up the screen and lifts, as NGUI and the engine's input deliver it.</summary>
 		public bool Flick(string name)
 		{
-			GameObject go = FindButton(name);
+			GameObject go = Land(name);
 			if (go == null) return false;
-			UICamera.Press(go, true);	// the finger lands on the card
-			PlayerLoop.TouchDown(0, 100); Frames(2);
+			Frames(2);
 			PlayerLoop.TouchMove(0, 400); Frames(1);
-			PlayerLoop.TouchUp(0, 400); Frames(2);
-			UICamera.Press(go, false);
+			Lift(go, 400); Frames(2);
 			return true;
+		}
+
+		/// <summary>A finger lands on the active object of that name (a battle's party card, chara_N) and rests there while
+		/// the next FRAMES frames run (by `frames`, or the Player's own clock), then lifts where it landed.</summary>
+		public bool Hold(string name, int frames)
+		{
+			held = Land(name);
+			heldFrames = frames;
+			return held != null;
+		}
+
+		/// <summary>A finger lands on the active object of that name, as NGUI and the engine's input deliver it; null when there is none.</summary>
+		static GameObject Land(string name)
+		{
+			GameObject go = FindButton(name);
+			if (go == null) return null;
+			UICamera.Press(go, true);
+			PlayerLoop.TouchDown(0, 100);
+			return go;
+		}
+
+		/// <summary>The finger lifts off the object at height Y.</summary>
+		static void Lift(GameObject go, float y)
+		{
+			PlayerLoop.TouchUp(0, y);
+			UICamera.Press(go, false);
 		}
 
 		/// <summary>A drag on the active slider of that name to VALUE (0 to 1), as NGUI delivers it: the finger lands on the

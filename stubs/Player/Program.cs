@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's executable: boots the game, runs frames at the target frame rate, and reads typed
 // device commands from standard input between frames (`frames N`, `tap NAME [N]`, `click UNIQUE LOCAL [VALUE]`, `dialog N`,
-// `type NAME TEXT`, `flick NAME`, `drag NAME VALUE`, `touch NAME`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log
+// `type NAME TEXT`, `flick NAME`, `hold NAME N`, `drag NAME VALUE`, `touch NAME`, `webview [PATH]`, `screens`, `dump`, `quit`); Debug.Log
 // output goes to standard output. It stops at `quit`, at the end of its input, or as the app does when the game calls
 // Application.Quit.
 using System;
@@ -76,6 +76,11 @@ namespace Player
 			case "flick":
 				if (words.Length < 2 || !host.Flick(words[1])) Console.WriteLine("no object " + (words.Length > 1 ? words[1] : ""));
 				break;
+			case "hold":
+				string[] hold = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
+				if (hold.Length < 2 || !int.TryParse(hold[1], out int held)) Console.WriteLine("hold NAME N");
+				else if (!host.Hold(hold[0], held)) Console.WriteLine("no object " + hold[0]);
+				break;
 			case "drag":
 				string[] drag = words.Length > 1 ? words[1].Split(' ', StringSplitOptions.RemoveEmptyEntries) : new string[0];
 				if (drag.Length < 2 || !float.TryParse(drag[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float to)) Console.WriteLine("drag NAME VALUE");
@@ -98,7 +103,7 @@ namespace Player
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: frames N | tap NAME [N] | click UNIQUE LOCAL [VALUE] | dialog N | type NAME TEXT | flick NAME | drag NAME VALUE | touch NAME | webview [PATH] | screens | dump | quit");
+				Console.WriteLine("commands: frames N | tap NAME [N] | click UNIQUE LOCAL [VALUE] | dialog N | type NAME TEXT | flick NAME | hold NAME N | drag NAME VALUE | touch NAME | webview [PATH] | screens | dump | quit");
 				break;
 			}
 			return true;

@@ -180,6 +180,29 @@ namespace Game.Tests
 
 		static string Step(GameRun run) => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
 
+		/// <summary>A finger held on member 1's card at the party's first turn: past the press time (0.3 s) the guide shows the
+		/// member's skill name, level and description; the lift, where it landed, cancels: the guide closes and no attack starts.</summary>
+		[Fact]
+		public void HeldCardShowsTheMembersSkill()
+		{
+			using (GameRun run = new GameRun()) {
+				QuestTests.ToBattle(run);
+				Wait(run, () => Step(run) == "PlayerTurn", "the party's first turn");
+				var member = ((GameCharaManager)run.Screen<GameScreen>().GetGameManager(GameManagerType.Chara)).GetCharaParam(Common.GlobalWork.PartySideType.Player, Common.GlobalWork.PartyCharaID.Member1);
+				var skill = member.GetResponcePartyUnit().skill;
+				Assert.True(run.Host.Hold("chara_0", 30));
+				run.Host.Frames(15);
+				string shown = Player.PlayerHost.Dump();
+				Assert.Contains("dialog-skill_name = skill_name_" + skill.skill_id, shown);
+				Assert.Contains("dialog-skill_lv = Lv:" + skill.lv, shown);
+				Assert.Contains("dialog-skill_telop = skill_description_" + skill.skill_id, shown);
+				run.Host.Frames(17);	// the lift, and the two frames the game takes to see it (as after a flick)
+				Assert.DoesNotContain("dialog-skill_name", Player.PlayerHost.Dump());
+				Assert.True(member.IsAttackPossible());	// no attack spent its turn
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>The app closed at the first quest battle's party turn and started again: the title's resume question
 		/// (after Quests/restartQuest with the saved return key) answered with that dialog button until the condition holds.</summary>
 		static void ResumeAnswered(GameRun run, int button, System.Func<bool> reached, string what)
