@@ -344,7 +344,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>A script AI (the quests' enemies carry AI number 10000000; the party's attack is 0, its units' HP 1, the supporters'
-		/// 10000: set on the server): the game runs Lua/AI/Ai10000000 for each enemy, and no enemy strikes a member already fallen.</summary>
+		/// 10000: set on the server): the game runs Lua/AI/Ai10000000 for each enemy, each enemy attacks twice a turn (the script's count;
+		/// the game's default is once), and no enemy strikes a member already fallen.</summary>
 		[Fact]
 		public void ScriptAiEnemiesStrikeNoFallenMember()
 		{
@@ -357,10 +358,11 @@ namespace Game.Tests
 				var party = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Player, (PartyCharaID)i)).ToList();
 				var enemies = Enumerable.Range(0, 5).Select(i => chara.GetCharaParam(PartySideType.Enemy, (PartyCharaID)i)).Where(p => p.enable).ToList();
 				var seen = new HashSet<GameCharaStatus.ParamDamageData>();
-				int after = 0, struck = 0;	// enemy attacks begun after a fall, and the fallen they struck
+				int after = 0, struck = 0, most = 0;	// enemy attacks begun after a fall, the fallen they struck, most attacks an enemy began in a turn
 				Wait(run, () => {
 					if (!run.Screen<GameScreen>().IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
 					Tap(run, GameScreen.ButtonLocalId.Screen_Touch);
+					most = System.Math.Max(most, enemies.Max(e => e.attackData.attackNumNow));
 					foreach (var d in enemies.SelectMany(e => e.attackData.damageDataList).ToList())
 						if (seen.Add(d) && party.Any(p => p.enable && p.dead)) {
 							after++;
@@ -370,6 +372,7 @@ namespace Game.Tests
 				}, "three enemy attacks after a member's fall");
 				Assert.IsType<GameCharaAIScript>(chara.GetCharaBaseObjectLocation(PartySideType.Enemy, PartyCharaID.Member1).GetAiData());
 				Assert.Equal(0, struck);
+				Assert.Equal(2, most);
 				Assert.Empty(run.Exceptions);
 			}
 		}
