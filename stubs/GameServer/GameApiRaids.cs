@@ -13,7 +13,7 @@ namespace GameServer
 {
 	public sealed partial class ServerPlayer
 	{
-		public int RaidTicket = 3, RaidPoint, RaidDefeats, RaidViewFlag = 1, SupportRequests;
+		public int RaidTicket = 3, RaidPoint, RaidDefeats, RaidViewFlag = 1;
 		public List<Room> Rooms = new List<Room>();
 		public ulong NextRoom = 1;
 		public bool RoomsSeeded;
@@ -25,8 +25,10 @@ namespace GameServer
 
 		public class Room
 		{
-			public ulong Uid, QuestId, BossId, Owner; public int No, Lv; public long MaxHp, Hp, Limit; public bool Support, Defeated;
-			public DateTime Created = DateTime.UtcNow;
+			public ulong Uid, QuestId, BossId, Owner; public int No, Lv; public long MaxHp, Hp, Limit; public bool Support;
+			public DateTime Created = DateTime.UtcNow; public DateTime? DefeatedAt;
+			/// <summary>Whether the boss is down; setting it keeps the time of the defeat (DefeatedAt), the clear time counted to it.</summary>
+			public bool Defeated { get => DefeatedAt != null; set => DefeatedAt = value ? DefeatedAt ?? DateTime.UtcNow : null; }
 			public Dictionary<ulong, long> Damage = new Dictionary<ulong, long>();
 			public HashSet<ulong> Rewarded = new HashSet<ulong>();
 			public List<object> Logs = new List<object>();
@@ -113,12 +115,12 @@ namespace GameServer
 			"netxSyncSec", 10, "rankList", Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "damage", (int)d.damage)).ToList(),
 			"entryNum", r.Damage.Count, "remainSec", (int)Math.Max(0, r.Limit - Now), "uc", (long)Player.Uc, "entrantList", r.Damage.Keys.Select(id => (object)Obj("playerId", id, "unitId", (int)(LeaderOf(id)?.unit_id ?? 0))).ToList());
 
-		object Boss(Room r) => Obj("unit_id", r.BossId, "clear_sec", r.Defeated ? (int)(DateTime.UtcNow - r.Created).TotalSeconds : 0, "entry_num", r.Damage.Count,
+		object Boss(Room r) => Obj("unit_id", r.BossId, "clear_sec", r.Defeated ? (int)(r.DefeatedAt.Value - r.Created).TotalSeconds : 0, "entry_num", r.Damage.Count,
 			"total_damage", (int)(r.MaxHp - r.Hp), "lv", r.Lv);
 		List<object> RoomRanks(Room r) => Ranking(r).Select((d, i) => (object)Obj("rank", i + 1, "name", NameOf(d.id) ?? "", "lv", LvOf(d.id), "damage", (int)d.damage,
 			"playerId", d.id, "unitId", (int)(LeaderOf(d.id)?.unit_id ?? 0), "unitLv", LeaderOf(d.id)?.lv ?? 1, "stoneNum", 0, "title_data", NoTitle())).ToList();
 
-		/// <summary>The start record (stage with the boss at its present HP, party, items, raid values) for startBattle and restartBattle.</summary>
+		/// <summary>The start record (stage with the boss at its full HP, which the first sync brings down to the room's; party, items, raid values) for startBattle and restartBattle.</summary>
 		Dictionary<string, object> RaidStart(Fight f, Room r, int state) => Obj("room_state", state, "stageData", f.Stage, "party", f.Party,
 			"itemForms", f.ItemForms, "return_key_val", f.Key, "stone_total", Player.Stone, "boost_rate_hp_org", 1.0, "boost_rate_atk_org", 1.0, "boost_rate_def_org", 1.0,
 			"boost_rate_rec_org", 1.0, "boost_rate_hp", 1.0, "boost_rate_atk", 1.0, "boost_rate_def", 1.0, "boost_rate_rec", 1.0,
@@ -142,8 +144,9 @@ namespace GameServer
 			{
 				Room r = RoomOf(Num(req, "roomUid"));
 				if (r == null || !Open(r)) return BadParams();
-				r.Support = true; Player.SupportRequests++;
-				return Obj("request_num", (uint)Player.SupportRequests, "support_flag", 2u);
+				r.Support = true;
+				// type 1 asks the friends, 0 everyone: request_num is how many players the request reached
+				return Obj("request_num", (uint)Player.Others.Count(o => Num(req, "type") != 1 || Player.Friends.Contains(o.player_id)), "support_flag", 2u);
 			});
 			On("Raids/createRoom", req =>
 			{
@@ -163,7 +166,7 @@ namespace GameServer
 				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id"));
 				var f = new Fight { Mode = "raid", Key = NewKey(), QuestId = r.QuestId, RoomUid = r.Uid, Cost = (int)Num(req, "ticket_num"), Opponent = helper?.player_id ?? 0 };
 				f.Stage = Obj("stage_image_no", r.No, "story_chapter_no", 0, "quest_id", r.QuestId, "boss_event_image_no", 0, "boss_voice", 0, "is_battle_script", false,
-					"battleData", new[] { Obj("enemyParty", new[] { Enemy(r.BossId, r.Lv, 0, 0, null, 0, 0, (int)r.Hp) }, "locations", new[] { 0, -1, -1, -1, -1 }) });
+					"battleData", new[] { Obj("enemyParty", new[] { Enemy(r.BossId, r.Lv, 0, 0, null, 0, 0, (int)r.MaxHp) }, "locations", new[] { 0, -1, -1, -1, -1 }) });
 				f.Party = BuildParty(Player.Units, deck, helper?.Leader, helper != null && Player.Friends.Contains(helper.player_id));
 				f.ItemForms = ItemForms();
 				Player.Battle = f;

@@ -12,6 +12,7 @@ namespace Game.Tests
 		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
 		static void Tap(GameRun run, int local, int value = 0) => run.Host.Click((int)eButtonUniqueId.ArenaMenu, local, value);
+		static bool Shown(string text) => Player.PlayerHost.ActiveObjects().Any(o => o.GetComponent<UILabel>()?.text == text);
 
 		/// <summary>A boss of the first raid quest, found by the player and worn down to 300 HP by others.</summary>
 		static void WornBoss(GameServer.GameServerHost server)
@@ -77,7 +78,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The boss list shows the player's own room first (its time left), then the friend's asking for support; a request for all
-		/// goes out for the own room; the friend's plate leads to its boss info.</summary>
+		/// goes out for the own room, its answer counting the players asked; the friend's plate leads to its boss info.</summary>
 		[Fact]
 		public void BossListShowsTheRoomsAndSendsASupportRequest()
 		{
@@ -92,10 +93,10 @@ namespace Game.Tests
 					.GetComponentsInChildren<UILabel>().Single(l => l.name == "time-top-num").text);
 				Assert.False(player.Rooms[0].Support);
 				Tap(run, AllRequest, (int)Get(banners[0], "id"));
+				Wait(run, () => Shown("RAID_MENU_BOSS_LIST_ALL_REQUEST 5"), "the request's answer: the five other players asked");
 				UnitTests.TapDialog(run, 0, "the request's answer");
 				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list again");
 				Assert.True(player.Rooms[0].Support);
-				Assert.Equal(1, player.SupportRequests);
 				Tap(run, Plate, (int)Get(banners[1], "id"));	// the friend's boss, still fighting: its info, not a reward
 				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the friend's boss info");
 				Assert.False(run.Called("Raids/getRoomReward"));
@@ -103,15 +104,16 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A friend's boss the player helped defeat: its plate in the boss list gives the room's reward; in the finished
-		/// battles its plate shows the room's ranking.</summary>
+		/// <summary>A friend's boss the player helped defeat, 45 s after the room's creation (55 s ago): its plate in the boss list gives
+		/// the room's reward; in the finished battles its plate shows the room's ranking; both show that clear time.</summary>
 		[Fact]
 		public void DefeatedBossGivesItsRewardThenItsRankingFromTheList()
 		{
 			using (GameRun run = new GameRun(server => {
 				var p = server.Api.Player;
 				var r = new GameServer.ServerPlayer.Room { Uid = p.NextRoom++, QuestId = GameServer.GameApi.QuestId(4, 1, 1), BossId = 10, Owner = 100002, No = 1, Lv = 20,
-					MaxHp = 5000, Hp = 0, Defeated = true, Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 };
+					MaxHp = 5000, Hp = 0, Created = System.DateTime.UtcNow.AddSeconds(-100), DefeatedAt = System.DateTime.UtcNow.AddSeconds(-55),
+					Limit = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600 };
 				r.Damage[100002] = 4000; r.Damage[p.PlayerId] = 1000;
 				p.Rooms.Add(r);
 			})) {
@@ -124,6 +126,7 @@ namespace Game.Tests
 				object defeated = banners.First(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.room_uid == player.Rooms[0].Uid);
 				Tap(run, Plate, (int)Get(defeated, "id"));
 				UnitTests.TapDialog(run, 0, "the reward's notice");
+				Wait(run, () => UnitTests.Label("raid_boss_clear_time_text") == "RAID_RESULT_RANK_CLEAR_TIME 0 45", "the clear time on the reward");
 				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return At<objectRaidMenuBossList>("Run", "mStep"); }, "the boss list after the reward");
 				Assert.Equal(money + 1000, player.Money);
 				Assert.Contains(player.PlayerId, player.Rooms[0].Rewarded);
@@ -131,6 +134,7 @@ namespace Game.Tests
 				Tap(run, ClosedTab);
 				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep") && ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mEndBattleBannerInfoList")).Count == 1, "the finished battles");
 				Tap(run, ClosedPlate, 0);
+				Wait(run, () => UnitTests.Label("raid_boss_clear_time_text") == "RAID_RESULT_RANK_CLEAR_TIME 0 45", "the same clear time on the ranking");
 				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return run.Called("Raids/getRoomRanking") && At<objectRaidMenuBossList>("Run", "mStep"); }, "the ranking");
 				Assert.Empty(run.Exceptions);
 			}
@@ -216,24 +220,23 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>In the raid battle (not on auto) the request button's dialog asks everyone for support: the room is marked on
-		/// the server, the battle keeps the permission the server answered and goes on; on auto the button does nothing.</summary>
+		/// <summary>In the raid battle against a worn boss, its gauge reads the room's HP over the boss's full HP; (not on auto) the
+		/// request button's dialog asks the friends for support: the room is marked on the server, the answer counts the one friend asked,
+		/// the battle keeps the permission the server answered and goes on; on auto the button does nothing.</summary>
 		[Fact]
 		public void SupportRequestFromTheBattleMarksTheRoom()
 		{
 			using (GameRun run = new GameRun(WornBoss)) {
-				var player = run.Server.Api.Player;
-				ToBattle(run);
-				GameScreen game = run.Screen<GameScreen>();
+				var (game, room, _) = AtFirstTurn(run);
 				string Mode() => Get(Get(game, "m_cockpitManager"), "m_cockpitMode").ToString();
-				Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
+				Assert.Equal("RAID_COCKPIT_BOSS_HP 300 5000", UnitTests.Label("raid_boss_hp"));
 				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);
 				Wait(run, () => Mode() == "SUPPORT_GIVEUP" && At<CommonDialog>("Wait", "phase_"), "the request dialog");
 				Assert.True(Player.PlayerHost.ActiveObjects().Single(o => o.name.StartsWith("button_0_")).GetComponent<UIButton>().isEnabled);
-				UnitTests.TapDialog(run, 0, "the request to everyone");
+				UnitTests.TapDialog(run, 0, "the request to the friends");
 				Wait(run, () => Mode() == "SUPPORT_GIVEUP_WAIT", "the request's answer");
-				Assert.True(player.Rooms[0].Support);
-				Assert.Equal(1, player.SupportRequests);
+				Assert.True(room.Support);
+				Wait(run, () => Shown("RAID_SUPPORT_GIVEUP_REQ_OK 1"), "the answer counting the one friend asked");
 				Assert.Equal((int)GameScreen.SUPPORT_REQUEST_FLAG.PERMISSION_ALWAYS, game.GetSupportRequestFlag());
 				UnitTests.TapDialog(run, 0, "the answer's notice");
 				Assert.Equal("NORMAL", Mode());
