@@ -283,7 +283,7 @@ namespace Game.Tests
 
 		/// <summary>While the player waits in the raid battle, the room's sync poll (Raids/getSyncRoom, asked again as the app comes
 		/// back) with no new log entry sets only the timer; after another player's logged blow it brings the boss's HP, the ranking
-		/// and that blow's log line into the battle.</summary>
+		/// and that blow's log line into the battle; a blow felling the boss there ends the battle with the result.</summary>
 		[Fact]
 		public void SyncPollShowsOthersLoggedBlowWhileWaiting()
 		{
@@ -311,6 +311,11 @@ namespace Game.Tests
 				Assert.True(run.Server.Requests.Count(r => r == "Raids/getSyncRoom") >= polls + 2);
 				Assert.False(run.Called("Raids/updateRoom"));	// no turn end
 				Assert.Equal("PlayerTurn", Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString());
+
+				player.OthersBlow = room.Hp;	// the friend's blow at the next poll fells the boss: the battle goes on to its clear and the result
+				Poll();
+				Wait(run, () => { Battle(run, GameScreen.ButtonLocalId.Screen_Touch); return run.Alive<screenRaidResult>(); }, "the result after the friend's felling blow");
+				Assert.True(room.Defeated && run.Called("Raids/battleResult"));
 				Assert.Empty(run.Exceptions);
 			}
 		}
