@@ -50,7 +50,8 @@ namespace GameServer
 			return j;
 		}
 
-		bool RoomFor(int n) => Player.Units.Count + n <= Player.UnitMax;
+		/// <summary>The game draws with the unit box full and warns only past UnitMax + 100 (objectWarningDialog.LimitPlusUnit); the units drawn overfill the box.</summary>
+		bool RoomFor() => Player.Units.Count <= Player.UnitMax + 100;
 
 		static int[] BoxMax(int step) => new[] { 20, 10, 5, 2, 1, step >= 2 ? 1 : 0 };
 		int[] Box => Player.Box ??= BoxMax(Player.BoxStep);
@@ -103,7 +104,7 @@ namespace GameServer
 			{
 				var g = Gachas.FirstOrDefault(x => x.id == Num(req, "id") && x.type == 1);
 				int num = (int)Num(req, "num");
-				if (g.id == 0 || num < 1 || num > 10 || !RoomFor(num)) return BadParams();
+				if (g.id == 0 || num < 1 || num > 10 || !RoomFor()) return BadParams();
 				if (Player.Fp < g.cost * num) return Short();
 				Player.Fp -= (int)g.cost * num;
 				var units = Enumerable.Range(0, num).Select(i => GachaUnit(TierUnit(RollTier(false)))).ToList();
@@ -113,7 +114,7 @@ namespace GameServer
 			{
 				var g = Gachas.FirstOrDefault(x => x.id == Num(req, "id") && (x.type == 2 || x.type == 3));
 				int num = (int)Num(req, "num");
-				if (g.id == 0 || num != g.count + g.bonus || !RoomFor(num)) return BadParams();
+				if (g.id == 0 || num != g.count + g.bonus || !RoomFor()) return BadParams();
 				if (Player.Stone < g.cost) return Short();
 				Player.Stone -= (int)g.cost;
 				var units = Enumerable.Range(0, num).Select(i => GachaUnit(TierUnit(RollTier(true)))).ToList();
@@ -132,7 +133,7 @@ namespace GameServer
 				int num = (int)Num(req, "num");
 				var b = BoxButtons.FirstOrDefault(x => x.count == num);
 				if (BoxOver) return BoxReply(Num(req, "id"), null);
-				if (b.count == 0 || BoxEmpty || !RoomFor(num)) return BadParams();
+				if (b.count == 0 || BoxEmpty || !RoomFor()) return BadParams();
 				if (Player.Stone < b.cost) return Short();
 				Player.Stone -= b.cost;
 				var reply = BoxReply(Num(req, "id"), DrawBox(num, 1, 6));
@@ -142,7 +143,7 @@ namespace GameServer
 			On("Gachaes/boxGachaMedal", req =>
 			{
 				int medal = (int)Num(req, "uid") - 1000, num = (int)Num(req, "num");
-				if (!Player.Medals.ContainsKey(medal) || num < 1 || !RoomFor(num)) return BadParams();
+				if (!Player.Medals.ContainsKey(medal) || num < 1 || !RoomFor()) return BadParams();
 				if (BoxOver) return BoxReply(Num(req, "id"), null);
 				if (Player.Medals[medal] < MedalCost * num) return Short();
 				List<object> results = DrawBox(num, 1, 3);

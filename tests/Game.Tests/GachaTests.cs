@@ -54,7 +54,7 @@ namespace Game.Tests
 		[Fact]
 		public void NormalGachaSpendsFriendPointsAndShowsTheDrawnUnit()
 		{
-			using (GameRun run = new GameRun()) {
+			using (GameRun run = new GameRun(server => server.Api.Player.UnitMax = 3)) {	// the unit box full: the game draws on (it warns only past UnitMax + 100)
 				ToConfirm(run, 0, "normal-board_cost");
 				int fp = run.Server.Api.Player.Fp, units = run.Server.Api.Player.Units.Count;
 				ClickUntilCalled(run, NormalSingle, "Gachaes/normalGacha");
