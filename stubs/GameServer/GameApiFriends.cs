@@ -16,6 +16,7 @@ namespace GameServer
 		public List<Other> Others => m_others ??= MakeOthers();
 		public List<ulong> Friends = new List<ulong> { 100002 }, Applied = new List<ulong>(), Received = new List<ulong> { 100003 };
 		public HashSet<ulong> Favorites = new HashSet<ulong>();
+		/// <summary>Request dates (Unix seconds); a request without one dates from the other player's last login.</summary>
 		public Dictionary<ulong, long> RequestDates = new Dictionary<ulong, long>();
 
 		public class Other { public ulong player_id; public string nickname, comment; public int lv; public Unit Leader; public long last_login_time; }
@@ -47,7 +48,7 @@ namespace GameServer
 		Other SupporterOf(long seq) => seq >= 1 && seq <= Player.Others.Count ? Player.Others[(int)seq - 1] : null;
 
 		List<object> Waiting(List<ulong> ids) => ids.Select(OtherOf).Where(o => o != null)
-			.Select(o => (object)Obj("player", OtherRef(o), "request_date", Player.RequestDates.GetValueOrDefault(o.player_id), "title_data", NoTitle())).ToList();
+			.Select(o => (object)Obj("player", OtherRef(o), "request_date", Player.RequestDates.GetValueOrDefault(o.player_id, o.last_login_time), "title_data", NoTitle())).ToList();
 		object FriendOf(Other o) => Obj("friend", OtherRef(o), "is_favorite", Player.Favorites.Contains(o.player_id) ? 1L : 0L, "last_login_time", o.last_login_time);
 		List<object> FriendList() => Player.Friends.Select(OtherOf).Where(o => o != null).Select(FriendOf).ToList();
 

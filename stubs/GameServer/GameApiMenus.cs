@@ -36,7 +36,7 @@ namespace GameServer
 		static readonly int[] TitleRanks = { 0, 1, 2, 2 };
 		object TitleInfo() => Obj("title_id", Player.TitleId, "title_name", TitleNames[Player.TitleId], "title_rank", TitleRanks[Player.TitleId]);
 		List<object> TitleList() => new ulong[] { 1, 2, 3 }.Select(id => (object)Obj("title_id", id, "state", HasTitle(id) ? 1 : 0,
-			"new_flag", HasTitle(id) && !Player.TitlesSeen.Contains(id), "valid_time", 0, "valid_date", "")).ToList();
+			"new_flag", HasTitle(id) && !Player.TitlesSeen.Contains(id), "valid_time", 0, "valid_date", null)).ToList();
 
 		/// <summary>Home notices (STitleNotice) for titles won and not yet noticed (Missions/setTitleNoticeFlag).</summary>
 		List<object> TitleNotices() => new ulong[] { 2, 3 }.Where(id => HasTitle(id) && !Player.TitlesSeen.Contains(id))

@@ -45,6 +45,7 @@ namespace Game.Tests
 				Assert.Equal("1", Label(FriendBadge));
 				run.Host.Click((int)eButtonUniqueId.Friend, ApplyMenu);
 				run.Until(() => Step<objectFriendApply>("step_", "Wait"), 600, "the applications");
+				Assert.NotEqual("1970/01/01", Label("list_item_0_a_list/apply_date_text2"));	// undated: from the sender's last login
 				run.Host.Click((int)eButtonUniqueId.Friend, Consent, 0);
 				TapDialog(run, 1, "the accept question");
 				run.Until(() => run.Called("Friends/accept") && Step<objectFriendApply>("step_", "Wait"), 600, "the accept");

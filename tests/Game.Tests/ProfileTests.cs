@@ -61,6 +61,7 @@ namespace Game.Tests
 				// The title held from the start (the first plate) is chosen: the server keeps it and my page shows it.
 				ToTitleList(run);
 				Assert.Equal("PROFILE_TITLE_LIST_NAME_1 Newcomer", Label("panel_0_degree_parent/degree_name_select"));
+				Assert.Equal("PROFILE_TITLE_LIST_NON_LIMITED", Label("panel_0_degree_parent/period_label"));	// no valid_date: no limit
 				run.Host.Click((int)eButtonUniqueId.Profile, UserTitlePlate, 0);
 				TapDialog(run, 1, "the title's dialog");
 				run.Until(() => Step<objectProfileUserTitleSelect>("step_", "Wait"), 600, "the title list again");
