@@ -96,7 +96,7 @@ namespace GameServer
 				ulong id = (ulong)Num(req, "friend_id");
 				if (OtherOf(id) == null) return BadParams();
 				if (Player.Friends.Count + Player.Applied.Count >= Player.FriendMax) return FriendLists(1);	// NG_FULL
-				if (!Player.Friends.Contains(id) && !Player.Applied.Contains(id))
+				if (!new[] { Player.Friends, Player.Applied, Player.Received }.Any(l => l.Contains(id)))	// none pending either way, as friend_flag
 				{
 					Player.Applied.Add(id);
 					Player.RequestDates[id] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
