@@ -15,7 +15,7 @@ namespace GameServer
 		public int LoginDays = 1;
 		public bool LoginBonusDue;
 		/// <summary>The limited login campaign (running from LimitedStart to LimitedEnd; none by default): the days logged
-		/// in during it count toward its day rewards, LimitedGot of them given (mypages/endLoginBonus, into the present box).</summary>
+		/// in during it count toward its day rewards, LimitedGot of them given (Homes/getHomeData, into the present box).</summary>
 		public string LimitedTitle = "Login campaign";
 		public DateTime LimitedStart, LimitedEnd;
 		public int LimitedDays, LimitedGot;
@@ -56,6 +56,16 @@ namespace GameServer
 					"bonus", Obj("day_count", d, "image_no", 0, "id", Uid(LimitedReward(d).type, 0), "attribute", 0, "count", LimitedReward(d).count, "rarity", 1))).ToList());
 		}
 
+		/// <summary>Puts the campaign's earned day rewards not yet given into the present box (with the home data that shows them due, so its present count holds them).</summary>
+		void GiveLimited()
+		{
+			for (ServerPlayer p = Player; p.LimitedGot < p.LimitedDays; p.LimitedGot++)
+			{
+				var (type, kind, count) = LimitedReward(p.LimitedGot + 1);
+				p.Presents.Add(new ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = Uid(type, 0), amount = count, category_no = 1, msg = p.LimitedTitle, valid_date = "2099/12/31", Kind = kind });
+			}
+		}
+
 		/// <summary>The campaign's notice (SLimitedTimeLoginData) on a login day that earned one of its rewards.</summary>
 		object LimitedNotice() => LimitedOn && Player.LimitedGot < Player.LimitedDays ? new[] { Obj("dialog_title", Player.LimitedTitle,
 			"dialog_msg", "Day " + Player.LimitedDays + " of the campaign: your reward waits in the present box.", "img_type", 4, "img_no", 0, "layout_type", 1,
@@ -83,7 +93,7 @@ namespace GameServer
 		object PlayerData()
 		{
 			ServerPlayer p = Player;
-			return Obj("playerRef", PlayerRef(), "exp", p.Exp, "level_up_exp", p.LevelUpExp, "money", p.Money, "stone_total", p.Stone, "fp", p.Fp,
+			return Obj("playerRef", PlayerRef(), "exp", p.Exp, "level_up_exp", p.LevelUpExp - p.Exp, "money", p.Money, "stone_total", p.Stone, "fp", p.Fp,
 				"hawk_sprit", p.Hawk, "cost", p.Cost, "stamina", p.Stamina, "stamina_max", p.StaminaMax, "stamina_max_time", p.StaminaMaxTime,
 				"arena_ticket", p.ArenaTicket, "arena_ticket_max", p.ArenaTicketMax, "arena_ticket_max_time", p.ArenaTicketMaxTime,
 				"deck_no", p.DeckNo, "unit_max", p.UnitMax, "equip_max", p.EquipMax, "item_max", p.ItemMax, "friend_max", p.FriendMax, "invite_code", p.InviteCode);
@@ -137,9 +147,9 @@ namespace GameServer
 				"friendApplyList", Waiting(Player.Applied), "friendReceiveList", Waiting(Player.Received), "gacha_info", GachaInfo(), "shop_item_list", ShopItems(),
 				"arenaNextReward", Obj("uid", 0, "attribute", 0, "image_no", 0, "rarity", 0, "need_point", 0), "combinationList", Player.Combinations.Select(c => c.combination_id).ToList(), "unitColStats", UnitStats(), "equipColFlgs", EquipFlags(), "itemColFlgs", ItemFlags(), "SNSPostText", ""));
 
-			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); return Obj(
+			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); object limited = LimitedBonus(); GiveLimited(); return Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,
-				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", LimitedBonus(),
+				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", limited,
 				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()); });
 
@@ -153,11 +163,6 @@ namespace GameServer
 			On("mypages/endLoginBonus", req =>
 			{
 				Player.LoginBonusDue = false;
-				for (ServerPlayer p = Player; p.LimitedGot < p.LimitedDays; p.LimitedGot++)
-				{
-					var (type, kind, count) = LimitedReward(p.LimitedGot + 1);
-					p.Presents.Add(new ServerPlayer.Present { id = (ulong)p.NextSeq++, uid = Uid(type, 0), amount = count, category_no = 1, msg = p.LimitedTitle, valid_date = "2099/12/31", Kind = kind });
-				}
 				return Obj();
 			});
 		}

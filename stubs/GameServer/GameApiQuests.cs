@@ -58,7 +58,7 @@ namespace GameServer
 				QuestDef first = g.First();
 				if (type == 0 && first.Story > 1 && !StoryCleared(0, first.Story - 1)) break;
 				var quests = g.Where(d => d.No == 1 || Cleared(QuestId(d.Type, d.Story, d.No - 1))).Select(d => (object)Obj("quest_id", d.Id, "story_id", d.StoryId,
-					"conditions_id", 0, "stamina_cost", d.Cost, "is_play", Player.QuestPlayed.Contains(d.Id) ? 1 : 0, "clear_count", Player.QuestClears.GetValueOrDefault(d.Id), "countdown_try", 0)).ToList();
+					"conditions_id", 0, "stamina_cost", d.Cost, "is_play", Player.QuestPlayed.Contains(d.Id) ? 1 : 0, "clear_count", Player.QuestClears.GetValueOrDefault(d.Id), "countdown_try", 0, "battle_cnt", Waves(d))).ToList();
 				stories.Add(Obj("story_id", first.StoryId, "subId", first.Story, "eventId", type == 3 ? 1 : 0, "chapter_no", first.Story, "sort", first.Story,
 					"banner_no", first.Story, "unit_image_no", first.Story, "quest_cnt", quests.Count, "is_new", !g.Any(d => Player.QuestPlayed.Contains(d.Id)),
 					"is_clear", StoryCleared(type, first.Story), "key_type", first.Key, "valid_time", type == 3 ? EventSec : 0, "key_open_time", KeySeconds(first.StoryId), "end_time", 0,
@@ -74,11 +74,13 @@ namespace GameServer
 		object EventQuestProgress() => Obj("quests", Stories(3));
 		object QuestKeys() => Player.Keys.Select(k => (object)Obj("key_id", k.Key, "amount", k.Value, "valid_time", KeyOpenSec)).ToList();
 
+		static int Waves(QuestDef d) => d.No == 3 ? 3 : 2;
+
 		/// <summary>The stage of a quest: two or three waves of one to three enemies, growing with the story and quest number.
 		/// The first enemy drops a material, the last wave's first enemy drops itself.</summary>
 		void BuildStage(ServerPlayer.Fight f, QuestDef d)
 		{
-			int lv = d.Story * 2 + d.No, waves = d.No == 3 ? 3 : 2;
+			int lv = d.Story * 2 + d.No, waves = Waves(d);
 			var battles = new List<object>();
 			for (int w = 0; w < waves; w++)
 			{

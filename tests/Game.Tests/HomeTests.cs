@@ -37,7 +37,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A login on the second day of a limited login campaign: after the daily bonus, the campaign's stamp card shows
-		/// today's reward (2 stones) and its notice follows; both close by clicks, the reward waits in the present box and the
+		/// today's reward (2 stones), counted by home's present box, and its notice follows; both close by clicks, the reward waits in the present box and the
 		/// home data lists the day as got.</summary>
 		[Fact]
 		public void LimitedLoginBonusAndNotice()
@@ -62,6 +62,7 @@ namespace Game.Tests
 				Assert.Contains("Day 2 of the campaign", Player.PlayerHost.Dump());
 				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => !run.Alive<screenLimitedTimeLoginNotice>(), 300, "the notice closing");
+				Assert.Equal(player.Presents.Count.ToString(), UnitTests.Label("box-nodisplay/label"));	// home's present count holds the day's reward
 				Assert.Contains(player.Presents, x => x.Kind == "stone" && x.amount == 2 && x.msg == player.LimitedTitle);
 				Assert.Equal(presents + 1, player.Presents.Count);
 				var again = NetJsonMapper.ToObject<INetReqHomes_getHomeData.SResponce>(run.Server.Api.Call("Homes/getHomeData", null).Body);

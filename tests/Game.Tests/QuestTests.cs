@@ -132,7 +132,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The quest select's side story tab (its third panel): the side story list, its story's quest list (objectQuestMission
-		/// in side form) whose flagged prologue (event type 8, number 1) runs first and ends on the server, then its first quest,
+		/// in side form) whose flagged prologue (event type 8, number 1) runs first and ends on the server, each row with its battle count, then its first quest,
 		/// decided with its own id; the battle starts.</summary>
 		[Fact]
 		public void SideStoryPrologueRunsAndItsQuestIsDecided()
@@ -146,6 +146,7 @@ namespace Game.Tests
 				Assert.Contains("Side story", Player.PlayerHost.Dump());
 				run.Host.Click((int)eButtonUniqueId.Quest, SideStory, 0);
 				Wait(run, () => At<objectQuestMission>("Wait") && run.Server.Api.Player.EventFlags.GetValueOrDefault(Prologue) == 2, "the prologue's end on the server (screenEvent)");
+				Assert.Contains("battle-rd_cpm = 2", Player.PlayerHost.Dump());	// the quest's battles (waves)
 				Tap(run, Quest);
 				ToBattleFromSupporters(run);
 				Assert.Equal(quest, run.Server.Api.Player.Battle.QuestId);

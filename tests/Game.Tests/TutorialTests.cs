@@ -88,6 +88,7 @@ namespace Game.Tests
 				Assert.Contains("None 20", seen);
 				Assert.True(run.Called("Units/setPartyForm"));
 				Assert.Equal(0b11111110L, player.TutorialFlags[0]);	// flags 1 to 7: the first play is clear on the server
+				Assert.Equal((player.LevelUpExp - player.Exp).ToString(), UnitTests.Label("exp-counter_num"));	// the exp still needed, after the two battles' exp
 				Assert.Equal(stamina, player.Stamina);
 				Assert.False(run.Called("Battles/useStamina"));
 				Assert.Empty(run.Exceptions);
