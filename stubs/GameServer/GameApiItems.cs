@@ -53,7 +53,7 @@ namespace GameServer
 		object GiftResult(int result, List<object> units, List<object> items, bool exp = false)
 		{
 			ServerPlayer p = Player;
-			object expData = !exp ? null : Obj("lv", p.Lv, "exp", p.Exp, "level_up_exp", p.LevelUpExp, "stamina", p.Stamina, "stamina_max_time", p.StaminaMaxTime,
+			object expData = !exp ? null : Obj("lv", p.Lv, "exp", p.Exp, "level_up_exp", p.LevelUpExp - p.Exp, "stamina", p.Stamina, "stamina_max_time", p.StaminaMaxTime,
 				"arena_ticket", p.ArenaTicket, "arena_ticket_max_time", p.ArenaTicketMaxTime, "lv_param", Obj("friend_max", p.FriendMax, "cost_max", p.Cost, "stamina_max", p.StaminaMax));
 			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", null, "itemList", items.Count > 0 ? items : null,
 				"keyList", null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
