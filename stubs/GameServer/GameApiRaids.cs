@@ -76,11 +76,10 @@ namespace GameServer
 			"rank_data", Ranking(r).Take(3).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "player_lv", (uint)LvOf(d.id),
 				"damage", (int)d.damage, "leader", LeaderOf(d.id), "equip", null, "equip_2", null)).ToList());
 
-		/// <summary>The raid quests as SRaidQuest: each with the player's own open room for it, or a room yet to be found (room_uid 0).</summary>
-		List<object> RaidQuests() => new[] { 1, 2 }.Select(no => (object)Obj("room_data",
-			Player.Rooms.Where(r => r.No == no && r.Owner == Player.PlayerId && Open(r)).Select(RoomList).FirstOrDefault() ?? Obj("room_uid", 0, "quest_id", RaidQuestId(no),
+		/// <summary>The raid quests as SRaidQuest: each a boss yet to be found (room_uid 0, no entrants); the player's rooms are in the boss list.</summary>
+		List<object> RaidQuests() => new[] { 1, 2 }.Select(no => (object)Obj("room_data", Obj("room_uid", 0, "quest_id", RaidQuestId(no),
 				"quest_no", no, "boss_id", (ulong)(9 + no), "boss_start_lv", (uint)(20 * no), "boss_end_lv", (uint)(20 * no), "boss_max_hp", 5000 * no, "boss_hp", 0,
-				"stamina_cost", 5 * no, "ticket_cost", 1, "rank_data", Empty),
+				"stamina_cost", 5 * no, "ticket_cost", 1, "own_boss_flag", true, "rank_data", Empty),
 			"quest_sort", no, "quest_banner_no", no, "rare_boss_flag", 0, "boss_find_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds))).ToList();
 
 		object RaidEvent() => !Player.RaidEventOn ? null : Obj("raid_flag", true, "event_start_flag", 1, "effect_type", 0, "view_flag", Player.RaidViewFlag, "image_no", 1, "bg_image_no", 1,
@@ -152,9 +151,9 @@ namespace GameServer
 			{
 				int no = new[] { 1, 2 }.FirstOrDefault(n => RaidQuestId(n) == (ulong)Num(req, "quest_id"));
 				if (no == 0) return Invalid();
-				Room r = Player.Rooms.Find(x => x.No == no && x.Owner == Player.PlayerId && Open(x));
-				if (r == null && Player.Rooms.Count(x => x.Owner == Player.PlayerId && Open(x)) >= RoomMax) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_CONDITION);
-				r ??= NewRoom(no, Player.PlayerId);
+				// the game counts the player's open rooms against room_max before it asks (objectRaidMenuBossSearch.isOpenRoomMax)
+				if (Player.Rooms.Count(x => x.Owner == Player.PlayerId && Open(x)) >= RoomMax) return ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_QUEST_CONDITION);
+				Room r = NewRoom(no, Player.PlayerId);
 				return Obj("room_uid", r.Uid, "boss_id", r.BossId);
 			});
 			On("Raids/startBattle", req =>

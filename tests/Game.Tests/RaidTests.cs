@@ -32,13 +32,26 @@ namespace Game.Tests
 			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
 		}
 
-		/// <summary>From home to the raid battle against the first quest's boss, paid with stamina, with the first supporter.</summary>
-		static void ToBattle(GameRun run)
+		/// <summary>From the boss search to the first quest's new boss's info (its banner).</summary>
+		static void ToNewBoss(GameRun run)
 		{
-			ToBossSearch(run);
 			var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossSearch>(), "mBannerInfoList")).Cast<object>();
 			Tap(run, Banner, (int)Get(banners.First(b => ((INetReqHomes_getHomeData.SRaidQuest)Get(b, "raidQuest")).room_data.quest_no == 1), "id"));
 			Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the boss info");
+		}
+
+		/// <summary>From home to the raid battle against the first quest's boss (new, or the player's own room from the boss list), paid
+		/// with stamina, with the first supporter.</summary>
+		static void ToBattle(GameRun run, bool own = false)
+		{
+			ToBossSearch(run);
+			if (!own) ToNewBoss(run);
+			else {
+				Tap(run, BattleList);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
+				Tap(run, Plate, (int)Get(((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList"))[0], "id"));	// the own room first
+				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the own boss's info");
+			}
 			Tap(run, EntryStamina);
 			Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
 			Tap(run, Supporter, 0);
@@ -64,7 +77,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(WornBoss)) {
 				var player = run.Server.Api.Player;
 				int stamina = player.Stamina;
-				ToBattle(run);
+				ToBattle(run, true);
 				FightOnAuto(run);
 				Assert.True(run.Alive<screenRaidResult>());
 				Assert.True(player.Rooms[0].Defeated);
@@ -153,6 +166,9 @@ namespace Game.Tests
 				Assert.Equal(0, player.RaidPoint);
 				Assert.Null(player.Battle);
 				Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "back to the raid menu");
+				ToNewBoss(run);	// the banner again: a new boss, not the room retired from
+				Assert.Equal("RAID_MENU_TOP_LIST_ENTRY_NUM 0", UnitTests.Label("opponent-info_per-num"));
+				Assert.Equal("RAID_MENU_TOP_NO_RANK", UnitTests.Label("damage-list-01/name-kishi-dan"));
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -186,7 +202,7 @@ namespace Game.Tests
 		public void InterruptedRaidBattleIsRestartedFromTheTitle()
 		{
 			using (GameRun run = new GameRun(WornBoss)) {
-				ToBattle(run);
+				ToBattle(run, true);
 				string Step() => run.Screen<GameScreen>() is GameScreen game ? Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() : null;
 				Wait(run, () => Step() == "PlayerTurn", "the party's first turn (the battle saved)");
 				run.Reboot();
@@ -227,7 +243,7 @@ namespace Game.Tests
 		public void SupportRequestFromTheBattleMarksTheRoom()
 		{
 			using (GameRun run = new GameRun(WornBoss)) {
-				var (game, room, _) = AtFirstTurn(run);
+				var (game, room, _) = AtFirstTurn(run, true);
 				string Mode() => Get(Get(game, "m_cockpitManager"), "m_cockpitMode").ToString();
 				Assert.Equal("RAID_COCKPIT_BOSS_HP 300 5000", UnitTests.Label("raid_boss_hp"));
 				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);
@@ -250,10 +266,10 @@ namespace Game.Tests
 		}
 
 		/// <summary>The raid battle at the party's first turn: the battle, its room on the server, and the boss in battle.</summary>
-		static (GameScreen, GameServer.ServerPlayer.Room, GameCharaStatus.ParamData) AtFirstTurn(GameRun run)
+		static (GameScreen, GameServer.ServerPlayer.Room, GameCharaStatus.ParamData) AtFirstTurn(GameRun run, bool own = false)
 		{
 			var player = run.Server.Api.Player;
-			ToBattle(run);
+			ToBattle(run, own);
 			GameScreen game = run.Screen<GameScreen>();
 			Wait(run, () => Get(Get(game, "m_gameProcessBase"), "m_step")?.ToString() == "PlayerTurn", "the party's first turn");
 			return (game, player.Rooms.Single(r => r.Uid == player.Battle.RoomUid),
