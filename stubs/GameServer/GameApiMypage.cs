@@ -84,7 +84,7 @@ namespace GameServer
 		object PlayerRef()
 		{
 			ServerPlayer p = Player;
-			ServerPlayer.Unit leader = p.Units.Count > 0 ? p.Units[0] : null;
+			ServerPlayer.Unit leader = Leader();
 			return Obj("player_id", p.PlayerId, "nickname", p.Nickname, "comment", p.Comment, "lv", p.Lv, "image_no", leader != null ? leader.image_no : 0,
 				"friend_max", p.FriendMax, "last_login_time", DateTimeOffset.UtcNow.ToUnixTimeSeconds(), "leader_unit_data", leader,
 				"leader_unit_equip_list", Empty, "title_data", TitleInfo());
@@ -150,7 +150,7 @@ namespace GameServer
 			On("Homes/getHomeData", req => { List<object> missions = MissionNotices(); object limited = LimitedBonus(); GiveLimited(); return Obj(
 				"present_num", Player.Presents.Count, "bg_image_no", 1, "effect_type", 0, "mission_flag", false,
 				"mission_list", missions, "title_list", TitleNotices(), "arena_event_rank", ArenaNotice(), "raid_rank", RaidNotice(), "habitBonus", HabitBonus(), "limitedBonus", limited,
-				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Player.Units.Count > 0 ? Player.Units[0].image_no : 0, "voice_no", 0),
+				"banner_list", Empty, "terop_list", Empty, "wallpaper", Obj("image_no", Leader()?.image_no ?? 0, "voice_no", 0),
 				"comment_data", BoardComment(Player.PlayerId, Player.Nickname), "arenaRefData", ArenaRef(), "arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()); });
 
 			On("Homes/reqMobageInvite", req =>

@@ -9,7 +9,7 @@ namespace Game.Tests
 		const int BonusBalloon = 4, BonusTap = 16;	// objectTotalBonus: EUiObject.Balloon2, its close button
 
 		/// <summary>The fifth login day (last login yesterday): the bonus is shown and given (5000 money), then the notice of
-		/// a newly won user title (the first arena win) is shown and marked seen on the server.</summary>
+		/// a newly won user title (the first arena win) is shown and marked seen on the server; home's character is the deck's leader.</summary>
 		[Fact]
 		public void LoginBonusThenTitleNotice()
 		{
@@ -17,6 +17,7 @@ namespace Game.Tests
 				server.Api.Player.LastLogin = DateTime.Today.AddDays(-1);
 				server.Api.Player.LoginDays = 4;
 				server.Api.Player.Records["arena_win"] = 1;
+				server.Api.Player.Decks.ForEach(d => d.leader_location = 2);	// the third unit leads
 			})) {
 				var player = run.Server.Api.Player;
 				int money = player.Money;
@@ -32,6 +33,7 @@ namespace Game.Tests
 				Assert.True(run.Host.ClickDialogButton(0));
 				run.Until(() => run.Called("Missions/setTitleNoticeFlag"), 3000, "the title notice flag");
 				run.Until(() => player.TitlesSeen.Contains(3), 300, "title 3 seen on the server");
+				Assert.Equal(player.Units[2].image_no, ((INetReqHomes_getHomeData.SWallpaper)MenuTests.Get(MenuTests.Obj<objectHome>(), "wallpaper_")).image_no);	// home shows the leader
 				Assert.Empty(run.Exceptions);
 			}
 		}
