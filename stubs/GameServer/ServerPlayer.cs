@@ -62,8 +62,9 @@ namespace GameServer
 		/// <summary>Stamina now, recovered one point per StaminaRecSec up to the maximum.</summary>
 		public int Stamina { get { return Recover(ref m_stamina, ref m_staminaAt, StaminaMax, StaminaRecSec); } set { Recover(ref m_stamina, ref m_staminaAt, StaminaMax, StaminaRecSec); m_stamina = value; } }
 		public int ArenaTicket { get { return Recover(ref m_ticket, ref m_ticketAt, ArenaTicketMax, ArenaTicketRecSec); } set { Recover(ref m_ticket, ref m_ticketAt, ArenaTicketMax, ArenaTicketRecSec); m_ticket = value; } }
-		public int StaminaMaxTime => Math.Max(0, StaminaMax - Stamina) * StaminaRecSec;
-		public int ArenaTicketMaxTime => Math.Max(0, ArenaTicketMax - ArenaTicket) * ArenaTicketRecSec;
+		// seconds to full: the points missing, less what the next point has already recovered (Recover keeps its start)
+		public int StaminaMaxTime => Math.Max(0, (StaminaMax - Stamina) * StaminaRecSec - (int)(DateTime.UtcNow - m_staminaAt).TotalSeconds);
+		public int ArenaTicketMaxTime => Math.Max(0, (ArenaTicketMax - ArenaTicket) * ArenaTicketRecSec - (int)(DateTime.UtcNow - m_ticketAt).TotalSeconds);
 
 		static int Recover(ref int value, ref DateTime at, int max, int sec)
 		{
