@@ -45,6 +45,8 @@ namespace GameServer
 			"friend_max", 20, "last_login_time", o.last_login_time, "leader_unit_data", o.Leader, "leader_unit_equip_list", Empty, "title_data", NoTitle());
 
 		Other OtherOf(ulong id) => Player.Others.Find(o => o.player_id == id);
+		/// <summary>That player is a friend or a request is pending either way: no new request can be made.</summary>
+		bool Linked(ulong id) => new[] { Player.Friends, Player.Applied, Player.Received }.Any(l => l.Contains(id));
 		Other SupporterOf(long seq) => seq >= 1 && seq <= Player.Others.Count ? Player.Others[(int)seq - 1] : null;
 
 		List<object> Waiting(List<ulong> ids) => ids.Select(OtherOf).Where(o => o != null)
@@ -96,7 +98,7 @@ namespace GameServer
 				ulong id = (ulong)Num(req, "friend_id");
 				if (OtherOf(id) == null) return BadParams();
 				if (Player.Friends.Count + Player.Applied.Count >= Player.FriendMax) return FriendLists(1);	// NG_FULL
-				if (!new[] { Player.Friends, Player.Applied, Player.Received }.Any(l => l.Contains(id)))	// none pending either way, as friend_flag
+				if (!Linked(id))
 				{
 					Player.Applied.Add(id);
 					Player.RequestDates[id] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();

@@ -107,7 +107,7 @@ namespace GameServer
 				ulong owner = o?.player_id ?? Player.PlayerId;
 				// friend_flag: a request can be made to that player (another, not a friend, no request pending either way)
 				return Obj("nickname", o?.nickname ?? Player.Nickname, "comment", o?.comment ?? Player.Comment, "player_lv", o?.lv ?? Player.Lv,
-					"friend_flag", o != null && !new[] { Player.Friends, Player.Applied, Player.Received }.Any(l => l.Contains(o.player_id)), "unitList", lead != null ? new[] { lead } : new ServerPlayer.Unit[0],
+					"friend_flag", o != null && !Linked(o.player_id), "unitList", lead != null ? new[] { lead } : new ServerPlayer.Unit[0],
 					"equipList", equips, "leader_seqId", lead?.unit_seq_id ?? 0, "total_attack", attack,
 					"wallpaper", Obj("image_no", lead?.image_no ?? 0, "voice_no", 0), "comment_data", BoardComment(owner, NameOf(owner)),
 					"titleList", o == null ? TitleList() : new List<object>(), "title_data", o == null ? TitleInfo() : NoTitle());

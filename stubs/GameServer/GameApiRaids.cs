@@ -104,8 +104,9 @@ namespace GameServer
 		/// <summary>The room at a sync of the player's battle, after the other entrants' blows (OthersBlow).</summary>
 		Dictionary<string, object> Synced(Room r)
 		{
-			foreach (ulong id in r.Damage.Keys.Where(id => id != Player.PlayerId).ToList())
-				if (Player.OthersBlow > 0 && Open(r)) Hit(r, id, Player.OthersBlow);
+			if (Player.OthersBlow > 0)
+				foreach (ulong id in r.Damage.Keys.Where(id => id != Player.PlayerId).ToList())
+					if (Open(r)) Hit(r, id, Player.OthersBlow);
 			return RoomState(r);
 		}
 
