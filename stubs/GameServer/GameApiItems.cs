@@ -24,7 +24,7 @@ namespace GameServer
 		}
 
 		/// <summary>Gives one present to the player; the lists collect what was added.</summary>
-		void Claim(ServerPlayer.Present present, List<object> units, List<object> items)
+		void Claim(ServerPlayer.Present present, List<object> units, List<object> items, List<object> keys)
 		{
 			ServerPlayer p = Player;
 			switch (present.Kind)
@@ -42,6 +42,11 @@ namespace GameServer
 					item.amount += present.amount;
 					items.Add(new ServerPlayer.Item { item_id = present.uid, image_no = present.image_no, amount = present.amount });
 					break;
+				case "key":
+					uint key = (uint)(present.uid & ((1UL << 56) - 1));
+					p.Keys[key] = p.Keys.GetValueOrDefault(key) + present.amount;
+					keys.Add(Obj("key_id", key, "amount", present.amount, "valid_time", KeyOpenSec));
+					break;
 			}
 			p.Presents.Remove(present);
 		}
@@ -50,13 +55,13 @@ namespace GameServer
 		bool Fits(ServerPlayer.Present present) => present.Kind != "unit" || Player.Units.Count + Math.Max(1, present.amount) <= Player.UnitMax;
 
 		/// <summary>The receive answer; after experience (EXP) it carries the player's level values (SPresentExpData).</summary>
-		object GiftResult(int result, List<object> units, List<object> items, bool exp = false)
+		object GiftResult(int result, List<object> units, List<object> items, List<object> keys, bool exp = false)
 		{
 			ServerPlayer p = Player;
 			object expData = !exp ? null : Obj("lv", p.Lv, "exp", p.Exp, "level_up_exp", p.LevelUpExp - p.Exp, "stamina", p.Stamina, "stamina_max_time", p.StaminaMaxTime,
 				"arena_ticket", p.ArenaTicket, "arena_ticket_max_time", p.ArenaTicketMaxTime, "lv_param", Obj("friend_max", p.FriendMax, "cost_max", p.Cost, "stamina_max", p.StaminaMax));
 			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", null, "itemList", items.Count > 0 ? items : null,
-				"keyList", null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
+				"keyList", keys.Count > 0 ? keys : null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
 				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", expData);
 		}
 
@@ -68,21 +73,21 @@ namespace GameServer
 			{
 				ulong id = (ulong)Num(req, "id");
 				ServerPlayer.Present present = Player.Presents.Find(x => x.id == id);
-				var units = new List<object>(); var items = new List<object>();
-				if (present == null) return GiftResult(1, units, items);	// NG_TIME_IS_OVER: gone
-				if (!Fits(present)) return GiftResult(3, units, items);	// NG_CHARA_IS_OVER: the unit box is full, the present stays
-				Claim(present, units, items);
-				return GiftResult(0, units, items, present.Kind == "exp");
+				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>();
+				if (present == null) return GiftResult(1, units, items, keys);	// NG_TIME_IS_OVER: gone
+				if (!Fits(present)) return GiftResult(3, units, items, keys);	// NG_CHARA_IS_OVER: the unit box is full, the present stays
+				Claim(present, units, items, keys);
+				return GiftResult(0, units, items, keys, present.Kind == "exp");
 			});
 			On("Gifts/getGiftAllType", req =>
 			{
 				int tab = (int)Num(req, "type");
-				var units = new List<object>(); var items = new List<object>();
+				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>();
 				int amount = 0; bool exp = false, some = false;
 				foreach (ServerPlayer.Present present in Player.Presents.ToArray())
-					if (InTab(present, tab) && Fits(present)) { Claim(present, units, items); amount++; exp |= present.Kind == "exp"; }
+					if (InTab(present, tab) && Fits(present)) { Claim(present, units, items, keys); amount++; exp |= present.Kind == "exp"; }
 					else some |= InTab(present, tab);
-				var body = (Dictionary<string, object>)GiftResult(some ? 2 : 0, units, items, exp);	// NG_SOME_IS_OVER: units past the box stay
+				var body = (Dictionary<string, object>)GiftResult(some ? 2 : 0, units, items, keys, exp);	// NG_SOME_IS_OVER: units past the box stay
 				body["amount"] = amount;
 				body["presentList"] = Player.Presents;
 				return body;

@@ -71,7 +71,7 @@ namespace GameServer
 		object RoomList(Room r) => Obj("room_uid", r.Uid, "quest_id", r.QuestId, "quest_no", r.No, "boss_uid", r.Owner, "boss_id", r.BossId,
 			"boss_start_lv", (uint)r.Lv, "boss_end_lv", (uint)r.Lv, "boss_max_hp", r.MaxHp, "boss_hp", r.Hp, "entry_num", (uint)r.Damage.Count,
 			"limit_time", Math.Max(0, r.Limit - Now), "entry_flag", r.Damage.ContainsKey(Player.PlayerId), "own_boss_flag", r.Owner == Player.PlayerId, "stamina_cost", 5 * r.No,
-			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : Open(r) ? 0 : 1, "empty_flag", 1, "support_flag", r.Support ? 1u : 0u,
+			"ticket_cost", 1, "state", r.Defeated ? 2 : Open(r) ? 0 : 1, "end_state", r.Defeated ? 2 : Open(r) ? 0 : 1, "empty_flag", 1, "support_flag", 2u,
 			"player_name", NameOf(r.Owner) ?? "", "friend_flag", Player.Friends.Contains(r.Owner) ? 1 : 0,
 			"rank_data", Ranking(r).Take(3).Select((d, i) => (object)Obj("rank", i + 1, "playerId", d.id, "name", NameOf(d.id) ?? "", "player_lv", (uint)LvOf(d.id),
 				"damage", (int)d.damage, "leader", LeaderOf(d.id), "equip", null, "equip_2", null)).ToList());

@@ -38,7 +38,8 @@ namespace Game.Tests
 		}
 
 		/// <summary>With --assets DIR holding its own main list and pack, the box lists both presents by name and DIR's pack is
-		/// bound; receiving the first (1000 money), then all the rest (5 stones): the server's player gets them.</summary>
+		/// bound; receiving the first (1000 money), then all the rest (5 stones, key 1 twice): the server's player gets them and
+		/// the received keys join the event quests' keys.</summary>
 		[Fact]
 		public void ReceiveOneThenAll()
 		{
@@ -47,7 +48,8 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "data"));
 			File.WriteAllBytes(Path.Combine(dir, "data", "pack.cpk"), cpk);
 			File.WriteAllText(Path.Combine(dir, "AssetList_Android.txt"), "1,0\n18,data/pack.cpk,9,7," + cpk.Length + "\n");
-			using (GameRun run = WithIcons(server => server.AssetFolder = dir)) {
+			using (GameRun run = WithIcons(server => { server.AssetFolder = dir; server.Api.Player.Presents.Add(new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
+				uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Key, 1), amount = 2, category_no = 1, msg = "Key", valid_date = "2099/12/31", Kind = "key" }); })) {
 				var player = run.Server.Api.Player;
 				int money = player.Money, stone = player.Stone;
 				OpenBox(run);
@@ -57,14 +59,17 @@ namespace Game.Tests
 				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
 				Answer(run, 0, "the received dialog");
 				Assert.Equal(money + 1000, player.Money);
-				Assert.Single(player.Presents);
+				Assert.Equal(2, player.Presents.Count);
 				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DownloadTests.DialogButton(1) != null; }, 3000, "the receive-all question");
 				Answer(run, 1, "the receive-all question");
 				run.Until(() => run.Called("Gifts/getGiftAllType"), 3000, "the receive-all request");
-				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received-all message");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 2"), 3000, "the received-all message: two presents");
 				Answer(run, 0, "the received-all dialog");
 				Assert.Equal(stone + 5, player.Stone);
 				Assert.Empty(player.Presents);
+				var keys = (List<INetReqMypages_getAsyncMypageData.CQuestKey>)BaseScreen.sendMessage(SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetEventQuestKeyList);
+				Assert.Equal(3, keys.Single(k => k.key_id == 1).amount);	// the start's key and the two received, for the event quests
+				Assert.Equal(3, player.Keys[1]);
 				Assert.Empty(run.Exceptions);
 			}
 			Directory.Delete(dir, true);

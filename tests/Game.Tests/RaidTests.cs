@@ -90,8 +90,11 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Whether a banner's two support request buttons (the banner's objects 2 and 3: friends, everyone) are enabled.</summary>
+		static bool RequestsEnabled(object banner) => new[] { 2, 3 }.All(i => ((Base2DObject)Get(banner, "objBanner")).getManageGameObject(i).GetComponent<UIButton>().isEnabled);
+
 		/// <summary>The boss list shows the player's own room first (its time left), then the friend's asking for support; a request for all
-		/// goes out for the own room, its answer counting the players asked; the friend's plate leads to its boss info.</summary>
+		/// goes out for the own room (both its request buttons enabled), its answer counting the players asked; the friend's plate leads to its boss info.</summary>
 		[Fact]
 		public void BossListShowsTheRoomsAndSendsASupportRequest()
 		{
@@ -105,6 +108,7 @@ namespace Game.Tests
 				Assert.StartsWith("RAID_MENU_TOP_LIST_REMAIN_TIME 59 ", ((Base2DObject)Get(banners[0], "objBanner")).getGameObject()	// the own room's hour, counting down
 					.GetComponentsInChildren<UILabel>().Single(l => l.name == "time-top-num").text);
 				Assert.False(player.Rooms[0].Support);
+				Assert.True(RequestsEnabled(banners[0]), "the own open room's request buttons");
 				Tap(run, AllRequest, (int)Get(banners[0], "id"));
 				Wait(run, () => Shown("RAID_MENU_BOSS_LIST_ALL_REQUEST 5"), "the request's answer: the five other players asked");
 				UnitTests.TapDialog(run, 0, "the request's answer");
