@@ -156,6 +156,7 @@ namespace Game.Tests
 				run.Host.Frames(5);
 				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
 				Assert.True(PlayerHost.ActiveObjects().Single(o => o.name == "kyouka_gosei_button").GetComponent<UIButton>().isEnabled);
+				Assert.Equal("UNIT_STRENGTH_SKILLUP_CONFIRMED", Label("kyouka_tanren/tanren_skill_text"));	// every unit shares category 0
 				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
 				// the fusion's effect waits on the result until a tap skips it
 				run.Until(() => {
@@ -166,6 +167,26 @@ namespace Game.Tests
 				Assert.Equal(4, player.Units.Count);
 				ServerPlayer.Unit fused = player.Units.Single(u => u.lv > 1);
 				Assert.Equal(10000 - fused.power_up_base_price, player.Money);
+				Assert.Equal(2, fused.skill_lv);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>A fusion short of the next level: the production's gauge stops at the material's experience, with no level-up on the way.</summary>
+		[Fact]
+		public void AFusionShortOfTheNextLevelPlaysNoLevelUp()
+		{
+			// every unit at level 3 (300 to the next); a material gives 100 × rarity, 200 at most (no two share an attribute)
+			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5));
+				foreach (ServerPlayer.Unit u in p.Units) { u.lv = 3; u.lvup_exp = 300; } })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
+				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
+				run.Host.Frames(5);
+				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
+				run.Until(() => Step<objectUnitSynthetic>("phase_", "Result"), 900, "the production's result");
+				Assert.Equal(0, (int)Get(Obj<objectUnitSynthetic>(), "LevelupCount_"));
 				Assert.Empty(run.Exceptions);
 			}
 		}
@@ -175,7 +196,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolutionTurnsTheBaseIntoItsEvolvedForm()
 		{
-			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; u.skill_lv = 4; })) {
 				ServerPlayer player = run.Server.Api.Player;
 				long seq = player.Units[0].unit_seq_id;
 				StartTests.ToHome(run);
@@ -183,6 +204,7 @@ namespace Game.Tests
 				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
 				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
 				Assert.Equal("1000", Label("shinka_youin_count_text"));	// the price of unit 1's reference row
+				Assert.Equal("Level2", Label("shinka_deadly_skil_01_text"));	// half the base's skill level
 				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
 				TapDialog(run, 1, "the evolution confirmation");
 				run.Until(() => {
@@ -193,6 +215,7 @@ namespace Game.Tests
 					return run.Called("Units/evolve") && Step<objectUnitEvolutionSummary>("m_ActionType", "BaseSelect") && Step<objectUnitEvolutionSummary>("m_Phase", "RunWait");
 				}, 1800, "the evolution and its production");
 				Assert.Equal(101UL, player.Units.Single(u => u.unit_seq_id == seq).unit_id);
+				Assert.Equal(2, player.Units.Single(u => u.unit_seq_id == seq).skill_lv);
 				Assert.Equal(10000 - 1000, player.Money);
 				Assert.Empty(Icons("chara_ichiran_scroll_view"));	// the list holds the evolved form now, which evolves no further
 				Assert.Empty(run.Exceptions);
