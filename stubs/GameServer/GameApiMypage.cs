@@ -129,12 +129,21 @@ namespace GameServer
 			return list;
 		}
 
+		/// <summary>Home's quest button icon (quest_icon_type), as the quest select marks its panels: 1 new (a listed quest not yet
+		/// played), else 2 not cleared (a listed story not cleared), else 0.</summary>
+		uint QuestIconType()
+		{
+			var stories = Enumerable.Range(0, 3).SelectMany(Stories).Cast<Dictionary<string, object>>().ToList();
+			if (stories.Any(s => ((List<object>)s["quest_data"]).Any(q => (int)((Dictionary<string, object>)q)["is_play"] == 0))) return 1;
+			return stories.Any(s => !(bool)s["is_clear"]) ? 2u : 0u;
+		}
+
 		void AddMypage()
 		{
 			On("mypages/getSyncMypageData", req => Obj(
 				"playerData", PlayerData(), "define", Define(), "partyDeckList", Player.Decks,
 				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
-				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", 0, "not_clear_flag", false,
+				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", QuestIconType(), "not_clear_flag", false,
 				"arenaRefData", ArenaRef(), "arenaScoreData", Obj("win", Rec("arena_win"), "lose", Rec("arena_lose")), "raidRefData", RaidRef(),
 				"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent(), "limitedTimeLoginList", LimitedNotice()));
 

@@ -34,6 +34,7 @@ namespace Game.Tests
 				run.Until(() => run.Called("Missions/setTitleNoticeFlag"), 3000, "the title notice flag");
 				run.Until(() => player.TitlesSeen.Contains(3), 300, "title 3 seen on the server");
 				Assert.Equal(player.Units[2].image_no, ((INetReqHomes_getHomeData.SWallpaper)MenuTests.Get(MenuTests.Obj<objectHome>(), "wallpaper_")).image_no);	// home shows the leader
+				Assert.Contains(Player.PlayerHost.ActiveObjects(), o => o.name == "quest-tag_new");	// quests not yet played: the quest button's NEW tag
 				Assert.Empty(run.Exceptions);
 			}
 		}
