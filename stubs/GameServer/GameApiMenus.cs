@@ -101,13 +101,16 @@ namespace GameServer
 				ServerPlayer.Other o = OtherOf(id);
 				if (o == null && id != Player.PlayerId && id != 0) return BadParams();
 				ServerPlayer.Unit lead = o?.Leader ?? Leader();
-				var equips = Player.Equips.Values.Where(e => o == null && lead != null && e.unit_seq_id == lead.unit_seq_id).ToList();
+				// the units shown: another player's leader, or the player's party at its four places (objectProfileTop.CHARA_MAX)
+				List<ServerPlayer.Unit> units = o != null ? new List<ServerPlayer.Unit> { lead } : (Player.Decks.Find(d => d.deck_no == Player.DeckNo) ?? Player.Decks[0]).partyList
+					.Where(p => p.location < 4).OrderBy(p => p.location).Select(p => Player.Units.Find(u => u.unit_seq_id == p.unit_seq_id)).Where(u => u != null).ToList();
+				var equips = Player.Equips.Values.Where(e => o == null && units.Any(u => u.unit_seq_id == e.unit_seq_id)).ToList();
 				long attack = o != null ? lead.attack : Player.Decks.Find(d => d.deck_no == Player.DeckNo)?.partyList
 					.Sum(p => (long)(Player.Units.Find(u => u.unit_seq_id == p.unit_seq_id)?.attack ?? 0)) ?? 0;
 				ulong owner = o?.player_id ?? Player.PlayerId;
 				// friend_flag: a request can be made to that player (another, not a friend, no request pending either way)
 				return Obj("nickname", o?.nickname ?? Player.Nickname, "comment", o?.comment ?? Player.Comment, "player_lv", o?.lv ?? Player.Lv,
-					"friend_flag", o != null && !Linked(o.player_id), "unitList", lead != null ? new[] { lead } : new ServerPlayer.Unit[0],
+					"friend_flag", o != null && !Linked(o.player_id), "unitList", units,
 					"equipList", equips, "leader_seqId", lead?.unit_seq_id ?? 0, "total_attack", attack,
 					"wallpaper", Obj("image_no", lead?.image_no ?? 0, "voice_no", 0), "comment_data", BoardComment(owner, NameOf(owner)),
 					"titleList", o == null ? TitleList() : new List<object>(), "title_data", o == null ? TitleInfo() : NoTitle());

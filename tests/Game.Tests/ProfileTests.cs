@@ -46,6 +46,7 @@ namespace Game.Tests
 				ServerPlayer player = run.Server.Api.Player;
 				ToFootprints(run);
 				Assert.True(run.Called("Menus/getProfileData"));
+				Assert.Equal(3, Get(Obj<objectProfileTop>(), "charaCount_"));	// the party's three units, as total_attack counts them
 				Assert.Equal("PROFILE_FOOT_COMMENT Hi there", Label("obj_0/comment_text"));
 				Assert.Equal("PROFILE_INPUT_COUNT 0 40", Label("text_count"));	// the footprint's maximum
 
