@@ -23,8 +23,8 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Gives one present to the player; the lists collect what was added.</summary>
-		void Claim(ServerPlayer.Present present, List<object> units, List<object> items, List<object> keys)
+		/// <summary>Gives one present to the player; the lists collect what was added (equips: by sequence id, as equipList).</summary>
+		void Claim(ServerPlayer.Present present, List<object> units, List<object> items, List<object> keys, Dictionary<string, object> equips)
 		{
 			ServerPlayer p = Player;
 			switch (present.Kind)
@@ -32,15 +32,18 @@ namespace GameServer
 				case "money": p.Money += present.amount; break;
 				case "stone": p.Stone += present.amount; break;
 				case "fp": p.Fp += present.amount; break;
+				case "hawk": p.Hawk += present.amount; break;
 				case "exp": GainExp(present.amount); break;
 				case "unit":
-					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Unit u = p.NewUnit(present.uid & ((1UL << 56) - 1)); p.Units.Add(u); units.Add(u); }
+					for (int i = 0; i < Math.Max(1, present.amount); i++) units.Add(GainUnit(present.uid & ((1UL << 56) - 1), out _));
+					break;
+				case "equip":
+					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Equip e = NewEquip(present.uid); equips[e.equip_seq_id.ToString()] = e; }
 					break;
 				case "item":
-					ServerPlayer.Item item = p.Items.Find(x => x.item_id == present.uid);
-					if (item == null) p.Items.Add(item = new ServerPlayer.Item { item_id = present.uid, image_no = present.image_no });
-					item.amount += present.amount;
-					items.Add(new ServerPlayer.Item { item_id = present.uid, image_no = present.image_no, amount = present.amount });
+					// made as the server makes one (its sell price, the item book), the reply's entry the amount received
+					ServerPlayer.Item item = AddItem(present.uid, present.amount);
+					items.Add(new ServerPlayer.Item { item_id = item.item_id, image_no = item.image_no, amount = present.amount, sell_price = item.sell_price, is_new = item.is_new });
 					break;
 				case "key":
 					uint key = (uint)(present.uid & ((1UL << 56) - 1));
@@ -55,12 +58,12 @@ namespace GameServer
 		bool Fits(ServerPlayer.Present present) => present.Kind != "unit" || Player.Units.Count + Math.Max(1, present.amount) <= Player.UnitMax;
 
 		/// <summary>The receive answer; after experience (EXP) it carries the player's level values (SPresentExpData).</summary>
-		object GiftResult(int result, List<object> units, List<object> items, List<object> keys, bool exp = false)
+		object GiftResult(int result, List<object> units, List<object> items, List<object> keys, Dictionary<string, object> equips, bool exp = false)
 		{
 			ServerPlayer p = Player;
 			object expData = !exp ? null : Obj("lv", p.Lv, "exp", p.Exp, "level_up_exp", p.LevelUpExp - p.Exp, "stamina", p.Stamina, "stamina_max_time", p.StaminaMaxTime,
 				"arena_ticket", p.ArenaTicket, "arena_ticket_max_time", p.ArenaTicketMaxTime, "lv_param", Obj("friend_max", p.FriendMax, "cost_max", p.Cost, "stamina_max", p.StaminaMax));
-			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", null, "itemList", items.Count > 0 ? items : null,
+			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", equips.Count > 0 ? equips : null, "itemList", items.Count > 0 ? items : null,
 				"keyList", keys.Count > 0 ? keys : null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
 				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", expData);
 		}
@@ -73,21 +76,21 @@ namespace GameServer
 			{
 				ulong id = (ulong)Num(req, "id");
 				ServerPlayer.Present present = Player.Presents.Find(x => x.id == id);
-				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>();
-				if (present == null) return GiftResult(1, units, items, keys);	// NG_TIME_IS_OVER: gone
-				if (!Fits(present)) return GiftResult(3, units, items, keys);	// NG_CHARA_IS_OVER: the unit box is full, the present stays
-				Claim(present, units, items, keys);
-				return GiftResult(0, units, items, keys, present.Kind == "exp");
+				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>(); var equips = new Dictionary<string, object>();
+				if (present == null) return GiftResult(1, units, items, keys, equips);	// NG_TIME_IS_OVER: gone
+				if (!Fits(present)) return GiftResult(3, units, items, keys, equips);	// NG_CHARA_IS_OVER: the unit box is full, the present stays
+				Claim(present, units, items, keys, equips);
+				return GiftResult(0, units, items, keys, equips, present.Kind == "exp");
 			});
 			On("Gifts/getGiftAllType", req =>
 			{
 				int tab = (int)Num(req, "type");
-				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>();
+				var units = new List<object>(); var items = new List<object>(); var keys = new List<object>(); var equips = new Dictionary<string, object>();
 				int amount = 0; bool exp = false, some = false;
 				foreach (ServerPlayer.Present present in Player.Presents.ToArray())
-					if (InTab(present, tab) && Fits(present)) { Claim(present, units, items, keys); amount++; exp |= present.Kind == "exp"; }
+					if (InTab(present, tab) && Fits(present)) { Claim(present, units, items, keys, equips); amount++; exp |= present.Kind == "exp"; }
 					else some |= InTab(present, tab);
-				var body = (Dictionary<string, object>)GiftResult(some ? 2 : 0, units, items, keys, exp);	// NG_SOME_IS_OVER: units past the box stay
+				var body = (Dictionary<string, object>)GiftResult(some ? 2 : 0, units, items, keys, equips, exp);	// NG_SOME_IS_OVER: units past the box stay
 				body["amount"] = amount;
 				body["presentList"] = Player.Presents;
 				return body;

@@ -96,7 +96,7 @@ namespace GameServer
 		public class Present
 		{
 			public ulong id, uid; public int amount, unit_lv, attribute, rarity, image_no, category_no; public string msg, valid_date;
-			/// <summary>What claiming gives: "money", "stone", "fp", "exp" (player experience), "unit" (uid = Uid(Unit, unit id)), "item" (uid = item id), "key" (uid = Uid(Key, key id)).</summary>
+			/// <summary>What claiming gives: "money", "stone", "fp", "hawk" (hawk souls), "exp" (player experience), "unit" (uid = Uid(Unit, unit id)), "item" (uid = Uid(Item, item id)), "equip" (uid = Uid(Equip, equipment id)), "key" (uid = Uid(Key, key id)).</summary>
 			public string Kind;
 		}
 	}

@@ -38,8 +38,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>With --assets DIR holding its own main list and pack, the box lists both presents by name and DIR's pack is
-		/// bound; receiving the first (1000 money), then all the rest (5 stones, key 1 twice): the server's player gets them and
-		/// the received keys join the event quests' keys.</summary>
+		/// bound; receiving the first (1000 money), then all the rest (5 stones, key 1 twice, 70 hawk souls, equipment 1, item 1
+		/// three times): the server's player gets them, the received keys join the event quests' keys, the equipment joins the
+		/// game's list and the item has its sell price (the pub sells no item of price 0).</summary>
 		[Fact]
 		public void ReceiveOneThenAll()
 		{
@@ -48,8 +49,11 @@ namespace Game.Tests
 			Directory.CreateDirectory(Path.Combine(dir, "data"));
 			File.WriteAllBytes(Path.Combine(dir, "data", "pack.cpk"), cpk);
 			File.WriteAllText(Path.Combine(dir, "AssetList_Android.txt"), "1,0\n18,data/pack.cpk,9,7," + cpk.Length + "\n");
-			using (GameRun run = WithIcons(server => { server.AssetFolder = dir; server.Api.Player.Presents.Add(new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
-				uid = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Key, 1), amount = 2, category_no = 1, msg = "Key", valid_date = "2099/12/31", Kind = "key" }); })) {
+			using (GameRun run = WithIcons(server => { server.AssetFolder = dir;
+				foreach (var (type, id, n, kind) in new[] { (GameServer.GameApi.GlobalType.Key, 1UL, 2, "key"), (GameServer.GameApi.GlobalType.Hawk, 0UL, 70, "hawk"),
+					(GameServer.GameApi.GlobalType.Equip, 1UL, 1, "equip"), (GameServer.GameApi.GlobalType.Item, 1UL, 3, "item") })
+					server.Api.Player.Presents.Add(new GameServer.ServerPlayer.Present { id = (ulong)server.Api.Player.NextSeq++,
+						uid = GameServer.GameApi.Uid(type, id), amount = n, category_no = 1, msg = kind, valid_date = "2099/12/31", Kind = kind }); })) {
 				var player = run.Server.Api.Player;
 				int money = player.Money, stone = player.Stone;
 				OpenBox(run);
@@ -59,17 +63,24 @@ namespace Game.Tests
 				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 1"), 3000, "the received message");
 				Answer(run, 0, "the received dialog");
 				Assert.Equal(money + 1000, player.Money);
-				Assert.Equal(2, player.Presents.Count);
+				Assert.Equal(5, player.Presents.Count);
 				run.Until(() => { run.Host.Click((int)eButtonUniqueId.Home, AllGet); return DownloadTests.DialogButton(1) != null; }, 3000, "the receive-all question");
 				Answer(run, 1, "the receive-all question");
 				run.Until(() => run.Called("Gifts/getGiftAllType"), 3000, "the receive-all request");
-				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 2"), 3000, "the received-all message: two presents");
+				run.Until(() => Player.PlayerHost.Dump().Contains("PRESENT__GET 5"), 3000, "the received-all message: five presents");
 				Answer(run, 0, "the received-all dialog");
 				Assert.Equal(stone + 5, player.Stone);
 				Assert.Empty(player.Presents);
 				var keys = (List<INetReqMypages_getAsyncMypageData.CQuestKey>)BaseScreen.sendMessage(SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetEventQuestKeyList);
 				Assert.Equal(3, keys.Single(k => k.key_id == 1).amount);	// the start's key and the two received, for the event quests
 				Assert.Equal(3, player.Keys[1]);
+				Assert.Equal(70, player.Hawk);
+				uint mypage = SystemManager.getScreenId<screenMyPage>();
+				var equips = (Dictionary<long, INetReqMypages_getAsyncMypageData.SEquip>)BaseScreen.sendMessage(mypage, screenMyPage.eReceiveMessage.GetEquipmentList);
+				Assert.Equal(GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Equip, 1), Assert.Single(equips.Values).equipment_id);
+				var items = (List<INetReqMypages_getAsyncMypageData.SItem>)BaseScreen.sendMessage(mypage, screenMyPage.eReceiveMessage.GetItemList);
+				var item = Assert.Single(items, i => i.item_id == GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Item, 1));
+				Assert.True(item.amount == 3 && item.sell_price > 0);
 				Assert.Empty(run.Exceptions);
 			}
 			Directory.Delete(dir, true);
