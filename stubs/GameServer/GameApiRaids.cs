@@ -212,10 +212,11 @@ namespace GameServer
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					// ticket_num sent at start: that many raid tickets; 0: the room's stamina cost (objectRaidMenuConfirm).
-					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1);
-					if (f.Cost > 0 ? Player.RaidTicket < f.Cost : Player.Stamina < stamina) return Short();
-					if (f.Cost > 0) Player.RaidTicket -= f.Cost; else Player.Stamina -= stamina;
+					// ticket_num sent at start: that many tickets, the player's (arena) tickets first and the raid tickets for the rest, as
+					// objectRaidMenuConfirm counts them; 0: the room's stamina cost.
+					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1), main = Math.Min(Player.ArenaTicket, f.Cost);
+					if (f.Cost > 0 ? Player.RaidTicket < f.Cost - main : Player.Stamina < stamina) return Short();
+					if (f.Cost > 0) { Player.ArenaTicket -= main; Player.RaidTicket -= f.Cost - main; } else Player.Stamina -= stamina;
 					f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "uc", (long)++Player.Uc);

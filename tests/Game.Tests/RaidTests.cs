@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>The raid: the festival button (raid running) → a boss → supporter → party → the battle on auto → result or retreat.</summary>
 	public class RaidTests
 	{
-		const int Entry = 23, Banner = 56, EntryStamina = 39, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info, supporters, party choice
+		const int Entry = 23, Banner = 56, EntryStamina = 39, EntryTicket = 58, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info (stamina, one ticket), supporters, party choice
 		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
 		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
@@ -153,6 +153,30 @@ namespace Game.Tests
 				Tap(run, ClosedPlate, 0);
 				Wait(run, () => UnitTests.Label("raid_boss_clear_time_text") == "RAID_RESULT_RANK_CLEAR_TIME 0 45", "the same clear time on the ranking");
 				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return run.Called("Raids/getRoomRanking") && At<objectRaidMenuBossList>("Run", "mStep"); }, "the ranking");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Joining the friend's boss from the boss list for one ticket, with no raid tickets in stock: the player's (arena)
+		/// ticket pays, as the party choice counts it, and the battle starts.</summary>
+		[Fact]
+		public void JoiningForATicketSpendsThePlayersTicket()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.RaidTicket = 0)) {
+				var player = run.Server.Api.Player;
+				ToBossSearch(run);
+				Tap(run, BattleList);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
+				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>();
+				Tap(run, Plate, (int)Get(banners.First(b => !((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.own_boss_flag), "id"));
+				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the friend's boss info");
+				Tap(run, EntryTicket);
+				Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
+				Tap(run, Supporter, 0);
+				Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the party choice");
+				Tap(run, QuestStart);
+				Wait(run, () => run.Alive<GameScreen>() && run.Called("Raids/consumeCost") && player.Battle?.Paid == true, "the raid battle paid");
+				Assert.Equal(player.ArenaTicketMax - 1, player.ArenaTicket);
 				Assert.Empty(run.Exceptions);
 			}
 		}
