@@ -124,7 +124,9 @@ namespace GameServer
 		Dictionary<string, object> RaidStart(Fight f, Room r, int state) => Obj("room_state", state, "stageData", f.Stage, "party", f.Party,
 			"itemForms", f.ItemForms, "return_key_val", f.Key, "stone_total", Player.Stone, "boost_rate_hp_org", 1.0, "boost_rate_atk_org", 1.0, "boost_rate_def_org", 1.0,
 			"boost_rate_rec_org", 1.0, "boost_rate_hp", 1.0, "boost_rate_atk", 1.0, "boost_rate_def", 1.0, "boost_rate_rec", 1.0,
-			"support_req_friend_flag", 1, "support_req_everyone_flag", 1, "room_uid", r?.Uid ?? 0, "revival_value", 50);
+			"support_req_friend_flag", 1, "support_req_everyone_flag", 1, "room_uid", r?.Uid ?? 0, "revival_value", 50,
+			// the support bonuses' caps (five effect levels, a stone point rate of 0-3): the cockpit shows a bonus at its cap as maxed
+			"support_atk_max_level", 5, "support_def_max_level", 5, "support_stone_pt_max_rate", 3);
 
 		void AddRaids()
 		{

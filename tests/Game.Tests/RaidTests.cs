@@ -264,7 +264,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>In the raid battle against a worn boss, its gauge reads the room's HP over the boss's full HP; (not on auto) the
+		/// <summary>In the raid battle against a worn boss, its gauge reads the room's HP over the boss's full HP, the attack bonus its level
+		/// below the cap; (not on auto) the
 		/// request button's dialog asks the friends for support: the room is marked on the server, the answer counts the one friend asked,
 		/// the battle keeps the permission the server answered and goes on; on auto the button does nothing.</summary>
 		[Fact]
@@ -274,6 +275,7 @@ namespace Game.Tests
 				var (game, room, _) = AtFirstTurn(run, true);
 				string Mode() => Get(Get(game, "m_cockpitManager"), "m_cockpitMode").ToString();
 				Assert.Equal("RAID_COCKPIT_BOSS_HP 300 5000", UnitTests.Label("raid_boss_hp"));
+				Wait(run, () => UnitTests.Label("pe_Label_1") == "RAID_ATK_BONUS 0", "the attack bonus at level 0, not at its cap");
 				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);
 				Wait(run, () => Mode() == "SUPPORT_GIVEUP" && At<CommonDialog>("Wait", "phase_"), "the request dialog");
 				Assert.True(Player.PlayerHost.ActiveObjects().Single(o => o.name.StartsWith("button_0_")).GetComponent<UIButton>().isEnabled);
