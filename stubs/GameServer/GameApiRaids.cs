@@ -86,7 +86,8 @@ namespace GameServer
 			"room_max", RoomMax, "event_start_time", 0, "event_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds),
 			"event_end_at", new DateTimeOffset(RaidEventEnd).ToUnixTimeSeconds(), "raid_quest_data", RaidQuests());
 
-		int RaidRank() => 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint);
+		/// <summary>The player's raid ranking; 0 (undecided, as the raid top reads it) before the player scores.</summary>
+		int RaidRank() => Player.RaidPoint > 0 ? 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint) : 0;
 		/// <summary>The home's rank notice (SRaidNotice) once the raid event is over, for a player who scored in it, until Raids/setRaidNoticeFlag.</summary>
 		object RaidNotice() => !Player.RaidEventOn && Player.RaidPoint > 0 && !Player.NoticesSeen.Contains("raid") ? Obj("rank_notice", RaidRank()) : null;
 		object RaidRef() => Obj("raid_point", Player.RaidPoint, "raid_rank", RaidRank(), "defeat_num", Player.RaidDefeats, "ticket_num", Player.RaidTicket);

@@ -28,6 +28,7 @@ namespace Game.Tests
 			FromHome(run, 7, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid menu");
 			// the event's help page opens on the first visit; its own close button closes it
 			Wait(run, () => { if (WebView.isVisible()) run.Host.CloseWebView(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
+			if (run.Server.Api.Player.RaidPoint == 0) Assert.Equal("RAID_MENU_TOP_NO_RANK", UnitTests.Label("record_ranking-num"));	// no points yet: no ranking
 			Tap(run, Entry);
 			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
 		}
