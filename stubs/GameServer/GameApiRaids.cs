@@ -86,7 +86,8 @@ namespace GameServer
 			"room_max", RoomMax, "event_start_time", 0, "event_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds),
 			"event_end_at", new DateTimeOffset(RaidEventEnd).ToUnixTimeSeconds(), "raid_quest_data", RaidQuests());
 
-		int RaidRank() => 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint);
+		/// <summary>The player's raid ranking; 0 (undecided, as the raid top reads it) before the player scores.</summary>
+		int RaidRank() => Player.RaidPoint > 0 ? 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint) : 0;
 		/// <summary>The home's rank notice (SRaidNotice) once the raid event is over, for a player who scored in it, until Raids/setRaidNoticeFlag.</summary>
 		object RaidNotice() => !Player.RaidEventOn && Player.RaidPoint > 0 && !Player.NoticesSeen.Contains("raid") ? Obj("rank_notice", RaidRank()) : null;
 		object RaidRef() => Obj("raid_point", Player.RaidPoint, "raid_rank", RaidRank(), "defeat_num", Player.RaidDefeats, "ticket_num", Player.RaidTicket);
@@ -124,7 +125,9 @@ namespace GameServer
 		Dictionary<string, object> RaidStart(Fight f, Room r, int state) => Obj("room_state", state, "stageData", f.Stage, "party", f.Party,
 			"itemForms", f.ItemForms, "return_key_val", f.Key, "stone_total", Player.Stone, "boost_rate_hp_org", 1.0, "boost_rate_atk_org", 1.0, "boost_rate_def_org", 1.0,
 			"boost_rate_rec_org", 1.0, "boost_rate_hp", 1.0, "boost_rate_atk", 1.0, "boost_rate_def", 1.0, "boost_rate_rec", 1.0,
-			"support_req_friend_flag", 1, "support_req_everyone_flag", 1, "room_uid", r?.Uid ?? 0, "revival_value", 50);
+			"support_req_friend_flag", 1, "support_req_everyone_flag", 1, "room_uid", r?.Uid ?? 0, "revival_value", 50,
+			// the support bonuses' caps (five effect levels, a stone point rate of 0-3): the cockpit shows a bonus at its cap as maxed
+			"support_atk_max_level", 5, "support_def_max_level", 5, "support_stone_pt_max_rate", 3);
 
 		void AddRaids()
 		{
@@ -212,10 +215,11 @@ namespace GameServer
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					// ticket_num sent at start: that many raid tickets; 0: the room's stamina cost (objectRaidMenuConfirm).
-					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1);
-					if (f.Cost > 0 ? Player.RaidTicket < f.Cost : Player.Stamina < stamina) return Short();
-					if (f.Cost > 0) Player.RaidTicket -= f.Cost; else Player.Stamina -= stamina;
+					// ticket_num sent at start: that many tickets, the player's (arena) tickets first and the raid tickets for the rest, as
+					// objectRaidMenuConfirm counts them; 0: the room's stamina cost.
+					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1), main = Math.Min(Player.ArenaTicket, f.Cost);
+					if (f.Cost > 0 ? Player.RaidTicket < f.Cost - main : Player.Stamina < stamina) return Short();
+					if (f.Cost > 0) { Player.ArenaTicket -= main; Player.RaidTicket -= f.Cost - main; } else Player.Stamina -= stamina;
 					f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "uc", (long)++Player.Uc);

@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>The raid: the festival button (raid running) → a boss → supporter → party → the battle on auto → result or retreat.</summary>
 	public class RaidTests
 	{
-		const int Entry = 23, Banner = 56, EntryStamina = 39, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info, supporters, party choice
+		const int Entry = 23, Banner = 56, EntryStamina = 39, EntryTicket = 58, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info (stamina, one ticket), supporters, party choice
 		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
 		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
@@ -28,6 +28,7 @@ namespace Game.Tests
 			FromHome(run, 7, () => At<objectRaidMenuTop>("Wait", "m_Step"), "the raid menu");
 			// the event's help page opens on the first visit; its own close button closes it
 			Wait(run, () => { if (WebView.isVisible()) run.Host.CloseWebView(); return At<objectRaidMenuTop>("Wait", "m_Step") && !(bool)Get(Obj<objectRaidMenuTop>(), "m_bWebView"); }, "the raid menu after its help");
+			if (run.Server.Api.Player.RaidPoint == 0) Assert.Equal("RAID_MENU_TOP_NO_RANK", UnitTests.Label("record_ranking-num"));	// no points yet: no ranking
 			Tap(run, Entry);
 			Wait(run, () => At<objectRaidMenuBossSearch>("Run", "mStep"), "the boss search");
 		}
@@ -157,6 +158,30 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>Joining the friend's boss from the boss list for one ticket, with no raid tickets in stock: the player's (arena)
+		/// ticket pays, as the party choice counts it, and the battle starts.</summary>
+		[Fact]
+		public void JoiningForATicketSpendsThePlayersTicket()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.RaidTicket = 0)) {
+				var player = run.Server.Api.Player;
+				ToBossSearch(run);
+				Tap(run, BattleList);
+				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
+				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>();
+				Tap(run, Plate, (int)Get(banners.First(b => !((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.own_boss_flag), "id"));
+				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the friend's boss info");
+				Tap(run, EntryTicket);
+				Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
+				Tap(run, Supporter, 0);
+				Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the party choice");
+				Tap(run, QuestStart);
+				Wait(run, () => run.Alive<GameScreen>() && run.Called("Raids/consumeCost") && player.Battle?.Paid == true, "the raid battle paid");
+				Assert.Equal(player.ArenaTicketMax - 1, player.ArenaTicket);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		[Fact]
 		public void RetreatWhenThePartyFallsRetires()
 		{
@@ -240,7 +265,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>In the raid battle against a worn boss, its gauge reads the room's HP over the boss's full HP; (not on auto) the
+		/// <summary>In the raid battle against a worn boss, its gauge reads the room's HP over the boss's full HP, the attack bonus its level
+		/// below the cap; (not on auto) the
 		/// request button's dialog asks the friends for support: the room is marked on the server, the answer counts the one friend asked,
 		/// the battle keeps the permission the server answered and goes on; on auto the button does nothing.</summary>
 		[Fact]
@@ -250,6 +276,7 @@ namespace Game.Tests
 				var (game, room, _) = AtFirstTurn(run, true);
 				string Mode() => Get(Get(game, "m_cockpitManager"), "m_cockpitMode").ToString();
 				Assert.Equal("RAID_COCKPIT_BOSS_HP 300 5000", UnitTests.Label("raid_boss_hp"));
+				Wait(run, () => UnitTests.Label("pe_Label_1") == "RAID_ATK_BONUS 0", "the attack bonus at level 0, not at its cap");
 				Battle(run, GameScreen.ButtonLocalId.RaidSupportRequest);
 				Wait(run, () => Mode() == "SUPPORT_GIVEUP" && At<CommonDialog>("Wait", "phase_"), "the request dialog");
 				Assert.True(Player.PlayerHost.ActiveObjects().Single(o => o.name.StartsWith("button_0_")).GetComponent<UIButton>().isEnabled);
