@@ -65,7 +65,7 @@ namespace GameServer
 				"arena_ticket", p.ArenaTicket, "arena_ticket_max_time", p.ArenaTicketMaxTime, "lv_param", Obj("friend_max", p.FriendMax, "cost_max", p.Cost, "stamina_max", p.StaminaMax));
 			return Obj("result", result, "unitList", units.Count > 0 ? units : null, "equipList", equips.Count > 0 ? equips : null, "itemList", items.Count > 0 ? items : null,
 				"keyList", keys.Count > 0 ? keys : null, "money", p.Money, "fp", p.Fp, "stone_total", p.Stone, "hawk_soul", p.Hawk, "prev_friend_max", p.FriendMax,
-				"friend_max", p.FriendMax, "recover_ticket", p.ArenaTicket, "exp_data", expData);
+				"friend_max", p.FriendMax, "recover_ticket", p.RaidTicket, "exp_data", expData);
 		}
 
 		void AddItems()

@@ -24,7 +24,7 @@ namespace GameServer
 		static long OtherPoint(ServerPlayer.Other o) => 1000 + 100 * o.lv;
 		uint ArenaRank() => (uint)(1 + Player.Others.Count(o => OtherPoint(o) > Player.ArenaPoint));
 		object ArenaRef() => Obj("battle_point", Player.ArenaPoint, "win", Rec("arena_win"), "lose", Rec("arena_lose"),
-			"battle_num", Rec("arena_win") + Rec("arena_lose") + Rec("arena_draw"), "ticket_num", Player.ArenaTicket);
+			"battle_num", Rec("arena_win") + Rec("arena_lose") + Rec("arena_draw"), "ticket_num", Player.RaidTicket);
 		/// <summary>The home's ranking notice (SArenaNotice) of the last arena event (none runs now) for a player who fought in it
 		/// (has points), until Kenkas/setArenaNoticeFlag.</summary>
 		object ArenaNotice() => !Player.ArenaEventOn && Player.ArenaPoint > 0 && !Player.NoticesSeen.Contains("arena") ? Obj("rank_notice", (int)ArenaRank()) : null;

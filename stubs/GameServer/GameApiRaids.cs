@@ -13,6 +13,7 @@ namespace GameServer
 {
 	public sealed partial class ServerPlayer
 	{
+		/// <summary>RaidTicket: the recovery tickets in stock (ticket_num, recover_ticket), spent where the player's own tickets run short.</summary>
 		public int RaidTicket = 3, RaidPoint, RaidDefeats, RaidViewFlag = 1;
 		public List<Room> Rooms = new List<Room>();
 		public ulong NextRoom = 1;

@@ -54,10 +54,12 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>During the arena event its top shows the points; with no ticket left the start asks to use a recovery ticket in
+		/// stock (ticket_num), which the fight spends; the fight adds to the points.</summary>
 		[Fact]
 		public void DuringTheArenaEventItsTopShowsThePointsAndAFightAddsToThem()
 		{
-			using (GameRun run = new GameRun(server => { GameServer.ServerPlayer p = Arena(server); p.ArenaEventOn = true; p.ArenaPoint = 345; })) {
+			using (GameRun run = new GameRun(server => { GameServer.ServerPlayer p = Arena(server); p.ArenaEventOn = true; p.ArenaPoint = 345; p.ArenaTicket = 0; })) {
 				GameServer.ServerPlayer player = run.Server.Api.Player;
 				FromHome(run, 7, () => At<objectArenaMenuTopEvent>("Wait", "m_Step"), "the arena event's top");
 				object ui = Get(Obj<objectArenaMenuTopEvent>(), "m_UseUi");
@@ -67,7 +69,10 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.ArenaMenu, Board, 0);
 				Wait(run, () => At<objectArenaMenuConfirm>("Wait", "m_Step"), "the party choice");
 				run.Host.Click((int)eButtonUniqueId.ArenaMenu, Start);
+				Wait(run, () => At<objectArenaMenuConfirm>("TicketUseDialog", "m_Step") && run.Host.ClickDialogButton(0), "no ticket left: the question to use one in stock");
 				Wait(run, () => run.Alive<GameScreen>(), "the arena fight");
+				Wait(run, () => run.Called("Battles/usePower"), "the ticket spent");
+				Assert.Equal((0, 2), (player.ArenaTicket, player.RaidTicket));
 				Wait(run, () => {
 					if (At<objectArenaResultBattle>("Wait", "m_Step")) run.Host.Click((int)eButtonUniqueId.ArenaResult, Next);
 					return At<objectArenaResultTopEvent>("Wait", "m_Step");
