@@ -34,7 +34,8 @@ namespace GameServer
 		public ServerPlayer()
 		{
 			m_stamina = StaminaMax; m_ticket = ArenaTicketMax;
-			foreach (ulong id in new ulong[] { 1, 2, 3 }) Units.Add(NewUnit(id));
+			// the starting units are got as any other (the unit book keeps them held after a sale or an evolution)
+			foreach (ulong id in new ulong[] { 1, 2, 3 }) { Units.Add(NewUnit(id)); Collected.Add(GameApi.Uid(GameApi.GlobalType.Unit, id)); }
 			// ten decks: the arena's party choice always shows ten (objectArenaMenuConfirm.NUM_PARTY)
 			for (int d = 0; d < 10; d++)
 			{

@@ -129,11 +129,13 @@ namespace Game.Tests
 		static UnityEngine.GameObject BookPlate(string no) => Player.PlayerHost.ActiveObjects().Single(o => o.name == "UI_unit_plate_01_bg"
 			&& o.transform.parent.Find("UI_lv_text/lv_text").GetComponent<UILabel>().text == "NUMBER " + no);
 
-		/// <summary>An owned unit's entry (Collections/getUnit) opens its info; a unit only met opens nothing.</summary>
+		/// <summary>An owned unit's entry (Collections/getUnit) opens its info; a unit only met opens nothing; a starting unit sold stays held.</summary>
 		[Fact]
 		public void UnitBookEntryOpensTheOwnedUnit()
 		{
-			using (GameRun run = new GameRun()) {
+			// starting unit 3 taken off every party and sold before
+			using (GameRun run = new GameRun(server => { var p = server.Api.Player; long seq = p.Units[2].unit_seq_id; p.Units.RemoveAt(2);
+				p.Decks.ForEach(d => d.partyList.RemoveAll(x => x.unit_seq_id == seq)); })) {
 				FromHome(run, 2, () => At<objectMenuTop>("Wait"), "the menu");
 				Click(run, eButtonUniqueId.Menu, (int)screenMenu.eButtonLocalId.CharaBook);
 				Wait(run, () => At<objectMenuCharaBook>("Wait") && run.Called("Collections/getUnit"), "the unit book's first page");
