@@ -68,7 +68,7 @@ namespace GameServer
 					{
 						JsonData e = v[i];
 						ulong id = ulong.Parse((e.IsObject ? e["unit_id"] : e).ToString());
-						if (key == "Units") Player.Units.Add(Player.NewUnit(id));
+						if (key == "Units") GainUnit(id, out _);
 						else if (key == "Items") AddItem(Uid(GlobalType.Item, id), 1);
 						else NewEquip(Uid(GlobalType.Equip, id));
 						if (key == "Units" && e.IsObject)
