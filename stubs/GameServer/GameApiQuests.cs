@@ -17,6 +17,8 @@ namespace GameServer
 		public Dictionary<uint, int> Keys = new Dictionary<uint, int> { { 1, 1 } };
 		public Dictionary<ulong, DateTime> OpenStories = new Dictionary<ulong, DateTime>();
 		public INetReqEventScripts_setEventFlags.SEventScriptFlags EventFlags = new INetReqEventScripts_setEventFlags.SEventScriptFlags();
+		/// <summary>The points the event quests' clears have earned (the event story's eventId makes them point quests to the result).</summary>
+		public int EventPoint;
 	}
 
 	public sealed partial class GameApi
@@ -111,8 +113,9 @@ namespace GameServer
 		{
 			ServerPlayer p = Player;
 			QuestDef d = QuestList.Find(x => x.Id == f.QuestId);
-			var old = Obj("old_exp", p.Exp, "old_hawk", p.Hawk, "old_money", p.Money, "old_point", 0);
-			p.Money += f.Money; p.Hawk += f.Hawk; p.Fp += f.Fp;
+			int point = d.Type == 3 ? d.Exp : 0;	// an event quest earns as many points as experience
+			var old = Obj("old_exp", p.Exp, "old_hawk", p.Hawk, "old_money", p.Money, "old_point", p.EventPoint);
+			p.Money += f.Money; p.Hawk += f.Hawk; p.Fp += f.Fp; p.EventPoint += point;
 			int clears = p.QuestClears.GetValueOrDefault(d.Id) + 1;
 			p.QuestClears[d.Id] = clears;
 			p.Count("quest_clear");
@@ -130,7 +133,7 @@ namespace GameServer
 			var firstRewards = new List<object>();
 			if (clears == 1) { p.Stone += 1; firstRewards.Add(Obj("uid", Uid(GlobalType.Diamond, 1), "amount", 1)); }
 			ServerPlayer.Other helper = p.Others.Find(o => o.player_id == f.Opponent);
-			return Obj("quest", Obj("quest_id", d.Id, "chapter", d.Story, "money", f.Money, "exp", d.Exp, "hawk_soul", f.Hawk, "clear_count", clears, "point", 0,
+			return Obj("quest", Obj("quest_id", d.Id, "chapter", d.Story, "money", f.Money, "exp", d.Exp, "hawk_soul", f.Hawk, "clear_count", clears, "point", point,
 					"eventId", d.Type == 3 ? 1 : 0, "story_type", 0),
 				"get_materials", materials, "get_units", units, "level_up", GainExp(d.Exp), "player_data", old,
 				"rewards", Obj("first", firstRewards, "normal", Empty, "point", Empty),

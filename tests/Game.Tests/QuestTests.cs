@@ -155,7 +155,8 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>An event story a key has opened: the first quest of its limited mission list is decided with its own id; the battle starts.</summary>
+		/// <summary>An event story a key has opened: the first quest of its limited mission list is decided with its own id; the battle starts,
+		/// is won, and the result's point page shows the points the clear earned.</summary>
 		[Fact]
 		public void EventStoryQuestIsDecidedFromTheLimitedMissionList()
 		{
@@ -172,6 +173,13 @@ namespace Game.Tests
 				Assert.Equal(story + 1, run.Server.Api.Player.Battle.QuestId);
 				Assert.Equal(story + 1, GameManager.GetDecideQuest().stageData.quest_id);
 				Assert.Equal(1, run.Server.Api.Player.Keys[1]);	// no key spent
+				BattleTests.WinOnAuto(run);
+				Wait(run, () => {	// the result's point page (the story's eventId): the points won and held counted up
+					if (Obj<objectResultPoint>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
+					return At<objectResultPoint>("Wait");
+				}, "the result's point page");
+				Assert.Contains("result_get_count_text = 15", Player.PlayerHost.Dump());
+				Assert.Contains("result_now_count_text = 15", Player.PlayerHost.Dump());
 				Assert.Empty(run.Exceptions);
 			}
 		}
