@@ -47,7 +47,7 @@ namespace GameServer
 		{
 			Item item = Player.Items.Find(x => x.item_id == uid);
 			if (item == null) Player.Items.Add(item = new Item { item_id = uid, image_no = (int)(uid & 0xffff), sell_price = ItemPrice(uid), is_new = 1 });
-			item.amount = Math.Min(item.amount_max, item.amount + n);
+			item.amount += n;	// no cap: the game counts a held amount in blocks of 99 (item_max counts the blocks); amount_max is what a formation slot carries
 			Player.Collected.Add(uid);
 			return item;
 		}
@@ -171,10 +171,8 @@ namespace GameServer
 			});
 			On("Bases/makeEquipments", req =>
 			{
-				JsonData list = Inner(req, "makeEquipList");
-				int count = list != null && list.IsArray ? Enumerable.Range(0, list.Count).Sum(i => (int)Num(list[i], "add_amount")) : 0;
-				if (Player.Equips.Count + count > Player.EquipMax) return BadParams();
-				var orders = Spend(list, "equip_id", EquipRecipes, 1);
+				// No box check: the make screen lets the box go past equip_max (its count in red), as the quest start's warning reads it
+				var orders = Spend(Inner(req, "makeEquipList"), "equip_id", EquipRecipes, 1);
 				if (orders == null) return Short();
 				var made = new List<object>();
 				foreach (var o in orders) for (int i = 0; i < o.n; i++) made.Add(NewEquip(o.r.Id));

@@ -24,8 +24,9 @@ namespace Game.Tests
 		[Fact]
 		public void PubCollectsTheTablesAndTheSmithyMakesEquipmentFromIt()
 		{
-			// An hour since the tables were last cleared: the guests left money and a material on them.
-			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; server.Api.Player.TableAt = DateTime.UtcNow.AddHours(-1); })) {
+			// An hour since the tables were last cleared: the guests left money and a material on them. The equipment box is
+			// full: the make screen lets it go past its max (the count in red), so the piece is made all the same.
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; server.Api.Player.EquipMax = 0; server.Api.Player.TableAt = DateTime.UtcNow.AddHours(-1); })) {
 				ServerPlayer player = run.Server.Api.Player;
 				int money = player.Money;
 				StartTests.ToHome(run);
@@ -47,7 +48,7 @@ namespace Game.Tests
 
 				Click(run, CraftEquipMake, () => Help() == Text(mypageMessage.ELabels.PUB_EQUIP_MAKE_SELECT_GUIDE), "the equipment make list");
 				Click(run, MakeSelectItem, () => Help() == Text(mypageMessage.ELabels.PUB_EQUIP_MAKE_GUIDE), "the first recipe", 0);
-				Click(run, Make, () => Label("txt_equip_mm01") == "1", "one piece made");
+				Click(run, Make, () => Label("txt_equip_mm01") == "[ff0000]1", "one piece made, the box over its max");
 				Click(run, MakeBack, () => Help() == Text(mypageMessage.ELabels.PUB_EQUIP_MAKE_SELECT_GUIDE), "the recipe closed");
 				Click(run, MakeSelectBack, () => run.Called("Bases/makeEquipments"), "the make request");
 				run.Until(() => Label("hork-counter") == player.Hawk.ToString(), 300, "the hawk souls shown after making");
@@ -84,21 +85,22 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>The chemist (Bases/makeItems): a recipe made once from the materials held.</summary>
+		/// <summary>The chemist (Bases/makeItems): a recipe made once from the materials held, past a stack of 99 (the game
+		/// counts a held amount in blocks of 99).</summary>
 		[Fact]
 		public void TheChemistMakesAnItemFromMaterials()
 		{
-			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Hold(server, 1, 4); })) {
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Hold(server, 1, 4); Hold(server, 11, 99); })) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToChemist(run, ItemMake, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_SELECT_GUIDE), "the item make list");
 				Click(run, MakeSelectItem, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_GUIDE), "the first recipe", 0);
-				Click(run, Make, () => Label("txt_cra_mmA02") == "× 1", "one item made");
+				Click(run, Make, () => Label("txt_cra_mmA02") == "× 100", "one item made");
 				Click(run, MakeBack, () => Help() == Text(mypageMessage.ELabels.PUB_ITEM_MAKE_SELECT_GUIDE), "the recipe closed");
 				Click(run, MakeSelectBack, () => run.Called("Bases/makeItems"), "the make request");
 				run.Until(() => Label("hork-counter") == player.Hawk.ToString(), 300, "the hawk souls shown after making");
 				Assert.Equal(90, player.Hawk);
 				Assert.Equal(2, player.Items.Single(i => i.item_id == GameApi.Uid(GameApi.GlobalType.Item, 1)).amount);
-				Assert.Equal(1, player.Items.Single(i => i.item_id == GameApi.Uid(GameApi.GlobalType.Item, 11)).amount);
+				Assert.Equal(100, player.Items.Single(i => i.item_id == GameApi.Uid(GameApi.GlobalType.Item, 11)).amount);
 				Assert.Empty(run.Exceptions);
 			}
 		}
