@@ -142,7 +142,7 @@ namespace GameServer
 		{
 			On("mypages/getSyncMypageData", req => Obj(
 				"playerData", PlayerData(), "define", Define(), "partyDeckList", Player.Decks,
-				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Count,
+				"unit_total", Player.Units.Count, "equip_total", Player.Equips.Count, "item_slot_total", Player.Items.Sum(i => (i.amount + 98) / 99),
 				"req_friend_cnt", Player.Received.Count, "unit_success_flag", 0, "shop_ico", 0, "quest_icon_type", QuestIconType(), "not_clear_flag", false,
 				"arenaRefData", ArenaRef(), "arenaScoreData", Obj("win", Rec("arena_win"), "lose", Rec("arena_lose")), "raidRefData", RaidRef(),
 				"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent(), "limitedTimeLoginList", LimitedNotice()));

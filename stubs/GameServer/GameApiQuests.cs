@@ -119,6 +119,8 @@ namespace GameServer
 			int clears = p.QuestClears.GetValueOrDefault(d.Id) + 1;
 			p.QuestClears[d.Id] = clears;
 			p.Count("quest_clear");
+			// a main story's first clear opens the next, its prologue (event type 0, the story's number) flagged to start
+			if (clears == 1 && d.Type == 0 && StoryCleared(0, d.Story) && QuestList.Exists(x => x.Type == 0 && x.Story == d.Story + 1)) p.EventFlags.TryAdd(d.Story + 1, 1);
 			// The client sets the tutorial battles' flags (2 and 6) itself and sends none: the server marks them at the clear.
 			long tutorial = TutorialBattleFlag(d.Id);
 			if (tutorial != 0) p.TutorialFlags[0] = p.TutorialFlags.GetValueOrDefault(0u) | tutorial;

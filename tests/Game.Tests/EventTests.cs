@@ -38,6 +38,25 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The clear that completes story 1 (its other quests cleared before) opens story 2: back from the result, the main
+		/// story list runs story 2's prologue (story_002), which the server flagged to start.</summary>
+		[Fact]
+		public void ClearingAStoryRunsTheNextStorysPrologue()
+		{
+			using (GameRun run = new GameRun(server => { NoRaid(server); foreach (int q in new[] { 2, 3 }) server.Api.Player.QuestClears[GameServer.GameApi.QuestId(0, 1, q)] = 1; })) {
+				QuestTests.ToBattle(run);
+				BattleTests.WinOnAuto(run);
+				Wait(run, () => {
+					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);
+					else if (run.Alive<screenResult>()) run.Host.Click((int)eButtonUniqueId.Result, 3);
+					else if (Obj<CommonDialog>() != null) run.Host.ClickDialogButton(0);	// the friend request or the review, put off
+					return Player.PlayerHost.Dump().Contains("story_002_Message01");
+				}, "story 2's prologue");
+				Assert.Equal(1, run.Server.Api.Player.EventFlags[2]);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>The main story's first prologue flagged to start (event type 0, number 1): opening the main story list
 		/// runs story_001, each line waits for a tap, and the prologue's end reaches the server.</summary>
 		[Fact]
