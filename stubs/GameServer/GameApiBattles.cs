@@ -157,6 +157,8 @@ namespace GameServer
 				s.amount = Math.Max(0, s.amount - n);
 				ServerPlayer.Item item = Player.Items.Find(x => x.item_id == id);
 				if (item != null) item.amount = Math.Max(0, item.amount - n);
+				// an item used up leaves the held list and its slot (as a sale does): the game lists every item it is sent
+				if (item == null || item.amount == 0) { Player.Items.Remove(item); s.item_id = 0; s.image_no = 0; s.amount = 0; s.amount_max = 0; }
 			}
 		}
 

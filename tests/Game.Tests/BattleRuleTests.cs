@@ -109,14 +109,16 @@ namespace Game.Tests
 
 		/// <summary>A healing item in the item formation's first slot (three of five held, set up on the server) used at the first
 		/// turn: the item button, its slot, the hurt member's card: the member's HP rises and one use is counted; the battle won
-		/// on auto, endBattle reports the use and the server takes one from the slot and from the held items.</summary>
+		/// on auto, endBattle reports the use and the server takes one from the slot and from the held items. The last one held, used
+		/// up, leaves the held items and the slot (the chemist's formation lists every item held).</summary>
 		[Fact]
 		public void ItemUsedInBattleHealsAndTheServerTakesIt()
 		{
 			ulong potion = GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Item, 1);
+			foreach (int held in new[] { 5, 1 })
 			using (GameRun run = new GameRun(server => {
-				server.Api.Player.Items.Add(new GameServer.ServerPlayer.Item { item_id = potion, image_no = 1, amount = 5 });
-				server.Api.Player.ItemFormation[0] = new GameServer.ServerPlayer.Slot { slot_no = 0, item_id = potion, image_no = 1, amount = 3, amount_max = 3 };
+				server.Api.Player.Items.Add(new GameServer.ServerPlayer.Item { item_id = potion, image_no = 1, amount = held });
+				server.Api.Player.ItemFormation[0] = new GameServer.ServerPlayer.Slot { slot_no = 0, item_id = potion, image_no = 1, amount = System.Math.Min(3, held), amount_max = 3 };
 			})) {
 				GameCharaStatus.ParamData member = AtFirstTurn(run).GetCharaParam(PartySideType.Player, PartyCharaID.Member1);
 				member.hpNow.val = 1;
@@ -126,8 +128,10 @@ namespace Game.Tests
 				Assert.True(member.hpNow.val > 1);
 				Assert.Equal(1, s_gameSaveData.GetUseItemNum(0));
 				BattleTests.WinOnAuto(run);
-				Assert.Equal(2, run.Server.Api.Player.ItemFormation[0].amount);
-				Assert.Equal(4, run.Server.Api.Player.Items.Single(i => i.item_id == potion).amount);
+				Assert.Equal(held == 1 ? 0 : 2, run.Server.Api.Player.ItemFormation[0].amount);
+				Assert.Equal(held == 1 ? 0UL : potion, run.Server.Api.Player.ItemFormation[0].item_id);
+				Assert.Equal(held - 1, run.Server.Api.Player.Items.SingleOrDefault(i => i.item_id == potion)?.amount ?? 0);
+				Assert.Equal(held > 1, run.Server.Api.Player.Items.Exists(i => i.item_id == potion));
 				Assert.Empty(run.Exceptions);
 			}
 		}
