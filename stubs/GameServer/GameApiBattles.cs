@@ -134,10 +134,10 @@ namespace GameServer
 			return list;
 		}
 
-		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0, int ai = 1, object treasure = null)
+		static object Enemy(ulong unitId, int lv, int loc, int dropRarity, object drops, int money, int hawk, int hp = 0, int ai = 1, object treasure = null, int atk = 0)
 		{
 			int r = UnitRarity(unitId);
-			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, hp > 0 ? hp : 60 + 20 * lv, 15 + 5 * lv, 10 + 3 * lv, 0),
+			return Obj("unit", BattleUnit(unitId, r, (int)(unitId % 5), (int)unitId, loc, hp > 0 ? hp : 60 + 20 * lv, atk > 0 ? atk : 15 + 5 * lv, 10 + 3 * lv, 0),
 				"battle_ai", ai, "lv", lv, "drop_unit_rarity", dropRarity, "drop_money", money, "disp_drop_money", money, "drop_hawk_soul", hawk,
 				"disp_drop_hawk_soul", hawk, "treasure_box_items", treasure ?? Empty, "drop_materials", drops ?? Empty, "skills", new[] { Skill((uint)unitId, 1, 6, 15000) },
 				"leader_skill", LeaderSkill(0), "weakness", Empty);

@@ -83,6 +83,10 @@ namespace GameServer
 		void BuildStage(ServerPlayer.Fight f, QuestDef d)
 		{
 			int lv = d.Story * 2 + d.No, waves = Waves(d);
+			// A tutorial battle not yet cleared has enemies that outlast a hit and hit softly: its steps wait for the enemy's
+			// turn (the practical's step 10, the basics' 9), which never comes if the last wave falls in the party's first turn.
+			long flag = TutorialBattleFlag(d.Id);
+			bool tutorial = flag != 0 && (Player.TutorialFlags.GetValueOrDefault(0u) & flag) == 0;
 			var battles = new List<object>();
 			for (int w = 0; w < waves; w++)
 			{
@@ -101,7 +105,7 @@ namespace GameServer
 					if (w == waves - 1 && i == 0) { dropRarity = UnitRarity(unitId); f.DropUnits.Add(unitId); }
 					f.Money += 10 * lv; f.Hawk += 2 * lv;
 					locations[i] = enemies.Count;
-					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv, ai: Player.EnemyAi,
+					enemies.Add(Enemy(unitId, lv, i, dropRarity, drops, 10 * lv, 2 * lv, hp: tutorial ? 3 * (60 + 20 * lv) : 0, atk: tutorial ? 5 : 0, ai: Player.EnemyAi,
 						treasure: Player.EnemyHearts > 0 ? new[] { Obj("uid", Uid(GlobalType.Crystal, 2), "amount", Player.EnemyHearts, "disp_amount", Player.EnemyHearts, "image_no", 0) } : null));
 				}
 				battles.Add(Obj("enemyParty", enemies, "locations", locations));
