@@ -41,19 +41,20 @@ namespace Game.Tests
 			Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the boss info");
 		}
 
-		/// <summary>From home to the raid battle against the first quest's boss (new, or the player's own room from the boss list), paid
-		/// with stamina, with the first supporter.</summary>
-		static void ToBattle(GameRun run, bool own = false)
+		/// <summary>From home to the raid battle against the first quest's boss (new, or a room of the boss list: the player's own,
+		/// or another's), paid with stamina or (entry) a ticket, with the first supporter.</summary>
+		static void ToBattle(GameRun run, bool own = false, bool others = false, int entry = EntryStamina)
 		{
 			ToBossSearch(run);
-			if (!own) ToNewBoss(run);
+			if (!own && !others) ToNewBoss(run);
 			else {
 				Tap(run, BattleList);
 				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
-				Tap(run, Plate, (int)Get(((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList"))[0], "id"));	// the own room first
-				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the own boss's info");
+				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>();
+				Tap(run, Plate, (int)Get(banners.First(b => ((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.own_boss_flag == own), "id"));
+				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the room's boss info");
 			}
-			Tap(run, EntryStamina);
+			Tap(run, entry);
 			Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
 			Tap(run, Supporter, 0);
 			Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the party choice");
@@ -165,17 +166,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun(server => server.Api.Player.RaidTicket = 0)) {
 				var player = run.Server.Api.Player;
-				ToBossSearch(run);
-				Tap(run, BattleList);
-				Wait(run, () => At<objectRaidMenuBossList>("Run", "mStep"), "the boss list");
-				var banners = ((System.Collections.IList)Get(Obj<objectRaidMenuBossList>(), "mBattleBannerInfoList")).Cast<object>();
-				Tap(run, Plate, (int)Get(banners.First(b => !((RaidRoomInfo)Get(b, "roomInfo")).mRoomInfo.own_boss_flag), "id"));
-				Wait(run, () => At<objectRaidMenuBattleInfo>("Run", "mStep"), "the friend's boss info");
-				Tap(run, EntryTicket);
-				Wait(run, () => At<objectRaidMenuSupporter>("Wait"), "the supporters");
-				Tap(run, Supporter, 0);
-				Wait(run, () => At<objectRaidMenuConfirm>("Run", "m_Phase"), "the party choice");
-				Tap(run, QuestStart);
+				ToBattle(run, others: true, entry: EntryTicket);
 				Wait(run, () => run.Alive<GameScreen>() && run.Called("Raids/consumeCost") && player.Battle?.Paid == true, "the raid battle paid");
 				Assert.Equal(player.ArenaTicketMax - 1, player.ArenaTicket);
 				Assert.Empty(run.Exceptions);
