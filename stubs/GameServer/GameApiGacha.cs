@@ -27,7 +27,9 @@ namespace GameServer
 
 		object GachaInfo() => Obj("gacha_ico", Player.Fp >= Gachas[0].cost ? 1 : 0, "list", Gachas.Select(g => (object)Obj("id", g.id, "g_id", g.id, "g_type", g.type,
 			"cost", g.cost, "continue_count", g.count, "bonus_count", g.bonus, "msg_detail", "", "resourceNo", g.id, "res_size", 0, "res_prio", 10 - g.id,
-			"start_at", 0, "end_at", 0, "recommendList", g.type == 2 || g.type == 3 ? new[] { Obj("g_uid", g.id, "unit_id", TierBest) } : Empty)).ToList());
+			"start_at", g.type == 4 ? BoxStartAt : 0, "end_at", g.type == 4 ? BoxEndAt : 0, "recommendList", g.type == 2 || g.type == 3 ? new[] { Obj("g_uid", g.id, "unit_id", TierBest) } : Empty)).ToList());
+		/// <summary>The box gacha's period (Unix seconds): from a day before the server started to a week after, as its banner and its box show.</summary>
+		static readonly long BoxStartAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 86400, BoxEndAt = BoxStartAt + 8 * 86400;
 		/// <summary>The stone gachas recommend the best unit of their highest tier (g_uid keys the gacha's pick-up texts).</summary>
 		const ulong TierBest = 12;
 
@@ -64,7 +66,6 @@ namespace GameServer
 		object BoxData(long id)
 		{
 			int[] max = BoxMax(Player.BoxStep);
-			long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			return Obj("gacha_id", id, "disp_type", 0,
 				"rare_list", Enumerable.Range(0, 6).Select(t => (object)Obj("best_uid", (long)Uid(GlobalType.Unit, t < 4 ? (ulong)(t * 3 + 3) : (ulong)(EvolvedOffset + 12)),
 					"remain_num", Box[t], "max_num", max[t])).ToList(),
@@ -73,7 +74,7 @@ namespace GameServer
 				"consume_list", Player.Medals.Select(m => (object)Obj("uid", 1000 + m.Key, "min_rare", 0, "max_rare", 2, "cost", MedalCost, "howk_msg_id", -1,
 					"enable", m.Value >= MedalCost)).Append(Obj("uid", (long)Uid(GlobalType.Diamond, 0), "min_rare", 0, "max_rare", 5,
 					"cost", BoxButtons[0].cost, "howk_msg_id", -1, "enable", !BoxEmpty)).ToList(),	// the stone draws, under the stone's global uid
-				"box_gacha_data", Obj("howk_msg_id", -1, "sale_msg_id", -1, "is_stepup_enable", StepupEnable, "start_at", now - 86400, "end_at", now + 7 * 86400));
+				"box_gacha_data", Obj("howk_msg_id", -1, "sale_msg_id", -1, "is_stepup_enable", StepupEnable, "start_at", BoxStartAt, "end_at", BoxEndAt));
 		}
 
 		/// <summary>Draws up to n units out of the box, from rarity tiers lo..hi (1-based), each weighted by what is left.</summary>

@@ -185,7 +185,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The box gacha's step-up: once the box's best unit is drawn, the "found" sign shows; the step-up, confirmed,
-		/// refills the box with a rarer tier and the screen shows the new box.</summary>
+		/// refills the box with a rarer tier and the screen shows the new box; the top's banner shows the box's period.</summary>
 		[Fact]
 		public void BoxGachaStepupRefillsTheBoxWithARarerTier()
 		{
@@ -205,6 +205,13 @@ namespace Game.Tests
 				Assert.Equal(new[] { 20, 10, 5, 2, 1, 1 }, player.Box);
 				Assert.Equal("1", BoxCount("Box_01"));
 				Assert.False(Active("button_found"));
+				// back on the top, the box's banner shows the box's period
+				string period = UnitTests.Label("Check_Box/Label");
+				run.Until(() => {
+					if (MenuTests.At<objectGachaConfirmBox>("RunWait", "m_Phase")) run.Host.Click((int)eButtonUniqueId.Gacha, 21);	// eButtonLocalId.Back
+					return !string.IsNullOrEmpty(UnitTests.Label("banner_3_bnr_gatya_cho/txt_limit"));
+				}, 600, "the gacha top");
+				Assert.EndsWith(period.Substring(period.IndexOf(' ')), UnitTests.Label("banner_3_bnr_gatya_cho/txt_limit"));	// its start and end
 				Assert.Empty(run.Exceptions);
 			}
 		}
