@@ -42,7 +42,7 @@ namespace GameServer
 		}
 
 		const int LimitedDayCount = 5;
-		bool LimitedOn => Player.LimitedStart <= DateTime.Now && DateTime.Now <= Player.LimitedEnd;
+		bool LimitedOn => Player.LimitedStart <= DateTime.Now && DateTime.Today <= Player.LimitedEnd;	// through its last day (the game shows the end as a day)
 		/// <summary>The campaign's reward for its n-th day: money on odd days (1000 a day), stones on even days.</summary>
 		static (GlobalType type, string kind, int count) LimitedReward(int day) => day % 2 == 1 ? (GlobalType.Money, "money", 1000 * day) : (GlobalType.Diamond, "stone", day);
 

@@ -39,7 +39,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A login on the second day of a limited login campaign: after the daily bonus, the campaign's stamp card shows
+		/// <summary>A login on the second day, its last, of a limited login campaign: after the daily bonus, the campaign's stamp card shows
 		/// today's reward (2 stones), counted by home's present box, and its notice follows; both close by clicks, the reward waits in the present box and the
 		/// home data lists the day as got.</summary>
 		[Fact]
@@ -48,7 +48,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => {
 				var p = server.Api.Player;
 				p.LastLogin = DateTime.Today.AddDays(-1);
-				p.LimitedStart = DateTime.Today.AddDays(-1); p.LimitedEnd = DateTime.Today.AddDays(4); p.LimitedDays = p.LimitedGot = 1;
+				p.LimitedStart = DateTime.Today.AddDays(-1); p.LimitedEnd = DateTime.Today; p.LimitedDays = p.LimitedGot = 1;	// the end: today, its last day
 			})) {
 				var player = run.Server.Api.Player;
 				int presents = player.Presents.Count;
