@@ -207,8 +207,7 @@ namespace GameServer
 				if (!f.Paid)
 				{
 					// a ticket of the player's, else (the arena confirm's ticket question) one of the recovery tickets in stock
-					if (Player.ArenaTicket < 1 && Player.RaidTicket < 1) return Short();
-					if (Player.ArenaTicket > 0) Player.ArenaTicket -= 1; else Player.RaidTicket -= 1;
+					if (!PayTickets(1)) return Short();
 					f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "recvAfter", Player.ArenaTicketMaxTime);

@@ -35,7 +35,7 @@ namespace GameServer
 				case "hawk": p.Hawk += present.amount; break;
 				case "exp": GainExp(present.amount); break;
 				case "unit":
-					for (int i = 0; i < Math.Max(1, present.amount); i++) units.Add(GainUnit(present.uid & ((1UL << 56) - 1), out _));
+					for (int i = 0; i < Math.Max(1, present.amount); i++) units.Add(GainUnit(Common.GlobalWork.GetUnitId(present.uid), out _));
 					break;
 				case "equip":
 					for (int i = 0; i < Math.Max(1, present.amount); i++) { ServerPlayer.Equip e = NewEquip(present.uid); equips[e.equip_seq_id.ToString()] = e; }
@@ -46,7 +46,7 @@ namespace GameServer
 					items.Add(new ServerPlayer.Item { item_id = item.item_id, image_no = item.image_no, amount = present.amount, sell_price = item.sell_price, is_new = item.is_new });
 					break;
 				case "key":
-					uint key = (uint)(present.uid & ((1UL << 56) - 1));
+					uint key = (uint)Common.GlobalWork.GetUnitItemEquipId(present.uid);
 					p.Keys[key] = p.Keys.GetValueOrDefault(key) + present.amount;
 					keys.Add(Obj("key_id", key, "amount", present.amount, "valid_time", KeyOpenSec));
 					break;

@@ -57,9 +57,12 @@ namespace GameServer
 				.Select(m => (object)Obj("mission_id", m.id, "mission_type", m.type, "reward_uid", Uid(GlobalType.Money, 0), "reward_amount", m.money)).ToList();
 		}
 
+		/// <summary>The deck in use (deck_no), else the first.</summary>
+		ServerPlayer.Deck Deck() => Player.Decks.Find(d => d.deck_no == Player.DeckNo) ?? Player.Decks[0];
+
 		ServerPlayer.Unit Leader()
 		{
-			ServerPlayer.Deck deck = Player.Decks.Find(d => d.deck_no == Player.DeckNo) ?? Player.Decks[0];
+			ServerPlayer.Deck deck = Deck();
 			ServerPlayer.Party p = deck.partyList.Find(x => x.location == deck.leader_location) ?? deck.partyList.FirstOrDefault();
 			return Player.Units.Find(u => u.unit_seq_id == p?.unit_seq_id) ?? Player.Units.FirstOrDefault();
 		}
@@ -102,7 +105,7 @@ namespace GameServer
 				if (o == null && id != Player.PlayerId && id != 0) return BadParams();
 				ServerPlayer.Unit lead = o?.Leader ?? Leader();
 				// the units shown: another player's leader, or the player's party at its four places (objectProfileTop.CHARA_MAX)
-				List<ServerPlayer.Unit> units = o != null ? new List<ServerPlayer.Unit> { lead } : (Player.Decks.Find(d => d.deck_no == Player.DeckNo) ?? Player.Decks[0]).partyList
+				List<ServerPlayer.Unit> units = o != null ? new List<ServerPlayer.Unit> { lead } : Deck().partyList
 					.Where(p => p.location < 4).OrderBy(p => p.location).Select(p => Player.Units.Find(u => u.unit_seq_id == p.unit_seq_id)).Where(u => u != null).ToList();
 				var equips = Player.Equips.Values.Where(e => o == null && units.Any(u => u.unit_seq_id == e.unit_seq_id)).ToList();
 				long attack = o != null ? lead.attack : Player.Decks.Find(d => d.deck_no == Player.DeckNo)?.partyList

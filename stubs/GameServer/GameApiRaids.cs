@@ -87,6 +87,16 @@ namespace GameServer
 			"room_max", RoomMax, "event_start_time", 0, "event_end_time", Math.Max(0, (int)(RaidEventEnd - DateTime.UtcNow).TotalSeconds),
 			"event_end_at", new DateTimeOffset(RaidEventEnd).ToUnixTimeSeconds(), "raid_quest_data", RaidQuests());
 
+		/// <summary>Pays cost tickets: the player's own (arena) tickets first, the recovery tickets in stock (RaidTicket) for the rest;
+		/// false, with nothing paid, when both together fall short.</summary>
+		bool PayTickets(int cost)
+		{
+			int own = Math.Min(Player.ArenaTicket, cost);
+			if (Player.RaidTicket < cost - own) return false;
+			Player.ArenaTicket -= own; Player.RaidTicket -= cost - own;
+			return true;
+		}
+
 		/// <summary>The player's raid ranking; 0 (undecided, as the raid top reads it) before the player scores.</summary>
 		int RaidRank() => Player.RaidPoint > 0 ? 1 + Player.Others.Count(o => 200 * o.lv > Player.RaidPoint) : 0;
 		/// <summary>The home's rank notice (SRaidNotice) once the raid event is over, for a player who scored in it, until Raids/setRaidNoticeFlag.</summary>
@@ -216,11 +226,11 @@ namespace GameServer
 				if (f == null) return Invalid();
 				if (!f.Paid)
 				{
-					// ticket_num sent at start: that many tickets, the player's (arena) tickets first and the raid tickets for the rest, as
-					// objectRaidMenuConfirm counts them; 0: the room's stamina cost.
-					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1), main = Math.Min(Player.ArenaTicket, f.Cost);
-					if (f.Cost > 0 ? Player.RaidTicket < f.Cost - main : Player.Stamina < stamina) return Short();
-					if (f.Cost > 0) { Player.ArenaTicket -= main; Player.RaidTicket -= f.Cost - main; } else Player.Stamina -= stamina;
+					// ticket_num sent at start: that many tickets, as objectRaidMenuConfirm counts them (PayTickets); 0: the room's stamina cost.
+					int stamina = 5 * (RoomOf((long)f.RoomUid)?.No ?? 1);
+					if (f.Cost > 0) { if (!PayTickets(f.Cost)) return Short(); }
+					else if (Player.Stamina < stamina) return Short();
+					else Player.Stamina -= stamina;
 					f.Paid = true;
 				}
 				return Obj("request_date", Num(req, "request_date"), "ticket_num", (uint)Player.RaidTicket, "stamina", (uint)Player.Stamina, "stamina_rec_after", Player.StaminaMaxTime, "uc", (long)++Player.Uc);
