@@ -51,11 +51,11 @@ public class screenResident : BaseScreen
 		// Only click input is handled here; everything else falls through to the base handler.
 		if ( pParam.iInputType_ == eInputType.Click ) {
 			switch( pParam.iId_ ) {
-			case (int)eButtonUniqueId.Common:
+			case (int)ObjectButton.eButtonEvent.ButtonPositiveDown:
 				switch( pParam.iLocalId_ ) {
 				// Local3 on a positive-down button is the web-view close button; the flag stays
 				// set until clearWebviewHeaderCloseButton is called.
-				case 3://webviewを閉じる
+				case (int)BaseButton.eItemEvent.Local3://webviewを閉じる
 					bWebviewClose_ = true;
 					return true;
 				}

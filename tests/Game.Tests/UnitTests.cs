@@ -15,7 +15,7 @@ namespace Game.Tests
 		// objectUnitTop / objectUnitSale / objectUnitPartyEdit / objectUnitEvolution local ids
 		const int Summary = 1, PartyEdit = 2, PowerUp = 3, SaleMenu = 6, SummaryBack = 8, SaleBack = 0x1b, SaleRun = 0x23, StrengthRun = 49, EffectSkip = 41, Evolution = 4, EvolutionRun = 53;
 		const int Member0 = 1, UnitNext = 13, Decide = 16;
-		const int LockOn = 2, InfoClose = 1, Combination = 10;	// screenInfoCharacter, eButtonUniqueId.Common
+		const int LockOn = 2, LockOff = 3, InfoClose = 1, Combination = 10;	// screenInfoCharacter, eButtonUniqueId.Common
 		const int CombinationClose = 78;	// combinationSkillList, eButtonUniqueId.MyPage
 		const int TouchScreen = 3;	// objectResultRewardCharaInfo, eButtonUniqueId.Result
 
@@ -68,6 +68,22 @@ namespace Game.Tests
 			run.Until(ready, 600, what);
 		}
 
+		/// <summary>Opens the first spare unit's info from the summary, clicks its favourite button (on or off), answers the dialog, closes the info and leaves the summary; returns the unit's sequence id.</summary>
+		static long Favourite(GameRun run, int button)
+		{
+			Tap(run, Icons("chara_ichiran_scroll_view").First(p => UpperText(p) != "PARTY_MEMBER"));
+			run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the unit's info");
+			long unit = ((INetReqMypages_getAsyncMypageData.SUnit)Get(run.Screen<screenInfoCharacter>(), "unit_")).unit_seq_id;
+			run.Host.Click((int)eButtonUniqueId.Common, button);
+			TapDialog(run, 0, "the favourite dialog");
+			run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the info again");
+			run.Host.Click((int)eButtonUniqueId.Common, InfoClose);
+			run.Until(() => !run.Alive<screenInfoCharacter>(), 600, "the info's close");
+			run.Until(() => Step<objectUnitSummary>("m_Phase", "RunWait"), 300, "the summary again");
+			run.Host.Click((int)eButtonUniqueId.Unit, SummaryBack);
+			return unit;
+		}
+
 		static GameRun TwoSpareUnits() => new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); });
 
 		[Fact]
@@ -80,17 +96,8 @@ namespace Game.Tests
 				// Summary: all five units; a spare one (not in the party) is made a favourite in its info screen.
 				UnitMenu(run, Summary, () => Step<objectUnitSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 5, "the unit summary");
 				Assert.Equal("5", Label("chara_ichiran/ichiran_window_02_text"));
-				Tap(run, Icons("chara_ichiran_scroll_view").First(p => UpperText(p) != "PARTY_MEMBER"));
-				run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the unit's info");
-				long favourite = ((INetReqMypages_getAsyncMypageData.SUnit)Get(run.Screen<screenInfoCharacter>(), "unit_")).unit_seq_id;
-				run.Host.Click((int)eButtonUniqueId.Common, LockOn);
-				TapDialog(run, 0, "the favourite dialog");
-				run.Until(() => Get(run.Screen<screenInfoCharacter>(), "iStep_")?.ToString() == "Idle", 300, "the info again");
-				run.Host.Click((int)eButtonUniqueId.Common, InfoClose);
-				run.Until(() => !run.Alive<screenInfoCharacter>(), 600, "the info's close");
+				long favourite = Favourite(run, LockOn);
 				Assert.Equal(1, player.Units.Single(u => u.unit_seq_id == favourite).is_favorite);
-				run.Until(() => Step<objectUnitSummary>("m_Phase", "RunWait"), 300, "the summary again");
-				run.Host.Click((int)eButtonUniqueId.Unit, SummaryBack);
 
 				// Sale: party members and the favourite are left out, so only the other spare unit is offered.
 				UnitMenu(run, SaleMenu, () => Step<objectUnitSale>("step_", "Select"), "the sale list");
@@ -107,6 +114,13 @@ namespace Game.Tests
 				Assert.Equal(player.Money.ToString(), Label("chara_sale/shoji_window_count_text"));
 				run.Until(() => Step<objectUnitSale>("step_", "Select"), 300, "the sale list again");
 				Assert.Empty(Icons("chara_sale_scroll_view"));
+				run.Host.Click((int)eButtonUniqueId.Unit, SaleBack);
+
+				// The favourite is cleared in its info (Common/3 reaches the info, not the Resident), so the sale offers it again.
+				UnitMenu(run, Summary, () => Step<objectUnitSummary>("m_Phase", "RunWait"), "the unit summary again");
+				Assert.Equal(favourite, Favourite(run, LockOff));
+				Assert.Equal(0, player.Units.Single(u => u.unit_seq_id == favourite).is_favorite);
+				UnitMenu(run, SaleMenu, () => Step<objectUnitSale>("step_", "Select") && Icons("chara_sale_scroll_view").Length == 1, "the sale offering the favourite");
 				run.Host.Click((int)eButtonUniqueId.Unit, SaleBack);
 
 				// Party edit: the empty place 4 takes the unit not yet in the first deck, and the deck is saved.

@@ -1,0 +1,10 @@
+/// <summary>
+/// ボタンの項目イベント. ローカルIDで届く.
+/// </summary>
+public class BaseButton
+{
+	public enum eItemEvent
+	{
+		Local3 = 3,
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// ボタンのイベント. web-viewヘッダーの閉じるボタンのように, 画面のボタン(eButtonUniqueId)とは別のIDで届くもの.
+/// </summary>
+public class ObjectButton
+{
+	public enum eButtonEvent
+	{
+		ButtonPositiveDown = (int)eButtonUniqueId._Max + 1,	// どの画面のボタンにも無いID
+	}
+}
