@@ -21,6 +21,12 @@ public class InputReceiveParam
 	public	int			iLocalId_;				// 入力識別用ID.
 	public int			iUserValue_;			//ユーザー用の値.
 
+	public enum eId	// 入力受付対象ID (iId_).
+	{
+		Screen			= eButtonUniqueId.Result,			// 画面タッチ (リザルト).
+		MessageWindow	= eButtonUniqueId._Max + 2,		// メッセージウィンドウ: どの画面のボタンにも無いID
+	}
+
 	public InputReceiveParam()
 	{
 		iInputType_		= eInputType.None;

@@ -1,5 +1,5 @@
 /// <summary>
-/// 画面のメッセージウィンドウ. 入力は eButtonUniqueId.Common で届く.
+/// 画面のメッセージウィンドウ. 入力は InputReceiveParam.eId.MessageWindow で届く.
 /// </summary>
 public class ScreenMessageWindow
 {

@@ -296,15 +296,15 @@ public class objectResultRewardCharaInfo : Base2DObject {
 		// Input is accepted only during Wait, so taps made during loading or the fade-in are
 		// ignored.
 		if(step_ == eStep.Wait) {
-			switch((eButtonUniqueId)pParam.iId_) {
-				case eButtonUniqueId.Result:
+			switch((InputReceiveParam.eId)pParam.iId_) {
+				case InputReceiveParam.eId.Screen:
 					switch((eButtonLocalId)pParam.iLocalId_) {
 						case eButtonLocalId.TouchScreen:
 							selectButton_ = eSelectButton.TouchScreen;
 							break;
 					}
 					break;
-				case eButtonUniqueId.Common:
+				case InputReceiveParam.eId.MessageWindow:
 					switch(pParam.iLocalId_) {
 						// Completing a message window counts the same as tapping the screen.
 						case (int)ScreenMessageWindow.eButtonLocalId.CompleteMessage:
