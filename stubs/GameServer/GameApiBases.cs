@@ -1,6 +1,7 @@
 // Stand-in for the game server: the pub (base, smithy, chemist), the item and equipment catalogue, and
 // Bases/powerUp (also the pub data read), addItems, setWaiter, makeEquipments, plusEquipments, saleEquipments,
-// evolveEquipments, makeItems and saleItems. Items and equipment are kept by unique id (type in the top 8 bits).
+// evolveEquipments, makeItems and saleItems. Items are kept by unique id (type in the top 8 bits), equipment by its number
+// (equipment_id, equip_id: the number, as equipmentEvolutionData counts the pieces held).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +56,7 @@ namespace GameServer
 		Equip NewEquip(ulong uid)
 		{
 			int id = (int)(uid & 0xffff);
-			var e = new Equip { equip_seq_id = Player.NextSeq++, equipment_id = uid, category = id % 2 == 1 ? 1 : 2, icon_type = id % 2 == 1 ? 1 : 2,
+			var e = new Equip { equip_seq_id = Player.NextSeq++, equipment_id = Common.GlobalWork.GetUnitItemEquipId(uid), category = id % 2 == 1 ? 1 : 2, icon_type = id % 2 == 1 ? 1 : 2,
 				image_no = id, rarity = EquipRarity(uid), sell_price = 100 * EquipRarity(uid), is_new = 1 };
 			Player.Equips[e.equip_seq_id] = e;
 			Player.Collected.Add(uid);
@@ -93,7 +94,7 @@ namespace GameServer
 			return Obj("pigBase", Obj("pigBase", Craftman(0), "table_items", Enumerable.Range(0, TableSlots).Select(i => i < p.Table.Count ? p.Table[i] : null).ToList(), "table_item_max", TableMax,
 					"next_generate_time", full ? 0 : Math.Max(1, TableSec - (int)(DateTime.UtcNow - p.TableAt).TotalSeconds), "table_is_full", full,
 					"guest_min", 1, "guest_max", 1 + p.PubLv[0], "weiter_unit_seq_id", p.Waiter, "base_drop_money", 50 * p.PubLv[0]),
-				"smithy", Obj("smithy", Craftman(1), "equipList", EquipRecipes.Where(r => r.Lv <= p.PubLv[1]).Select(r => (object)Obj("equip_id", r.Id,
+				"smithy", Obj("smithy", Craftman(1), "equipList", EquipRecipes.Where(r => r.Lv <= p.PubLv[1]).Select(r => (object)Obj("equip_id", Common.GlobalWork.GetUnitItemEquipId(r.Id),
 					"image_no", (int)(r.Id & 0xffff), "materials", Materials(r), "hawk_soul_cost", r.Hawk, "rarity", EquipRarity(r.Id))).ToList()),
 				"chemist", Obj("chemist", Craftman(2), "itemList", ItemRecipes.Where(r => r.Lv <= p.PubLv[2]).Select(r => (object)Obj("item_id", r.Id,
 					"image_no", (int)(r.Id & 0xffff), "materials", Materials(r), "hawk_soul_cost", r.Hawk)).ToList()));
@@ -106,7 +107,7 @@ namespace GameServer
 			if (list == null || !list.IsArray) return orders;
 			for (int i = 0; i < list.Count; i++)
 			{
-				Recipe r = recipes.FirstOrDefault(x => x.Id == (ulong)Num(list[i], idKey) && x.Lv <= Player.PubLv[facility]);
+				Recipe r = recipes.FirstOrDefault(x => Common.GlobalWork.GetUnitItemEquipId(x.Id) == Common.GlobalWork.GetUnitItemEquipId((ulong)Num(list[i], idKey)) && x.Lv <= Player.PubLv[facility]);
 				int n = (int)Num(list[i], "add_amount");
 				if (r == null || n < 1) return null;
 				orders.Add((r, n));
@@ -243,7 +244,7 @@ namespace GameServer
 				// The evolved piece keeps half its plus steps (equipmentEvolutionData.GetEvolvePlus) and stays on its unit.
 				e.equipment_id = EquipEvolved(e.equipment_id); e.image_no = (int)(e.equipment_id & 0xffff); e.rarity = EquipRarity(e.equipment_id);
 				e.plus /= 2; e.sell_price = 100 * e.rarity;
-				Player.Collected.Add(e.equipment_id);
+				Player.Collected.Add(Uid(GlobalType.Equip, e.equipment_id));
 				foreach (ServerPlayer.Unit u in Player.Units)
 				{
 					if (u.equip_seq_id == e.equip_seq_id) u.equip_id = e.equipment_id;

@@ -149,7 +149,7 @@ namespace GameServer
 
 			On("mypages/getAsyncMypageData", req => Obj(
 				"unitList", Player.Units, "unitBoostList", Empty, "equipList", EquipList(), "equipEvolveEnable", true,
-				"equipEvolveList", EquipRecipes.Where(r => EquipEvolved(r.Id) != 0).Select(r => (object)Obj("equipment_id", r.Id, "open_evolve_sec", 0)).ToList(),
+				"equipEvolveList", EquipRecipes.Where(r => EquipEvolved(r.Id) != 0).Select(r => (object)Obj("equipment_id", Common.GlobalWork.GetUnitItemEquipId(r.Id), "open_evolve_sec", 0)).ToList(),
 				"equipPlusHawkSoulList", PlusHawkList(), "itemList", Player.Items, "itemFormation", Player.ItemFormation, "pigBaseData", PigBase(),
 				"questProgress", QuestProgress(), "eventQuestProgress", EventQuestProgress(), "questKeyList", QuestKeys(), "questBonusRateList", Empty,
 				"raid_bonus_data", null, "eventScriptFlags", Player.EventFlags, "supporterList", Supporters(), "friendList", FriendList(),

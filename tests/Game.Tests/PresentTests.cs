@@ -77,7 +77,7 @@ namespace Game.Tests
 				Assert.Equal(70, player.Hawk);
 				uint mypage = SystemManager.getScreenId<screenMyPage>();
 				var equips = (Dictionary<long, INetReqMypages_getAsyncMypageData.SEquip>)BaseScreen.sendMessage(mypage, screenMyPage.eReceiveMessage.GetEquipmentList);
-				Assert.Equal(GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Equip, 1), Assert.Single(equips.Values).equipment_id);
+				Assert.Equal(1UL, Assert.Single(equips.Values).equipment_id);
 				var items = (List<INetReqMypages_getAsyncMypageData.SItem>)BaseScreen.sendMessage(mypage, screenMyPage.eReceiveMessage.GetItemList);
 				var item = Assert.Single(items, i => i.item_id == GameServer.GameApi.Uid(GameServer.GameApi.GlobalType.Item, 1));
 				Assert.True(item.amount == 3 && item.sell_price > 0);

@@ -65,7 +65,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = new GameRun(server => {
 				ServerPlayer p = server.Api.Player;
-				p.Equips[9000] = new ServerPlayer.Equip { equip_seq_id = 9000, equipment_id = GameApi.Uid(GameApi.GlobalType.Equip, 1), category = 1, icon_type = 1, image_no = 1, rarity = 1, sell_price = 100 };
+				p.Equips[9000] = new ServerPlayer.Equip { equip_seq_id = 9000, equipment_id = 1, category = 1, icon_type = 1, image_no = 1, rarity = 1, sell_price = 100 };
 			})) {
 				ServerPlayer player = run.Server.Api.Player;
 				int money = player.Money;
@@ -217,7 +217,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolvingEquipmentMakesTheNextKind()
 		{
-			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; Forge(server, 1); })) {
+			using (GameRun run = new GameRun(server => { server.Api.Player.Hawk = 100; server.Api.Settings("{\"Equips\": [1]}"); })) {
 				ServerPlayer player = run.Server.Api.Player;
 				ToPub(run);
 				Click(run, TopCraftman, () => MenuTests.Obj<objectPubCraftman>() != null, "the craftsman");
@@ -225,6 +225,7 @@ namespace Game.Tests
 				run.Until(() => Plates("scroll_view_cra_listmain").Length == 1, 300, "the piece's icon");
 				UnitTests.Tap(run, Plates("scroll_view_cra_listmain")[0]);
 				run.Until(() => MenuTests.Get(MenuTests.Obj<objectPubEquipmentEvolutionConfirm>(), "step_")?.ToString() == "Select", 300, "the evolution's confirmation");
+				Assert.Equal("1", Label("txt_cra_mmB01"));	// the piece itself, held (not red as short)
 				Click(run, Make, () => run.Called("Bases/evolveEquipments"), "the evolve request");
 				run.Until(() => MenuTests.Get(MenuTests.Obj<objectPubEquipmentEvolutionList>(), "step_")?.ToString() == "Select" && Label("hork-counter") == "0", 600, "the list again, the hawk souls shown");
 				Assert.Equal(3UL, player.Equips.Values.Single().equipment_id & 0xffff);
@@ -237,7 +238,7 @@ namespace Game.Tests
 		static void Forge(GameServerHost server, int id)
 		{
 			ServerPlayer p = server.Api.Player;
-			p.Equips[p.NextSeq] = new ServerPlayer.Equip { equip_seq_id = p.NextSeq++, equipment_id = GameApi.Uid(GameApi.GlobalType.Equip, (ulong)id), category = 1, icon_type = 1, image_no = id, rarity = 1, sell_price = 100 };
+			p.Equips[p.NextSeq] = new ServerPlayer.Equip { equip_seq_id = p.NextSeq++, equipment_id = (ulong)id, category = 1, icon_type = 1, image_no = id, rarity = 1, sell_price = 100 };
 		}
 
 		/// <summary>The icons of a list (scroll view of that name), and the first icon of a sale list.</summary>
