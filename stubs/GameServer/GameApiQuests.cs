@@ -143,7 +143,7 @@ namespace GameServer
 					"eventId", d.Type == 3 ? 1 : 0, "story_type", 0),
 				"get_materials", materials, "get_units", units, "level_up", GainExp(d.Exp), "player_data", old,
 				"rewards", Obj("first", firstRewards, "normal", Empty, "point", Empty),
-				"helper", helper != null && !p.Friends.Contains(helper.player_id) ? OtherRef(helper) : null,
+				"helper", helper != null && !Linked(helper.player_id) ? OtherRef(helper) : null,
 				"is_review", !p.ReviewAnswered && p.Records.GetValueOrDefault("quest_clear") == 3);
 		}
 

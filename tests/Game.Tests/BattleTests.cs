@@ -78,11 +78,12 @@ namespace Game.Tests
 		}
 
 		/// <summary>A won quest with a supporter who is no friend: the result offers the friend request on the supporter's card;
-		/// its request button sends Friends/sendRequest and the server holds the application.</summary>
+		/// its request button sends Friends/sendRequest and the server holds the application. One whose own request is pending is offered none.</summary>
 		[Fact]
 		public void ResultSendsAFriendRequestToTheSupporter()
 		{
-			using (GameRun run = new GameRun(server => server.Api.Player.Friends.Clear())) {
+			foreach (bool received in new[] { false, true })	// a supporter whose own request is pending is offered none
+			using (GameRun run = new GameRun(server => { server.Api.Player.Friends.Clear(); if (received) server.Api.Player.Received.Add(100002); })) {
 				var player = run.Server.Api.Player;
 				QuestTests.ToBattle(run);
 				ulong supporter = player.Battle.Opponent;
@@ -90,8 +91,9 @@ namespace Game.Tests
 				Wait(run, () => {
 					if (run.Alive<screenInfoCharacter>()) run.Host.Click((int)eButtonUniqueId.Common, 1);	// its close button
 					else if (Obj<objectResultFriendRequest>() == null) run.Host.Click((int)eButtonUniqueId.Result, 3);	// the result pages' next
-					return Obj<objectResultFriendRequest>() != null && At<objectFriendDetail>("Wait");
+					return Obj<objectResultFriendRequest>() != null && At<objectFriendDetail>("Wait") || received && !run.Alive<screenResult>() && At<objectQuestMission>("Wait");
 				}, "the supporter's card");
+				if (received) { Assert.Equal(100002UL, supporter); Assert.False(run.Alive<screenResult>()); continue; }
 				Assert.DoesNotContain(supporter, player.Applied);
 				run.Host.Click((int)eButtonUniqueId.FriendDetail, 1);	// objectFriendDetail's request
 				Wait(run, () => !run.Alive<screenResult>() && At<objectQuestMission>("Wait"), "the quest list after the result");
