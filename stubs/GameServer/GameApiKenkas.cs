@@ -88,7 +88,7 @@ namespace GameServer
 				return Keep("arena" + f.Token, Obj("result", Obj("wins", (uint)Rec("arena_win"), "loses", (uint)Rec("arena_lose"), "draws", (uint)Rec("arena_draw"), "p_base", pBase,
 						"p_alive", pAlive, "p_hp", pHp, "p_turn", pTurn, "p_ds", 0u, "p_potential", 0u, "p_now", (uint)Player.ArenaPoint, "p_battle", 1.0,
 						"p_limited", 1.0, "rank", ArenaRank()),
-					"rewards", rewards, "friend", o != null && !Player.Friends.Contains(o.player_id) ? OtherRef(o) : null,
+					"rewards", rewards, "friend", o != null && !Linked(o.player_id) ? OtherRef(o) : null,
 					"arena_event_data", ArenaEvent(), "raid_event_data", RaidEvent()));
 			});
 			On("Kenkas/setArenaNoticeFlag", req => { Player.NoticesSeen.Add("arena"); return Obj(); });
