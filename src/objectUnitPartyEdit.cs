@@ -43,13 +43,13 @@ public class objectUnitPartyEdit : Base2DObject
 	};
 
 	/// <summary>
-	/// ボタンのローカルID（1～7は立ち位置0～6）
+	/// ボタンのローカルID（1～6は立ち位置0～5）
 	/// </summary>
 	enum eButtonLocalId
 	{
 		None = 0,
 		Member0 = 1,
-		Member6 = 7,
+		Member5 = 6,
 		DeckPrev = 10,									// 前のデッキ.
 		DeckNext,										// 次のデッキ.
 		UnitPrev,										// 前のユニットと入れ替え.
@@ -71,7 +71,8 @@ public class objectUnitPartyEdit : Base2DObject
 		End,
 	}
 
-	const int	LOCATION_MAX	= 7;					// 立ち位置の数（メンバー5＋サブ2）.
+	const int	LOCATION_MAX	= 6;					// 立ち位置の数（メンバー4＋サブ2）.
+	const int	SUB_LOCATION	= 4;					// サブの最初の立ち位置.
 
 	bool							m_isCallPartyEdit;	// パーティ編集から呼ばれたか.
 	ePhase							m_Phase;
@@ -117,7 +118,7 @@ public class objectUnitPartyEdit : Base2DObject
 			return base.sendButtonMessage(pParam);
 		}
 		eButtonLocalId id = (eButtonLocalId)pParam.iLocalId_;
-		if (eButtonLocalId.Member0 <= id && id <= eButtonLocalId.Member6)
+		if (eButtonLocalId.Member0 <= id && id <= eButtonLocalId.Member5)
 		{
 			GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
 			m_location = id - eButtonLocalId.Member0;
@@ -147,8 +148,8 @@ public class objectUnitPartyEdit : Base2DObject
 			UpdateView();
 			return true;
 		case eButtonLocalId.Leader:
-			// 空いている立ち位置はリーダーにできない
-			if (GetMember(m_location) != null)
+			// 空いている立ち位置とサブ（4、5）はリーダーにできない
+			if (m_location < SUB_LOCATION && GetMember(m_location) != null)
 			{
 				GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
 				GetDeck().leader_location = m_location;

@@ -128,6 +128,8 @@ namespace Game.Tests
 				run.Host.Click((int)eButtonUniqueId.Unit, Member0 + 3);
 				run.Host.Click((int)eButtonUniqueId.Unit, UnitNext);
 				Assert.Equal("> Unit " + player.Units.Single(u => u.unit_seq_id == favourite).unit_id, Label("party_edit_member_3"));
+				run.Host.Click((int)eButtonUniqueId.Unit, Member0 + 6);	// six places (4 members, 2 subs, as the quest's party reads them): no place 7
+				Assert.StartsWith("> ", Label("party_edit_member_3"));
 				run.Host.Click((int)eButtonUniqueId.Unit, Decide);
 				run.Until(() => Step<objectUnitTop>("m_Phase", "RunWait"), 600, "the unit top after saving");
 				Assert.Contains(player.Decks[0].partyList, p => p.location == 3 && p.unit_seq_id == favourite);
