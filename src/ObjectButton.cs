@@ -5,6 +5,6 @@ public class ObjectButton
 {
 	public enum eButtonEvent
 	{
-		ButtonPositiveDown = (int)eButtonUniqueId._Max + 1,	// どの画面のボタンにも無いID
+		ButtonPositiveDown = eButtonUniqueId._Max + 1,	// どの画面のボタンにも無いID
 	}
 }
