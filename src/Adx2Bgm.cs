@@ -92,9 +92,9 @@ public class Adx2Bgm : MonoBehaviour {
 	/// <param name="bLoop">ループフラグ</param>
 	public void Play(EAdx2CueSheetId cueSheetId, int bgmId, float fTime, bool bLoop)
 	{
-		// Asking for the id already playing changes nothing, so the track does not restart; the
-		// MAX cue sheet value is rejected too.
-		if (bgmId < 0 || m_BgmId == bgmId || cueSheetId == EAdx2CueSheetId.MAX)
+		// Asking for the id already playing (and not fading out) changes nothing, so the track
+		// does not restart; the MAX cue sheet value is rejected too.
+		if (bgmId < 0 || (m_BgmId == bgmId && m_iFade != 2) || cueSheetId == EAdx2CueSheetId.MAX)
 		{
 			return;
 		}
