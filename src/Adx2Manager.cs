@@ -855,8 +855,8 @@ public class Adx2Manager
 				if (cueInfoList[j].name == name)
 				{
 					cueSheetId = (EAdx2CueSheetId)i;
-					// seId is the cue's position in the sheet's cue list, not its cue id.
-					seId = j;
+					// seId is the cue's id, not its position in the sheet's cue list.
+					seId = cueInfoList[j].id;
 					return true;
 				}
 			}
