@@ -417,7 +417,7 @@ public class AssetList
         {
             if(line[i].Length == 0) continue;
 
-            string[] splitLine = line[i].Split(',');
+            string[] splitLine = line[i].TrimEnd('\r').Split(',');
             if(isHeader)
             {
                 header.version = int.Parse(splitLine[0]);
