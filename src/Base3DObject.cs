@@ -249,6 +249,10 @@ public class Base3DObject : BaseObject
 	public void playAnimation(string szAnimName ,[Optional ,DefaultParameterValue(0f)]float fade
 	                          ,[Optional ,DefaultParameterValue(1f)]float speed ,[Optional ,DefaultParameterValue(WrapMode.Default)]WrapMode mode)
 	{
+		if(null == pAnim_)
+		{
+			return;
+		}
 		//今流したアニメーション情報を消す
 		if(string.Empty != szNowAnimName_)
 		{	
@@ -259,7 +263,7 @@ public class Base3DObject : BaseObject
 
 		//現在再生しているアニメーション名保存
 		szNowAnimName_ = szAnimName;
-		// pAnim_ is indexed before the null check below, so an animation must already be set.
+		// pAnim_ is known to be set here, since the method returns early without an animation.
 		AnimMode_ = pAnim_[szNowAnimName_].wrapMode;
 		// Restarts the clip from frame 0 even if it was already playing.
 		pAnim_[szNowAnimName_].time = 0;
