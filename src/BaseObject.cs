@@ -903,11 +903,9 @@ public class BaseObject
         //向きがない場合
         if (!this.bSetRot_)
         {
-        // rot_ takes the quaternion's x, y and z components; w is dropped.
+        // rot_ takes the quaternion's Euler angles.
         Quaternion q = Utility.getRotationGameObject(this.pUsedObject_);
-            this.rot_.x = q.x;
-            this.rot_.y = q.y;
-            this.rot_.z = q.z;
+            this.rot_ = q.eulerAngles;
         }
 
         //色
@@ -1050,6 +1048,10 @@ public class BaseObject
         }
         foreach (GameObject obj in manageObjects_)
         {
+            if (null == obj)
+            {
+                continue;
+            }
             obj.SetActive(bFlag);
         }
     }
