@@ -52,6 +52,10 @@ public class CStats:System.Collections.Generic.Dictionary<uint, string>
 	/// <returns>成否</returns>
 	public bool setState(uint statNo, uint stat, bool force=false)
 	{
+		if (stat > 9)
+		{
+			return false;
+		}
 		uint bstat = this.getState(statNo);
 		if(bstat == stat)
 		{
@@ -73,8 +77,8 @@ public class CStats:System.Collections.Generic.Dictionary<uint, string>
 		}
 		int shNo = (int)statNo&0x3f;
 		this[dirNo] = this[dirNo].Remove(shNo, 1);
-		// The state is written with ToString, so values of 10 or more insert several characters
-		// and shift every later slot.
+		// The state is written with ToString as a single digit; values of 10 or more are refused
+		// above, so no later slot shifts.
 		this[dirNo] = this[dirNo].Insert(shNo, stat.ToString());
 		return true;
 	}
