@@ -364,7 +364,7 @@ public class EffectManager
 		foreach ( SParticle data in m_ParticleList ) {
 			if( i_Id == data.uiId && null != data.obj ) {
 				ParticleSystem ps = data.obj.GetComponentInChildren<ParticleSystem>();
-				if( null != ps && ps.IsAlive() ){
+				if( null != ps ){
 					ps.Play();
 					break;
 				}
