@@ -3074,6 +3074,8 @@ public abstract partial class GameBattleCockpitManager : GameCockpitManager
 		GetObject(BattleCockpitType.SKILL02_NAME_PLATE).animation.Stop();
 		Utility.setActiveFlagGameObjectInChildren(GetObject(BattleCockpitType.SKILL03_NAME_PLATE_ROOT), false);
 		GetObject(BattleCockpitType.SKILL03_NAME_PLATE).animation.Stop();
+		Utility.setActiveFlagGameObjectInChildren(GetObject(BattleCockpitType.SKILL04_NAME_PLATE_ROOT), false);
+		GetObject(BattleCockpitType.SKILL04_NAME_PLATE).animation.Stop();
 	}
 
 	private void InitSkillNamePlate01()
