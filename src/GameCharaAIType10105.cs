@@ -46,7 +46,7 @@ public class GameCharaAIType10105 : GameCharaAIBase
         {
             if (CheckRandom(m_skillProb))
             {
-                attackId = AttackId.Normal;
+                attackId = AttackId.Skill_1;
             }
             else
             {
