@@ -88,7 +88,7 @@ public class GameCharaAIType24003 : GameCharaAIBase
 		attackId = Game.Utility.AttackId.Normal;
 
 		//倒れているキャラがいたらシンミツをやめる。
-		if ( GetMyPartyAliveNum() < GetMyPartyStartMemberNum( false ) )
+		if ( GetMyPartyAliveNum() < GetMyPartyStartMemberNum( false ) && m_phase != BetPhase.lonely )
 		{
 			m_phase = BetPhase.shock;
 		}
@@ -126,7 +126,7 @@ public class GameCharaAIType24003 : GameCharaAIBase
 				ShockAct( ref attackId, ref targetCharaIdList );
 				if ( attackCount >= m_attackNum )
 				{
-					m_phase = BetPhase.nomal;
+					m_phase = BetPhase.lonely;
 				}
 				break;
 			case BetPhase.judge:
