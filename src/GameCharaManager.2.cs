@@ -133,13 +133,12 @@ public partial class GameCharaManager : GameManagerBase {
     /// 実態はお祖末な防虫なりねー
     /// </summary>
     public void DecisionCombinationLastChara(PartySideType partySide) {
-        // With the list already holding one entry per party slot, or exactly one entry, nothing is
-        // checked; with zero entries the early returns are skipped and index1 becomes -2, which
-        // throws on access.
+        // With the list already holding one entry per party slot, or fewer than two entries,
+        // nothing is checked.
         if (m_skillPartyCharaIdList.Count >= (int)PartyCharaID.Max) {
             return;
         }
-        if (m_skillPartyCharaIdList.Count == 1) {
+        if (m_skillPartyCharaIdList.Count <= 1) {
             return;
         }
         // 最後の2キャラ
