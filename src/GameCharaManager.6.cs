@@ -274,15 +274,15 @@ public partial class GameCharaManager : GameManagerBase
 						break;
 					case Utility.conditionType.S_Paralysis:
 						id = 5;
-						type = 1;
+						type = 2;
 						break;
 					case Utility.conditionType.S_Runaway:
 						id = 6;
-						type = 1;
+						type = 3;
 						break;
 					case Utility.conditionType.S_Darkness:
 						id = 7;
-						type = 1;
+						type = 4;
 						break;
 					}
 					if( id != -1
