@@ -1053,8 +1053,8 @@ public partial class GameCharaManager : GameManagerBase
 			}
 			else
 			{
-				// Enemy-side targeting sorts on a random key in [0, 65535), because the comparer
-				// below returns 0 for every pair unless the side is Player, so the enemy AI gets
+				// Enemy-side targeting sorts on a random key in [0, 65535), which the comparer
+				// below orders by when the side is not Player, so the enemy AI gets
 				// an effectively shuffled order of live player characters.
 				tgt.virtualHp = UnityEngine.Random.Range(0, UInt16.MaxValue);
 				tgt.hpNow = tgt.virtualHp;
@@ -1153,7 +1153,8 @@ public partial class GameCharaManager : GameManagerBase
 				}
 			}
 
-			return 0;
+			// 敵側は乱数キーで並べる. プレイヤー側はここでは virtualHp が同値.
+			return x.Value.virtualHp.CompareTo(y.Value.virtualHp);
 	});
 
 		// ソートの結果からパーティIDを引き出し、格納する.
