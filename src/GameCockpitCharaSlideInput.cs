@@ -112,8 +112,8 @@ public class GameCockpitCharaSlideInput : GameObj
 				for (int i = 0; i < colliderList_.Count; ++i)
 				{
 					// A hit on a collider in the list starts the touch; any list entry that is
-					// null would throw here.
-					if (obj == colliderList_[i].gameObject) {
+					// null is skipped.
+					if (colliderList_[i] != null && obj == colliderList_[i].gameObject) {
 						m_oldIndex = m_touchIndex = i;
 						PushChara(m_touchIndex, false);
 					}
