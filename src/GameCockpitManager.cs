@@ -457,7 +457,7 @@ public class GameCockpitManager : GameManagerBase
 
 		case CutInPhase.OUT:
 			if( !GetObject( CockpitType.CUT_IN_BACK ).animation.IsPlaying( "cut-back-out" ) ){
-				SetObjectVisible( CockpitType.CUT_IN_BACK, true );
+				SetObjectVisible( CockpitType.CUT_IN_BACK, false );
 				m_cutInPhase = CutInPhase.NONE;
 			}
 			break;
