@@ -44,6 +44,9 @@ public class GameGimmicMoney : GameGimmickBase
 	{
 		base.Init();
 
+		m_addPoint = 0;
+		m_addCount = 0;
+
 		if (gimmickParams.Length > 0)
 		{
 			AddPoint(gimmickParams[0]);
