@@ -271,6 +271,10 @@ public class GameProcessCharaZoom : GameProcessBase {
                 m_charaCamera.camera.orthographicSize = m_charaCameraStartSize;
                 m_effectCamera.transform.localPosition = m_effectCameraStartPos;
                 m_effectCamera.camera.orthographicSize = m_effectCameraStartSize;
+                if( m_skillType == Game.Utility.SkillNum5Type.Type100 )
+                {
+                    m_zoomTargetCharaModel.transform.localScale = m_zoomCharaStartScale;
+                }
                 //--------------------------------------------------
 
                 // 再生終了
