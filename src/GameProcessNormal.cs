@@ -1835,8 +1835,10 @@ public class GameProcessNormal : GameProcessBase
 					if( _id == (int)_mvpCharaId )continue;
 					var _param = m_charaManager.GetCharaParam( Common.GlobalWork.PartySideType.Player , ( Common.GlobalWork.PartyCharaID )_id );
 					if( _param.enable == false )continue;
-					if( _param.dead == true && _mvpCharaId == Common.GlobalWork.PartyCharaID.None ){
-						_mvpCharaId = ( Common.GlobalWork.PartyCharaID )_id;
+					if( _param.dead == true ){
+						if( _mvpCharaId == Common.GlobalWork.PartyCharaID.None ){
+							_mvpCharaId = ( Common.GlobalWork.PartyCharaID )_id;
+						}
 					}else{
 						_mvpCharaId = ( Common.GlobalWork.PartyCharaID )_id;
 						break;
