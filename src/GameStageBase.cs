@@ -359,6 +359,10 @@ public class GameStageBase : GameObj
 		m_direction = direction;
 		
 		//複製
+		if (m_nextModelData != null)
+		{
+			Object.Destroy(m_nextModelData);
+		}
 		m_nextModelData = Object.Instantiate(m_modelData) as GameObject;
 		m_nextModelData.name = m_modelData.name;
 		m_nextModelData.transform.parent        = m_modelData.transform.parent;
@@ -447,6 +451,14 @@ public class GameStageBase : GameObj
 		
 		//表示
 		m_modelData.SetActive(true);
+		if (m_leftModelData != null)
+		{
+			m_leftModelData.SetActive(true);
+		}
+		if (m_rightModelData != null)
+		{
+			m_rightModelData.SetActive(true);
+		}
 		
 		m_timeMax = time;
 		m_timer = 0;
