@@ -13,6 +13,7 @@ public class INetBase
 	private bool m_end = false;
 	private bool m_canceled = false;
 	private bool m_reqested = false;
+	private bool m_responce_failed = false;
 	private Action<ResponseHeader, string> m_threadMethod = null;
 
 	private INetBase(){}
@@ -42,6 +43,10 @@ public class INetBase
 
 	public bool isError()
 	{
+		if( m_responce_failed )
+		{
+			return	true;
+		}
 		if( m_ret_header == null )
 		{
 			return	false;
@@ -125,6 +130,7 @@ public class INetBase
 		}
 		catch(Exception e)
 		{
+			m_responce_failed = true;
 			SystemManager.addMainThreadCallback(delegate()
 			{
 				exceptionLogOutput(e, dataText);
