@@ -2348,7 +2348,7 @@ public partial class KopiLuaController : MonoBehaviour
 							part = l._text.Substring(i, 1);
 							if (part == "[")
 							{
-								part = l._text.Substring(i, 3);
+								part = l._text.Substring(i, Math.Min(3, l._text.Length - i));
 								if (part == "[-]")
 								{
 									i += 3;
@@ -2357,7 +2357,7 @@ public partial class KopiLuaController : MonoBehaviour
 								{
 									i++;
 									//8桁色指定.
-									if (l._text[i + 6] == ']')
+									if (i + 6 < l._text.Length && l._text[i + 6] == ']')
 									{
 										rgb = NGUIText.ParseColor24(l._text, i);
 										rgb.r *= 0.5f;
@@ -2386,7 +2386,7 @@ public partial class KopiLuaController : MonoBehaviour
 										i += 6;
 									}
 									//10桁色指定.
-									else if (l._text[i + 8] == ']')
+									else if (i + 8 < l._text.Length && l._text[i + 8] == ']')
 									{
 										rgb = NGUIText.ParseColor32(l._text, i);
 										rgb.r *= 0.5f;
@@ -2527,25 +2527,29 @@ public partial class KopiLuaController : MonoBehaviour
                                     string text = l._text.Substring(l._stringLength, 1);
                                     if (text == "[")
                                     {
-                                        text = l._text.Substring(l._stringLength, 3);
+                                        text = l._text.Substring(l._stringLength, Math.Min(3, l._text.Length - l._stringLength));
                                         if (text == "[-]")
                                         {
                                             // Skips the 3 characters of "[-]" plus one more
                                             // character in the same step.
-                                            l._stringLength += 4;
+                                            l._stringLength = Math.Min(l._stringLength + 4, l._text.Length);
                                         }
                                         else
                                         {
                                             // A 6-digit colour tag "[rrggbb]" is 8 characters long
                                             // and an 8-digit one is 10, and either is skipped in a
                                             // single step.
-                                            if (l._text[l._stringLength + 7] == ']')
+                                            if (l._stringLength + 7 < l._text.Length && l._text[l._stringLength + 7] == ']')
                                             {
                                                 l._stringLength += 8;
                                             }
-                                            else if (l._text[l._stringLength + 9] == ']')
+                                            else if (l._stringLength + 9 < l._text.Length && l._text[l._stringLength + 9] == ']')
                                             {
                                                 l._stringLength += 10;
+                                            }
+                                            else
+                                            {
+                                                l._stringLength++;
                                             }
                                         }
                                     }
