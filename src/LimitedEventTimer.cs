@@ -58,9 +58,9 @@ public class LimitedEventTimer
             //クエストトライタイマー
             foreach (var qd in quest.quest_data)
             {
-                // Only quests whose countdown_try is zero or below get a retry timer; a quest id
+                // Only quests whose countdown_try is above zero get a retry timer; a quest id
                 // seen twice throws from Dictionary.Add.
-                if (qd.countdown_try > 0)
+                if (qd.countdown_try <= 0)
                     continue;
                 cdt = new CountDownTimer();
                 cdt.startTimer(qd.countdown_try);
