@@ -30,10 +30,14 @@ public class LuaObject : MonoBehaviour
 	public virtual void Awake()
 	{
 		_lua = new KopiLuaControllerResource();
-		// The Lua path is read here, inside Awake.
+		// The Lua path is read in Start, after create has assigned it.
+		_phase = PHASE.LOADING;
+	}
+
+	private void Start()
+	{
 		_lua.Init (_luaFileName, _luaFileName);
 		_lua.Load();
-		_phase = PHASE.LOADING;
 	}
 	
 	protected virtual void Update()
