@@ -101,6 +101,10 @@ public class MessageCode : Message
 
 	public override string GetStringCode(ulong code)
 	{
+		if (m_data.Count == 0)
+		{
+			return string.Empty;
+		}
 		int num = 0;
 		int num2 = m_data.Count - 1;
 		int num3 = (num + num2) / 2;
