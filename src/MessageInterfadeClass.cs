@@ -202,6 +202,10 @@ public static class MessageInterfadeClass
 			}
 			if (text == "NULL")
 			{
+				if (propertyMetadata.Type != typeof(string))
+				{
+					continue;
+				}
 				text = string.Empty;
 			}
 			object obj = ConvertType(text, propertyMetadata.Type);
