@@ -137,6 +137,10 @@ public class MessageManager
 			return false;
 		}
 		SResourceMessageData sResourceMessageData = ResourceMessagePath.Get(msgId);
+		if (listMessageParam == null)
+		{
+			listMessageParam = new Dictionary<EResourceMessage, MessageListParam>();
+		}
 		if (listMessageParam.ContainsKey(msgId))
 		{
 			return false;
