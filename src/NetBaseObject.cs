@@ -1205,6 +1205,11 @@ private	enum TOKENSTEP : uint
 			case NETWORK_RESPONSE_ID.SRC_APP_ERROR_DECOMPRESSION:
 				DebugLog.Print( "DirectorBase(#2)ERROR_TO_APPENDへの経緯: ID=" + header.getResponseId(), DebugLog.Category.SYSTEM );
 				setNetworkResultState( (int)NetBaseObject.ENetMode.ERROR_TO_APPEND );
+				if( id == RESPONSE_CALLBACK_ID.REQUEST_AUTHORIZE_TOKEN ){
+					retry = false;
+					m_last_error_response_id 				= header.getResponseId();
+					m_last_error_response_callback_id		= id;
+				}
 				break;
 
 			case NETWORK_RESPONSE_ID.SRC_ERROR_SESSION:				// セッションが切れたのでGetAccessTokenから
