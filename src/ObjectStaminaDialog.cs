@@ -208,13 +208,16 @@ public class objectStaminaDialog : BaseObject
 				// stamina follows the server. The stone count is only charged on OK.
 				this.staminaRecoverComplete();
 				INetReqShops_recoverStamina.RESULT eResult = this.net_._data.eResult;
-				// Results other than OK and NG_STAMINA_MAX keep the current phase. Because
-				// phaseInit_ stays true, the request is polled again on each frame without ending.
+				// Results other than OK and NG_STAMINA_MAX close the dialog.
 				if (eResult != INetReqShops_recoverStamina.RESULT.OK)
 				{
 					if (eResult == INetReqShops_recoverStamina.RESULT.NG_STAMINA_MAX)
 					{
 						this.ChangePhase(objectStaminaDialog.ePhase.FullWarning);
+					}
+					else
+					{
+						this.End(objectStaminaDialog.eResult.Back);
 					}
 				}
 				else
