@@ -2746,8 +2746,8 @@ public static class ResourceManager {
 	//-------------------------------------------------------------------------
 	private static void release(LoadObj obj, bool removeFileInfo)
 	{
-		// An OPEN entry frees its data, and a queued entry is only marked as cancelled. A LOADING
-		// entry is left as is; resourceLoadDone later checks bKillReq.
+		// An OPEN entry frees its data, and a queued or LOADING entry is only marked as cancelled;
+		// resourceLoadDone later checks bKillReq.
 		switch( obj.phase )
 		{
 		case ERequestPhase.OPEN:
@@ -2756,6 +2756,7 @@ public static class ResourceManager {
 				releaseData( obj );
 			}
 			break;
+		case ERequestPhase.LOADING:
 		case ERequestPhase.REQUEST_LOAD:
 			{
 				//まだread待ち
