@@ -654,6 +654,7 @@ public class SoundManager
             }
 
             m_adx2manager.SetFadeVolumeBgm(m_fVolumeBgm);
+            m_adx2manager.SetFadeVolumeJingle(1.0f);
         }
     }
 
