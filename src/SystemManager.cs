@@ -158,21 +158,28 @@ public static class SystemManager
 	/// メインスレッドで呼び出すコールバック.
 	/// </summary>
 	static MainThreadCallback mainThreadCallback_ = null;
+	static readonly object mainThreadCallbackLock_ = new object();
 
 	/// <summary>
 	/// メインスレッドでコールバックする処理を追加.
 	///   ※コールバック関数内ではスレッド関係のAPIは禁止
 	/// </summary>
 	public static void addMainThreadCallback(MainThreadCallback d) {
-		mainThreadCallback_ += d;
+		lock (mainThreadCallbackLock_) {
+			mainThreadCallback_ += d;
+		}
 	}
 	/// <summary>
 	/// メインスレッドでコールバック処理
 	/// </summary>
 	private static void mainThreadCallback() {
-		if (mainThreadCallback_ != null) {
-			mainThreadCallback_();
+		MainThreadCallback callback;
+		lock (mainThreadCallbackLock_) {
+			callback = mainThreadCallback_;
 			mainThreadCallback_ = null;
+		}
+		if (callback != null) {
+			callback();
 		}
 	}
 
