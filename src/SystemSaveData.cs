@@ -686,7 +686,7 @@ public class SystemSaveData
 			int userId = 0;
 			getChildData( ( int )DataIndex.USER_ID ).GetData( ref userId );
 			// NetworkManager.Instance.UserID must parse as an int here, or this throws.
-			if( userId != c_m_GuestId && userId != Int32.Parse( NetworkManager.Instance.UserID ) )
+			if( userId != c_m_GuestId && ( NetworkManager.Instance.UserID == null || userId != Int32.Parse( NetworkManager.Instance.UserID ) ) )
 			{
 				return false;
 			}
@@ -1897,7 +1897,7 @@ public class SystemSaveData
 
 			// The header size here is just the 4-byte prefix, so Length - 4 bytes are summed, the
 			// same range that write sums.
-			uint	size	= ( uint )aData.Length - getHeaderSize();
+			uint	size	= ( ( uint )aData.Length >= getHeaderSize() ) ? ( uint )aData.Length - getHeaderSize() : 0;
 			for( uint i = 0 ; i < size ; ++i )
 			{
 				m_CheckSum	+= aData[ i ];
