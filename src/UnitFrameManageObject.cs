@@ -28,13 +28,13 @@ public class UnitFrameManageObject : Base2DObject {
 
 		/// <summary>
 		/// Runs on the finalizer thread whenever the work is collected, so an unreturned work still
-		/// lowers the use count; the managed flag stops a double decrement after an explicit
-		/// UseEnd.
+		/// lowers the use count, on the main thread; the managed flag stops a double decrement after
+		/// an explicit UseEnd.
 		/// </summary>
 		~UseWorkLocal() {
 			if ((managed) &&
 				(manageObject != null)) {
-				manageObject.UseEnd(this);
+				SystemManager.mainThreadCall(() => manageObject.UseEnd(this));
 			}
 		}
 	}
