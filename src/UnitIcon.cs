@@ -713,6 +713,14 @@ public class UnitIcon : Base2DObject
 
 			uint key = addObject(this.longPress_, runtimeObject);
 			SystemManager.getCurrentScreen().initializeImmediate(key);
+			if(this.callbackTap_ != null)
+			{
+				this.longPress_.SetTapEnable(this.callbackTap_.enable_);
+			}
+			if(this.callbackLongPress_ != null)
+			{
+				this.longPress_.SetLongPressEnable(this.callbackLongPress_.enable_);
+			}
 			this.bSetInputCallback_ = false;
 		}
 		else
