@@ -257,7 +257,7 @@ public class combinationSkillList : BaseObject
 			{
 				message = GetMessage( mypageMessage.ELabels.COMBINATION_DETAIL_NOT_SP );
 			}
-			else if( combiClose == false )
+			else if( combiClose == true )
 			{
 				message = GetMessage( mypageMessage.ELabels.COMBINATION_DETAIL_NORMAL_CLOSE );
 			}
