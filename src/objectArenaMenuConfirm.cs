@@ -466,6 +466,11 @@ public class objectArenaMenuConfirm : Base2DObject
                     // ロード表示
                     VisibleLoadHawk(true);
                     CreateBackNet();
+                    if (m_bChangeParty == false) {
+                        sendMessageScreen(screenMyPage.eReceiveMessage.SetShortcutEnable, 0);
+                        // ロード非表示
+                        VisibleLoadHawk(false);
+                    }
                     m_Step = eStep.Back;
                     break;
 
@@ -518,24 +523,29 @@ public class objectArenaMenuConfirm : Base2DObject
                     case objectWarningDialog.eResult.GoHome:
                       sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Home);
                       m_Step = eStep.OutInit;
+                      m_bForceClose = true;
                       break;
                     case objectWarningDialog.eResult.GoShop:
                       sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Shop);
                       m_Step = eStep.OutInit;
+                      m_bForceClose = true;
                       break;
                     case objectWarningDialog.eResult.GoUnit:
                       sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Unit);
                       m_Step = eStep.OutInit;
+                      m_bForceClose = true;
                       break;
                     case objectWarningDialog.eResult.GoItem:
                       // The trailing 3 and 4 are extra arguments for the Pub category; their
                       // meaning is not shown here.
                       sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 3);
                       m_Step = eStep.OutInit;
+                      m_bForceClose = true;
                       break;
                     case objectWarningDialog.eResult.GoEquip:
                       sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 4);
                       m_Step = eStep.OutInit;
+                      m_bForceClose = true;
                       break;
                     case objectWarningDialog.eResult.GoPartyEdit:
                       m_Step = eStep.WaitInit;
