@@ -574,8 +574,7 @@ public class objectArenaMenuEnemyList : Base2DObject
                     // refresh can bring the same boards back in.
                     DeleteBoard();
                     m_EnemyList = m_NetData._data.opponentList;
-                    // A short list is only logged; CreateBoard then runs anyway and indexes past
-                    // the end.
+                    // A short list is only logged; CreateBoard then builds fewer boards.
                     if (m_NetData._data.opponentList.Count < NUM_ENEMY)
                     {
                         DebugLog.PrintError("opponentList count <4!!");
@@ -635,7 +634,7 @@ public class objectArenaMenuEnemyList : Base2DObject
     //各board
     private void CreateBoard()
     {
-        m_Boards = new BoardInfo[NUM_ENEMY];
+        m_Boards = new BoardInfo[Math.Min(NUM_ENEMY, m_EnemyList.Count)];
         for(int i=0;i<m_Boards.Length;i++)
         {
             m_Boards[i] = new BoardInfo();
@@ -646,7 +645,7 @@ public class objectArenaMenuEnemyList : Base2DObject
             m_Boards[i].ReceiveInfo.pParent = getManageGameObject((int)EUiObject.Board0 + i);
             m_Boards[i].ReceiveInfo.pCopy = getManageGameObject((int)EUiObject.BoardObj);
             m_Boards[i].ReceiveInfo.LocalId = i;
-            // Reads entries 0 to 3 of m_EnemyList, so a list shorter than NUM_ENEMY throws here.
+            // Reads entries of m_EnemyList up to NUM_ENEMY; a shorter list yields fewer boards.
             m_Boards[i].ReceiveInfo.NetData = m_EnemyList[i];
             m_Boards[i].ReceiveInfo.EnemyListScreen = this;
 
