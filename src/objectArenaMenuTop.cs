@@ -347,6 +347,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoHome:
 					// マイページへ
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Home );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
@@ -354,6 +355,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoShop:
 					// 買い物へ
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Shop );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
@@ -361,6 +363,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoUnit:
 					// クラスへ
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Unit );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
@@ -368,6 +371,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoItem:
 					// 備品
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 3 );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
@@ -375,6 +379,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoEquip:
 					// 装備
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 4 );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
@@ -382,6 +387,7 @@ public class objectArenaMenuTop : Base2DObject
 				case objectWarningDialog.eResult.GoPartyEdit:
 					// 編成
 					this.sendMessageScreen( screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Unit, 2 );
+					m_bForceClose = true;
 
 					m_Step = eStep.OutInit;
 					break;
