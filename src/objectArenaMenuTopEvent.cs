@@ -237,7 +237,7 @@ public class objectArenaMenuTopEvent : Base2DObject
 				// updateText applies the same rule every frame.
 				if ((m_arenaMenuTimer.GetRankingLimitedBonusStartRemainTotalSeconds() == 0) &&
 					(m_arenaMenuTimer.GetRankingLimitedBonusEndRemainTotalSeconds() > 0) &&
-					(m_ArenaEvent.limited_bonus_rate > 1.0f))
+					(GetRankingLimitedBonusRate() > 1.0f))
 				{
 					getManageGameObject((int)EUiObject.Bonus).SetActive(true);
 					m_UseUi.BonusTimeLabel.text = GetMessageLastDateTime(m_arenaMenuTimer.GetRankingLimitedBonusEndRemainTime(), true);
