@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts a displayed value from 0 up to in_Target - in_Old, easing in by a share of the remaining
+/// Counts a displayed value from 0 to in_Target - in_Old, easing in by a share of the remaining
 /// gap each Update.
 /// </summary>
 public class RenditionCountUpDown
@@ -56,12 +56,11 @@ public class RenditionCountUpDown
         m_DrawValue_ = 0;
         m_bEnd = false;
         m_Revision = 0.2f;
-        // Equal target and old finishes at once with DrawValue set to the target, while Full would
-        // give 0; the two paths differ.
+        // Equal target and old finishes at once with DrawValue 0, the same value Full gives.
         if (in_Target == in_Old)
         {
             DebugLog.Print("begin and end", DebugLog.Category.ALL);
-            m_DrawValue_ = in_Target;
+            m_DrawValue_ = 0;
             m_bEnd = true;
         }
     }
@@ -75,19 +74,23 @@ public class RenditionCountUpDown
 
         // Example: target 150, old 100, drawn 0: gap 50 x 0.2 adds 10; later steps shrink until
         // the minimum of 1 applies.
-        int AddDispValue = (int)((float)(m_TargetValue_ - SumValue) * m_Revision);
+        int Gap = m_TargetValue_ - SumValue;
+        int AddDispValue = (int)((float)Gap * m_Revision);
         // The minimum step of 1 keeps the count moving once the gap times Revision falls under 1;
-        // with a target below old the gap is negative, so it always adds 1 and stops on the first
-        // Update.
-        if (AddDispValue < 1)
+        // with a target below old the gap is negative, so the count moves down by at least 1.
+        if (Gap >= 0 && AddDispValue < 1)
         {
             AddDispValue = 1;
+        }
+        else if (Gap < 0 && AddDispValue > -1)
+        {
+            AddDispValue = -1;
         }
         DebugLog.Print("Add Value = " + AddDispValue + ", SumValue = " + SumValue, DebugLog.Category.ALL);
 
         m_DrawValue_ += AddDispValue;
 
-        if (SumValue >= m_TargetValue_)
+        if (Gap >= 0 ? SumValue >= m_TargetValue_ : SumValue <= m_TargetValue_)
         {
             // いったん全表示を飛ばして終了。
             m_bEnd = true;
