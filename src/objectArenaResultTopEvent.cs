@@ -835,8 +835,11 @@ public class objectArenaResultTopEvent : Base2DObject
 
         // 非表示にする.
         setActiveFlag(false);
-        // Clear here requires animationObjects_ to exist. It is only set in PlayOutAnim.
-        animationObjects_.Clear();
+        // Clear runs only when animationObjects_ exists. It is only set in PlayOutAnim.
+        if (animationObjects_ != null)
+        {
+            animationObjects_.Clear();
+        }
 
         base.release();
     }
