@@ -838,7 +838,7 @@ public class objectBattleMenuSetUp : Base2DObject
                         // to End are postponed with it.
                         if ((bool)sendMessageScreen(objectMenu.eReceiveMessage.IsTitleAnimPlaying))
                         {
-                            break;
+                            return;
                         }
 
                         sendMessageScreen(screenMenu.eReceiveMessage.ChangeCategory, new object[1] { screenMenu.eCategory.Top });
