@@ -150,7 +150,7 @@ public class objectFade : Base2DObject
         }
 
         // フェードを行う
-        if (bFadeAct)
+        if (bFadeAct && fadeSprite_ != null)
         {
         	UnityEngine.Color col = new UnityEngine.Color (
 				GameManager.getFadeR (iFadeType_),
