@@ -234,8 +234,7 @@ public class objectFightTicketDialog : BaseObject
 						// are copied even when nothing was bought.
 						TicketRecoverComplete();
 						
-						// Any other result leaves the phase at WaitRecover. net_.isEnd() stays
-						// true, so the data would be applied again every frame.
+						// Any other result closes the dialog, so the data is applied only once.
 						switch ( net_._data.eResult )
 						{
 						case INetReqShops_recoverPower.RESULT.OK:
@@ -245,6 +244,9 @@ public class objectFightTicketDialog : BaseObject
 							break;
 						case INetReqShops_recoverPower.RESULT.NG_POWER_MAX:
 							ChangePhase( ePhase.CanNotRecover );
+							break;
+						default:
+							End( eResult.Back );
 							break;
 						}
 					}
