@@ -397,6 +397,12 @@ public class objectFriendDetail : Base2DObject
 
 			// Indicator
 			GameManager.getScreenResident().getIndicator().setDisp(false);
+			if (netReq_.isError() || netReq_.isCanceled())
+			{
+				open_ = false;
+				step_ = eStep.CloseInit;
+				break;
+			}
 
 			// ステップ遷移
 			step_ = eStep.InInit;
@@ -584,8 +590,7 @@ public class objectFriendDetail : Base2DObject
 				break;
 			}
 
-			// Result values other than OK and NG_FULL leave step_ unchanged. The machine then
-			// stays in Request and runs this block again on the next update.
+			// Result values other than OK and NG_FULL close the card.
 			switch (netReqRequest_._data.eResult)
 			{
 			case INetReqFriends_sendRequest.RESULT.OK:
@@ -595,6 +600,9 @@ public class objectFriendDetail : Base2DObject
 				dialogText_ = getMessage(mypageMessage.ELabels.FRIEND_ACCEPT_NG_FULL_MINE);
 				dialogNextStep_ = eStep.OutInit;
 				step_ = eStep.DialogInit;
+				break;
+			default:
+				step_ = eStep.OutInit;
 				break;
 			}
 
@@ -656,6 +664,9 @@ public class objectFriendDetail : Base2DObject
 				dialogText_ = getMessage(mypageMessage.ELabels.FRIEND_DELETE_NG_MUST_NOT_DELETE_TIME);
 				dialogNextStep_ = eStep.OutInit;
 				step_ = eStep.DialogInit;
+				break;
+			default:
+				step_ = eStep.OutInit;
 				break;
 			}
 			// サポーターリスト設定
