@@ -556,6 +556,12 @@ public class objectGachaConfirmBox : Base2DObject
 			if (!m_netBoxGachaData.isEnd()) break;
 			if (m_netBoxGachaData.isCanceled()) break;
 			GameManager.getScreenResident().getIndicator().setDisp(false);
+			if (m_netBoxGachaData.isError())
+			{
+				sendMessageScreen(screenGacha.eReceiveMessage.ChangeCategory, screenGacha.eCategory.Top);
+				m_Phase = ePhase.End;
+				break;
+			}
 
 			// 描画の位置座標の設定
 			m_boxPositionType = m_netBoxGachaData._data.disp_type;
