@@ -534,6 +534,14 @@ public class objectGachaConfirmRare : Base2DObject
 			SystemManager.getEffectManager().Close((EEffectResource)m_effectResourceId);
 			m_effectResourceId = 0;
 		}
+		if( m_charaImageTextureId != 0 ){
+			ResourceManager.release( m_charaImageTextureId, true ) ;
+			m_charaImageTextureId = 0 ;
+		}
+		if( m_rareStarImageTextureId != 0 ){
+			ResourceManager.release( m_rareStarImageTextureId, true ) ;
+			m_rareStarImageTextureId = 0 ;
+		}
 		// ui12が見えてしまっていると、タップ判定1度だけで遷移してしまっているように見えるので。
 		m_ui12BgObject.setManageObjectVisible( false ) ;
 
