@@ -309,7 +309,9 @@ public class objectGachaModel : Base2DObject {
 			{
 				case eAction.FootworkStart:
 					// 立ち止まる
-					changeMotionFtwk();
+					if (modelAnimation_ != null) {
+						changeMotionFtwk();
+					}
 					// Snap to the target and the stored facing so the standing pose never keeps
 					// leftover offsets from the run.
 					setModelPos(modelTargetPos_);
@@ -329,7 +331,9 @@ public class objectGachaModel : Base2DObject {
 					modelPosVelocity_.Set((modelTargetPos_.x - modelPos_.x) / modelMoveTime_, 0f, 0f);
 					setModelPos(modelPos_);
 					setModelDir(modelDir_);
-					changeMotionMove();
+					if (modelAnimation_ != null) {
+						changeMotionMove();
+					}
 					action_ = eAction.Move;
 					break;
 				case eAction.Move:
