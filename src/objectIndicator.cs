@@ -151,7 +151,7 @@ public class objectIndicator : Base2DObject
 		if( this.bTips_ != bTips ) {
 			if( bRealDisp_ ) {
 				// 表示中
-				if( bTips_ ) {
+				if( bTips ) {
 					// 非表示
 					if( null != hawk_ ) {
 						Utility.setActiveFlagGameObjectInChildren( hawk_, false );
