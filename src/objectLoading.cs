@@ -73,9 +73,8 @@ public class objectLoading : Base2DObject
 	//--------------------------------------------------
 	public objectLoading()
 	{
-		// Starts in Wakeup, not Sleep, so beginLoad returns at once until some other path sets
-		// Sleep; endLoad only acts from this state.
-		iStepNo_ = eStep.Wakeup;
+		// Starts in Sleep so the first beginLoad can show the overlay.
+		iStepNo_ = eStep.Sleep;
 		timer_ = new UserValue();
 		timer_.initialize();
 		LoadType = eLoadType.None;
@@ -129,8 +128,8 @@ public class objectLoading : Base2DObject
 	//--------------------------------------------------
 	public void endLoad(eLoadType type)
 	{
-		// Only a loader still in Wakeup moves to Out; the type argument is ignored.
-		if (iStepNo_ != eStep.Wakeup) return;
+		// Only a loader that is showing (In) moves to Out; the type argument is ignored.
+		if (iStepNo_ != eStep.In) return;
 		iStepNo_ = eStep.Out;
 	}
 
