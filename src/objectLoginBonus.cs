@@ -159,9 +159,9 @@ public class objectLoginBonus : Base2DObject
 		
 
 		// The last claimed entry (already-claimed plus new, minus one) names the item awarded
-		// today; with nothing claimed the index is -1, which still passes this check.
+		// today; with nothing claimed the index is -1 and no name is set.
 		int index = stampCount_ + stampNewCount_ - 1;
-		if(index < bonusData_.bonus_list.Count)
+		if(index >= 0 && index < bonusData_.bonus_list.Count)
 		{
 			INetReqMypages_getLoginBonus.CBonusItem item = bonusData_.bonus_list[index].bonus;
 			
