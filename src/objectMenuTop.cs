@@ -413,7 +413,7 @@ public class objectMenuTop : Base2DObject
 			case eStep.InviteWait:
 			{
 				// Waits while the dialog object is still alive.
-				if(getScreen().isObjectAlive(inviteWait_) == false)
+				if(getScreen().isObjectAlive(inviteWait_))
 					break;
 				// Releases the invite helper before going back to Wait.
 				invitationSNS.instance.Release();
