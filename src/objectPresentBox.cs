@@ -1089,6 +1089,7 @@ public class objectPresentBox : Base2DObject, ScrollControll<int>.IScrollData
                 CreateDialog(GetMessage(mypageMessage.ELabels.PRESENT__GET, allGift_._data.amount));
                 break;
             case INetReqGifts_getGift.RESULT.NG_SOME_IS_OVER:
+            default:
                 CreateDialog(GetMessage(mypageMessage.ELabels.PRESENT_OVER_GET, allGift_._data.amount));
                 break;
         }
