@@ -256,7 +256,17 @@ public class objectProfile : Base2DObject
 				// that user.
 				if ((profileNet_.isError() == true) || (profileNet_.isCanceled() == true))
 				{
-					phase_ = Phase.EndInit;
+					if (objectId_[0] != 0)
+					{
+						// ページ表示中なら Close ビューに戻してから終了する
+						oldView_ = view_;
+						view_ = UIProfile.View.Close;
+						phase_ = Phase.InInit;
+					}
+					else
+					{
+						phase_ = Phase.EndInit;
+					}
 				}
 				else if (close_)
 				{
