@@ -124,7 +124,7 @@ public class objectProfileFootprintInput : Base2DObject
 		setManageObjectVisible((int)EUiObject.UI_32_footprint_input, false);
 		
 		// Without comment_data the input stays hidden and inputFootprint_ stays null, so update()
-		// does nothing for this user.
+		// only handles a close request for this user.
 		if(this.profileData_.comment_data == null) {
 			// コメントが表示されていなければ、表示しない。
 			this.visible_ = false;
@@ -187,6 +187,9 @@ public class objectProfileFootprintInput : Base2DObject
 
 		// 破棄が呼ばれていたら更新しない
 		if (inputFootprint_ == null)	{
+			if (close_) {
+				step_ = eStep.End;
+			}
 			return;
 		}
 		
