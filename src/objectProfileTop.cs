@@ -293,7 +293,7 @@ public class objectProfileTop : Base2DObject
 
             // プロフィールのコメントが古い可能性があるので、最新のものに差し替え
             INetReqMypages_getSyncMypageData.SPlayerData playerData = sendMessageScreen(screenMyPage.eReceiveMessage.GetPlayerData) as INetReqMypages_getSyncMypageData.SPlayerData;
-            playerData.playerRef.comment_ = profileData_.comment_;
+            profileData_.comment_ = playerData.playerRef.comment_;
         }
         else
         {
