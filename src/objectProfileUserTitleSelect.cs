@@ -562,7 +562,7 @@ public class objectProfileUserTitleSelect : Base2DObject
                 {
                     return true;
                 }
-                break;
+                return false;
     
             case (int)INetReqMenus_getProfileData.TITLE_STATE.TIMEOVER:
                 return false;
