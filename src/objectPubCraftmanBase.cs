@@ -407,9 +407,8 @@ public abstract class objectPubCraftmanBase : Base2DObject
                 break;
 
             case eStep.OutBefore:
-                // Back from OutBefore returns to WaitBefore without clearing selectButton_. Unless
-                // the hook changes that state, the same selection leads straight back to
-                // OutBefore.
+                // Back from OutBefore returns to WaitBefore and clears the pending selection, so the
+                // menu waits for a new choice.
                 switch(OutBefore()){
                     case FuncResult.Wait:
                         break;
@@ -417,6 +416,7 @@ public abstract class objectPubCraftmanBase : Base2DObject
                         step_ = eStep.OutInit;
                         break;
                     case FuncResult.Back:
+                        selectButton_ = eButtonLocalId.None;
                         step_ = eStep.WaitBefore;
                         break;
                 }
