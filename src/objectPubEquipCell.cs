@@ -543,8 +543,8 @@ public class objectPubEquipCell : Base2DObject
 		}
 
 		// This is checked after the phase step runs, so a forced close moves to the exit steps
-		// whatever phase or dialog is active.
-		if (ForceClose_)
+		// whatever phase or dialog is active, except while a sale is waiting or its result is shown.
+		if (ForceClose_ && phase_ != ePhase.NetWait && phase_ != ePhase.SellResult)
 		{
 			step_ = eStep.EndNetInit;
 		}
