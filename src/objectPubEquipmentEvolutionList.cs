@@ -377,6 +377,11 @@ public class objectPubEquipmentEvolutionList : Base2DObject
 				data[ num ] = dataListTmp_[equipDataList[num].EquipInfo.equip_seq_id];
 			}
 
+			if( dataList_ != null )
+			{
+				// 前回のリストを開放.
+				dataList_.AllRelease( true );
+			}
 			dataList_ = new DataList();
 			Rect scrollViewRect = SCROLL_VIEW_USE_RECT;
 			// yMin is pushed down by the scaled extra screen height, so the usable rect grows on
