@@ -414,6 +414,9 @@ public class objectPubEquipmentMakeSelect : Base2DObject, ScrollControll<int>.IS
 				// ヘルプメッセージを設定.
 				sendMessageScreen(screenMyPage.eReceiveMessage.HelpMessage, getMessage(mypageMessage.ELabels.PUB_EQUIP_MAKE_SELECT_GUIDE));
 
+				// 画面開始時のアニメーションを再生.
+				playInAnimation();
+
 				// 次のステップへ.
 				step_ = eStep.In;
 			}
