@@ -335,7 +335,10 @@ public class objectPubItemCell :Base2DObject
   public override void release()
   {
     // DataList_ is only created once the list has been shown.
-    DataList_.AllRelease(true);
+    if(DataList_ != null)
+    {
+      DataList_.AllRelease(true);
+    }
     
     if(db_obj_ != null)
     { 
@@ -665,6 +668,7 @@ public class objectPubItemCell :Base2DObject
   		// エラーだったら待機へ
   		if(NetSendSellList_.isError() || NetSendSellList_.isCanceled())
   		{
+  			sendMessageScreen( ( object )screenMyPage.eReceiveMessage.SetShortcutEnable, null );
   			ret_phase = ePhase.WaitProc;
   			return ret_phase;
   		}
