@@ -674,8 +674,8 @@ public class objectPubItemMakeSelect : Base2DObject
 	}
 
 	public void SetupScrollItem( int board, int index, Vector3 pos ) {
-		// MakeItemData is a struct, so this is a copy: the ResourceId stored below is set only on
-		// the copy, not in makeItemDataList_.
+		// MakeItemData is a struct, so this is a copy: the ResourceId stored below is written
+		// back to makeItemDataList_.
 		MakeItemData makeItemData = makeItemDataList_[ board ];
 		
 		makeItemData.Obj.getGameObject().transform.localPosition = pos; // Itemの座標変更
@@ -700,6 +700,7 @@ public class objectPubItemMakeSelect : Base2DObject
 		// アイテム画像
 		string fileName = GameManager.getDownLoadResourceName( GameManager.eDownLoadResourceType.UI_ItemPng, itemDataList[ index ].image_no );
 		makeItemData.ResourceId = ResourceManager.requestLoadCache( fileName, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE );
+		makeItemDataList_[ board ] = makeItemData;
 		
 		makeItemData.Icon.SetTexture( makeItemData.ResourceId );
 
@@ -721,10 +722,12 @@ public class objectPubItemMakeSelect : Base2DObject
 	public void UnsetScrollItem( int board ) {
 		MakeItemData makeItemData = makeItemDataList_[ board ];
 
-		// This reads the ResourceId held in the list, which CreateScrollItem sets to 0.
+		// This reads the ResourceId held in the list, which CreateScrollItem sets to 0 and
+		// SetupScrollItem stores.
 		if( makeItemData.ResourceId > 0 ) {
 			ResourceManager.release( makeItemData.ResourceId, true );
 			makeItemData.ResourceId = 0;
+			makeItemDataList_[ board ] = makeItemData;
 		}
 
 		makeItemData.Obj.setActiveFlag( false );
