@@ -829,7 +829,7 @@ public class objectPubTop : Base2DObject
                     {
                         INetReqMypages_getAsyncMypageData.SUnit unit = UnitListSearch(NetPigBaseData_.weiter_unit_seq_id);
                         List<int> voiceList = new List<int>();
-                        MessageData.UnitVoiceMaster master = GameManager.getUnitVoiceMaster(unit.unit_id);
+                        MessageData.UnitVoiceMaster master = (unit != null) ? GameManager.getUnitVoiceMaster(unit.unit_id) : null;
                         if (master != null)
                         {
                             voiceList = master.pig_base;
@@ -840,7 +840,10 @@ public class objectPubTop : Base2DObject
                         {
                             SystemManager.getSoundManager().StopVoice(voiceHandle_, PUB_FADE_SPEED);
                         }
-                        voiceHandle_ = SystemManager.getSoundManager().PlayVoice(voiceList[UnityEngine.Random.Range(0, voiceList.Count)]);
+                        if (voiceList.Count > 0)
+                        {
+                            voiceHandle_ = SystemManager.getSoundManager().PlayVoice(voiceList[UnityEngine.Random.Range(0, voiceList.Count)]);
+                        }
                     }
                     return null;
                 case UnitIcon.eMessage.OnLongPress:
