@@ -219,7 +219,7 @@ public class objectQuestSide : objectQuestCommon, ScrollControll<int>.IScrollDat
 				// buttonInfo生成
 				buttonInfo info = new buttonInfo();
 				// id keeps the chapter's original index in the story list. The button value uses
-				// the position in the sorted list instead.
+				// this index as well.
 				info.id		= index;
 				info.sroty	= questProgress_.questsList[(int)storyType_].list[index];
 				buttonInfoList_.Add(info);
@@ -620,7 +620,7 @@ public class objectQuestSide : objectQuestCommon, ScrollControll<int>.IScrollDat
 						
 					case eButtonLocalId.Item :
 						GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
-						// The pressed row's list position (its user value) is sent with 3 before
+						// The pressed row's story index (its user value) is sent with 3 before
 						// the screen moves to Missions.
 						sendMessageScreen(screenQuest.eReceiveMessage.SetStoryIndex, new object[] { pParam.iUserValue_, 3 });
 						selectButton_ = eButtonLocalId.Item;
@@ -789,13 +789,13 @@ public class objectQuestSide : objectQuestCommon, ScrollControll<int>.IScrollDat
 		MessageManager cMessageManager = SystemManager.getMessageManager();
 		// Rows are filled in reverse, so scroll index 0 shows the last entry of the sorted list.
 		// With 4 entries, index 0 maps to entry 3 and index 3 maps to entry 0. The button carries
-		// this list position as its user value.
+		// the entry's original story index (info.id) as its user value.
 		int boardIndex = buttonInfoList_.Count - index - 1;
 		buttonInfo info = buttonInfoList_[boardIndex];
 
         Base2DObject button = buttons_[board];
 		button.getGameObject().transform.localPosition = pos;
-		button.getManageGameObject((int)EUiButtonObject.Button).GetComponent<UIButtonMessage>().SetValue(boardIndex);
+		button.getManageGameObject((int)EUiButtonObject.Button).GetComponent<UIButtonMessage>().SetValue(info.id);
 		
 		bool isNew = false;
 		foreach (INetReqMypages_getAsyncMypageData.SQuest quest in info.sroty.quest_data)
