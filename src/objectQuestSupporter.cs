@@ -506,7 +506,10 @@ public class objectQuestSupporter : Base2DObject
 	{
 		this.setActiveFlag(false);
 		// animationObjects_ is only assigned once an in or out animation has been played.
-		this.animationObjects_.Clear();
+		if (this.animationObjects_ != null)
+		{
+			this.animationObjects_.Clear();
+		}
 		for (int i = 0; i < this.buttons_.Length; i++)
 		{
 			this.buttons_[i].requestDead();
