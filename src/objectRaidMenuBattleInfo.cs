@@ -180,6 +180,7 @@ public class objectRaidMenuBattleInfo : Base2DObject
 	private uint mTextureId;
 	
 	private ResourceIdContainer mResourceIdContainer = new ResourceIdContainer();
+	private ResourceIdContainer mPortraitResourceIdContainer = new ResourceIdContainer();
 	
 	private List<UnitIcon> mUnitIconList = new List<UnitIcon>();
 	
@@ -241,7 +242,7 @@ public class objectRaidMenuBattleInfo : Base2DObject
 		{
 		case eStep.LoadInit:
 			string name = GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_CharaBustUpPng, GameManager.getUnitMasterImageNo(mSRoomList.boss_id));
-			mTextureId = mResourceIdContainer.Add( ResourceManager.requestLoad(name, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE) );
+			mTextureId = mPortraitResourceIdContainer.Add( ResourceManager.requestLoad(name, EResourceDataType.TEXTURE, EResourceLocation.OVER_RIDE) );
 			mStep = eStep.LoadWait;
 			break;
 
@@ -451,13 +452,14 @@ public class objectRaidMenuBattleInfo : Base2DObject
 	}
 	
 	/// <summary>
-	/// Releases every resource held by the container, including the portrait and the ranking icons.
+	/// Releases every resource held by the containers, including the portrait and the ranking icons.
 	/// </summary>
 	public override void release()
 	{
 		setActiveFlag(false);
 		
 		mResourceIdContainer.ReleaseResourceAll();
+		mPortraitResourceIdContainer.ReleaseResourceAll();
 		base.release();
 	}
 	
@@ -823,8 +825,8 @@ public class objectRaidMenuBattleInfo : Base2DObject
 		}
 		mUnitIconList.Clear();
 		
-		// Also drops every resource held by the container, which includes the ids added by the
-		// LoadInit step.
+		// Also drops every resource held by the icon container. The portrait loaded by the
+		// LoadInit step is kept in its own container.
 		mResourceIdContainer.ReleaseResourceAll();
 		
 		GameObject dirNode;
