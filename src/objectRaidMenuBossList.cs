@@ -751,6 +751,12 @@ public class objectRaidMenuBossList : Base2DObject {
         case eStep.GetBattleListNetWait:
             if (!mRoomListNet.isEnd()) break;
 
+            if (mRoomListNet.isError() || mRoomListNet.isCanceled())  //エラーか中断したらこれを読む意味がない
+            {
+                mStep = eStep.GetBattleListRespositionWait;
+                break;
+            }
+
             // 部屋情報を作成
             mRoomList = new List<RaidRoomInfo>();
             for (int i = 0; i < mRoomListNet._data.room_data.Count; i++)
@@ -815,9 +821,17 @@ public class objectRaidMenuBossList : Base2DObject {
             break;
         case eStep.GetEndListNetWait:
 
-            // Unlike the direct-entry path, this wait has no error or cancel check before reading
+            // Like the direct-entry path, this wait checks for error or cancel before reading
             // _data.
             if (!mCloseRoomListNet.isEnd()) break;
+
+            if (mCloseRoomListNet.isError() || mCloseRoomListNet.isCanceled())  //エラーか中断したらこれを読む意味がない
+            {
+                mPage = 0;
+                mPageMax = 0;
+                mStep = eStep.GetEndListRepositionWait;
+                break;
+            }
 
             // 終了済み部屋情報を作成
             mCloseRoomList = new List<RaidRoomInfo>();
