@@ -47,10 +47,10 @@ public class objectRaidMenuReward : Base2DObject
 		case eStep.RewardNet:
 			if (!net_.isEnd()) break;
 			GameManager.getScreenResident().getIndicator().setDisp(false);
-			// On error or cancel the result screen is never opened and the shortcut-in animation
-			// is skipped.
+			// On error or cancel the result screen is never opened, but the shortcut-in animation
+			// still plays.
 			if (net_.isError() || net_.isCanceled()) {
-				step_ = eStep.EndInit;
+				step_ = eStep.EndAnimInit;
 			} else {
 				GameManager.SetRaidResultDataNet(net_._data);
 				// Only positive values are passed on, so zero points, rank or defeats leave the
@@ -82,7 +82,7 @@ public class objectRaidMenuReward : Base2DObject
 			if (!net2_.isEnd()) break;
 			GameManager.getScreenResident().getIndicator().setDisp(false);
 			if (net2_.isError() || net2_.isCanceled()) {
-				step_ = eStep.EndInit;
+				step_ = eStep.EndAnimInit;
 			} else {
 				// In the reward path rankData_ stays null and the result screen receives null.
 				rankData_ = new RaidResultRankData(net2_._data, isKill_);
