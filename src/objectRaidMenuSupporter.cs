@@ -179,14 +179,14 @@ public class objectRaidMenuSupporter : Base2DObject
 				INetReqMypages_getAsyncMypageData.SEquip[] eqList = data.equip_list;
 				// A supporter with no equipment gets empty labels, and one with a single item
 				// leaves the second label empty.
-				if (eqList.Length >= 1) {
+				if (eqList != null && eqList.Length >= 1) {
 					eqName = GameManager.getEquipName(eqList[0]);
 					button.getManageGameObject((int)EUiButtonObject.Fr_equip_fre).GetComponent<UILabel>().text = eqName;
 				}
 				else {
 					button.getManageGameObject((int)EUiButtonObject.Fr_equip_fre).GetComponent<UILabel>().text = string.Empty;
 				}
-				if (eqList.Length >= 2) {
+				if (eqList != null && eqList.Length >= 2) {
 					eqName = GameManager.getEquipName(eqList[1]);
 					button.getManageGameObject((int)EUiButtonObject.Fr_equip_fre_2).GetComponent<UILabel>().text = eqName;
 				}
@@ -223,8 +223,7 @@ public class objectRaidMenuSupporter : Base2DObject
 					}
 					unitIcon.SetBoost(data.leader_unit_data.unit_id);
 				}
-				// The equipment icons are guarded against a null list here, while the label code
-				// above reads Length without that check.
+				// The equipment icons are guarded against a null list here, as the labels above are.
 				if (data.equip_list != null) {
 					if (data.equip_list.Length >= 1) {
 
@@ -603,6 +602,9 @@ public class objectRaidMenuSupporter : Base2DObject
 		if (message is UnitIcon.eMessage) {
 			switch ((UnitIcon.eMessage)message) {
 			case UnitIcon.eMessage.OnTap:
+				if (eStep.Wait != step_) {
+					break;
+				}
 				// A malformed payload is logged and ignored; nothing is selected and the message
 				// still goes on to the base handler.
 				if (Utility.typeCheck(args, typeof(int)) == false) {
