@@ -319,6 +319,7 @@ public class objectRaidMenuTop : Base2DObject
 					m_Step = eStep.OutInit;
 					break;
 				}
+				if ( m_Step == eStep.OutInit ) m_bForceClose = true;
 				break;
 
 			case eStep.RaidEndDialogInit: {
