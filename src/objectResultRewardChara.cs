@@ -700,7 +700,9 @@ public class objectResultRewardChara : Base2DObject
 	//IconEffectアニメーションの再生.
 	/*-------------------------------------------------------*/
 	private void playAnimationIconEffect( int index, EEffectAnimationName animationNameId ){
-		// Does not check resultData_ for null. This runs only when there is at least one unit.
+		if (resultData_ == null) {
+			return;
+		}
 		if (index < 0 || resultData_.get_units.Count <= index) {
 			return;
 		}
@@ -712,6 +714,9 @@ public class objectResultRewardChara : Base2DObject
 	//IconEffectアニメ時間の取得.
 	/*-------------------------------------------------------*/
 	private float getFrameAnimationIconEffect( int index, EEffectAnimationName animationNameId ){
+		if (resultData_ == null) {
+			return 0f;
+		}
 		if (index < 0 || resultData_.get_units.Count <= index) {
 			return 0f;
 		}
