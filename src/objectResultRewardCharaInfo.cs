@@ -211,7 +211,7 @@ public class objectResultRewardCharaInfo : Base2DObject {
 				if(GameManager.isFirstPlayClear() == false) {
 					//自動遷移待ち
 					SoundManager soundIngameManager = SystemManager.getSoundManager();
-					if( soundIngameManager.IsPlayVoice( voiceHandle_ ) == false ){
+					if( soundIngameManager == null || soundIngameManager.IsPlayVoice( voiceHandle_ ) == false ){
 						INetReqMypages_getAsyncMypageData.SEquip[] equipList = new INetReqMypages_getAsyncMypageData.SEquip[0];
 						sendMessageScreen((object)screenMyPage.eReceiveMessage.CreateInfoCharacterParam, screenMyPage.CreateInfoCharacterParam.Create(sunit_, equipList, false, false));
 						// Ten update calls pass between requesting the detail view and hiding this
