@@ -245,7 +245,7 @@ public class objectResultRewardMaterial : Base2DObject {
 				selectButton_ = eSelectButton.None;
 				// The first icon is revealed without ScrollInit; each later icon goes through
 				// ScrollInit and Scroll before OpenInit.
-				step_ = eStep.OpenInit;
+				step_ = (iconList_.Length > 0) ? eStep.OpenInit : eStep.WaitInit;
 				break;
 			case eStep.ScrollInit:
 				UIPanel panel = getManageGameObject((int)EUiObject.ScrollView).GetComponent<UIPanel>();
