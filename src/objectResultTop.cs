@@ -407,7 +407,7 @@ public class objectResultTop : Base2DObject
 
                         int lv = this.resultData_.level_up.start_lv;
                         int now = this.drawValue_;
-                        int max = this.resultData_.level_up.up_exp[0];
+                        int max = (this.resultData_.level_up.up_exp.Count > 0) ? this.resultData_.level_up.up_exp[0] : 1;
                         if(false == this.isLevelMax_)
                         {
                             // Walks the thresholds in order, subtracting each one that has been
