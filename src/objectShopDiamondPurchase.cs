@@ -736,8 +736,6 @@ public class objectShopDiamondPurchase : Base2DObject
     public override void draw()
     {
         base.draw();
-
-        GUI.Label(new Rect(0, 0, 100, 30), "Hello World!");
     }
 
     /**********************************************************************************************************************
