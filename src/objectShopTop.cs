@@ -374,7 +374,9 @@ public class objectShopTop : Base2DObject
 		}
 
 		// ダイヤキャンペーン期限表示更新
-		diamondDiscountDayUpdate();
+		if( m_campaignShopItem != null && ( m_campaignShopItem.campaign_type == 1 || m_campaignShopItem.campaign_type == 3 ) ) {
+			diamondDiscountDayUpdate();
+		}
 
 		// 親クラスの処理を呼ぶ
 		base.update();
