@@ -795,6 +795,7 @@ public class objectUnitEquipmentSelectScroll : Base2DObject
 		string EquipResName			= GameManager.getDownLoadResourceName( GameManager.eDownLoadResourceType.UI_EquipPng , m_ReceiveInfo.Equip.image_no );
 		m_Icons[ (int)eIconType.Equip ].ResourceId
 			= ResourceManager.requestLoadCache( EquipResName , EResourceDataType.TEXTURE , EResourceLocation.OVER_RIDE , false );
+		m_Icons[ (int)eIconType.Equip ].Icon.SetTexture( m_Icons[ (int)eIconType.Equip ].ResourceId );
 	}
 
 	//----------------------------------------------------------------
