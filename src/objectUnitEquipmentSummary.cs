@@ -627,7 +627,8 @@ public class objectUnitEquipmentSummary : Base2DObject
 				{
 					// The dialog writes into the shared m_sortParam, so Sort() only needs to
 					// rebuild the lists from it.
-					if( (bool)sendMessageObject(m_sortDialog,UnitSortDialog.ReceiveMessage.IsChange))
+					object isChange = sendMessageObject(m_sortDialog,UnitSortDialog.ReceiveMessage.IsChange);
+					if( isChange is bool && (bool)isChange)
 					{
 						Sort();
 					}
