@@ -533,7 +533,7 @@ public class objectUnitSale : Base2DObject
                 // dialog has already gone.
                 if (alive is bool == false || (bool)alive == true)
                 {
-                    if ((bool)sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange) == true)
+                    if (true.Equals(sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange)))
                     {
                         SetFilterButton();
 
