@@ -1267,7 +1267,7 @@ public class objectUnitSynthetic : Base2DObject
 			LevelupCount_++;
 		}
 
-		LevelupCount_++;
+		LevelupCount_					= ProductionInfo_._data.level_up_params.Count - 1;
 		//最後のデータは以下のパラメータを参考に反映
 		ParamCp							= ProductionInfo_._data.level_up_params[LevelupCount_];
 		considerPlateParam.exp			= ParamCp.exp;
@@ -1516,18 +1516,6 @@ public class objectUnitSynthetic : Base2DObject
 		ProductionInfo_._data.level_up_params = NetSacrifice_._data.level_up_params;
 		ProductionInfo_._data.success_type = NetSacrifice_._data.success_type;
 
-		//最終状態を末尾に追加.
-		INetReqUnits_sacrifice.SLevelUpParam lastParam = new INetReqUnits_sacrifice.SLevelUpParam();
-		lastParam.lv		= NetSacrifice_._data.unit.lv;
-		lastParam.exp		= NetSacrifice_._data.unit.exp;
-		lastParam.exp_max	= NetSacrifice_._data.unit.lvup_exp;
-		lastParam.hp		= NetSacrifice_._data.unit.hp;
-		lastParam.atk		= NetSacrifice_._data.unit.attack;
-		lastParam.def		= NetSacrifice_._data.unit.defense;
-		lastParam.rec		= NetSacrifice_._data.unit.recover;
-		lastParam.skill_lv	= NetSacrifice_._data.unit.skill_lv;
-		ProductionInfo_._data.level_up_params.Add(lastParam);
-
 		if(NetSacrifice_._data.unit == null)
 		{
 			DebugLog.Print("After Unit Error. Set dummy seq No1.\n");
@@ -1537,6 +1525,18 @@ public class objectUnitSynthetic : Base2DObject
 		{
 			ProductionInfo_._data.unit = NetSacrifice_._data.unit;
 		}
+
+		//最終状態を末尾に追加.
+		INetReqUnits_sacrifice.SLevelUpParam lastParam = new INetReqUnits_sacrifice.SLevelUpParam();
+		lastParam.lv		= ProductionInfo_._data.unit.lv;
+		lastParam.exp		= ProductionInfo_._data.unit.exp;
+		lastParam.exp_max	= ProductionInfo_._data.unit.lvup_exp;
+		lastParam.hp		= ProductionInfo_._data.unit.hp;
+		lastParam.atk		= ProductionInfo_._data.unit.attack;
+		lastParam.def		= ProductionInfo_._data.unit.defense;
+		lastParam.rec		= ProductionInfo_._data.unit.recover;
+		lastParam.skill_lv	= ProductionInfo_._data.unit.skill_lv;
+		ProductionInfo_._data.level_up_params.Add(lastParam);
 	}
 
 	//進化結果の設定.
