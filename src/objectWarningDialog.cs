@@ -399,6 +399,7 @@ public class objectWarningDialog : BaseObject
 			break;
 		}
 		CreateDialogType_ = in_Type;
+		Result_ = eResult.None;
 		bCreate_ = true;
 	}
 
@@ -411,6 +412,7 @@ public class objectWarningDialog : BaseObject
 		if( unitSeqId == -1 ) return( null );
 
 		List<INetReqMypages_getAsyncMypageData.SUnit>	ud = (List<INetReqMypages_getAsyncMypageData.SUnit>)		sendMessageScreen( (object) screenMyPage.eReceiveMessage.GetUnitList );
+		if( ud == null ) return( null );
 		for( int n = 0; n < ud.Count; n++ ) {
 			if( ud[n].unit_seq_id != unitSeqId ) continue;
 			return( ud[n] );
