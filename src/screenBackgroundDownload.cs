@@ -175,9 +175,9 @@ public class screenBackgroundDownload : BaseScreen
 			case eState.DownloadFileCheck:
 				if(null != resourceThread_)
 				{
-					// NONE here means no count result has arrived yet, so the screen waits; the
+					// COUNT_WAIT here means no count result has arrived yet, so the screen waits; the
 					// size check below runs only once a result is in.
-					if(ResourceManager.eDownloadState == ResourceManager.EDownloadState.NONE)
+					if(ResourceManager.eDownloadState == ResourceManager.EDownloadState.COUNT_WAIT)
 					{
 						break;
 					}
