@@ -160,9 +160,8 @@ public class screenEvent : BaseScreen
 				}
 				else
 				{
-					// Unlike the pub and arena cases, _flags is not null-checked here, so GetFlag
-					// needs flags passed in.
-					if (_flags.GetEndFlag((int)args[0], (int)args[1]))
+					// Like the pub and arena cases, a screen opened without flags answers 0.
+					if (_flags != null && _flags.GetEndFlag((int)args[0], (int)args[1]))
 						return 1;
 					else
 						return 0;
