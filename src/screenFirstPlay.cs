@@ -299,8 +299,9 @@ public class screenFirstPlay : BaseScreen
             sendMessage(iMyPageScreenId, screenMyPage.eReceiveMessage.ChangeCategory,
                 new object[] { screenMyPage.eCategory.Gacha });
 
-            // iStep is not advanced, so this request is sent again on every update while the Gacha
-            // category stays current.
+            // iStep is advanced, so this request is sent only once while the Gacha category stays
+            // current.
+            iStep++;
             break;
 
         default:
