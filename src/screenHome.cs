@@ -710,9 +710,9 @@ public class screenHome : BaseScreen {
 				}
 			} break;
 		case eStep.InviteWait:
-			// This step moves on only while the invite object is alive; once it is dead the step
-			// stays here.
-			if(!isObjectAlive(inviteWait_)) {
+			// This step stays here while the invite object is alive; once it is dead the step
+			// moves on.
+			if(isObjectAlive(inviteWait_)) {
 				break;
 			}
 			invitationSNS.instance.Release();
