@@ -247,7 +247,10 @@ public class screenLimitedTimeLoginNotice : BaseScreen
 
 			// Set after the switch, so every link type except the WebView case ends right away;
 			// the WebView case sets its own step inside the switch.
-			m_step = eStep.End;
+			if( m_step == eStep.GoLink )
+			{
+				m_step = eStep.End;
+			}
 		} break;
 
 		// WebView終了を待つ
