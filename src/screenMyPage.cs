@@ -1401,6 +1401,10 @@ public class screenMyPage : BaseScreen
 			}
 			else
 			{
+				if(netAsyncReq_.isError() || netAsyncReq_.isCanceled()){
+					iStep = eStep.NetErrorInit;
+					break;
+				}
 				// ブーストユニットの情報の取得
 				// コスト計算するのに必要なのでここで取得しておく
 				if(null == netAsyncReq_._data.unitBoostList)
@@ -1697,7 +1701,7 @@ public class screenMyPage : BaseScreen
 
 	/// <summary>
 	/// True when the next sub-screen must wait for the old one to be deleted. This covers
-	/// re-entering the same category, and switching between Quest or QuestSelect and CityOfTheDead,
+	/// re-entering the same category, and switching among Quest, QuestSelect and CityOfTheDead,
 	/// all of which register as "MyPageQuest".
 	/// </summary>
 	private bool changeCategoryDeadWait()
@@ -1711,7 +1715,7 @@ public class screenMyPage : BaseScreen
 		{
 		case eCategory.QuestSelect:
 		case eCategory.Quest:
-			if(iNextCategory == eCategory.CityOfTheDead)
+			if(iNextCategory == eCategory.CityOfTheDead || iNextCategory == eCategory.Quest || iNextCategory == eCategory.QuestSelect)
 			{
 				return true;
 			}
@@ -2701,6 +2705,10 @@ public class screenMyPage : BaseScreen
 							}
 							else
 							{
+								if(!existAsyncData())
+								{
+									return null;
+								}
 								bool bWork = false;
 								foreach(INetReqMypages_getAsyncMypageData.SUnit unitWork in netAsyncReq_._data.unitList)
 								{
