@@ -295,9 +295,8 @@ public class screenQuest : BaseScreen
 		switch (iStep_)
 		{
 			case eStep.Ready:
-				// Current is only synced to next here, so a category requested during the frame
-				// that created it is still seen as a change on the following Idle frame.
-				iCurrentCategory_ = iNextCategory_;
+				// Current is synced to next when a category is created, so a category requested
+				// during the frame that created it is still seen as a change on the following Idle frame.
 				iStep_ = eStep.Idle;
 				break;
 			case eStep.Idle:
@@ -316,8 +315,8 @@ public class screenQuest : BaseScreen
 				else if (iNextCategory_ != iCurrentCategory_)
 				{
 					// The old category object is released before the new one is built, and the
-					// step goes back to Ready so that the current category is only updated on the
-					// next frame.
+					// step goes back to Ready for one frame.
+					iCurrentCategory_ = iNextCategory_;
 					releaseCategory();
 					createCategory();
 					iStep_ = eStep.Ready;
@@ -419,6 +418,7 @@ public class screenQuest : BaseScreen
 				break;
 		}
 
+		iCurrentCategory_ = iNextCategory_;
 		createCategory();
 	}
 	
