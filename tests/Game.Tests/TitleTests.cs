@@ -81,5 +81,22 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>An asset list saved with CRLF line ends, a pack's line ending in an empty check id, is read: the
+		/// pack is installed and the game goes home.</summary>
+		[Fact]
+		public void AnAssetListWithCrlfLineEndsIsRead()
+		{
+			byte[] cpk = DownloadTests.Cpk(), more = DownloadTests.Cpk("more.txt");
+			using (GameRun run = new GameRun(server => {
+				DownloadTests.ServeOneCpk(server, cpk);
+				server.Assets["data/more.cpk"] = more;
+				server.Assets[Common.GlobalWork.assetListPathList[0]] = Encoding.ASCII.GetBytes("1,0\r\n18,data/pack.cpk,9,7," + cpk.Length + "\r\n18,data/more.cpk,9,\r\n");
+			})) {
+				StartTests.ToHome(run);
+				Assert.Equal(more, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "data", "more.cpk")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
