@@ -121,5 +121,15 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void ANetworkErrorOnTheTokenRequestShowsTheLoginErrorDialog()
+		{
+			using (GameRun run = new GameRun(server => server.Api.On("logins/getTemporary", req => ApiReply.Error(NETWORK_RESPONSE_ID.SRC_ERROR_NETWORK)))) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				run.Until(() => { if (run.Alive<screenTitle>()) run.Host.Click((int)eButtonUniqueId.Title, 5); return PlayerHost.Dump().Contains("NET_ERROR_LOGIN_00"); }, 3000, "the login error dialog");
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
