@@ -123,7 +123,7 @@ public class GameCharaAIType10004 : GameCharaAIBase
         {
             if (CheckRandom(m_skillProb))
             {
-                attackId = AttackId.Normal;
+                attackId = AttackId.Skill_1;
             }
             else
             {
