@@ -404,5 +404,27 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+
+		/// <summary>A skill's cut-in on auto (the party's gauges filled by the crystals their hits drop): the dark backdrop behind the
+		/// cut-in plays its way out when the cut-in ends and is hidden then; the battle is not left under it.</summary>
+		[Fact]
+		public void CutInBackdropIsHiddenWhenTheCutInEnds()
+		{
+			using (GameRun run = new GameRun()) {
+				AtFirstTurn(run);
+				object cockpit = Game.Utility.s_gameScreen.GetGameManager(GameManagerType.Cockpit);
+				var getObject = typeof(GameCockpitManager).GetMethod("GetObject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(GameCockpitManager.CockpitType) }, null);
+				UnityEngine.GameObject back = (UnityEngine.GameObject)getObject.Invoke(cockpit, new object[] { GameCockpitManager.CockpitType.CUT_IN_BACK });
+				bool cut = false;
+				Wait(run, () => {
+					if (!run.Screen<GameScreen>().IsBattleAuto()) Tap(run, GameScreen.ButtonLocalId.Auto);
+					string phase = Get(cockpit, "m_cutInPhase").ToString();
+					cut |= phase != "NONE";
+					return cut && phase == "NONE";
+				}, "a skill's cut-in and its end");
+				Assert.False(back.activeSelf);
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
