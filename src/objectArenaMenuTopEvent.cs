@@ -358,31 +358,37 @@ public class objectArenaMenuTopEvent : Base2DObject
 				case objectWarningDialog.eResult.GoHome:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Home);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 
 				case objectWarningDialog.eResult.GoShop:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Shop);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 
 				case objectWarningDialog.eResult.GoUnit:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Unit);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 
 				case objectWarningDialog.eResult.GoItem:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 3);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 
 				case objectWarningDialog.eResult.GoEquip:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Pub, 4);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 
 				case objectWarningDialog.eResult.GoPartyEdit:
 					sendMessageScreen(screenMyPage.eReceiveMessage.ChangeCategory, screenMyPage.eCategory.Unit, 2);
 					m_Step = eStep.OutInit;
+					m_bForceClose = true;
 					break;
 				}
 				break;
