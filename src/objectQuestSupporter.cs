@@ -134,9 +134,7 @@ public class objectQuestSupporter : Base2DObject
 					sSupporter.add_fp.ToString()
 				});
 				INetReqMypages_getAsyncMypageData.SEquip[] equip_list = sSupporter.equip_list;
-				// equip_list is read for its length here before the null check further down, so a
-				// supporter with no equipment must carry an empty array, not null.
-				if (equip_list.Length >= 1)
+				if (equip_list != null && equip_list.Length >= 1)
 				{
 					string equipName = GameManager.getEquipName(equip_list[0]);
 					base2DObject.getManageGameObject(9).GetComponent<UILabel>().text = equipName;
@@ -145,7 +143,7 @@ public class objectQuestSupporter : Base2DObject
 				{
 					base2DObject.getManageGameObject(9).GetComponent<UILabel>().text = string.Empty;
 				}
-				if (equip_list.Length >= 2)
+				if (equip_list != null && equip_list.Length >= 2)
 				{
 					string equipName = GameManager.getEquipName(equip_list[1]);
 					base2DObject.getManageGameObject(10).GetComponent<UILabel>().text = equipName;
@@ -568,6 +566,10 @@ public class objectQuestSupporter : Base2DObject
 			switch ((UnitIcon.eMessage)message)
 			{
 			case UnitIcon.eMessage.OnTap:
+				if (this.step_ != objectQuestSupporter.eStep.Wait)
+				{
+					break;
+				}
 				// A tap whose arguments are not a single int is logged and falls through to the
 				// base handler without selecting.
 				if (!Utility.typeCheck(args, new Type[]
@@ -580,8 +582,6 @@ public class objectQuestSupporter : Base2DObject
 				else
 				{
 					GameManager.playSe(GameManager.eSeType.SeType_StartNormal);
-					// Unlike button presses, icon taps are not limited to the Wait step; the
-					// selection takes effect once the step machine reaches Wait.
 					base.sendMessageScreen(screenQuest.eReceiveMessage.SetSupporter, new object[]
 					{
 						(int)args[0]
