@@ -273,6 +273,7 @@ public class objectPubItemMakeSelect : Base2DObject
 				} else {
 					setManageObjectVisible( (int)eUiObject.Main , true );
 					sendMessageScreen( screenMyPage.eReceiveMessage.HelpMessage, getMessage( mypageMessage.ELabels.PUB_ITEM_MAKE_SELECT_GUIDE ) );
+					playInAnimation();
 					step_ = eStep.MakeItemEnd;
 				}
 				break;
