@@ -699,7 +699,7 @@ public class objectUnitStrengthening : Base2DObject
 
                 // The list is re-sorted only if the dialog reports a change. The dialog object is
                 // released either way.
-                if ((bool)sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange) == true)
+                if (true.Equals(sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange)))
 				{
 					SetFilterButton();
                     unitListSort();
