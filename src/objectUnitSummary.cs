@@ -527,7 +527,7 @@ public class objectUnitSummary : Base2DObject
                 if (!(objIsEnd is bool) || (bool)objIsEnd)
                 {
                     // ダイアログから戻ってきたらリフレッシュ
-                    if ( ( bool )sendMessageObject( m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange ) )
+                    if ( true.Equals( sendMessageObject( m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange ) ) )
                     {
 						SetFilterButton();
 						
