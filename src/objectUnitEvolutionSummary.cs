@@ -591,7 +591,7 @@ public class objectUnitEvolutionSummary : Base2DObject {
                 // waited on forever.
                 if (!(result is bool) || (bool)result)
                 {
-                    if ((bool)sendMessageObject(m_sortDialog, (object)UnitSortDialog.ReceiveMessage.IsChange, new object[0]))
+                    if (true.Equals(sendMessageObject(m_sortDialog, (object)UnitSortDialog.ReceiveMessage.IsChange, new object[0])))
                     {
                         // マイページに設定を書き込みできた.
                         SetFilterButton();
