@@ -279,5 +279,26 @@ namespace Game.Tests
 				Assert.Empty(run.Exceptions);
 			}
 		}
+		/// <summary>Strengthening: the skip pressed while the production plays its last level-up jumps to the result (the fused unit's final state).</summary>
+		[Fact]
+		public void SkippingTheLastLevelUpShowsTheResult()
+		{
+			using (GameRun run = TwoSpareUnits()) {
+				StartTests.ToHome(run);
+				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
+				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
+				run.Host.Frames(5);
+				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
+				// the last level-up: its counter stands on the final state the production appends to the server's level-ups
+				run.Until(() => Step<objectUnitSynthetic>("phase_", "LevelUp") && (int)Get(Obj<objectUnitSynthetic>(), "LevelupCount_")
+					== ((INetReqUnits_sacrifice)Get(Obj<objectUnitSynthetic>(), "NetSacrifice_"))._data.level_up_params.Count - 1, 900, "the production's last level-up");
+				run.Until(() => {
+					if (Step<objectUnitStrengthening>("step_", "RunEffect")) run.Host.Click((int)eButtonUniqueId.Unit, EffectSkip);
+					return Step<objectUnitStrengthening>("step_", "Select");
+				}, 900, "the skip and the strengthening list again");
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
