@@ -280,5 +280,30 @@ namespace Game.Tests
 		/// <summary>The text of the active label of that object name, or null.</summary>
 		static string Label(string name) =>
 			Player.PlayerHost.ActiveObjects().Where(go => go.name == name).SelectMany(go => go.GetComponents<UILabel>()).Select(l => l.text).FirstOrDefault();
+		/// <summary>A tap on the assistant's icon on the pub's top plays one of its pub voices; a unit with none (no voice table
+		/// ships) plays nothing, and the top goes on.</summary>
+		[Fact]
+		public void TappingTheAssistantWithoutVoicesKeepsThePubRunning()
+		{
+			using (GameRun run = new GameRun(server => server.Api.Player.Units.Add(server.Api.Player.NewUnit(4)))) {
+				ToPub(run);
+				Click(run, TopAssistant, () => MenuTests.Get(MenuTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list");
+				run.Until(() => Plates("chara_ichiran_scroll_view").Length > 1, 300, "the units' icons");
+				UnitTests.Tap(run, Plates("chara_ichiran_scroll_view")[1]);
+				GameObject plate = null;
+				run.Until(() => {
+					UnitIcon icon = MenuTests.Obj<objectPubAssistant>() == null && UnitTests.Step<objectPubTop>("step_", "Wait") ?
+						MenuTests.Get(MenuTests.Obj<objectPubTop>(), "AssistantIcon_") as UnitIcon : null;
+					if (icon == null || DataList.eCategory.Empty.Equals(MenuTests.Get(icon, "iconCategory_"))) return false;
+					string root = Player.PlayerHost.PathOf(icon.getGameObject()) + "/";
+					plate = Player.PlayerHost.ActiveObjects().FirstOrDefault(o => o.name == "UI_unit_plate_01_bg" && Player.PlayerHost.PathOf(o).StartsWith(root));
+					return plate != null;
+				}, 600, "the assistant's icon on the top");
+				UnitTests.Tap(run, plate);
+				run.Host.Frames(30);
+				Assert.True(UnitTests.Step<objectPubTop>("step_", "Wait"));
+				Assert.Empty(run.Exceptions);
+			}
+		}
 	}
 }
