@@ -456,7 +456,7 @@ public class objectArenaMenuEnemyListBoard : Base2DObject {
 	
 	//------------------------------------------
 	void WriteInit(){
-		m_UseUi.Level.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 5 , new System.Object[]{ GetLevel() } );
+		m_UseUi.Level.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.LV , new System.Object[]{ GetLevel() } );
 		
 		// toname
 		m_UseUi.Name.text = GetName();
@@ -467,28 +467,28 @@ public class objectArenaMenuEnemyListBoard : Base2DObject {
 		if( ! m_bRankingFlag )
 		{
 			// A rank of zero or less uses a message that takes no number.
-			if( 0 < Rank ){m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 446 , new System.Object[]{ GetRank() } );}
-			else					 {m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 447 , new System.Object[]{} );}
+			if( 0 < Rank ){m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_ENEMY_LIST_RANK , new System.Object[]{ GetRank() } );}
+			else					 {m_UseUi.Rank.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_ENEMY_LIST_NO_RANK , new System.Object[]{} );}
 		}
 		if( m_bRankingFlag )	
-			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 470 , new System.Object[]{ GetNumBattle() , GetNumWin() } );
+			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_RANKING_ENEMY_LIST_BATTLE_WIN , new System.Object[]{ GetNumBattle() , GetNumWin() } );
 		else
-			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 445 , new System.Object[]{ GetNumWin() } );
+			m_UseUi.Win.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_ENEMY_LIST_WIN , new System.Object[]{ GetNumWin() } );
 		
 	
 	
 		
 		if( m_bRankingFlag )
-			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 467 , new System.Object[]{ GetPoint() } );
+			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_RANKING_ENEMY_LIST_POINT , new System.Object[]{ GetPoint() } );
 		else
-			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 448 , new System.Object[]{ GetPoint() } );
+			m_UseUi.Point.text = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_ENEMY_LIST_POINT , new System.Object[]{ GetPoint() } );
 
 		
 	
 		
 		if( m_bRankingFlag ){
-			m_UseUi.RankBonusTitle.text = SystemManager.getMessageManager().getMessage( EResourceMessage.START_AUTO , 468 );
-			m_UseUi.RankBonus.text      = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , 469 , new System.Object[]{ GetRankBonus() } );
+			m_UseUi.RankBonusTitle.text = SystemManager.getMessageManager().getMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_RANKING_ENEMY_LIST_RANK_BONUS_TITLE );
+			m_UseUi.RankBonus.text      = SystemManager.getMessageManager().getFormatMessage( EResourceMessage.START_AUTO , (int)mypageMessage.ELabels.ARENA_MENU_RANKING_ENEMY_LIST_RANK_BONUS , new System.Object[]{ GetRankBonus() } );
 		}
 		
 		
