@@ -129,12 +129,12 @@ namespace GameServer
 				ulong owner = (ulong)Num(req, "owner_id");
 				string text = Str(req, "comment") ?? "";
 				if (NameOf(owner) == null) return BadParams();
-				if (text.Trim().Length == 0) return Obj("result", 1, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));	// NG_NG_WORD
+				if (text.Trim().Length == 0) return Obj("result", (int)INetReqMenus_setFootPrintData.RESULT.NG_NG_WORD, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));
 				if (!Player.Boards.TryGetValue(owner, out var board)) Player.Boards[owner] = board = new List<Foot>();
 				board.Add(new Foot { comment_id = (Player.NextComment++).ToString(), nickname = Player.Nickname, comment = text, player_id = Player.PlayerId,
 					unit_id = Leader()?.unit_id ?? 0, write_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() });
 				if (board.Count > BoardMax) board.RemoveAt(0);
-				return Obj("result", 0, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));
+				return Obj("result", (int)INetReqMenus_setFootPrintData.RESULT.OK, "comment_list", Board(owner), "comment_data", BoardComment(owner, NameOf(owner)));
 			});
 			On("Menus/deleteComment", req =>
 			{
@@ -148,9 +148,9 @@ namespace GameServer
 			On("Menus/changeTitle", req =>
 			{
 				ulong id = (ulong)Num(req, "title_id");
-				if (id != 0 && !HasTitle(id)) return Obj("result", 1, "title_data", TitleInfo());	// NG_LIMIT
+				if (id != 0 && !HasTitle(id)) return Obj("result", (int)INetReqMenus_changeTitle.RESULT.NG_LIMIT, "title_data", TitleInfo());
 				Player.TitleId = id; Player.TitlesSeen.Add(id);
-				return Obj("result", 0, "title_data", TitleInfo());
+				return Obj("result", (int)INetReqMenus_changeTitle.RESULT.OK, "title_data", TitleInfo());
 			});
 			On("Menus/getBattleRecord", req =>
 			{

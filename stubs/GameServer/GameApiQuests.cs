@@ -29,7 +29,7 @@ namespace GameServer
 
 		/// <summary>Quest id: the unique-id type Story (10, bits 56-63), story type (bits 48-55), story number (bits 24-47),
 		/// quest number (low 24 bits), as GlobalWork reads it and the quest and story masters are keyed.</summary>
-		public static ulong QuestId(int type, int story, int quest) => (10UL << 56) | ((ulong)type << 48) | ((ulong)story << 24) | (uint)quest;
+		public static ulong QuestId(int type, int story, int quest) => ((ulong)GlobalType.Story << 56) | ((ulong)type << 48) | ((ulong)story << 24) | (uint)quest;
 
 		public static readonly List<QuestDef> QuestList = MakeQuests();
 

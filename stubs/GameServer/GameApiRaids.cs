@@ -8,6 +8,7 @@ using System.Linq;
 using LitJson;
 using Room = GameServer.ServerPlayer.Room;
 using Fight = GameServer.ServerPlayer.Fight;
+using ERoomState = INetReqRaids_startBattle.ERoomState;
 
 namespace GameServer
 {
@@ -174,8 +175,8 @@ namespace GameServer
 			On("Raids/startBattle", req =>
 			{
 				Room r = RoomOf(Num(req, "room_id"));
-				int state = r == null ? 100 : r.Defeated ? 2 : !Open(r) ? 1 : 0;	// ERoomState: OK, TIME_ID_OVER, BOSS_ID_DEAD, UNKNOWN
-				if (state != 0) return Obj("room_state", state, "stone_total", Player.Stone);
+				int state = (int)(r == null ? ERoomState.UNKNOWN : r.Defeated ? ERoomState.BOSS_ID_DEAD : !Open(r) ? ERoomState.TIME_ID_OVER : ERoomState.OK);
+				if (state != (int)ERoomState.OK) return Obj("room_state", state, "stone_total", Player.Stone);
 				ServerPlayer.Deck deck = TakeDeck(req);
 				ServerPlayer.Other helper = SupporterOf(Num(req, "supporter_seq_id"));
 				var f = new Fight { Mode = "raid", Key = NewKey(), QuestId = r.QuestId, RoomUid = r.Uid, Cost = (int)Num(req, "ticket_num"), Opponent = helper?.player_id ?? 0 };

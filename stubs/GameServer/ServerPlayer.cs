@@ -55,7 +55,7 @@ namespace GameServer
 		{
 			int r = GameApi.UnitRarity(unitId);
 			return new Unit { unit_seq_id = NextSeq++, unit_id = unitId, lv = 1, lv_max = 20 + 10 * r, lv_max_base = 20 + 10 * r, lvup_exp = 100, image_no = (int)unitId, model_no = (int)unitId,
-				attribute = (int)(unitId % 5), attackType = 40 + (int)(unitId % 5), rarity = r, cost = 3 + 2 * r, hp = 80 + 20 * r, attack = 40 + 10 * r, defense = 25 + 5 * r, recover = 15 + 5 * r, i_hp = 80 + 20 * r,
+				attribute = (int)(unitId % 5), attackType = (int)UnitIcon.eAttackType.Type1 + (int)(unitId % 5), rarity = r, cost = 3 + 2 * r, hp = 80 + 20 * r, attack = 40 + 10 * r, defense = 25 + 5 * r, recover = 15 + 5 * r, i_hp = 80 + 20 * r,
 				i_atk = 40 + 10 * r, i_def = 25 + 5 * r, i_rec = 15 + 5 * r, skill_id = (uint)unitId, skill_lv = 1, equip_max = 2, sell_price = 100 * r, power_up_base_price = 100 * r,
 				power_up_material_exp = 100 * r, collection_seq_id = GameApi.CollectionNo(unitId), is_new = 1 };
 		}
