@@ -152,7 +152,7 @@ namespace Game.Tests
 		[Fact]
 		public void AStrangersProfileOffersAFriendRequestAndAFriendsDoesNot()
 		{
-			const int Profile = 7, TopBack = 1;	// objectFriendDetail's; UIProfile.ButtonId
+			const int Profile = 7, TopBack = (int)UIProfile.ButtonId.TopBack;	// Profile: objectFriendDetail's
 			using (GameRun run = new GameRun()) {
 				StartTests.ToHome(run);
 				ToFriendTop(run);

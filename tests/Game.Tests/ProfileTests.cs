@@ -13,8 +13,10 @@ namespace Game.Tests
 	public class ProfileTests
 	{
 		const int CommentTelop = 21;	// objectHome
-		// UIProfile.ButtonId (unique id Profile)
-		const int Ok = 11, FootBack = 13, Delete = 14, OpenUserTitleList = 16, UserTitlePlate = 17, UserTitleClose = 18;
+		// unique id Profile
+		const int Ok = (int)UIProfile.ButtonId.Ok, FootBack = (int)UIProfile.ButtonId.FootBack, Delete = (int)UIProfile.ButtonId.Delete,
+			OpenUserTitleList = (int)UIProfile.ButtonId.OpenUserTitleList, UserTitlePlate = (int)UIProfile.ButtonId.UserTitlePlate,
+			UserTitleClose = (int)UIProfile.ButtonId.UserTitleClose;
 
 		/// <summary>A footprint left by player 100003 makes home's telop open the own profile at its footprints page.</summary>
 		static GameRun WithFootprint() => new GameRun(server => server.Api.Player.Boards[100001] = new List<ServerPlayer.Foot> {

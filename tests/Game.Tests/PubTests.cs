@@ -12,13 +12,15 @@ namespace Game.Tests
 	{
 		const int FooterPub = 3;		// screenMyPage's footer (eButtonUniqueId.MyPage), local id 3
 		const int TopCraftman = 4;		// objectPubTop.eButtonLocalId.Craftman
-		const int CraftEquipMake = 20;	// objectPubCraftmanBase.eButtonLocalId.Button2: equipment make
+		const int CraftEquipMake = (int)objectPubCraftmanBase.eButtonLocalId.Button2;	// equipment make
 		const int MakeSelectBack = 24, MakeSelectItem = 38;	// objectPubEquipmentMakeSelect.eButtonLocalId; Item's value is the recipe index
 		const int MakeBack = 25, Make = 26;	// objectPubEquipmentMake.eButtonLocalId
-		const int CraftEquipCompose = 21, CraftEquipSell = 22, CraftEquipEvolve = 41, Sell = 30;	// objectPubCraftman Button3-5: compose, sale, evolution; objectPubEquipCell.eButtonLocalId.Sell
+		const int CraftEquipCompose = (int)objectPubCraftmanBase.eButtonLocalId.Button3, CraftEquipSell = (int)objectPubCraftmanBase.eButtonLocalId.Button4,
+			CraftEquipEvolve = (int)objectPubCraftmanBase.eButtonLocalId.Button5, Sell = 30;	// objectPubCraftman: compose, sale, evolution; objectPubEquipCell.eButtonLocalId.Sell
 		const int TopStrengthening = 2, StrengthBack = 14, Strength = 17;	// objectPubTop; objectPubStrengthening.eButtonLocalId
 		const int TopAssistant = 3;	// objectPubTop.eButtonLocalId.Assistant
-		const int TopCock = 5, ItemMake = 20, ItemForm = 21, ItemSell = 22;	// objectPubTop.eButtonLocalId.Cock; objectPubCock Button2-4 (the lists share the smithy's ids)
+		const int TopCock = 5, ItemMake = (int)objectPubCraftmanBase.eButtonLocalId.Button2, ItemForm = (int)objectPubCraftmanBase.eButtonLocalId.Button3,
+			ItemSell = (int)objectPubCraftmanBase.eButtonLocalId.Button4;	// objectPubTop.eButtonLocalId.Cock; objectPubCock (the lists share the smithy's ids)
 		const int FormBack = 31, FormSlot1 = 32, FormListItem = 20000;	// objectPubItemFormation.eButtonLocalId; ScrollItem's value is the list index
 
 		[Fact]

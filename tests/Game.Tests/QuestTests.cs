@@ -86,7 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void DeckChangedOnTheConfirmIsSavedWhenTheQuestScreenCloses()
 		{
-			const int ConfirmBack = 19, NextDeck = 22;	// objectQuestConfirm's
+			const int ConfirmBack = (int)objectQuestConfirm.eButtonLocalId.Back, NextDeck = (int)objectQuestConfirm.eButtonLocalId.ArrowRight;
 			using (GameRun run = new GameRun()) {
 				ToFirstQuest(run);
 				Wait(run, () => At<objectQuestSupporter>("Wait"), "the supporter list");

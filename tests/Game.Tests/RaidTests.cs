@@ -7,7 +7,7 @@ namespace Game.Tests
 	/// <summary>The raid: the festival button (raid running) → a boss → supporter → party → the battle on auto → result or retreat.</summary>
 	public class RaidTests
 	{
-		const int Entry = 23, Banner = 56, EntryStamina = 39, EntryTicket = 58, Supporter = 52, QuestStart = 50;	// raid top, boss search, boss info (stamina, one ticket), supporters, party choice
+		const int Entry = 23, Banner = 56, EntryStamina = 39, EntryTicket = 58, Supporter = 52, QuestStart = (int)objectRaidMenuConfirm.eButtonLocalId.QuestStart;	// raid top, boss search, boss info (stamina, one ticket), supporters, party choice
 		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
 		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
