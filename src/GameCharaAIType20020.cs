@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using static Common.GlobalWork;
 using static Game.Utility;
 /// <summary>
-/// On the second action of a turn it may pick a skill based on the buff count that slots 0 and 1
+/// On the first action of a turn it may pick a skill based on the buff count that slots 0 and 1
 /// hold.
 /// </summary>
 public class GameCharaAIType20020 : GameCharaAIBase
@@ -60,8 +60,7 @@ public class GameCharaAIType20020 : GameCharaAIBase
 	{
 		this.InitTargetWeight();
 		attackId = AttackId.Normal;
-		// Only acts if Normal was used on the last action, which makes the skill the second of a
-		// pair.
+		// Only acts while this turn holds no Normal yet, so the skill comes first in a turn.
 		if (this.GetAttackNum(AttackId.Normal, 1) == 0 && !this.doSkill)
 		{
 			this.doSkill = true;

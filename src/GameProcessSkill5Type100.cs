@@ -79,8 +79,8 @@ public class GameProcessSkill5Type100 : GameProcessBase
 			case Step.Zoom: {
 					// ズーム.
 					m_charaCamera.camera.orthographicSize += ((m_charaCameraEndSize - m_charaCameraStartSize) * Time.deltaTime * m_lerpRate);
-					// The clamp assumes the end size is smaller than the start size, i.e. that the
-					// camera zooms in.
+					// The clamp assumes the end size is larger than the start size, i.e. that the
+					// camera zooms out.
 					if (m_charaCamera.camera.orthographicSize > m_charaCameraEndSize) {
 						m_charaCamera.camera.orthographicSize = m_charaCameraEndSize;
 					}

@@ -1,6 +1,6 @@
 /// <summary>
-/// The explicit 19 matches the value RaidResult would get anyway after ArenaResult at 18, so any
-/// member inserted above it would leave two members sharing the value 19.
+/// The explicit 19 gives RaidResult the value of ArenaResult, the id the raid result's buttons are
+/// compared with; Profile follows at 20.
 /// </summary>
 public enum eButtonUniqueId
 {
