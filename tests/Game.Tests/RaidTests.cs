@@ -8,7 +8,7 @@ namespace Game.Tests
 	public class RaidTests
 	{
 		const int Entry = 23, Banner = 56, EntryStamina = 39, EntryTicket = 58, Supporter = 52, QuestStart = (int)objectRaidMenuConfirm.eButtonLocalId.QuestStart;	// raid top, boss search, boss info (stamina, one ticket), supporters, party choice
-		const int ResultTap = 10, RewardUi = 21;	// objectRaidResultRank's Tap; objectRaidResultReward's button (its own ids)
+		const int ResultTap = 10;	// objectRaidResultRank's Tap and objectRaidResultReward's button, both under RaidResult
 		const int BattleList = 55, AllRequest = 33, Plate = 34, ClosedTab = 28, ClosedPlate = 36;	// boss search's list button; boss list's request for all, plate, finished tab and plate
 
 		static void Tap(GameRun run, int local, int value = 0) => run.Host.Click((int)eButtonUniqueId.ArenaMenu, local, value);
@@ -87,7 +87,7 @@ namespace Game.Tests
 				Assert.Equal(stamina - 5, player.Stamina);
 				Assert.True(player.RaidPoint > 0);
 				Assert.True(run.Called("Raids/updateRoom") && run.Called("Raids/battleResult"));
-				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); run.Host.Click(RewardUi, 10); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
+				Wait(run, () => { run.Host.Click((int)eButtonUniqueId.RaidResult, ResultTap); return At<objectRaidMenuBossSearch>("Run", "mStep"); }, "back to the raid menu");
 				Assert.Empty(run.Exceptions);
 			}
 		}
