@@ -365,7 +365,7 @@ public class objectPubAssistant : Base2DObject
 				// already gone away cannot leave this step waiting forever.
 				if (reply is bool==false || (bool)reply) {
 					// Sortが変更されたかを判定
-					if ((sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange) as bool?) == true) {
+					if (true.Equals(sendMessageObject(m_sortDialog, UnitSortDialog.ReceiveMessage.IsChange))) {
 						SetFilterButton();
 						unitListSort ();
 						createUnitIconList ();

@@ -627,8 +627,7 @@ public class objectUnitEquipmentSummary : Base2DObject
 				{
 					// The dialog writes into the shared m_sortParam, so Sort() only needs to
 					// rebuild the lists from it.
-					object isChange = sendMessageObject(m_sortDialog,UnitSortDialog.ReceiveMessage.IsChange);
-					if( isChange is bool && (bool)isChange)
+					if( true.Equals(sendMessageObject(m_sortDialog,UnitSortDialog.ReceiveMessage.IsChange)))
 					{
 						Sort();
 					}
