@@ -86,6 +86,15 @@ namespace Game.Tests
 
 		static GameRun TwoSpareUnits() => new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5)); });
 
+		/// <summary>Opens the strengthening and picks its first unit as the base and the first spare unit after it as the material.</summary>
+		static void PickBaseAndMaterial(GameRun run)
+		{
+			UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
+			Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
+			run.Host.Frames(5);
+			Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+		}
+
 		[Fact]
 		public void FavouriteSaleAndPartyEditReachTheServer()
 		{
@@ -167,10 +176,7 @@ namespace Game.Tests
 			using (GameRun run = TwoSpareUnits()) {
 				ServerPlayer player = run.Server.Api.Player;
 				StartTests.ToHome(run);
-				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
-				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
-				run.Host.Frames(5);
-				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				PickBaseAndMaterial(run);
 				Assert.True(PlayerHost.ActiveObjects().Single(o => o.name == "kyouka_gosei_button").GetComponent<UIButton>().isEnabled);
 				Assert.Equal("UNIT_STRENGTH_SKILLUP_CONFIRMED", Label("kyouka_tanren/tanren_skill_text"));	// every unit shares category 0
 				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
@@ -196,10 +202,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => { ServerPlayer p = server.Api.Player; p.Units.Add(p.NewUnit(4)); p.Units.Add(p.NewUnit(5));
 				foreach (ServerPlayer.Unit u in p.Units) { u.lv = 3; u.lvup_exp = 300; } })) {
 				StartTests.ToHome(run);
-				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
-				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
-				run.Host.Frames(5);
-				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				PickBaseAndMaterial(run);
 				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
 				run.Until(() => Step<objectUnitSynthetic>("phase_", "Result"), 900, "the production's result");
 				Assert.Equal(0, (int)Get(Obj<objectUnitSynthetic>(), "LevelupCount_"));
@@ -285,10 +288,7 @@ namespace Game.Tests
 		{
 			using (GameRun run = TwoSpareUnits()) {
 				StartTests.ToHome(run);
-				UnitMenu(run, PowerUp, () => Step<objectUnitStrengthening>("step_", "Select"), "the strengthening list");
-				Tap(run, Icons("kyouka_tanren_scroll_view")[0]);
-				run.Host.Frames(5);
-				Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
+				PickBaseAndMaterial(run);
 				run.Host.Click((int)eButtonUniqueId.Unit, StrengthRun);
 				// the last level-up: its counter stands on the final state the production appends to the server's level-ups
 				run.Until(() => Step<objectUnitSynthetic>("phase_", "LevelUp") && (int)Get(Obj<objectUnitSynthetic>(), "LevelupCount_")
