@@ -8,7 +8,7 @@ public class INetReqEventScripts_setEventFlags : INetBase
 	private SEventScriptFlags _flags;
 	
 	public INetReqEventScripts_setEventFlags(SEventScriptFlags flags)
-		: base(RESPONSE_CALLBACK_ID.REQUEST_QUESTS_RESTARTQUEST, "http://api.game.example/Server/v13010/EventScripts/setEventFlags")
+		: base(RESPONSE_CALLBACK_ID.REQUEST_EVENTSCRIPTS_SETEVENTFLAG, "http://api.game.example/Server/v13010/EventScripts/setEventFlags")
 	{
 		_flags = flags;
 	}
