@@ -20,10 +20,10 @@ public class AtomComponent : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shared by all instances and starts at 0, so the first handle issued is 0, the same value the
+	/// Shared by all instances and starts at 1, so the first handle issued is 1, not the 0 that the
 	/// manager uses for "not played".
 	/// </summary>
-	private static uint handleBase_;
+	private static uint handleBase_ = 1;
 	
 	private Adx2Manager m_Adx2Manager;
 	private LinkedList<CriAtomExPlayer> freePlayerList_ = new LinkedList<CriAtomExPlayer>();	//! 未使用リスト
