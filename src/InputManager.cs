@@ -159,12 +159,12 @@ public class InputManager
 		if (0.0f < System.Math.Abs(iAxisHorizontal_)) {
 			// 横
 			if (0.0f <= iAxisHorizontal_) {
-				// A positive horizontal axis sets LEFT here. The touch and mouse branches follow
+				// A positive horizontal axis sets RIGHT here. The touch and mouse branches follow
 				// the same sign mapping, so all three sources agree.
-				newKeyCode |= DefInputLeft;
+				newKeyCode |= DefInputRight;
 			}
 			else {
-				newKeyCode |= DefInputRight;
+				newKeyCode |= DefInputLeft;
 			}
 		}
 
@@ -267,10 +267,10 @@ public class InputManager
 			if (0.0f < System.Math.Abs(vTouchDeltaPos_.x)) {
 				// 横
 				if (0.0f <= vTouchDeltaPos_.x) {
-					newKeyCode |= DefInputLeft;
+					newKeyCode |= DefInputRight;
 				}
 				else {
-					newKeyCode |= DefInputRight;
+					newKeyCode |= DefInputLeft;
 				}
 			}
 
@@ -311,10 +311,10 @@ public class InputManager
 				if (0.0f < System.Math.Abs(vTouchDeltaPos_.x)) {
 					// 横
 					if (0.0f <= vTouchDeltaPos_.x) {
-						newKeyCode |= DefInputLeft;
+						newKeyCode |= DefInputRight;
 					}
 					else {
-						newKeyCode |= DefInputRight;
+						newKeyCode |= DefInputLeft;
 					}
 				}
 

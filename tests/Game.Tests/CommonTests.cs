@@ -76,6 +76,24 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The input's direction bits: the stick pushed right, then a finger moved right, press RIGHT and not LEFT.</summary>
+		[Fact]
+		public void RightOnTheStickOrTheScreenPressesRight()
+		{
+			using (GameRun run = new GameRun()) {
+				run.Until(() => run.Alive<screenTitle>(), 300, "the title screen");
+				InputManager input = SystemManager.getInputManager();
+				PlayerLoop.SetAxis("Horizontal", 1f);
+				run.Host.Frames(1);
+				Assert.True(input.isPress(InputManager.eInputCode.RIGHT) && !input.isPress(InputManager.eInputCode.LEFT));
+				PlayerLoop.SetAxis("Horizontal", 0f);
+				PlayerLoop.TouchDown(100f, 300f);
+				PlayerLoop.TouchMove(160f, 300f);
+				run.Host.Frames(2);
+				Assert.True(input.isPress(InputManager.eInputCode.RIGHT) && !input.isPress(InputManager.eInputCode.LEFT));
+			}
+		}
+
 		/// <summary>The countdowns the arena and event timers read: seconds left from the moment the data came, zero and
 		/// ended for a time already past or an index out of range, ended once the real time has run out.</summary>
 		[Fact]
