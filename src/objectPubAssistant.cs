@@ -547,9 +547,6 @@ public class objectPubAssistant : Base2DObject
 		for( int i = 0; i < count; i++ )
 		{
 			// 次の情報
-			unitSortedData[i].UnitInfo.equip_seq_id		= 0L;
-			unitSortedData[i].UnitInfo.equip_2_seq_id	= 0L;
-
 			// Units already at the base, or in any party, are left out of the index list. They
 			// therefore never get an icon and cannot be picked.
 			if( CheckUnit( unitSortedData[i].UnitInfo ) == false )

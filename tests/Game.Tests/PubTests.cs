@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -193,6 +194,20 @@ namespace Game.Tests
 				run.Until(() => player.Waiter == -1 && icon() != null, 600, "the pub's top after the removal");
 				Assert.Equal(DataList.eCategory.Empty, icon());
 				Assert.DoesNotContain(player.Units, u => u.is_pig_base);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
+		/// <summary>Opening the assistant's list leaves the units' equipment on them: a unit's equipment ids stay in my page's unit list.</summary>
+		[Fact]
+		public void TheAssistantsListKeepsTheUnitsEquipment()
+		{
+			using (GameRun run = new GameRun(server => { Forge(server, 1); server.Api.Player.Units[0].equip_seq_id = server.Api.Player.NextSeq - 1; })) {
+				long seq = run.Server.Api.Player.Units[0].unit_seq_id, equip = run.Server.Api.Player.Units[0].equip_seq_id;
+				ToPub(run);
+				Click(run, TopAssistant, () => MenuTests.Get(MenuTests.Obj<objectPubAssistant>(), "step_")?.ToString() == "Select", "the assistant's list");
+				var units = (List<INetReqMypages_getAsyncMypageData.SUnit>)BaseScreen.sendMessage(SystemManager.getScreenId<screenMyPage>(), screenMyPage.eReceiveMessage.GetUnitList);
+				Assert.Equal(equip, units.Single(u => u.unit_seq_id == seq).equip_seq_id);
 				Assert.Empty(run.Exceptions);
 			}
 		}
