@@ -241,6 +241,20 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The evolution screen shows the evolved form's stats (unit 101: hp 120, attack 60, defense 35, recovery 25) each under its own label.</summary>
+		[Fact]
+		public void EvolutionShowsEachStatUnderItsLabel()
+		{
+			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
+				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
+				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				Assert.Equal(new[] { "120", "60", "35", "25" }, new[] { "hp", "attack", "defense", "kaifuku" }.Select(s => Label("shinka_" + s + "_count_text")));
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Strengthening costs money: with none, a base and a material give the money warning and the run button stays off.</summary>
 		[Fact]
 		public void StrengtheningWithoutEnoughMoneyCannotRun()
