@@ -831,11 +831,6 @@ public class objectUnitEvolutionSummary : Base2DObject {
         // ゲーム情報から基本情報作成.
         List<INetReqMypages_getAsyncMypageData.SUnit> unitList =
             (List<INetReqMypages_getAsyncMypageData.SUnit>)sendMessageScreen( (object)screenMyPage.eReceiveMessage.GetUnitList, new object[0]);
-        foreach (INetReqMypages_getAsyncMypageData.SUnit unit in unitList)
-        {
-            unit.equip_seq_id = 0;
-            unit.equip_2_seq_id = 0;
-        }
         // Must precede CreateUnitDataList, whose material check reads m_MaterialUnitList.
         CreateMaterialList();
         // 表示数
@@ -935,10 +930,6 @@ public class objectUnitEvolutionSummary : Base2DObject {
 
         foreach (INetReqMypages_getAsyncMypageData.SUnit unit in unitList)
         {
-            // Equip ids are zeroed before CreateEquipData, so it finds no equipment and
-            // SortResource.Equip ends up null for every unit.
-            unit.equip_seq_id = 0;
-            unit.equip_2_seq_id = 0;
             UnitSort.UnitDataResource SortResource = new UnitSort.UnitDataResource();
             SortResource.UnitInfo = unit;
             UnitDataListData ListData = new UnitDataListData();
@@ -1138,8 +1129,6 @@ public class objectUnitEvolutionSummary : Base2DObject {
             (List<INetReqMypages_getAsyncMypageData.SUnit>)sendMessageScreen((object)screenMyPage.eReceiveMessage.GetUnitList, new object[0]);
         foreach (INetReqMypages_getAsyncMypageData.SUnit unit in unitList)
         {
-            unit.equip_seq_id = 0;
-            unit.equip_2_seq_id = 0;
             // Lockされてるのは無視.
             if (unit.is_favorite == 1 || unit.is_pig_base)
             {

@@ -629,11 +629,6 @@ public class objectUnitSale : Base2DObject
         //  検索ありのリストを作る
         foreach (INetReqMypages_getAsyncMypageData.SUnit unit in unitList)
         {
-            // Equip ids are zeroed on the unit objects themselves. The screen's list holds the
-            // same objects, so this changes the shared data.
-            unit.equip_seq_id = 0;
-            unit.equip_2_seq_id = 0;
-
             var res = new UnitSort.UnitDataResource();
             res.UnitInfo = unit;
             res.Obj = unitDataList_.Count;

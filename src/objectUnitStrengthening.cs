@@ -884,10 +884,6 @@ public class objectUnitStrengthening : Base2DObject
             INetReqMypages_getAsyncMypageData.SUnit unit = getUnitData(icon_index).UnitInfo;
             DataList.eMarkType markType = DataList.eMarkType.None;
 
-            // The equip ids are cleared on the unit record taken from unitDataList_ before the
-            // icon data is built.
-            unit.equip_seq_id = 0;
-            unit.equip_2_seq_id = 0;
             dataListTemp[icon_index] = new DataListTemp(unit,
                                                         markType,
                                                         getIconAppendType(icon_index),
@@ -2033,8 +2029,6 @@ public class objectUnitStrengthening : Base2DObject
         // ベースユニットを処理
         //--------------------------------------------------
         SelectUnitData baseUnit = selectUnitDataList_[0];
-        netStrengthening_._data.unit.equip_seq_id = 0;
-        netStrengthening_._data.unit.equip_2_seq_id = 0;
         if (baseUnit.UnitSeqId != netStrengthening_._data.unit.unit_seq_id)
         {
             baseUnit.UnitSeqId = netStrengthening_._data.unit.unit_seq_id;

@@ -816,11 +816,6 @@ public class objectUnitSummary : Base2DObject
 
             // 装備データ生成
 			{
-				// Both equipment ids on the unit are set to zero before the equipment lookup, and
-				// the unit object comes from the screen's list, so the change reaches that shared
-				// data.
-				aUnit.equip_seq_id = 0;
-				aUnit.equip_2_seq_id = 0;
 				CreateEquipData( out aResource.Equip, aUnit );
 			}
             // 表示用のデータ

@@ -255,6 +255,26 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>The unit list keeps the units' equipment: a spare unit wearing equipment, after the list, takes it into the party edit's empty place 4.</summary>
+		[Fact]
+		public void TheUnitListKeepsTheUnitsEquipment()
+		{
+			ServerPlayer.Unit unit = null;
+			using (GameRun run = new GameRun(server => { server.Api.Settings("{\"Equips\": [1]}"); ServerPlayer p = server.Api.Player;
+				p.Units.Add(unit = p.NewUnit(4)); unit.equip_seq_id = p.Equips.Keys.Single(); unit.equip_id = p.Equips[unit.equip_seq_id].equipment_id; })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, Summary, () => Step<objectUnitSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 4, "the unit summary");
+				run.Host.Click((int)eButtonUniqueId.Unit, SummaryBack);
+				UnitMenu(run, PartyEdit, () => Step<objectUnitPartyEdit>("m_Phase", "RunWait"), "the party edit");
+				run.Host.Click((int)eButtonUniqueId.Unit, Member0 + 3);
+				run.Host.Click((int)eButtonUniqueId.Unit, UnitNext);
+				run.Host.Click((int)eButtonUniqueId.Unit, Decide);
+				run.Until(() => Step<objectUnitTop>("m_Phase", "RunWait"), 600, "the unit top after saving");
+				Assert.Equal(new[] { unit.equip_seq_id, -1 }, run.Server.Api.Player.Decks[0].partyList.Single(m => m.location == 3).equip_seq_id);
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Strengthening costs money: with none, a base and a material give the money warning and the run button stays off.</summary>
 		[Fact]
 		public void StrengtheningWithoutEnoughMoneyCannotRun()
