@@ -261,7 +261,7 @@ public class objectFriendDetail : Base2DObject
 	bool noTitle_;
 
 	/** アイテム画像ハンドル */
-	private uint itemIconTexture_ = 0;
+	private uint[] itemIconTexture_ = new uint[EQUIP_MAX];
 	/** ユニット画像ハンドル */
 	private uint unitIconTexture_ = 0;
 	/** プロフィールオブジェクト */
@@ -779,9 +779,12 @@ public class objectFriendDetail : Base2DObject
 	 */
 	public override void release()
 	{
-		if (itemIconTexture_ != 0)
+		foreach (uint itemIconTexture in itemIconTexture_)
 		{
-			ResourceManager.release(itemIconTexture_, true);
+			if (itemIconTexture != 0)
+			{
+				ResourceManager.release(itemIconTexture, true);
+			}
 		}
 		if (unitIconTexture_ != 0)
 		{
@@ -1011,7 +1014,7 @@ public class objectFriendDetail : Base2DObject
 		else
 		{
 			getManageGameObject((int)EUiObject.EquipText).GetComponent<UILabel>().text = GameManager.getEquipName(data_.equip[0]);
-			itemIcon_[0].SetTexture(LoadItemTexture(data_.equip[0].image_no));
+			itemIcon_[0].SetTexture(LoadItemTexture(0, data_.equip[0].image_no));
 			itemIcon_[0].SetRarity(data_.equip[0].rarity);
 			setManageObjectVisible((int)EUiObject.ItemIcon, true);
 		}
@@ -1023,7 +1026,7 @@ public class objectFriendDetail : Base2DObject
 		else
 		{
 			getManageGameObject((int)EUiObject.EquipText_2).GetComponent<UILabel>().text = GameManager.getEquipName(data_.equip[1]);
-			itemIcon_[1].SetTexture(LoadItemTexture(data_.equip[1].image_no));
+			itemIcon_[1].SetTexture(LoadItemTexture(1, data_.equip[1].image_no));
 			itemIcon_[1].SetRarity(data_.equip[1].rarity);
 			setManageObjectVisible((int)EUiObject.ItemIcon_2, true);
 		}
@@ -1164,25 +1167,25 @@ public class objectFriendDetail : Base2DObject
 	}
 
 	/** アイテム画像ロード */
-	private uint LoadItemTexture(int imageNo)
+	private uint LoadItemTexture(int slot, int imageNo)
 	{
 		// 前回の分を解放
-		if (itemIconTexture_ != 0)
+		if (itemIconTexture_[slot] != 0)
 		{
-			// Only one item texture handle is held at a time; the earlier one is released before
-			// the next load.
-			ResourceManager.release(itemIconTexture_, true);
-			itemIconTexture_ = 0;
+			// One item texture handle is held per slot; the slot's earlier one is released before
+			// its next load.
+			ResourceManager.release(itemIconTexture_[slot], true);
+			itemIconTexture_[slot] = 0;
 		}
 
 		// defaultリソースから上書きして読み込み
-		itemIconTexture_ = ResourceManager.requestLoadCache(
+		itemIconTexture_[slot] = ResourceManager.requestLoadCache(
 			GameManager.getDownLoadResourceName(GameManager.eDownLoadResourceType.UI_EquipPng, imageNo),
 			EResourceDataType.TEXTURE,
 			EResourceLocation.OVER_RIDE,
 			false
 			);
-		return itemIconTexture_;
+		return itemIconTexture_[slot];
 	}
 
 	/** ユニット画像ロード */
