@@ -451,7 +451,7 @@ public class objectUnitEvolution : Base2DObject
 			if( m_NetEvo.isEnd() )
 			{
 				// タイマー
-				if( m_NetEvo._data.unit != null )
+				if( m_NetEvo._data != null && m_NetEvo._data.unit != null )
 					m_NetEvo._data.unit.startReciveTimer();
 	
 				GameManager.getScreenResident().getIndicator().setDisp( false );

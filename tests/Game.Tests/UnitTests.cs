@@ -275,6 +275,25 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>An evolution the server refuses (its money spent elsewhere) shows the error and goes back to the evolution screen.</summary>
+		[Fact]
+		public void ARefusedEvolutionGoesBackToTheEvolutionScreen()
+		{
+			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+				StartTests.ToHome(run);
+				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
+				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
+				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				run.Server.Api.Player.Money = 0;
+				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
+				TapDialog(run, 1, "the evolution confirmation");
+				run.Until(() => run.Called("Units/evolve"), 600, "the evolve request");
+				TapDialog(run, 0, "the error");
+				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen again");
+				Assert.Empty(run.Exceptions);
+			}
+		}
+
 		/// <summary>Strengthening costs money: with none, a base and a material give the money warning and the run button stays off.</summary>
 		[Fact]
 		public void StrengtheningWithoutEnoughMoneyCannotRun()
