@@ -39,7 +39,7 @@ public class FileLoadWork : IDisposable
 	}
 	static public string GetDataFolder()
 	{
-        return "http://assets-cdn.example/DownloadData/Android/v13010";
+        return "https://assets-cdn.example/DownloadData/Android/v13010";
 	}
 
 	static public string GetAssetBundleURL()
