@@ -856,7 +856,7 @@ public class objectArenaMenuTop : Base2DObject
 				break;
 			}
             // WebView生成
-            WebView.create("http://production.game.example/Server/v13010/Webviews/arenaPrize");
+            WebView.create("https://production.game.example/Server/v13010/Webviews/arenaPrize");
 
             // Webview展開中ののだめ
             ButtonEnableAndShorcutOff( false );
@@ -891,7 +891,7 @@ public class objectArenaMenuTop : Base2DObject
 			}
 
             // WebView生成
-            WebView.create("http://production.game.example/Server/v13010/Webviews/arenaRanking");
+            WebView.create("https://production.game.example/Server/v13010/Webviews/arenaRanking");
 
             // Webview展開中ののだめ
             ButtonEnableAndShorcutOff( false );
@@ -907,7 +907,7 @@ public class objectArenaMenuTop : Base2DObject
 		case eSelectButton.EventInfo:
 			// 説明ページへ
 			// WebView生成
-			WebView.create( "http://production.game.example/Server/v13010/Webviews/rankingHelp" );
+			WebView.create( "https://production.game.example/Server/v13010/Webviews/rankingHelp" );
 
 			// Webview展開中ののだめ
 			ButtonEnableAndShorcutOff( false );
@@ -923,7 +923,7 @@ public class objectArenaMenuTop : Base2DObject
 		case eSelectButton.EventInfo2:
 			// 説明ページへ
 			// WebView生成
-			WebView.create( "http://production.game.example/Server/v13010/Webviews/raidHelp" );
+			WebView.create( "https://production.game.example/Server/v13010/Webviews/raidHelp" );
 			
 			// Webview展開中ののだめ
 			ButtonEnableAndShorcutOff( false );

@@ -955,7 +955,7 @@ public class objectArenaMenuTopEvent : Base2DObject
 				}
 				else
 				{
-					WebView.create("http://game-server.example/Server/v13010/Webviews/arenaPrize", true, 0, 0);
+					WebView.create("https://game-server.example/Server/v13010/Webviews/arenaPrize", true, 0, 0);
 					// The buttons and shortcuts are turned off while the web view is open.
 					// WebViewAction restores them once the "WebView" object is gone.
 					ButtonEnableAndShorcutOff(false);
@@ -975,7 +975,7 @@ public class objectArenaMenuTopEvent : Base2DObject
 				}
 				else
 				{
-					WebView.create("http://game-server.example/Server/v13010/Webviews/arenaRanking", true, 0, 0);
+					WebView.create("https://game-server.example/Server/v13010/Webviews/arenaRanking", true, 0, 0);
 					ButtonEnableAndShorcutOff(false);
 					m_bWebView = true;
 					GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
@@ -984,7 +984,7 @@ public class objectArenaMenuTopEvent : Base2DObject
 				break;
 
 			case eSelectButton.EventInfo:
-				WebView.create("http://game-server.example/Server/v13010/Webviews/rankingHelp", true, 0, 0);
+				WebView.create("https://game-server.example/Server/v13010/Webviews/rankingHelp", true, 0, 0);
 				ButtonEnableAndShorcutOff(false);
 				m_bWebView = true;
 				GameManager.playSe(GameManager.eSeType.SeType_DecisionM);
