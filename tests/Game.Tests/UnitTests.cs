@@ -95,6 +95,15 @@ namespace Game.Tests
 			Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
 		}
 
+		/// <summary>Goes from the title to the evolution screen of the only unit the evolution list offers.</summary>
+		static void ToEvolution(GameRun run)
+		{
+			StartTests.ToHome(run);
+			UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
+			Tap(run, Icons("chara_ichiran_scroll_view")[0]);
+			run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+		}
+
 		[Fact]
 		public void FavouriteSaleAndPartyEditReachTheServer()
 		{
@@ -218,10 +227,7 @@ namespace Game.Tests
 			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; u.skill_lv = 4; })) {
 				ServerPlayer player = run.Server.Api.Player;
 				long seq = player.Units[0].unit_seq_id;
-				StartTests.ToHome(run);
-				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
-				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
-				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				ToEvolution(run);
 				Assert.Equal("1000", Label("shinka_youin_count_text"));	// the price of unit 1's reference row
 				Assert.Equal("Level2", Label("shinka_deadly_skil_01_text"));	// half the base's skill level
 				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
@@ -246,10 +252,7 @@ namespace Game.Tests
 		public void EvolutionShowsEachStatUnderItsLabel()
 		{
 			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
-				StartTests.ToHome(run);
-				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
-				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
-				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				ToEvolution(run);
 				Assert.Equal(new[] { "120", "60", "35", "25" }, new[] { "hp", "attack", "defense", "kaifuku" }.Select(s => Label("shinka_" + s + "_count_text")));
 				Assert.Empty(run.Exceptions);
 			}
@@ -280,10 +283,7 @@ namespace Game.Tests
 		public void ARefusedEvolutionGoesBackToTheEvolutionScreen()
 		{
 			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
-				StartTests.ToHome(run);
-				UnitMenu(run, Evolution, () => Step<objectUnitEvolutionSummary>("m_Phase", "RunWait") && Icons("chara_ichiran_scroll_view").Length == 1, "the evolution list");
-				Tap(run, Icons("chara_ichiran_scroll_view")[0]);
-				run.Until(() => Step<objectUnitEvolution>("m_Phase", "RunWait"), 600, "the evolution screen");
+				ToEvolution(run);
 				run.Server.Api.Player.Money = 0;
 				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
 				TapDialog(run, 1, "the evolution confirmation");
