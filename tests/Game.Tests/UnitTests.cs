@@ -95,6 +95,10 @@ namespace Game.Tests
 			Tap(run, Icons("kyouka_tanren_scroll_view").Skip(1).First(p => UpperText(p) != "PARTY_MEMBER"));
 		}
 
+		/// <summary>The first unit at its base level cap with its evolution window open (unit 1 evolves into 101); more sets its other fields.</summary>
+		static GameRun EvolvableFirstUnit(System.Action<ServerPlayer.Unit> more = null) => new GameRun(server => {
+			ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; more?.Invoke(u); });
+
 		/// <summary>Goes from the title to the evolution screen of the only unit the evolution list offers.</summary>
 		static void ToEvolution(GameRun run)
 		{
@@ -224,7 +228,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolutionTurnsTheBaseIntoItsEvolvedForm()
 		{
-			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; u.skill_lv = 4; })) {
+			using (GameRun run = EvolvableFirstUnit(u => u.skill_lv = 4)) {
 				ServerPlayer player = run.Server.Api.Player;
 				long seq = player.Units[0].unit_seq_id;
 				ToEvolution(run);
@@ -251,7 +255,7 @@ namespace Game.Tests
 		[Fact]
 		public void EvolutionShowsEachStatUnderItsLabel()
 		{
-			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+			using (GameRun run = EvolvableFirstUnit()) {
 				ToEvolution(run);
 				Assert.Equal(new[] { "120", "60", "35", "25" }, new[] { "hp", "attack", "defense", "kaifuku" }.Select(s => Label("shinka_" + s + "_count_text")));
 				Assert.Empty(run.Exceptions);
@@ -282,7 +286,7 @@ namespace Game.Tests
 		[Fact]
 		public void ARefusedEvolutionGoesBackToTheEvolutionScreen()
 		{
-			using (GameRun run = new GameRun(server => { ServerPlayer.Unit u = server.Api.Player.Units[0]; u.lv = u.lv_max_base; u.open_evolve_sec = 3600; })) {
+			using (GameRun run = EvolvableFirstUnit()) {
 				ToEvolution(run);
 				run.Server.Api.Player.Money = 0;
 				run.Host.Click((int)eButtonUniqueId.Unit, EvolutionRun);
